@@ -1,0 +1,8 @@
+namespace Telbezo.Infrastructure;
+public interface IRefreshAsync
+{
+  /// <summary>
+  /// Reloads data asynchronously.
+  /// </summary>
+  Task RefreshAsync();
+}

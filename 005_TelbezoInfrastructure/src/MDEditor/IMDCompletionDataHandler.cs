@@ -1,0 +1,7 @@
+//--------------------------------------------------------------------------
+namespace Telbezo.Infrastructure.MDEditor;
+public interface IMDCompletionDataHandler
+{
+  void Completed(IMDCompletionInfo info);
+  event EventHandler<GenericEventArgs<IMDCompletionInfo>> OnCompletion;
+}

@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+
+namespace Telbezo.Infrastructure.Notes
+{
+    public partial class AddCommentView : UserControl
+    {
+        /// <summary>
+        /// Parameterless constructor so the view can be created by type.
+        /// </summary>
+        public AddCommentView()
+        {
+        }
+    }
+}

@@ -1,0 +1,5 @@
+namespace Telbezo.Infrastructure.XReport;
+
+public partial class XReportingView
+{
+}

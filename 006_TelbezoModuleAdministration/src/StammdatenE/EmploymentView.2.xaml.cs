@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace Telbezo.Module.Administration.StammdatenE
+{
+    public partial class EmploymentView : UserControl
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace Telbezo.Module.Care
+{
+    /// <summary>
+    /// Interaction logic for PlanFormView.xaml
+    /// </summary>
+    public partial class PlanFormView : UserControl
+    {
+    }
+}

@@ -1,0 +1,33 @@
+using Telbezo.Common;
+using Telbezo.Data.Cqrs.DataObjects;
+using Telbezo.Data.DataObject;
+using Telbezo.Data.Forms.Import;
+
+namespace Telbezo.Data.Forms;
+
+public interface IFormsCollection
+{
+    Uid SubjectId { get; }
+    Uid SubjectTextId { get; }
+    /// <summary>
+    /// Date and To are DateTime, not the LocalDate used by the other contracts here.
+    /// </summary>
+    DateTime Date { get; }
+    DateTime To { get; }
+
+    IEnumerable<KeyValuePair<int, IForm>> Forms { get; }
+
+    void AddForm(IForm form);
+
+    void RemoveForm(int key);
+}
+
+public interface IFormCollectionVisitor
+{
+    string Name { get; }
+    int FormType { get; }
+
+    Task Apply(IFormsCollection formsCollection);
+
+    Task<bool> CanVisit(IFormsCollection formsCollection);
+}

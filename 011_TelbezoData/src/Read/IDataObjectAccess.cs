@@ -1,0 +1,18 @@
+using Telbezo.Data.Cqrs.DataObjects;
+using Telbezo.Data.DataObject;
+using Telbezo.Data.DataObject.Store;
+
+namespace Telbezo.Data.Read
+{
+    public interface IDataObjectAccess
+    {
+        IDataObjectHistoryRepository<T> GetDataObjectHistoryRepository<T>(LocalDate lowerLimit = null) where T : IDataObject;
+    }
+    /// <summary>
+    /// T only constrains the type; results are ISubjectText from the base repository, not T.
+    /// </summary>
+    public interface IDataObjectHistoryRepository<T> : IDataObjectRepository<ISubjectText> where T : IDataObject
+    {
+        Task<HistoryPoint[]> GetHistoryPoints(DataObjectQueryPredicateParameter where, DateRange changedWithin = null);
+    }
+}

@@ -1,0 +1,43 @@
+using System.Linq;
+using System.Threading.Tasks;
+using Telbezo.Common.Session;
+using Autofac;
+using Telbezo.Infrastructure;
+using Telbezo.Infrastructure.Navigation;
+using Telbezo.Infrastructure.Session;
+
+namespace Telbezo.Module.Navigation
+{
+    public class ModuleNavigation : IModule
+    {
+        private readonly ISessionController _sessionController;
+        private readonly INavigationFacade _navigationFacade;
+        private readonly IContextPolicyClient _policyClient;
+        public ModuleNavigation(ISessionController sessionController, INavigationFacade navigationFacade, IContextPolicyClient policyClient)
+        {
+            _sessionController = sessionController;
+            _navigationFacade = navigationFacade;
+            _policyClient = policyClient;
+        }
+        private void ClearNavigation()
+        {
+            _navigationFacade.CurrentUri= null;
+        }
+
+        /// <summary>
+        /// Rebuilds the nodes first, then picks the start page: the first child of the Main tabs
+        /// when the user has the Month permission, otherwise the first child of the Personal tabs.
+        /// </summary>
+        private async Task RebuildNavigation()
+        {
+            await _navigationFacade.Rebuild();
+
+            // With no child nodes, FirstOrDefault yields null and CurrentUri is cleared.
+            if (await _policyClient.HasPermission(Permissions.Month))
+                _navigationFacade.CurrentUri = _navigationFacade.GetNavigationNodes(new NavUri(NavType.Tab, NavScope.Main, "", "")).SelectMany(x => x.Children).FirstOrDefault()?.Uri;
+            else 
+                _navigationFacade.CurrentUri = _navigationFacade.GetNavigationNodes(new NavUri(NavType.Tab, NavScope.Personal, "", "")).SelectMany(x => x.Children).FirstOrDefault()?.Uri;
+
+        }
+    }
+}

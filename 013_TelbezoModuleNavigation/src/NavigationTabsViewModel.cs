@@ -1,0 +1,61 @@
+using Caliburn.Micro;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Telbezo.Infrastructure;
+using Telbezo.Infrastructure.Navigation;
+
+namespace Telbezo.Module.Navigation
+{
+    /// <summary>
+    /// Section tabs for the current navigation scope.
+    /// </summary>
+    public class NavigationTabsViewModel : Screen
+    {
+        private readonly INavigationFacade _navFacade;
+        private readonly ICurrent<NavScope> _currentNavScope;
+        public NavigationTabsViewModel(INavigationFacade navFacade, ICurrent<NavScope> currentNavScope)
+        {
+            _navFacade = navFacade;
+            _currentNavScope = currentNavScope;
+            _navFacade.NavigationNodesChanged += _navFacade_NavigationNodesChanged;
+            _currentNavScope.CurrentChanged3 += CurrentNavScope_CurrentChanged2;
+        }
+        public INavigationFacade NavFacade
+        {
+            get   { return _navFacade; }
+        }
+
+        /// <summary>
+        /// Rebuilt on every read from the current scope.
+        /// </summary>
+        public IEnumerable<INavNode> Tabs
+        {
+            get
+            {
+                var uri = new NavUri(NavType.Tab, _currentNavScope.Current);
+                return _navFacade.GetNavigationNodes(uri).ToList();
+            }
+        }
+
+
+        /// <summary>
+        /// Raised when the node set is rebuilt, so the tabs must be read again.
+        /// </summary>
+        private void _navFacade_NavigationNodesChanged(object? sender, EventArgs e)
+        {
+            NotifyOfPropertyChange(() => Tabs);
+        }
+
+        /// <summary>
+        /// When the scope moves away from the one CurrentUri belongs to, navigation resets to the
+        /// Start tab, so no page from the old scope stays open.
+        /// </summary>
+        private void CurrentNavScope_CurrentChanged2(object? sender, CurrentChanged2EventArgs<NavScope> e)
+        {
+            if(e.ToEntity != _navFacade.CurrentUri?.NavScope)
+                _navFacade.CurrentUri = new NavUri(NavType.Tab, NavScope.Start, "Start", "Start");
+            NotifyOfPropertyChange(() => Tabs);
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System.Threading.Tasks;
+using Telbezo.Common;
+using Telbezo.Infrastructure;
+
+namespace Telbezo.Module.Login.Authentication;
+
+/// <summary>
+/// Creates both bridges at startup so their event subscriptions exist before any login happens.
+/// </summary>
+public class AuthModule : IModule
+{
+    private readonly Func<TokenResolvedToAuthenticationServiceBridge2> _tokenResolvedToAuthenticationServiceBridge2Factory;
+    private readonly Func<AuthenticationSessionControllerBridge> _authenticationSessionControllerBridge;
+
+    public AuthModule(Func<AuthenticationSessionControllerBridge> authenticationSessionControllerBridge,
+        Func<TokenResolvedToAuthenticationServiceBridge2> tokenResolvedToAuthenticationServiceBridge2Factory)
+    {
+        _tokenResolvedToAuthenticationServiceBridge2Factory = tokenResolvedToAuthenticationServiceBridge2Factory;
+        _authenticationSessionControllerBridge = authenticationSessionControllerBridge;
+    }
+
+    public Task InitializeAsync()
+    {
+        // The instances are not kept; they stay alive through the event subscriptions they make.
+        var b1 = _authenticationSessionControllerBridge?.Invoke();
+
+        //we need it instantiated
+        this.Log().Debug($"{b1} created");
+
+        var b2 = _tokenResolvedToAuthenticationServiceBridge2Factory?.Invoke();
+
+        //we need it instantiated
+        this.Log().Debug($"{b2} created");
+
+        return Task.CompletedTask;
+    }
+}

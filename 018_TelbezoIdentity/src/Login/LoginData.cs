@@ -1,0 +1,9 @@
+using Telbezo.Identity.SecondFactor;
+
+namespace Telbezo.Identity.Login;
+public record LoginData(string Username, string Password, string ClientId, ClientInfo ClientInfo = null) {
+    /// <summary>
+    /// Null user name yields empty string; ToLower follows the current culture.
+    /// </summary>
+    public string UserName_Lower => Username?.ToLower() ?? string.Empty;
+}

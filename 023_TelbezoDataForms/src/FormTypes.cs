@@ -1,0 +1,25 @@
+namespace Telbezo.Data.Forms;
+
+/// <summary>
+/// Values are persisted numbers; 2 is not assigned, and existing values should stay fixed.
+/// </summary>
+public enum FormTypes
+{
+    none = 0
+    , Wundbeschreibung = 1
+    , Wundbeschreibungen = 3
+    , PalliativData = 4
+    , Biography = 5
+    , Braden = 6
+    , Psychocheck = 7
+    , PaediatricPalliativData = 8
+    , OncologicalData = 9
+    , NNN = 10
+    , Delegation = 11
+
+    , Notfall = 12
+    , BAss = 13
+
+    , HkpVAssessment = 14
+    , Besd = 15
+}

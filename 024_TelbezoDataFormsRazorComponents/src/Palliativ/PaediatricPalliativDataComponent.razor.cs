@@ -1,0 +1,7 @@
+using Telbezo.Data.Forms.Palliativ;
+
+namespace Telbezo.Data.Forms.RazorComponents.Palliativ;
+
+public partial class PaediatricPalliativDataComponent : TdFormComponentBase<PaediatricPalliativDataViewModel>
+{
+}

@@ -1,0 +1,5 @@
+using Telbezo.Data.Forms.Palliativ;
+
+namespace Telbezo.Data.Forms.RazorComponents.Palliativ;
+
+public partial class PalliativDataComponent : TdFormComponentBase<PalliativDataViewModel>;

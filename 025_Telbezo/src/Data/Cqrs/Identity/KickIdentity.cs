@@ -1,0 +1,7 @@
+using System.Diagnostics;
+using Telbezo.Common;
+
+namespace Telbezo.Data.Cqrs.Identity;
+
+[DebuggerDisplay("{ToString(),nq}")]
+public sealed partial class KickIdentity : ICmd { }

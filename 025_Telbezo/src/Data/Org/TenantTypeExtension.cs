@@ -1,0 +1,23 @@
+using Telbezo.Data.Standards;
+
+namespace Telbezo.Data.Org
+{
+    public static class TenantTypeExtension
+    {
+
+        public static StandardTaskTenantTypes ToStandardTaskTenantType(this TenantType tt)
+        {
+            // Only the four listed tenant kinds get a specific category; any other value,
+            // including ones added later, falls back to All.
+            return tt switch
+            {
+                TenantType.Hkp => StandardTaskTenantTypes.Residence,
+                TenantType.Mkkp => StandardTaskTenantTypes.BirthRegistry,
+                TenantType.Valmetra => StandardTaskTenantTypes.DeathRegistry,
+                TenantType.Ph => StandardTaskTenantTypes.Adoption,
+                _ => StandardTaskTenantTypes.All
+            };
+        }
+
+    }
+}

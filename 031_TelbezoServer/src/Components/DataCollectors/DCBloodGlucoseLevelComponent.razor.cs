@@ -1,0 +1,5 @@
+namespace Telbezo.Server.Components.DataCollectors;
+
+public partial class DCBloodGlucoseLevelComponent : DCIntBaseComponent
+{
+}

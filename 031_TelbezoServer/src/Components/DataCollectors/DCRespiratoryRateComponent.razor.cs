@@ -1,0 +1,6 @@
+namespace Telbezo.Server.Components.DataCollectors
+{
+    public partial class DCRespiratoryRateComponent
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Telbezo.Common;
+
+namespace Telbezo.Server.Components.DataCollectors
+{
+    public partial class DCSpan
+    {
+    }
+}
