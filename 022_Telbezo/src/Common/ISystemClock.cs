@@ -3,6 +3,11 @@ using Telbezo.Data;
 
 namespace Telbezo.Common
 {
+    public interface ISystemClock
+    {
+        DateTime LocalNow { get; }
+    }
+
     public class SystemClock : ISystemClock
     {
         /// <summary>
