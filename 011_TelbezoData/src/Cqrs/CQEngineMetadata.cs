@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Telbezo.Common.CqEngine;
 using Telbezo.Utils;
 
 namespace Telbezo.Data.Cqrs

@@ -4,6 +4,24 @@ using System.Collections.Generic;
 namespace Telbezo.Infrastructure
 {
     /// <summary>
+    /// The untyped view of a current-item holder, for code that handles holders of any type.
+    /// </summary>
+    public interface ICurrent
+    {
+        object Current { get; set; }
+
+        event EventHandler<EventArgs> CurrentChanged2;
+    }
+
+    /// <summary>
+    /// Carries the value the holder changed to.
+    /// </summary>
+    public class CurrentChanged2EventArgs<T>(T toEntity) : EventArgs
+    {
+        public T ToEntity { get; } = toEntity;
+    }
+
+    /// <summary>
     /// Supplies the selectable values for a current-item property and a text describing them.
     /// </summary>
     public interface ICurrentOptions<T>

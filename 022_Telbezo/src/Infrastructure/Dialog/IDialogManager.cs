@@ -33,6 +33,10 @@ namespace Telbezo.Infrastructure.Dialog
         Ok,
         Abbruch,
         Ja,
-        Nein
+        Nein,
+        /// <summary>
+        /// The "no" answer under its other name: same value as Nein.
+        /// </summary>
+        No_Cancel_2 = Nein
     }
 }

@@ -10,6 +10,7 @@ using Telbezo.Common.Session;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Session;
 using Telbezo.Infrastructure.Cache;
+using Telbezo.Utils;
 using ILogger = Microsoft.Extensions.Logging.ILogger;
 
 namespace Telbezo.Module.Data.CmdQueryEngine

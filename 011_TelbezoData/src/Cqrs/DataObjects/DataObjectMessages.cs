@@ -1,0 +1,73 @@
+using Google.Protobuf;
+using Telbezo.Data.DataObject;
+
+namespace Telbezo.Data.Cqrs.DataObjects;
+
+/// <summary>
+/// Builds the filter of a data object query; ids travel as comma-separated Guids.
+/// </summary>
+public class DataObjectQueryPredicateParameterBuilder
+{
+    private readonly DataObjectQueryPredicateParameter _p = new();
+
+    public DataObjectQueryPredicateParameterBuilder SetDataObjectInfo<T>() where T : IDataObject
+    {
+        _p.DoInfo = DataObjectInfo.FromType(typeof(T));
+        return this;
+    }
+
+    public DataObjectQueryPredicateParameterBuilder SetSubjectId(Uid subjectId)
+    {
+        _p.SubjectIds = subjectId.ToGuidString();
+        return this;
+    }
+
+    public DataObjectQueryPredicateParameterBuilder SetId(Uid id) => SetIds([id]);
+
+    public DataObjectQueryPredicateParameterBuilder SetIds(IEnumerable<Uid> ids)
+    {
+        _p.Ids = string.Join(",", ids.Select(x => x.ToGuidString()));
+        return this;
+    }
+
+    public DataObjectQueryPredicateParameterBuilder SetLabels(IEnumerable<string> labels)
+    {
+        _p.Labels.Clear();
+        _p.Labels.AddRange(labels);
+        return this;
+    }
+
+    public DataObjectQueryPredicateParameter Build() => _p.Clone();
+}
+
+public sealed partial class DataObjectQuery : IQuery
+{
+    public DataObjectQuery(DataObjectQueryPredicateParameter where) : this()
+    {
+        Where = where;
+    }
+}
+
+public sealed partial class DataObjectManipulationsTransactionCommand : ICmd
+{
+    public DataObjectManipulationsTransactionCommand(params DataObjectManipulationCommand[] manipulations) : this()
+    {
+        Manipulations.AddRange(manipulations);
+    }
+}
+
+public sealed partial class DataObjectChangeCommand
+{
+    /// <summary>
+    /// A change that stores the data object as it is now, dated now.
+    /// </summary>
+    public static DataObjectManipulationCommand Create(IDataObject data) => new()
+    {
+        Change = new DataObjectChangeCommand
+        {
+            DoInfo = DataObjectInfo.FromType(data.GetType()),
+            EntryAt = new LocalDate(DateTime.Now),
+            Value = data.ToByteString(),
+        },
+    };
+}

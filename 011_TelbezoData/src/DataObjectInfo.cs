@@ -1,0 +1,17 @@
+using System.Reflection;
+
+namespace Telbezo.Data;
+
+public sealed partial class DataObjectInfo
+{
+    /// <summary>
+    /// The DoInfo a data object type declares as public static field or property; null when it
+    /// declares none.
+    /// </summary>
+    public static DataObjectInfo? FromType(Type type)
+    {
+        const BindingFlags flags = BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy;
+        return type?.GetField("DoInfo", flags)?.GetValue(null) as DataObjectInfo
+               ?? type?.GetProperty("DoInfo", flags)?.GetValue(null) as DataObjectInfo;
+    }
+}

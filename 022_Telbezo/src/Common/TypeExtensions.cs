@@ -1,0 +1,11 @@
+namespace Telbezo.Common;
+
+public static class TypeExtensions
+{
+    /// <summary>
+    /// True when the type is the interface itself or implements it; a null type implements
+    /// nothing.
+    /// </summary>
+    public static bool ImplementsInterface(this Type? type, Type interfaceType) =>
+        type != null && (type == interfaceType || type.GetInterfaces().Contains(interfaceType));
+}

@@ -1,0 +1,44 @@
+using Telbezo.Common.Interval;
+using Telbezo.Data;
+
+namespace Telbezo.Tests;
+
+public class IntervalAndLocalDateTests
+{
+    [Fact]
+    public void LocalDate_packs_dates_in_order_and_computes_through_DateTime()
+    {
+        var d = new LocalDate(2024, 2, 28, 23, 30);
+        Assert.Equal(new LocalDate(2024, 2, 29, 23, 30), d.AddDays(1));
+        Assert.Equal(new LocalDate(2024, 2, 29, 0, 15), d.AddMinutes(45));
+        Assert.Equal(new LocalDate(2024, 3, 1), d.AddDays(2).Date);
+        Assert.True(d < d.AddMinutes(1) && d.AddYears(-1) < d);
+        Assert.Equal(TimeSpan.FromDays(2), d.AddDays(2).Subtract(d));
+        Assert.Equal(new LocalDate(2024, 2, 28), d.Date);
+        Assert.Equal(d, LocalDate.Min(d.AddDays(3), d, null!));
+        Assert.Equal(LocalDate.MaxValue, LocalDate.Min());
+        Assert.Throws<ArgumentOutOfRangeException>(() => new LocalDate(2024, 13, 1));
+        Assert.Equal(LocalDate.Today.AddDays(-1), LocalDate.Yesterday);
+    }
+
+    [Fact]
+    public void Interval_texts_yield_their_dates_within_from_and_to()
+    {
+        var from = new LocalDate(2024, 1, 1); // a Monday
+        var every3 = IntervalIncrementorHelper.Create("alle 3 Tage", from, new LocalDate(2024, 1, 10))!;
+        Assert.Equal(IntervalType.DayBased, every3.IntervalType);
+        Assert.True(every3.IsStartDateSpecific);
+        Assert.Equal([1, 4, 7, 10], every3.GetDates().Select(x => x.Day));
+        Assert.Equal(new LocalDate(2024, 1, 7), every3.Next(new LocalDate(2024, 1, 4), from, null));
+
+        var weekly = IntervalIncrementorHelper.Create("wöchentlich Mi, Mo", from, null)!;
+        Assert.Equal("wöchentlich Mo,Mi", weekly.ToString());
+        Assert.Equal([1, 3, 8, 10], weekly.GetDates(from, new LocalDate(2024, 1, 12)).Select(x => x.Day));
+
+        Assert.Empty(IntervalIncrementorHelper.Create("bei Bedarf", from, null)!.GetDates());
+        var group = IntervalIncrementorHelper.Create("wie Gruppe Morgen")!;
+        Assert.Equal(IntervalType.Group, group.IntervalType);
+        Assert.True(IntervalIncrementorHelper.IsLikeGroupInterval(group.ToString()));
+        Assert.Null(IntervalIncrementorHelper.Create("irgendwann"));
+    }
+}
