@@ -4,7 +4,7 @@ using Telbezo.Utils.Web.Authentication;
 
 namespace Microsoft.Extensions.DependencyInjection;
 
-public static class AuthenticationServiceCollectionExtensions
+internal static class AuthenticationServiceCollectionExtensions
 {
     public static AuthenticationBuilder AddJwtBearer(this AuthenticationBuilder builder,
         AuthenticationConfigurationForApi configuration)
