@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Telbezo.Common.UICommands;
 
 namespace Telbezo.Data.Services
 {

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Telbezo.Data.UnitOfWork;
 using Telbezo.Utils;
-using Telbezo.Utils.Exceptions;
 
 namespace Telbezo.Data.Services
 {

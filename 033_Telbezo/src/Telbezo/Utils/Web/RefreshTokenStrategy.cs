@@ -1,8 +1,11 @@
 using Duende.IdentityModel.Client;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Authentication.Cookies;
+using Microsoft.AspNetCore.Authentication.OpenIdConnect;
 using Microsoft.Extensions.Caching.Memory;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Options;
 
 namespace Telbezo.Utils.Web;
 
@@ -19,6 +22,25 @@ public class RefreshTokenStrategy
         _clientIdByRedirect = clientIdByRedirect;
         _cache = cache;
         _logger = logger;
+    }
+
+    /// <summary>
+    /// For programs with one OpenID Connect client: its id and the identity server come from the
+    /// OpenIdConnect options of the request; the secret is looked up by client id.
+    /// </summary>
+    public RefreshTokenStrategy(Func<string, string> secretByClientId, IMemoryCache cache, ILogger<RefreshTokenStrategy> logger)
+        : this(string.Empty, null!, cache, logger)
+    {
+        _secretByClientId = secretByClientId;
+    }
+
+    private Func<string, string>? _secretByClientId;
+
+    private (string idSrv, string clientId, string secret) FromOpenIdConnectOptions(Microsoft.AspNetCore.Http.HttpContext httpContext)
+    {
+        var o = httpContext.RequestServices.GetService<IOptionsMonitor<OpenIdConnectOptions>>()?.Get(OpenIdConnectDefaults.AuthenticationScheme);
+        var clientId = o?.ClientId ?? string.Empty;
+        return ((o?.Authority ?? string.Empty).TrimEnd('/'), clientId, _secretByClientId?.Invoke(clientId) ?? string.Empty);
     }
 
     private string _idSrv;
@@ -87,12 +109,15 @@ public class RefreshTokenStrategy
                     return;
                 }
 
-                var (cliendId, secret) = _clientIdByRedirect(redirectUri);
+                var idSrv = _idSrv;
+                string cliendId, secret;
+                if (_clientIdByRedirect != null) (cliendId, secret) = _clientIdByRedirect(redirectUri);
+                else (idSrv, cliendId, secret) = FromOpenIdConnectOptions(context.HttpContext);
                 _logger.LogDebug("new RefreshTokenRequest for client '{clientid}'", cliendId);
                 var httpClient = new HttpClient();
                 var request = new RefreshTokenRequest
                 {
-                    Address = $"{_idSrv}/connect/token",
+                    Address = $"{idSrv}/connect/token",
                     ClientId = cliendId,
                     ClientSecret = secret,
                     RefreshToken = refreshToken
