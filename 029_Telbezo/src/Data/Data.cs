@@ -368,6 +368,7 @@ public sealed class LocalDate : global::System.IComparable, global::System.IComp
 }
 #endregion
 
+#if FIRST_COMMIT_DESCRIPTOR // repeat: the build generates DataReflection from protos/data/data.proto
 public static class DataReflection {
   #region Descriptor
   /// <summary>File descriptor for Data/data.proto</summary>
@@ -397,5 +398,6 @@ public static class DataReflection {
   }
   #endregion
 }
+#endif
 }
 #endregion
