@@ -40,6 +40,15 @@ public sealed class LocalDate : global::System.IComparable, global::System.IComp
   public static LocalDate MaxDate {
     get { return new LocalDate(2077, 12, 31, 23, 59); }
   }
+  public static LocalDate Today => new(global::System.DateTime.Today);
+  public static LocalDate Yesterday => Today.AddDays(-1);
+  public static LocalDate Tomorrow => Today.AddDays(1);
+  /// <summary>
+  /// MinValue and MaxValue are the same dates as MinDate and MaxDate; Null is a missing date.
+  /// </summary>
+  public static LocalDate MinValue => MinDate;
+  public static LocalDate MaxValue => MaxDate;
+  public static LocalDate Null => null;
   /// <summary>
   /// All arithmetic goes through DateTime and back, so seconds and smaller parts of the result are
   /// dropped. A result outside DateTime's range throws.
@@ -368,6 +377,7 @@ public sealed class LocalDate : global::System.IComparable, global::System.IComp
 }
 #endregion
 
+#if FIRST_COMMIT_DESCRIPTOR // repeat: the build generates DataReflection from protos/data/data.proto
 public static class DataReflection {
   #region Descriptor
   /// <summary>File descriptor for Data/data.proto</summary>
@@ -397,5 +407,6 @@ public static class DataReflection {
   }
   #endregion
 }
+#endif
 }
 #endregion
