@@ -1,0 +1,81 @@
+// Stand-in for AvalonEdit: highlighting definitions. The loader reads an .xshd file's name, colours
+// and rules; the manager registers definitions by name. The TextBox underneath shows plain text.
+using System.Collections.ObjectModel;
+using System.Text.RegularExpressions;
+using System.Xml;
+using System.Xml.Linq;
+
+namespace ICSharpCode.AvalonEdit.Highlighting
+{
+    public interface IHighlightingDefinition
+    {
+        string Name { get; }
+    }
+
+    public interface IHighlightingDefinitionReferenceResolver
+    {
+        IHighlightingDefinition? GetDefinition(string name);
+    }
+
+    public class HighlightingManager : IHighlightingDefinitionReferenceResolver
+    {
+        readonly List<IHighlightingDefinition> _definitions = [];
+        readonly Dictionary<string, IHighlightingDefinition> _byName = [];
+
+        public static HighlightingManager Instance { get; } = new();
+
+        public ReadOnlyCollection<IHighlightingDefinition> HighlightingDefinitions
+        {
+            get { lock (_definitions) return _definitions.ToList().AsReadOnly(); }
+        }
+
+        public void RegisterHighlighting(string name, string[]? extensions, IHighlightingDefinition highlighting)
+        {
+            lock (_definitions)
+            {
+                _definitions.Add(highlighting);
+                if (name != null) _byName[name] = highlighting;
+            }
+        }
+
+        public IHighlightingDefinition? GetDefinition(string name)
+        {
+            lock (_definitions) return _byName.GetValueOrDefault(name);
+        }
+    }
+}
+
+namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
+{
+    public sealed class XshdHighlightingDefinition : IHighlightingDefinition
+    {
+        internal XshdHighlightingDefinition(string name, IReadOnlyDictionary<string, XElement> colors, IReadOnlyList<(string? Color, Regex Pattern)> rules)
+        {
+            Name = name;
+            Colors = colors;
+            Rules = rules;
+        }
+
+        public string Name { get; }
+        public IReadOnlyDictionary<string, XElement> Colors { get; }
+        public IReadOnlyList<(string? Color, Regex Pattern)> Rules { get; }
+    }
+
+    public static class HighlightingLoader
+    {
+        const string Namespace = "http://icsharpcode.net/sharpdevelop/syntaxdefinition/2008";
+
+        public static IHighlightingDefinition Load(XmlReader reader, IHighlightingDefinitionReferenceResolver? resolver)
+        {
+            var root = XDocument.Load(reader).Root;
+            if (root?.Name != XName.Get("SyntaxDefinition", Namespace))
+                throw new XmlException("Not an .xshd syntax definition.");
+            var colors = root.Elements(XName.Get("Color", Namespace))
+                .ToDictionary(c => (string)c.Attribute("name")!, c => c);
+            var rules = root.Descendants(XName.Get("Rule", Namespace))
+                .Select(r => ((string?)r.Attribute("color"), new Regex(r.Value.Trim(), RegexOptions.Multiline)))
+                .ToList();
+            return new XshdHighlightingDefinition((string?)root.Attribute("name") ?? string.Empty, colors, rules);
+        }
+    }
+}

@@ -1,0 +1,180 @@
+// Stand-in for Squirrel (Clowd.Squirrel): no update source is reached. CheckForUpdate reports no
+// release to apply, the installed version is the running program's, and RestartApp starts the
+// program anew. SquirrelAwareApp.HandleEvents runs the callback for a --squirrel-* argument.
+using System.Diagnostics;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Reflection;
+
+namespace Squirrel
+{
+    public sealed class SemanticVersion : IComparable<SemanticVersion>, IEquatable<SemanticVersion>
+    {
+        readonly Version _version;
+
+        public SemanticVersion(Version version)
+        {
+            _version = new Version(version.Major, version.Minor, Math.Max(version.Build, 0));
+        }
+
+        public SemanticVersion(string version) : this(Version.Parse(version.Split('-', '+')[0])) { }
+
+        public static bool TryParse(string? text, out SemanticVersion version)
+        {
+            version = null!;
+            if (string.IsNullOrWhiteSpace(text) || !Version.TryParse(text.Trim().Split('-', '+')[0], out var parsed)) return false;
+            version = new SemanticVersion(parsed);
+            return true;
+        }
+
+        public Version Version => _version;
+
+        public int CompareTo(SemanticVersion? other) => other is null ? 1 : _version.CompareTo(other._version);
+        public bool Equals(SemanticVersion? other) => other is not null && _version.Equals(other._version);
+        public override bool Equals(object? obj) => Equals(obj as SemanticVersion);
+        public override int GetHashCode() => _version.GetHashCode();
+        public override string ToString() => _version.ToString(3);
+
+        public static bool operator ==(SemanticVersion? a, SemanticVersion? b) => a is null ? b is null : a.Equals(b);
+        public static bool operator !=(SemanticVersion? a, SemanticVersion? b) => !(a == b);
+        public static bool operator <(SemanticVersion? a, SemanticVersion? b) => Comparer<SemanticVersion?>.Default.Compare(a, b) < 0;
+        public static bool operator >(SemanticVersion? a, SemanticVersion? b) => Comparer<SemanticVersion?>.Default.Compare(a, b) > 0;
+        public static bool operator <=(SemanticVersion? a, SemanticVersion? b) => !(a > b);
+        public static bool operator >=(SemanticVersion? a, SemanticVersion? b) => !(a < b);
+    }
+
+    public class ReleaseEntry(string filename, SemanticVersion version)
+    {
+        public string Filename { get; } = filename;
+        public SemanticVersion Version { get; } = version;
+    }
+
+    public class UpdateInfo(ReleaseEntry? currentlyInstalledVersion, List<ReleaseEntry> releasesToApply)
+    {
+        public ReleaseEntry? CurrentlyInstalledVersion { get; } = currentlyInstalledVersion;
+        public List<ReleaseEntry> ReleasesToApply { get; } = releasesToApply;
+    }
+
+    public enum UpdaterIntention { Install, Update }
+
+    [Flags]
+    public enum ShortcutLocation { None = 0, StartMenu = 1, Desktop = 2, Startup = 4, AppRoot = 8, StartMenuRoot = 16 }
+
+    public interface IAppTools
+    {
+        void CreateShortcutForThisExe(ShortcutLocation location = ShortcutLocation.StartMenu | ShortcutLocation.Desktop);
+        void RemoveShortcutForThisExe(ShortcutLocation location = ShortcutLocation.StartMenu | ShortcutLocation.Desktop);
+    }
+
+    public sealed class UpdateManager : IDisposable
+    {
+        public UpdateManager(string urlOrPath, string? applicationIdOverride = null)
+        {
+            UpdateUrlOrPath = urlOrPath;
+            ApplicationName = applicationIdOverride ?? Assembly.GetEntryAssembly()?.GetName().Name ?? string.Empty;
+        }
+
+        public string UpdateUrlOrPath { get; }
+        public string ApplicationName { get; }
+
+        /// <summary>The running program's version (the stand-in installs nothing else).</summary>
+        public SemanticVersion CurrentlyInstalledVersion(string? executable = null) =>
+            new((Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).GetName().Version ?? new Version(0, 0, 0));
+
+        public Task<UpdateInfo> CheckForUpdate(bool ignoreDeltaUpdates = false, Action<int>? progress = null, UpdaterIntention intention = UpdaterIntention.Update)
+        {
+            progress?.Invoke(100);
+            var current = new ReleaseEntry(ApplicationName, CurrentlyInstalledVersion());
+            return Task.FromResult(new UpdateInfo(current, []));
+        }
+
+        /// <summary>Nothing to apply: returns null, the release that would have been installed.</summary>
+        public Task<ReleaseEntry?> UpdateApp(Action<int>? progress = null)
+        {
+            progress?.Invoke(100);
+            return Task.FromResult<ReleaseEntry?>(null);
+        }
+
+        public Task FullInstall(bool silentInstall = false, Action<int>? progress = null)
+        {
+            progress?.Invoke(100);
+            return Task.CompletedTask;
+        }
+
+        public static void RestartApp(string? exeToStart = null, string? arguments = null)
+        {
+            var exe = exeToStart ?? Environment.ProcessPath;
+            if (exe != null) Process.Start(new ProcessStartInfo(exe, arguments ?? string.Empty) { UseShellExecute = true });
+            Environment.Exit(0);
+        }
+
+        public void Dispose() { }
+    }
+
+    public static class SquirrelAwareApp
+    {
+        /// <summary>
+        /// Calls the callback for "--squirrel-install/updated/obsolete/uninstall VERSION" and then
+        /// ends the program, as Squirrel does; "--squirrel-firstrun" and plain runs go on to onEveryRun.
+        /// </summary>
+        public static void HandleEvents(
+            Action<SemanticVersion, IAppTools>? onInitialInstall = null,
+            Action<SemanticVersion, IAppTools>? onAppUpdate = null,
+            Action<SemanticVersion, IAppTools>? onAppObsoleted = null,
+            Action<SemanticVersion, IAppTools>? onAppUninstall = null,
+            Action<SemanticVersion, IAppTools, bool>? onEveryRun = null,
+            string[]? arguments = null)
+        {
+            var args = arguments ?? Environment.GetCommandLineArgs().Skip(1).ToArray();
+            var tools = new AppTools();
+            if (args.Length >= 2 && SemanticVersion.TryParse(args[1], out var version))
+            {
+                var handler = args[0] switch
+                {
+                    "--squirrel-install" => onInitialInstall,
+                    "--squirrel-updated" => onAppUpdate,
+                    "--squirrel-obsolete" => onAppObsoleted,
+                    "--squirrel-uninstall" => onAppUninstall,
+                    _ => null,
+                };
+                if (handler != null)
+                {
+                    handler(version, tools);
+                    Environment.Exit(0);
+                }
+            }
+            var current = new UpdateManager(string.Empty).CurrentlyInstalledVersion();
+            onEveryRun?.Invoke(current, tools, args.Contains("--squirrel-firstrun"));
+        }
+
+        /// <summary>Shortcuts belong to the Squirrel installer, which is not here: they are left as they are.</summary>
+        sealed class AppTools : IAppTools
+        {
+            public void CreateShortcutForThisExe(ShortcutLocation location) { }
+            public void RemoveShortcutForThisExe(ShortcutLocation location) { }
+        }
+    }
+}
+
+namespace Squirrel.Sources
+{
+    public interface IFileDownloader
+    {
+        Task<string> DownloadString(string url, string? authorization = null, string? accept = null);
+    }
+
+    public class HttpClientFileDownloader : IFileDownloader
+    {
+        static readonly HttpClient Client = new();
+
+        public async Task<string> DownloadString(string url, string? authorization = null, string? accept = null)
+        {
+            using var request = new HttpRequestMessage(HttpMethod.Get, url);
+            if (authorization != null) request.Headers.Authorization = AuthenticationHeaderValue.Parse(authorization);
+            if (accept != null) request.Headers.Accept.ParseAdd(accept);
+            using var response = await Client.SendAsync(request);
+            response.EnsureSuccessStatusCode();
+            return await response.Content.ReadAsStringAsync();
+        }
+    }
+}
