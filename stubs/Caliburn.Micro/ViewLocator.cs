@@ -79,12 +79,9 @@ public static class ViewLocator
 
     public static Type? LocateTypeForModelType(Type modelType, DependencyObject? displayLocation, object? context)
     {
-        for (var type = modelType; type != null && type != typeof(object); type = type.BaseType)
-        {
-            var viewType = AssemblySource.FindTypeByNames(TransformName(type.FullName!, context)
-                .Where(n => n != type.FullName));
-            if (viewType != null && typeof(UIElement).IsAssignableFrom(viewType)) return viewType;
-        }
+        foreach (var name in TransformName(modelType.FullName!, context))
+            if (name != modelType.FullName && AssemblySource.FindTypeByNames([name]) is { } viewType && typeof(UIElement).IsAssignableFrom(viewType))
+                return viewType;
         return null;
     }
 

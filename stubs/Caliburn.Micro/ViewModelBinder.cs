@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
-using System.Windows.Media;
 
 namespace Caliburn.Micro;
 
@@ -28,26 +27,22 @@ public static class ViewModelBinder
         if (viewModel is IViewAware viewAware) viewAware.AttachView(view, context);
     }
 
-    /// <summary>Named elements of this view, not descending into nested views or item templates.</summary>
+    /// <summary>Named elements of this view (logical tree), not descending into nested views or bound item lists.</summary>
     static IEnumerable<FrameworkElement> NamedElements(FrameworkElement root)
     {
-        var queue = new Queue<DependencyObject>();
-        var seen = new HashSet<DependencyObject>();
+        var queue = new Queue<object>();
         queue.Enqueue(root);
         while (queue.Count > 0)
         {
-            var current = queue.Dequeue();
-            if (!seen.Add(current)) continue;
+            if (queue.Dequeue() is not DependencyObject current) continue;
             if (current is FrameworkElement fe && !ReferenceEquals(fe, root))
             {
                 if (!string.IsNullOrEmpty(fe.Name)) yield return fe;
                 if (fe is UserControl || fe is Window || View.GetModel(fe) != null) continue;
+                if (fe is ItemsControl { ItemsSource: not null }) continue;
             }
-            foreach (var child in LogicalTreeHelper.GetChildren(current).OfType<DependencyObject>())
+            foreach (var child in LogicalTreeHelper.GetChildren(current))
                 queue.Enqueue(child);
-            if (current is Visual or System.Windows.Media.Media3D.Visual3D)
-                for (var i = 0; i < VisualTreeHelper.GetChildrenCount(current); i++)
-                    queue.Enqueue(VisualTreeHelper.GetChild(current, i));
         }
     }
 

@@ -79,11 +79,14 @@ public class WindowManager : IWindowManager
         window.Closing += async (_, e) =>
         {
             if (closingFromModel || guardChecked || model is not IGuardClose guard) return;
+            var dialogResult = window.DialogResult;
             e.Cancel = true;
             if (await guard.CanCloseAsync(CancellationToken.None))
             {
                 guardChecked = true;
-                window.Close();
+                // A dialog closed with a result (TryCloseAsync(true)) keeps it.
+                if (dialogResult != null) window.DialogResult = dialogResult;
+                else window.Close();
             }
         };
 
