@@ -3,7 +3,6 @@ namespace Telbezo.Data.Cqrs;
 using System.Threading.Tasks;
 using Telbezo.Common;
 
-[System.Diagnostics.DebuggerDisplay("{ToString(),nq}")]
 public sealed partial class CommandResult : ICmdResult
 {
     /// <summary>

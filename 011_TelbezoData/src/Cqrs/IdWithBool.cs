@@ -2,7 +2,6 @@ namespace Telbezo.Data.Cqrs;
 
 using Google.Protobuf;
 
-[System.Diagnostics.DebuggerDisplay("{ToString(),nq}")]
 public sealed partial class IdWithBool : IIdWithValue<bool>
 {
     public IdWithBool(Uid id, bool value)

@@ -9,7 +9,6 @@ using System.Diagnostics;
 using System.Text.RegularExpressions;
 using System.Web;
 
-[DebuggerDisplay("{ToString(),nq}")]
 public sealed partial class Address : IDataObject, IWithClean, IWithInformationProviderData
 {
     string[] IWithInformationProviderData.InformationProviderNames => ["address"];

@@ -6,7 +6,6 @@ using Telbezo.Data.Poco;
 
 namespace Telbezo.Data.Adm;
 
-[System.Diagnostics.DebuggerDisplayAttribute("{ToString(),nq}")]
 public sealed partial class Personenstammblatt : IDataObject
 {
     public static DataObjectInfo DoInfo = DataObjectInfo.Create(DataObjectType.Table,"F=HKPVPersonenstammblatt");

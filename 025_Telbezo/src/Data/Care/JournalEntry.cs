@@ -11,7 +11,6 @@ using Telbezo.Utils;
 
 namespace Telbezo.Data.Care;
 
-[DebuggerDisplay("{ToString(),nq}")]
 public sealed partial class JournalEntry : DataObject.IDataObject, IWithExternalReferences, IWithDate, IWithDataEntries, IWithOwnerId {
     public const int NoteLengthTreshold = 50;
 

@@ -14,7 +14,6 @@ using Telbezo.Data.ValueObjects;
 
 namespace Telbezo.Data.Fensavio
 {
-    [DebuggerDisplay("{ToString(),nq}")]
     public sealed partial class SettingsLeistungFrom : IDataObject, IDataObjectIsEmpty, IWithClean
     {
         
@@ -44,7 +43,6 @@ namespace Telbezo.Data.Fensavio
         public static DataObjectInfo DoInfo = DataObjectInfo.Create(DataObjectType.Settings, "FensavioConnectViewModel_Leistung_From");
     }
 
-    [DebuggerDisplay("{ToString(),nq}")]
     public sealed partial class SettingsLeistungFrom40 : IDataObject, IDataObjectIsEmpty, IWithClean
     {
 

@@ -2,7 +2,6 @@ using System.Linq;
 
 namespace Telbezo.Data.Kpv;
 
-[System.Diagnostics.DebuggerDisplay("{ToString(),nq}")]
 public sealed partial class Contributions : Telbezo.Data.DataObject.IDataObject, Telbezo.Data.DataObject.Withs.IWithPeriod
 {
     public static class Constants

@@ -4,7 +4,6 @@ using Telbezo.Data.DataObject.Withs;
 
 namespace Telbezo.Data.Org
 {
-    [System.Diagnostics.DebuggerDisplay("{ToString(),nq}")]
     public sealed partial class GroupsEntry : global::Google.Protobuf.IMessage<GroupsEntry>
     {
 
@@ -12,7 +11,6 @@ namespace Telbezo.Data.Org
 
     }
 
-    [System.Diagnostics.DebuggerDisplay("{ToString(),nq}")]
     public sealed partial class Identification : IDataObject, IWithIndexes, IWithClean
     {
         public static DataObjectInfo DoInfo = DataObjectInfo.Create(DataObjectType.Identification, null);

@@ -5,7 +5,6 @@ using Telbezo.Common.Enums;
 
 namespace Telbezo.Data.Cqrs.Identity;
 
-[DebuggerDisplay("{ToString(),nq}")]
 public sealed partial class GetClaimsQuery : IQueryMany<TextTuple>
 {
     public GetClaimsQuery(string subject, string[] claimTypes)

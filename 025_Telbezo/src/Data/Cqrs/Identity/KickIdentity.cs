@@ -3,5 +3,4 @@ using Telbezo.Common;
 
 namespace Telbezo.Data.Cqrs.Identity;
 
-[DebuggerDisplay("{ToString(),nq}")]
 public sealed partial class KickIdentity : ICmd { }

@@ -3,7 +3,6 @@ using Telbezo.Common;
 
 namespace Telbezo.Data.Cqrs.Identity;
 
-[DebuggerDisplay("{ToString(),nq}")]
 public sealed partial class SetPasswordCommand : ICmd
 {
     public SetPasswordCommand(string subject, string password)

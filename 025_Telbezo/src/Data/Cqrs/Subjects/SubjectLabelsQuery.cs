@@ -3,7 +3,6 @@ using Telbezo.Data.InformationProvider;
 
 namespace Telbezo.Data.Cqrs.Subjects;
 
-[DebuggerDisplay("{ToString(),nq}")]
 public sealed partial class SubjectLabelsQuery : IInfoQuery<string>
 {
     string IInfoQuery.Name => "labels";
