@@ -41,7 +41,7 @@ namespace Telbezo.Data.Forms.Anamneses
 
         [DebuggerNonUserCode]
         [GeneratedCode("protoc", null)]
-        public static MessageDescriptor Descriptor => AnamnesesReflection.Descriptor.MessageTypes[4];
+        public static MessageDescriptor Descriptor => AnamnesesReflection.Descriptor.MessageTypes[2];
 
         [DebuggerNonUserCode]
         [GeneratedCode("protoc", null)]

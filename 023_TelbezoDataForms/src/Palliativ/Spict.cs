@@ -55,7 +55,7 @@ namespace Telbezo.Data.Forms.Palliativ
         public static pbr::MessageDescriptor Descriptor {
             // The index is this message's position among the message types declared in the proto
             // file. It shifts if messages are reordered there.
-            get { return global::Telbezo.Data.Forms.Palliativ.PalliativReflection.Descriptor.MessageTypes[2]; }
+            get { return global::Telbezo.Data.Forms.Palliativ.PalliativReflection.Descriptor.MessageTypes[1]; }
         }
 
         [global::System.Diagnostics.DebuggerNonUserCode]

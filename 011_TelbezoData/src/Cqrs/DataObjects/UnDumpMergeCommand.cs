@@ -22,7 +22,7 @@ namespace Telbezo.Data.Cqrs.DataObjects {
     public static pbr::MessageDescriptor Descriptor {
       // Index 19 is this message's position among the messages in its schema file, so reordering
       // messages in the schema shifts it.
-      get { return global::Telbezo.Data.DataobjectsReflection.Descriptor.MessageTypes[19]; }
+      get { return global::Telbezo.Data.Cqrs.DataObjects.DataobjectsReflection.Descriptor.MessageTypes[19]; }
     }
 
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]

@@ -43,7 +43,7 @@ namespace Telbezo.Data.Cqrs.Flags
 
         [DebuggerNonUserCode]
         [GeneratedCode("protoc", null)]
-        public static MessageDescriptor Descriptor => FlagsReflection.Descriptor.MessageTypes[12];
+        public static MessageDescriptor Descriptor => FlagsReflection.Descriptor.MessageTypes[6];
 
         [DebuggerNonUserCode]
         [GeneratedCode("protoc", null)]

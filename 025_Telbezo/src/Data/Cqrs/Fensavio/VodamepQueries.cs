@@ -25,7 +25,7 @@ namespace Telbezo.Data.Cqrs.Fensavio {
     public static pb::MessageParser<GetVodamepSummaryDescriptionsQuery> Parser { get { return _parser; } }
 
     [sd::DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null), global::System.Diagnostics.CodeAnalysis.SuppressMessage("CodeQuality", "IDE0079:Remove unnecessary suppression", Justification = "protoc version")]
-    public static gcd::MessageDescriptor Descriptor => global::Telbezo.Data.Cqrs.Fensavio.FensavioReflection.Descriptor.MessageTypes[6];
+    public static gcd::MessageDescriptor Descriptor => global::Telbezo.Data.Cqrs.Fensavio.FensavioReflection.Descriptor.MessageTypes[5];
     [sd::DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null), global::System.Diagnostics.CodeAnalysis.SuppressMessage("CodeQuality", "IDE0079:Remove unnecessary suppression", Justification = "protoc version")]
     gcd::MessageDescriptor pb::IMessage.Descriptor => Descriptor;
 
@@ -188,7 +188,7 @@ namespace Telbezo.Data.Cqrs.Fensavio {
     public static pb::MessageParser<GetVodamepSummaryQuery> Parser { get { return _parser; } }
 
     [sd::DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null), global::System.Diagnostics.CodeAnalysis.SuppressMessage("CodeQuality", "IDE0079:Remove unnecessary suppression", Justification = "protoc version")]
-    public static gcd::MessageDescriptor Descriptor => global::Telbezo.Data.Cqrs.Fensavio.FensavioReflection.Descriptor.MessageTypes[7];
+    public static gcd::MessageDescriptor Descriptor => global::Telbezo.Data.Cqrs.Fensavio.FensavioReflection.Descriptor.MessageTypes[6];
     [sd::DebuggerNonUserCodeAttribute, global::System.CodeDom.Compiler.GeneratedCode("protoc", null), global::System.Diagnostics.CodeAnalysis.SuppressMessage("CodeQuality", "IDE0079:Remove unnecessary suppression", Justification = "protoc version")]
     gcd::MessageDescriptor pb::IMessage.Descriptor => Descriptor;
 

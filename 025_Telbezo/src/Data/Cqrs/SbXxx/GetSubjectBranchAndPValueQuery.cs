@@ -37,7 +37,7 @@ public sealed class GetSubjectBranchAndPValueQuery : IQuery<IdWithNumber>,
     /// <summary>
     /// The index must match this message's position in the proto file descriptor.
     /// </summary>
-    public static MessageDescriptor Descriptor => SbxxxReflection.Descriptor.MessageTypes[9];
+    public static MessageDescriptor Descriptor => SbxxxReflection.Descriptor.MessageTypes[6];
 
     MessageDescriptor IMessage.Descriptor => Descriptor;
 

@@ -33,7 +33,7 @@ public sealed class GetTenantQuery : IQuery<IdWithText>,
     /// <summary>
     /// The index must match this message's position in the proto file descriptor.
     /// </summary>
-    public static MessageDescriptor Descriptor => SbxxxReflection.Descriptor.MessageTypes[8];
+    public static MessageDescriptor Descriptor => SbxxxReflection.Descriptor.MessageTypes[5];
 
     MessageDescriptor IMessage.Descriptor => Descriptor;
 

@@ -32,7 +32,7 @@ public sealed class GetSubjectIdsByLabelsQuery
     => _parser;
 
   /// <summary>
-  /// Index 4 ties this class to the fifth message in its descriptor file; reordering messages in
+  /// Index 3 ties this class to the fourth message in its descriptor file; reordering messages in
   /// the schema without regenerating breaks reflection and JSON formatting.
   /// </summary>
   [global::System.Diagnostics.DebuggerNonUserCode]
@@ -41,7 +41,7 @@ public sealed class GetSubjectIdsByLabelsQuery
     Justification = "Generated code")]
   [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
   public static MessageDescriptor Descriptor
-    => global::Telbezo.Data.Cqrs.SubjectsQuery.SubjectsqueryReflection.Descriptor.MessageTypes[4];
+    => global::Telbezo.Data.Cqrs.SubjectsQuery.SubjectsqueryReflection.Descriptor.MessageTypes[3];
 
   [global::System.Diagnostics.DebuggerNonUserCode]
   [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Style",
