@@ -6,12 +6,14 @@ namespace Telbezo.Identity.IdSrv.Wellatia;
 
 internal class CachedProfileService : IProfileService
 {
-    private readonly Func<ProfileService> profileServiceFactory;
+    private readonly string name;
+    private readonly Func<IProfileService> profileServiceFactory;
     private readonly IMemoryCache cache;
     private readonly AsyncLock _lock = new();
 
-    public CachedProfileService(Func<ProfileService> profileServiceFactory, IMemoryCache cache)
+    public CachedProfileService(string name, Func<IProfileService> profileServiceFactory, IMemoryCache cache)
     {
+        this.name = name;
         this.profileServiceFactory = profileServiceFactory;
         this.cache = cache;
     }
@@ -21,7 +23,7 @@ internal class CachedProfileService : IProfileService
         var sub = claims.Where(x => x.Type == "sub").Select(x => x.Value).FirstOrDefault();
         if (string.IsNullOrEmpty(sub))
             return [];
-        var cacheKey = "ps" + sub;
+        var cacheKey = "ps" + name + sub;
 
         if (cache.TryGetValue(cacheKey, out Claim[]? result))
             return result ?? [];
