@@ -1,6 +1,7 @@
 using Telbezo.Identity.Db;
 using Telbezo.Identity.IdSrv.Components;
 using Telbezo.Identity.IdSrv.Services;
+using Telbezo.Identity.Services;
 using Telbezo.Identity.IdSrv.Wellatia;
 using OpenIddict.Abstractions;
 using OpenIddict.Client;
@@ -84,6 +85,8 @@ public class Program : ProgramBase
         app.MapRazorComponents<App>();
         app.UseMiddleware<RestartOnIdleMiddleware>();
         app.MapControllers();
+        app.MapGrpcService<IdMngServiceImpl>();
+        app.MapGrpcService<Telbezo.Identity.IdMng.Api.Services.UserService>();
     }
 
     public override void ConfigureServices(IServiceCollection services, IConfiguration configuration)
@@ -417,6 +420,11 @@ public class Program : ProgramBase
         services.AddKeyedTransient<Func<IProfileService>>("bravizo", (sp, key) => () => sp.GetRequiredKeyedService<IProfileService>(key));
 
         services.AddTransient<TenantsOfUserProvider>();
+        services.AddTransient<UserStore>();
+        services.AddTransient<Controllers.Connect.TdTokenIdentityProvider>();
+        services.AddSingleton<TenantFromConfigProvider>();
+        services.AddSingleton<ConnectionStringProvider45>();
+        services.AddGrpc();
     }
 
     /// <summary>

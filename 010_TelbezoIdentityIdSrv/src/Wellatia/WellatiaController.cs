@@ -2,6 +2,7 @@ using System.Text;
 using System.Text.Json;
 using Fido2NetLib;
 using Microsoft.AspNetCore.Http.Extensions;
+using Microsoft.AspNetCore.Antiforgery;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.WebUtilities;
 using Telbezo.Identity.IdSrv.Controllers.Connect;

@@ -12,8 +12,8 @@ using Telbezo.Identity.Db.Changelog;
 using Telbezo.Identity.Interfaces;
 using Telbezo.Identity.Models;
 using Telbezo.Identity.Validators;
-using Telbezo.Lib;
 using Fido2Device = Telbezo.Identity.Db.Fido2Device;
+using User = Telbezo.Identity.Db.User;
 
 namespace Telbezo.Identity.Services;
 

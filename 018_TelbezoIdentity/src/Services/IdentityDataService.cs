@@ -1,5 +1,4 @@
 using FluentValidation.Results;
-using Google.Authenticator;
 using Google.Protobuf.WellKnownTypes;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;

@@ -7,11 +7,11 @@ using Grpc.Core;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Caching.Memory;
 using Telbezo.Identity.IdMng.Models.Protos;
-using Telbezo.Identity.Model;
+using Telbezo.Identity.Db;
 using Protos = Telbezo.Identity.IdMng.Models.Protos;
-using Role = Telbezo.Identity.Model.Role;
+using Role = Telbezo.Identity.Db.Role;
 using Tenant = Telbezo.Identity.IdMng.Models.Protos.Tenant;
-using User = Telbezo.Identity.Model.User;
+using User = Telbezo.Identity.Db.User;
 
 namespace Telbezo.Identity.IdMng.Api.Services;
 
