@@ -354,7 +354,7 @@ public class Program : ProgramBase
         {
             options.UseSqlServer(configuration.GetConnectionString("td13identity"));
         }, contextLifetime: ServiceLifetime.Scoped, optionsLifetime: ServiceLifetime.Scoped);
-        services.AddTransient(sp => () => sp.GetRequiredService<TdIdentityDbContext>());
+        services.AddTransient<Func<TdIdentityDbContext>>(sp => () => sp.GetRequiredService<TdIdentityDbContext>());
         // Stays null when Hosting:Domain is missing or not an absolute URI. Fido2 then gets
         // neither domain nor origin from it.
         var domainUri = (Uri.TryCreate(domain, UriKind.Absolute, out var domainUri2) ? domainUri2 : null);
@@ -409,9 +409,9 @@ public class Program : ProgramBase
 
 
         services.AddTransient<Td13ProfileService>();
-        services.AddTransient(sp => () => sp.GetRequiredService<Td13ProfileService>());
+        services.AddTransient<Func<Td13ProfileService>>(sp => () => sp.GetRequiredService<Td13ProfileService>());
         services.AddTransient<Td45ProfileService>();
-        services.AddTransient(sp => () => sp.GetRequiredService<Td45ProfileService>());
+        services.AddTransient<Func<Td45ProfileService>>(sp => () => sp.GetRequiredService<Td45ProfileService>());
         // Each tenant key wraps its profile service in CachedProfileService, using the key as the
         // cache name. The Func registrations let consumers resolve the service late.
         services.AddKeyedTransient<IProfileService>("wellatia", (sp, key) => new CachedProfileService($"{key}", sp.GetRequiredService<Func<Td13ProfileService>>(), sp.GetRequiredService<Microsoft.Extensions.Caching.Memory.IMemoryCache>()));

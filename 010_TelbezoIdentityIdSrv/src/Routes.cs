@@ -11,7 +11,7 @@ public class Routes : ComponentBase
     {
         builder.OpenComponent<Router>(0);
         builder.AddComponentParameter(1, nameof(Router.AppAssembly), typeof(Program).Assembly);
-        builder.AddComponentParameter(2, nameof(Router.Found), (RenderFragment<RouteData>)(routeData => b =>
+        builder.AddComponentParameter(2, nameof(Router.Found), (RenderFragment<Microsoft.AspNetCore.Components.RouteData>)(routeData => b =>
         {
             b.OpenComponent<RouteView>(0);
             b.AddComponentParameter(1, nameof(RouteView.RouteData), routeData);

@@ -38,7 +38,7 @@ namespace Telbezo.Identity.IdSrv.Metadata
                 await GetBLOBAsync();
             }
             // A missing, non-GUID or unknown AAGUID gives null.
-            if (!String.IsNullOrEmpty(entry.AaGuid) && Guid.TryParse(entry.AaGuid, out var guid) && _entries.ContainsKey(guid)) return _entries[guid].MetadataStatement;
+            if (entry.AaGuid is Guid guid && _entries.ContainsKey(guid)) return _entries[guid].MetadataStatement;
 
             return null;
         }
@@ -76,7 +76,7 @@ namespace Telbezo.Identity.IdSrv.Metadata
 
                     // A bad AAGUID or a duplicate throws; the catch below stops the loop and keeps
                     // the entries added so far.
-                    entries.Add(Guid.Parse(entry.AaGuid), entry);
+                    entries.Add(entry.AaGuid!.Value, entry);
                 }
             }
             catch (Exception e)

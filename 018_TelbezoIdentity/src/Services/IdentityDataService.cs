@@ -9,6 +9,7 @@ using Telbezo.Identity.Db.Changelog;
 using Telbezo.Identity.Interfaces;
 using Telbezo.Identity.Models;
 using Telbezo.Identity.Validators;
+using Fido2Device = Telbezo.Identity.Db.Fido2Device;
 
 namespace Telbezo.Identity.Services;
 
@@ -52,9 +53,9 @@ public class IdentityDataService : DataServiceBase, IIdentityDataService
         if (string.IsNullOrEmpty(tenant) == false)
             dbQuery = dbQuery.Where(x => x.Tenants.Any(t => t.Tenant.Name_Lower == tenant.ToLower()));
         int total = await dbQuery.CountAsync();
-        var result = await dbQuery.OrderBy(x => x.Id).Skip((int)request.Page * (int)request.Limit).Take((int)request.Limit).ToListAsync();
+        var result = await dbQuery.OrderBy(x => x.Id).Skip(request.Start).Take(request.Count).ToListAsync();
 
-        UsersReply reply = new() { Success = true, Total = total };
+        UsersReply reply = new() { Success = true, TotalCount = total };
         reply.Users.AddRange(DbUsersToProtobufUsers(result));
         return reply;
     }

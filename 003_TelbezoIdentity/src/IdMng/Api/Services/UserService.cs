@@ -745,15 +745,15 @@ public class UserService : Users.UsersBase
         var u2fTokens = user.U2FDevices.Select(x => new Token()
         {
             Id = x.Id,
-            Created = Timestamp.FromDateTime(x.Created.ToUniversalTime()),
-            Last = Timestamp.FromDateTime(x.Date?.ToUniversalTime() ?? DateTime.SpecifyKind(DateTime.MinValue, DateTimeKind.Utc)),
+            Created = Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(x.Created.ToUniversalTime()),
+            Last = Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(x.Date?.ToUniversalTime() ?? DateTime.SpecifyKind(DateTime.MinValue, DateTimeKind.Utc)),
             Type = TokenType.U2F
         }).ToList();
         var fido2Tokens = user.Fido2Devices.Select(x => new Token()
         {
             Id = x.Id,
-            Created = Timestamp.FromDateTime(x.Created.ToUniversalTime()),
-            Last = Timestamp.FromDateTime(x.Last.ToUniversalTime()),
+            Created = Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(x.Created.ToUniversalTime()),
+            Last = Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(x.Last.ToUniversalTime()),
             Type = TokenType.Fido2
         }).ToList();
 
@@ -864,7 +864,7 @@ public class UserService : Users.UsersBase
         else
         {
             // add new tenant
-            var tenant = new Telbezo.Identity.Model.Tenant()
+            var tenant = new Telbezo.Identity.Db.Tenant()
             {
                 Name = request.Name
             };
