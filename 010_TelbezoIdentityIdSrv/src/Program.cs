@@ -170,11 +170,14 @@ public class Program : ProgramBase
         services.AddRazorComponents();
         services.Configure<ForwardedHeadersOptions>(options => { options.ForwardedHeaders = ForwardedHeaders.All; });
 
-        services.AddAuthentication(options =>
+        // Telbezo.Common's AddAuthentication(services, options) has the framework's signature, so
+        // the options are configured apart and the framework's AddAuthentication() is called.
+        services.Configure<Microsoft.AspNetCore.Authentication.AuthenticationOptions>(options =>
                 {
                     options.DefaultScheme = "SmartScheme"; // Fallback, entscheidet unten
                     options.DefaultChallengeScheme = "SmartScheme";
-                })
+                });
+        services.AddAuthentication()
                 .AddPolicyScheme("SmartScheme", "Cookie or Bearer", options =>
                 {
                     // Requests with a "Bearer " Authorization header, in any case, are validated
