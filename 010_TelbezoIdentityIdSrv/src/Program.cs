@@ -16,6 +16,7 @@ using Microsoft.AspNetCore.HttpOverrides;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.FluentUI.AspNetCore.Components;
 using Serilog;
 using Telbezo.Identity.IdSrv.Bravizo;
 using Telbezo.Utils;
@@ -168,6 +169,7 @@ public class Program : ProgramBase
         services.AddControllers();
         services.AddMvc();
         services.AddRazorComponents();
+        services.AddFluentUIComponents();
         services.Configure<ForwardedHeadersOptions>(options => { options.ForwardedHeaders = ForwardedHeaders.All; });
 
         // Telbezo.Common's AddAuthentication(services, options) has the framework's signature, so
