@@ -1,5 +1,3 @@
-using Telbezo.Medi.Data;
-
 namespace Telbezo.Medi;
 
 /// <summary>

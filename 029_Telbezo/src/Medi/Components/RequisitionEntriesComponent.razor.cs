@@ -3,8 +3,6 @@ using System.Text.Encodings.Web;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Telbezo.Data.Medi.Cqrs;
-using Telbezo.Html;
-using Telbezo.Messaging;
 using Telbezo.Utils;
 
 namespace Telbezo.Medi.Components;

@@ -3,8 +3,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Telbezo.Data;
 using Telbezo.Data.Medi;
 using Telbezo.Data.Medi.Cqrs;
-using Telbezo.Html;
-using Telbezo.Messaging;
 using Telbezo.Utils;
 
 namespace Telbezo.Medi.Components;

@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Telbezo.Data.Medi.Cqrs;
-using Telbezo.Html;
 
 namespace Telbezo.Medi.Components;
 

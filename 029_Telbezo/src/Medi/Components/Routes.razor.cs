@@ -2,10 +2,8 @@ using System.Linq;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Http;
-using Telbezo.Html;
 using Telbezo.Medi.Components.Layout;
 using Telbezo.Medi.Helpers;
-using Telbezo.Medi.Routing;
 using System.Reflection;
 
 namespace Telbezo.Medi.Components;

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Telbezo.Data;
 using Telbezo.Data.Medi;
-using Telbezo.Html;
 using Telbezo.Utils;
 
 namespace Telbezo.Medi.Components;

@@ -1,4 +1,4 @@
-namespace Telbezo.Medi.Data;
+namespace Telbezo.Medi;
 
 /// <summary>
 /// Positional record: equality compares all five values; Street and City default empty.

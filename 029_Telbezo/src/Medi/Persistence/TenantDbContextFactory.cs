@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
-using Telbezo.Medi.Infrastructure.Options;
 
 namespace Telbezo.Medi.Persistence;
 

@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Http;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Medi.Cqrs;
 using Telbezo.Medi.Components.Layout;
-using Telbezo.Medi.Controller;
 using Telbezo.Medi.Helpers;
 using static Telbezo.Medi.Components.SubjectMedicationListComponent;
 
@@ -71,7 +70,7 @@ public class RequisitionsPage: ComponentBase
 
     string[] Stationen { get; set; } = [];
 
-    Data List { get; set; } = new();
+    SubjectMedicationListComponent.Data List { get; set; } = new();
 
     protected override async Task OnInitializedAsync()
     {
