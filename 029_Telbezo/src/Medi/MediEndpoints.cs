@@ -822,8 +822,7 @@ internal static class MediEndpoints
                 StringComparison.OrdinalIgnoreCase)).Select(x => x.Code).ToArray();
         return new RazorComponentResult<AspEntriesCardsComponent>(new
         {
-            SearchPerform = true,
-            Codes = codes
+            AspCodes = codes
         });
     }
 
@@ -860,8 +859,8 @@ internal static class MediEndpoints
 
         return new RazorComponentResult<DocsRequisitionsComponent>(new
         {
-            GroupedModel = matches.GroupBy(x => x.Gda, x => x.Item).ToArray(),
-            Gda = gdaRealmForm
+            Groups = matches.GroupBy(x => x.Gda, x => x.Item).ToArray(),
+            SelectedGda = gdaRealmForm
         });
     }
 }

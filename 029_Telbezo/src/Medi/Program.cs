@@ -24,6 +24,12 @@ internal class Program : ProgramBase
 {
     static void Main(string[] args)
     {
+        // An action name first (ReadAsp, Asp) runs that maintenance action instead of the web host.
+        if (args.Length > 0 && !args[0].StartsWith('-') && !args[0].Contains('='))
+        {
+            PowerArgs.Args.InvokeActionAsync<ProgramArgs>(args).Wait();
+            return;
+        }
         new Program().Run(args);
     }
 
