@@ -16,6 +16,7 @@ using Telbezo.Data.Medi;
 using Telbezo.Data.Medi.Cqrs;
 using Telbezo.Medi.Persistence;
 using Telbezo.Utils;
+using CommandResult = Telbezo.Data.Cqrs.CommandResult;
 
 namespace Telbezo.Medi
 {

@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Http;
 using Telbezo.Medi.Components.Layout;
 using Telbezo.Medi.Helpers;
 using System.Reflection;
+using RouteData = Microsoft.AspNetCore.Components.RouteData;
 
 namespace Telbezo.Medi.Components;
 
