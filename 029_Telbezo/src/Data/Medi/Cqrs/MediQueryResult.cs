@@ -1,5 +1,4 @@
 using Google.Protobuf;
-using Telbezo.Data.Medi.Core.Models;
 namespace Telbezo.Data.Medi.Cqrs;
 public sealed partial class MediQueryResult : Telbezo.Data.Cqrs.IQueryResult
 {
