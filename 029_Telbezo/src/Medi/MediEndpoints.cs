@@ -14,6 +14,7 @@ using Telbezo.Medi.Components;
 using Telbezo.Medi.Helpers;
 using Telbezo.Medi.Persistence;
 using Telbezo.Medi.Pdf;
+using MedicationOrderEntry = Telbezo.Medi.Persistence.MedicationOrderEntry;
 
 namespace Telbezo.Medi;
 

@@ -39,7 +39,7 @@ internal class PdfGenerator(TdSettings settings, ClaimsPrincipal? user, ICmdQryE
         /// Builds one PDF per Klient on a thread pool thread.
         /// </summary>
         public Task<IReadOnlyList<KlientPdf>> Generate(int orderId, CancellationToken ct = default)
-            => Task.Run(async () =>
+            => Task.Run<IReadOnlyList<KlientPdf>>(async () =>
             {
                 var result = new List<KlientPdf>();
 

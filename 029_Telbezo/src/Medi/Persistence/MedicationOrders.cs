@@ -29,5 +29,5 @@ public class MedicationOrders
     public string? Note { get; set; }
 
     /// <summary>Nav-Property: Einträge (aktuelles Medikament + beliebige in-warteschlangen Folgebestellungen desselben Pflegers).</summary>
-    public IEnumerable<MedicationOrderEntry> Medications { get; set; } = Enumerable.Empty<MedicationOrderEntry>();
+    public List<MedicationOrderEntry> Medications { get; set; } = [];
 }

@@ -19,25 +19,25 @@ public sealed partial class ApplyRequisitionsCommand : Telbezo.Data.Cqrs.ICmd { 
 
 public sealed partial class MediOrdersQueryResult : Telbezo.Data.Cqrs.IQueryResult
 {
-    bool Telbezo.Data.Cqrs.IQueryResult.IsSuccess => string.IsNullOrEmpty(this.ErrorMessage);
+    public bool IsSuccess => string.IsNullOrEmpty(this.ErrorMessage);
 }
 
 public sealed partial class MediOrderQueryResult : Telbezo.Data.Cqrs.IQueryResult
 {
-    bool Telbezo.Data.Cqrs.IQueryResult.IsSuccess => string.IsNullOrEmpty(this.ErrorMessage);
+    public bool IsSuccess => string.IsNullOrEmpty(this.ErrorMessage);
 }
 
 public sealed partial class RequisitionsResult : Telbezo.Data.Cqrs.IQueryResult
 {
-    bool Telbezo.Data.Cqrs.IQueryResult.IsSuccess => string.IsNullOrEmpty(this.ErrorMessage);
+    public bool IsSuccess => string.IsNullOrEmpty(this.ErrorMessage);
 }
 
 public sealed partial class RequisitionResult : Telbezo.Data.Cqrs.IQueryResult
 {
-    bool Telbezo.Data.Cqrs.IQueryResult.IsSuccess => string.IsNullOrEmpty(this.ErrorMessage);
+    public bool IsSuccess => string.IsNullOrEmpty(this.ErrorMessage);
 }
 
 public sealed partial class MediIdsArztResult : Telbezo.Data.Cqrs.IQueryResult
 {
-    bool Telbezo.Data.Cqrs.IQueryResult.IsSuccess => string.IsNullOrEmpty(this.ErrorMessage);
+    public bool IsSuccess => string.IsNullOrEmpty(this.ErrorMessage);
 }
