@@ -9,7 +9,6 @@ using Telbezo.Data.Cqrs.SubjectDatas;
 using Telbezo.Data.Cqrs.Subjects;
 using Telbezo.Data.DataObject;
 using Telbezo.Data.DataObject.Withs;
-using Telbezo.Data.Exc.Projects;
 
 namespace Telbezo.Data.InformationProvider
 {

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Telbezo.Common;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Standards;
+using Telbezo.Utils;
 
 namespace Telbezo.Data.InformationProvider
 {
@@ -17,6 +18,12 @@ namespace Telbezo.Data.InformationProvider
         private readonly Func<Task<IQueryResult>> _loadAllTaskFactory;
 
         public bool IsInitialized { get; private set; }
+
+        public StandardReasonTitleProvider(ICmdQryEngine qryEngine) : base(qryEngine, ids => new FindStandardTitlesQuery(ids))
+        {
+            _lockAskDb = new AsyncLock();
+            _loadAllTaskFactory = () => qryEngine.QueryAsync(_query);
+        }
 
         /// <summary>
         /// The lock keeps concurrent callers from loading the set twice. If the result unpacks to

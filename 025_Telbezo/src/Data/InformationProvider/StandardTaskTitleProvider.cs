@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Telbezo.Common;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Standards;
+using Telbezo.Utils;
 
 namespace Telbezo.Data.InformationProvider
 {
@@ -17,6 +18,12 @@ namespace Telbezo.Data.InformationProvider
         private readonly Func<Task<IQueryResult>> _loadAllTaskFactory;
 
         public bool IsInitialized { get; private set; }
+
+        public StandardTaskTitleProvider(ICmdQryEngine qryEngine) : base(qryEngine, ids => new FindStandardTaskTitlesQuery(ids))
+        {
+            _lockAskDb = new AsyncLock();
+            _loadAllTaskFactory = () => qryEngine.QueryAsync(_query);
+        }
 
         /// <summary>
         /// The lock keeps concurrent loads apart. A null result leaves IsInitialized false, so a

@@ -13,6 +13,12 @@ namespace Telbezo.Data.InformationProvider
     {
         readonly IInformationProvider<string, Uid> _subjectNameProvider;
 
+        public SubjectInitialProvider(ICmdQryEngine qryEngine, IInformationProviderFactory informationProviderFactory = null)
+            : base(qryEngine, ids => new SubjectInitialQuery(ids))
+        {
+            _subjectNameProvider = informationProviderFactory?.OfName();
+        }
+
         protected override async System.Threading.Tasks.Task<System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<Uid, string>>> Fetch(
             System.Collections.Generic.IEnumerable<Uid> ids)
         {

@@ -15,6 +15,12 @@ namespace Telbezo.Data.InformationProvider
     {
         private readonly IInformationProvider<string, Uid> _subjectNameProvider;
 
+        public SubjectTextInitialProvider(ICmdQryEngine qryEngine, IInformationProviderFactory informationProviderFactory = null)
+            : base(qryEngine, ids => new SubjectTextInitialsQuery(ids))
+        {
+            _subjectNameProvider = informationProviderFactory?.OfName();
+        }
+
         protected override async Task<IEnumerable<KeyValuePair<Uid, string>>> Fetch(IEnumerable<Uid> ids)
         {
             // A null or empty id list returns an empty result without running a query.

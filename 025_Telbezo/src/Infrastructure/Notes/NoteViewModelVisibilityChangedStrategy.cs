@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Telbezo.Common.Session;
 using Telbezo.Data;
 using Telbezo.Data.Cqrs;

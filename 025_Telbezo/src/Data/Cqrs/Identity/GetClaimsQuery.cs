@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using Telbezo.Common;
-using Telbezo.Common.Enums;
 
 namespace Telbezo.Data.Cqrs.Identity;
 

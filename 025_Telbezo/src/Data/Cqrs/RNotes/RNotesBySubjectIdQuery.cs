@@ -7,7 +7,7 @@ using Google.Protobuf.Reflection;
 namespace Telbezo.Data.Cqrs.RNotes
 {
     [System.Diagnostics.DebuggerDisplay("{ToString(),nq}")]
-    public sealed class RNotesBySubjectIdQuery : IQueryMany<Data.MessageContainer>, IMessage<RNotesBySubjectIdQuery>, IEquatable<RNotesBySubjectIdQuery>, IDeepCloneable<RNotesBySubjectIdQuery>, IBufferMessage {
+    public sealed class RNotesBySubjectIdQuery : IQueryMany<MessageContainer>, IMessage<RNotesBySubjectIdQuery>, IEquatable<RNotesBySubjectIdQuery>, IDeepCloneable<RNotesBySubjectIdQuery>, IBufferMessage {
         private static readonly MessageParser<RNotesBySubjectIdQuery> _parser = new MessageParser<RNotesBySubjectIdQuery>(() => new RNotesBySubjectIdQuery());
         private UnknownFieldSet _unknownFields;
 

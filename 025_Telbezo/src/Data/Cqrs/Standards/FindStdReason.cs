@@ -1,6 +1,6 @@
 namespace Telbezo.Data.Cqrs.Standards;
 
-public sealed partial class FindStdReason : IQueryMany<Telbezo.Data.Standards.StdReason>
+public sealed partial class FindStdReason : IQueryMany<Telbezo.Data.Standards.StdReason>, IQueryWithCacheKey
 {
     public FindStdReason(IEnumerable<Uid> ids) : this()
     {

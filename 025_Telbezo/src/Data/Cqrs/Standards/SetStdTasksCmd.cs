@@ -1,7 +1,6 @@
 using Autofac;
 using FluentValidation;
 using System.Collections.Generic;
-using Telbezo.Common.CQRS;
 using Telbezo.Data.Standards;
 
 namespace Telbezo.Data.Cqrs.Standards

@@ -1,6 +1,6 @@
 namespace Telbezo.Data.Cqrs.Standards;
 
-public sealed partial class FindStdTaskByKeyword : IQueryMany<Telbezo.Data.Standards.StdTask>
+public sealed partial class FindStdTaskByKeyword : IQueryMany<Telbezo.Data.Standards.StdTask>, IQueryWithCacheKey
 {
     public FindStdTaskByKeyword(string keyword) : this()
     {
@@ -11,7 +11,7 @@ public sealed partial class FindStdTaskByKeyword : IQueryMany<Telbezo.Data.Stand
     string IQueryWithCacheKey.GetCacheKey() => $"{this.GetType().Name}{this.GetHashCode()}";
 }
 
-public sealed partial class FindStdTasks : IQueryMany<Telbezo.Data.Standards.StdTask>
+public sealed partial class FindStdTasks : IQueryMany<Telbezo.Data.Standards.StdTask>, IQueryWithCacheKey
 {
     /// <summary>
     /// A null id list leaves Ids empty instead of throwing.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using Autofac;
-using Telbezo.Common.CQRS;
 using Telbezo.Data.InformationProvider;
 
 namespace Telbezo.Data.Cqrs.Standards
