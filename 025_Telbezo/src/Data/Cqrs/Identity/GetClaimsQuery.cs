@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using Telbezo.Common;
-using Telbezo.Common.Enums;
 
 namespace Telbezo.Data.Cqrs.Identity;
 
-[DebuggerDisplay("{ToString(),nq}")]
 public sealed partial class GetClaimsQuery : IQueryMany<TextTuple>
 {
     public GetClaimsQuery(string subject, string[] claimTypes)
