@@ -114,7 +114,7 @@ namespace Telbezo.Infrastructure.Notes
             Note = null;
             // Throws NullReferenceException when no filler was passed, even though Data tolerates
             // a missing one.
-            await _noteViewModelDataFiller.Fill(new bg<NoteViewModelBase>(this));
+            await _noteViewModelDataFiller.Fill([this]);
         }
         
         public async Task DropNote()
@@ -124,7 +124,7 @@ namespace Telbezo.Infrastructure.Notes
                 return;
             }
             await NoteEditStrategy.Drop(Id);
-            await _noteViewModelDataFiller.Fill(new bg<NoteViewModelBase>(this));
+            await _noteViewModelDataFiller.Fill([this]);
             // The callback runs only after the drop and the refill have both completed, so it sees
             // the updated data.
             _onDropped?.Invoke(Id);
@@ -138,7 +138,7 @@ namespace Telbezo.Infrastructure.Notes
             }
             await NoteEditStrategy.AddComment(Id);
             Note = null;
-            await _noteViewModelDataFiller.Fill(new bg<NoteViewModelBase>(this));
+            await _noteViewModelDataFiller.Fill([this]);
         }
 
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
