@@ -175,7 +175,7 @@ public static class IntervalIncrementorFactory
         if (text.Length == 0) return null;
         if (OnDemandPattern.IsMatch(text)) return new IntervalIncrementor(text, IntervalType.OnDemand, from, to, _ => false, 0);
         if ((m = LikeGroupPattern.Match(text)).Success) return new IntervalIncrementorLikeGroup(m.Groups["group"].Value is { Length: > 0 } g ? g : null, from, to);
-        if (Is(text, "täglich")) return new IntervalIncrementor("täglich", IntervalType.Daily, from, to, _ => true, 1);
+        if (Is(text, "täglich")) return new IntervalIncrementor("täglich", IntervalType.DayBased, from, to, _ => true, 1);
         if (Is(text, "mehrmals täglich")) return new IntervalIncrementor("mehrmals täglich", IntervalType.IntraDate, from, to, _ => true, 1);
         if (Is(text, "einmalig")) return new IntervalIncrementor("einmalig", IntervalType.SingleTime, from, to, d => d == from, 1, true);
         if (Is(text, "zusätzlich")) return new IntervalIncrementor("zusätzlich", IntervalType.Additional, from, to, _ => false, 0);
@@ -184,7 +184,7 @@ public static class IntervalIncrementorFactory
         {
             var start = from;
             return n == 1
-                ? new IntervalIncrementor("täglich", IntervalType.Daily, from, to, _ => true, 1)
+                ? new IntervalIncrementor("täglich", IntervalType.DayBased, from, to, _ => true, 1)
                 : new IntervalIncrementor($"alle {n} Tage", IntervalType.DayBased, from, to,
                     d => (int)Math.Round(d.Subtract(start).TotalDays) % n == 0, n, true);
         }

@@ -1,6 +1,5 @@
 using System;
 using Google.Protobuf.Collections;
-using Telbezo.Common.Utils;
 
 namespace Telbezo.Data.Care.Signing;
 
@@ -130,11 +129,11 @@ public sealed class TToken : Google.Protobuf.IMessage<TToken>, Google.Protobuf.I
 
 	/// <summary>Field number for the "cause" field.</summary>
 	public const int CauseFieldNumber = 8;
-	private global::Telbezo.Data.Care.Signing.Cause cause_ = global::Telbezo.Data.Care.Signing.Cause.Unknown;
+	private global::Telbezo.Data.Care.Cause cause_ = global::Telbezo.Data.Care.Cause.NoCause;
 
 	/// <summary>Field number for the "signCode" field.</summary>
 	public const int SignCodeFieldNumber = 9;
-	private global::Telbezo.Data.Care.Signing.SignCode signCode_ = global::Telbezo.Data.Care.Signing.SignCode.Empty;
+	private global::Telbezo.Data.Care.SignCode signCode_ = global::Telbezo.Data.Care.SignCode.None;
 
 	/// <summary>Field number for the "note" field.</summary>
 	public const int NoteFieldNumber = 10;
@@ -264,7 +263,7 @@ public sealed class TToken : Google.Protobuf.IMessage<TToken>, Google.Protobuf.I
 
 	[global::System.Diagnostics.DebuggerNonUserCodeAttribute]
 	[global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-	public global::Telbezo.Data.Care.Signing.Cause Cause {
+	public global::Telbezo.Data.Care.Cause Cause {
 		get { return cause_; }
 		set {
 			cause_ = value;
@@ -273,7 +272,7 @@ public sealed class TToken : Google.Protobuf.IMessage<TToken>, Google.Protobuf.I
 
 	[global::System.Diagnostics.DebuggerNonUserCodeAttribute]
 	[global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
-	public global::Telbezo.Data.Care.Signing.SignCode SignCode {
+	public global::Telbezo.Data.Care.SignCode SignCode {
 		get { return signCode_; }
 		set {
 			signCode_ = value;
@@ -376,8 +375,8 @@ public sealed class TToken : Google.Protobuf.IMessage<TToken>, Google.Protobuf.I
 		if (scheduledSpan_ != null) hash ^= ScheduledSpan.GetHashCode();
 		if (Keyword.Length != 0) hash ^= Keyword.GetHashCode();
 		if (date_ != null) hash ^= Date.GetHashCode();
-		if (Cause != global::Telbezo.Data.Care.Signing.Cause.Unknown) hash ^= Cause.GetHashCode();
-		if (SignCode != global::Telbezo.Data.Care.Signing.SignCode.Empty) hash ^= SignCode.GetHashCode();
+		if (Cause != global::Telbezo.Data.Care.Cause.NoCause) hash ^= Cause.GetHashCode();
+		if (SignCode != global::Telbezo.Data.Care.SignCode.None) hash ^= SignCode.GetHashCode();
 		if (Note.Length != 0) hash ^= Note.GetHashCode();
 		if (Deleted != false) hash ^= Deleted.GetHashCode();
 		if (ownerId_ != null) hash ^= OwnerId.GetHashCode();
@@ -437,11 +436,11 @@ public sealed class TToken : Google.Protobuf.IMessage<TToken>, Google.Protobuf.I
 			output.WriteRawTag(58);
 			output.WriteMessage(Date);
 		}
-		if (Cause != global::Telbezo.Data.Care.Signing.Cause.Unknown) {
+		if (Cause != global::Telbezo.Data.Care.Cause.NoCause) {
 			output.WriteRawTag(64);
 			output.WriteEnum((int) Cause);
 		}
-		if (SignCode != global::Telbezo.Data.Care.Signing.SignCode.Empty) {
+		if (SignCode != global::Telbezo.Data.Care.SignCode.None) {
 			output.WriteRawTag(72);
 			output.WriteEnum((int) SignCode);
 		}
@@ -501,10 +500,10 @@ public sealed class TToken : Google.Protobuf.IMessage<TToken>, Google.Protobuf.I
 		if (date_ != null) {
 			size += 1 + Google.Protobuf.CodedOutputStream.ComputeMessageSize(Date);
 		}
-		if (Cause != global::Telbezo.Data.Care.Signing.Cause.Unknown) {
+		if (Cause != global::Telbezo.Data.Care.Cause.NoCause) {
 			size += 1 + Google.Protobuf.CodedOutputStream.ComputeEnumSize((int) Cause);
 		}
-		if (SignCode != global::Telbezo.Data.Care.Signing.SignCode.Empty) {
+		if (SignCode != global::Telbezo.Data.Care.SignCode.None) {
 			size += 1 + Google.Protobuf.CodedOutputStream.ComputeEnumSize((int) SignCode);
 		}
 		if (Note.Length != 0) {
@@ -575,10 +574,10 @@ public sealed class TToken : Google.Protobuf.IMessage<TToken>, Google.Protobuf.I
 			}
 			Date.MergeFrom(other.Date);
 		}
-		if (other.Cause != global::Telbezo.Data.Care.Signing.Cause.Unknown) {
+		if (other.Cause != global::Telbezo.Data.Care.Cause.NoCause) {
 			Cause = other.Cause;
 		}
-		if (other.SignCode != global::Telbezo.Data.Care.Signing.SignCode.Empty) {
+		if (other.SignCode != global::Telbezo.Data.Care.SignCode.None) {
 			SignCode = other.SignCode;
 		}
 		if (other.Note.Length != 0) {
@@ -678,11 +677,11 @@ public sealed class TToken : Google.Protobuf.IMessage<TToken>, Google.Protobuf.I
 				case 64: {
 					// The integer is cast without a check, so a value with no named Cause member
 					// is kept as it is rather than rejected.
-					Cause = (global::Telbezo.Data.Care.Signing.Cause) input.ReadEnum();
+					Cause = (global::Telbezo.Data.Care.Cause) input.ReadEnum();
 					break;
 				}
 				case 72: {
-					SignCode = (global::Telbezo.Data.Care.Signing.SignCode) input.ReadEnum();
+					SignCode = (global::Telbezo.Data.Care.SignCode) input.ReadEnum();
 					break;
 				}
 				case 82: {

@@ -1,0 +1,30 @@
+namespace Telbezo.Data;
+
+/// <summary>
+/// The LocalDate and Uid counterparts of DateTimeHelper: day and month bounds at minute precision,
+/// one-minute steps, and the Period (minutes) to TimeSpan conversions. Null in gives null out.
+/// </summary>
+public static class LocalDateHelper
+{
+    /// <summary>
+    /// The last minute of the day, e.g. 5 May 10:30 gives 5 May 23:59.
+    /// </summary>
+    public static LocalDate DayEndDate(this LocalDate date) => date?.Date.AddDays(1).Dec();
+
+    public static LocalDate Dec(this LocalDate date) => date == null ? null : date <= LocalDate.MinDate ? LocalDate.MinDate : date.AddMinutes(-1);
+
+    public static LocalDate Inc(this LocalDate date) => date == null ? null : date >= LocalDate.MaxDate ? LocalDate.MaxDate : date.AddMinutes(1);
+
+    public static LocalDate FirstDateInMonth(this LocalDate date) => date == null ? null : new LocalDate(date.Year, date.Month, 1);
+
+    /// <summary>
+    /// The last minute of the month, e.g. February 2024 gives 29 Feb 23:59.
+    /// </summary>
+    public static LocalDate LastDateInMonth(this LocalDate date) => date?.FirstDateInMonth().AddMonths(1).Dec();
+
+    public static bool IsNullOrEmpty(this Uid uid) => uid == null || uid.Id.IsEmpty || uid == Uid.Empty;
+
+    public static TimeSpan? ToTimeSpanEx(this Period period) => period == null ? null : TimeSpan.FromMinutes(period.Minutes);
+
+    public static Period ToPeriodEx(this TimeSpan? span) => span == null ? null : new Period { Minutes = (int)Math.Round(span.Value.TotalMinutes) };
+}
