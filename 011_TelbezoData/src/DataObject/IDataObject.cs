@@ -8,4 +8,5 @@ namespace Telbezo.Data.DataObject;
 /// </summary>
 public interface IDataObject : IMessage
 {
+    Uid SubjectId { get; set; }
 }

@@ -14,8 +14,8 @@ namespace Telbezo.Data.Setting
 
     public interface ISettingService
     {
-        Task<bool> SetSetting<T>(ISettingDef<T> setting, T value) where T : class, IDataObject;
-        Task<T> GetSetting<T>(ISettingDef<T> settingDef)where T : class, IDataObject;
+        Task<bool> SetSetting<T>(ISettingDef<T> setting, T value) where T : class, IDataObject, new();
+        Task<T> GetSetting<T>(ISettingDef<T> settingDef)where T : class, IDataObject, new();
     }
 
     /// <summary>
@@ -27,5 +27,7 @@ namespace Telbezo.Data.Setting
         DB_Common = 1,
         DB_Subject = 3,
         DB_Branch = 4,
+        User = DB_Subject,
+        Global = DB_Common,
     }
 }

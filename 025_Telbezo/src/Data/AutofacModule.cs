@@ -15,7 +15,7 @@ using Telbezo.Infrastructure.Notes;
 
 namespace Telbezo.Data
 {
-    public class AutofacModule : Module
+    public class AutofacModule : Autofac.Module
     {
         protected override void Load(ContainerBuilder builder)
         {

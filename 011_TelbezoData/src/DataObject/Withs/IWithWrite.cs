@@ -12,8 +12,7 @@ namespace Telbezo.Data.DataObject.Withs
     /// <summary>
     /// A data object whose date the editor sets.
     /// </summary>
-    public interface IWithDate_Write
+    public interface IWithDate_Write : IWithDate
     {
-        LocalDate Date { get; set; }
     }
 }

@@ -1,16 +1,7 @@
 using System.Diagnostics;
 using System.Web;
-using Telbezo.Data.Common;
 using Telbezo.Data.DataObject;
-using Telbezo.Data.DataObject.Attributes;
-using Telbezo.Data.DataObject.RepositoryLayer;
-using Telbezo.Data.DataObject.RepositoryLayer.Events;
 using Telbezo.Data.DataObject.Withs;
-using Telbezo.Data.DataObject.WebRepositoryLayer;
-using Telbezo.Data.Requests;
-using Telbezo.Data.Requests.RequestObjects;
-using Telbezo.Data.Types;
-using Telbezo.Data.ValueObjects;
 
 namespace Telbezo.Data.Fensavio
 {

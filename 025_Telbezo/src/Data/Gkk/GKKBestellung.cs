@@ -3,7 +3,6 @@ using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.Linq;
 using PropertyChanged;
-using Telbezo.Data.Core;
 using Telbezo.Data.DataObject;
 using Telbezo.Data.DataObject.Withs;
 

@@ -1,4 +1,3 @@
-using Telbezo.Common.Poco.Bestellung;
 
 namespace Telbezo.Data.Gkk;
 

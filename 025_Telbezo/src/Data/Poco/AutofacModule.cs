@@ -12,7 +12,7 @@ namespace Telbezo.Data.Poco;
 /// Registers the view and provider types by their concrete class, so consumers must ask for those
 /// classes.
 /// </summary>
-public class AutofacModule : Module
+public class AutofacModule : Autofac.Module
 {
     protected override void Load(ContainerBuilder builder)
     {

@@ -3,7 +3,7 @@ using Telbezo.Data.InformationProvider;
 
 namespace Telbezo.Data.Poco;
 
-public class AutofacModuleInfoProvider : Module
+public class AutofacModuleInfoProvider : Autofac.Module
 {
     protected override void Load(ContainerBuilder containerBuilder)
     {

@@ -4,7 +4,6 @@ using System.Security.Claims;
 using System.Threading.Tasks;
 using Telbezo.Common.Policy;
 using Telbezo.Common.Session;
-using Telbezo.Infrastructure.Data;
 
 namespace Telbezo.Data.Policy;
 

@@ -1,5 +1,6 @@
 using Google.Protobuf;
 using Telbezo.Common;
+using Telbezo.Utils;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Session;
 

@@ -23,6 +23,7 @@ public interface IMKKPLeistungsvereinbarungen
 public enum PlaceOfAction
 {
     UndefinedPlace = 0,
+    None = UndefinedPlace,
     ResidencePlace = 1,
     KindergartenPlace = 2,
     SchoolPlace = 3,

@@ -6,9 +6,6 @@ using Autofac;
 using Telbezo.Data;
 using Telbezo.Common;
 using Telbezo.Data.Care;
-using Telbezo.Data.Care.DataCollectorFormulaParsing.Variables;
-using Telbezo.Data.Care.DataCollectorFormulaParsing;
-using DB = Telbezo.Data.PetaPoco;
 using Serilog;
 namespace Telbezo.Infrastructure.Care.Documentation
 {

@@ -50,3 +50,10 @@ public interface IScheduleItem
     Telbezo.Data.Care.SignCode SignCode { get; }
     Telbezo.Data.Care.Cause Cause { get; }
 }
+
+/// <summary>
+/// A data collector that comes from a definition (looked up by name) rather than from the standards.
+/// </summary>
+public interface IDataCollectorDefinition : IDataCollector
+{
+}

@@ -162,6 +162,6 @@ namespace Telbezo.Infrastructure.Care.Documentation
         /// <summary>
         /// Null by default; only subclasses that carry a signing message override it.
         /// </summary>
-        public virtual SigningMessage Message => null;
+        public virtual SigningMessage Message { get => null; set { } }
     }
 }

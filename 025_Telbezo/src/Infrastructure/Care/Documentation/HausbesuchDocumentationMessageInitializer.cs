@@ -10,7 +10,6 @@ using Telbezo.Data.Care;
 using Telbezo.Data.Care.Signing;
 using Telbezo.Data.LVCode.HKP;
 using Serilog;
-using DB = Telbezo.Data.PetaPoco;
 namespace Telbezo.Infrastructure.Care.Documentation
 {
 	public class HausbesuchDocumentationMessageInitializer

@@ -8,7 +8,6 @@ using Telbezo.Common.Session;
 using Telbezo.Data.Care.Signing;
 using Telbezo.Data.LVCode.MKKP;
 using Serilog;
-using DB = Telbezo.Data.PetaPoco;
 namespace Telbezo.Infrastructure.Care.Documentation
 {
 	public class MKKPEinsatzDocumentationMessageInitializer

@@ -5,11 +5,8 @@ using Autofac;
 using Telbezo.Common;
 using Telbezo.Common.Session;
 using Telbezo.Data.Care;
-using Telbezo.Data.Care.DataCollectorFormulaParsing;
-using Telbezo.Data.Care.DataCollectorFormulaParsing.Variables;
 using Telbezo.Data.Care.Signing;
 using Serilog;
-using DB = Telbezo.Data.PetaPoco;
 
 namespace Telbezo.Infrastructure.Care.Documentation
 {

@@ -1,7 +1,6 @@
 using System.Collections.Frozen;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Telbezo.Common.Serialization;
 using Telbezo.Data;
 using Telbezo.Data.Adm;
 using Telbezo.Data.Care;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Telbezo.Data;
 using Telbezo.Common;
-using Telbezo.Common.Database;
 
 namespace Telbezo.Infrastructure.Care.Engagements
 {
