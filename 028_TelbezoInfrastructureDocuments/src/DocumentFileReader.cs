@@ -81,7 +81,7 @@ public class DocumentFileReader
                             var description = new PdfDescription
                                               {
                                                 Note = document.Info.Title,
-                                                Date = modificationDate != default ? Timestamp.FromDateTime(modificationDate.ToUniversalTime()) : null,
+                                                Date = modificationDate != default ? Google.Protobuf.WellKnownTypes.Timestamp.FromDateTime(modificationDate.ToUniversalTime()) : null,
                                                 Orientation = SvgOrientation.TopLeft,
                                                 Pages = document.Pages.Count
                                               };
