@@ -1,8 +1,6 @@
 using System.Diagnostics;
 using Google.Protobuf;
 using Google.Protobuf.Collections;
-using Telbezo.Data.Buyings;
-using Telbezo.Data.CareReports.Models;
 using Telbezo.Data.Care.Signing;
 using Telbezo.Data.DataObject;
 using Telbezo.Data.DataObject.Withs;

@@ -6,7 +6,6 @@ using Google.Protobuf.Reflection;
 using Telbezo.Common.Interval;
 using Telbezo.Data.DataObject;
 using Telbezo.Data.DataObject.Withs;
-using Telbezo.Data.IDControl;
 using Telbezo.Data.Scopes;
 
 namespace Telbezo.Data.Care;

@@ -2,7 +2,7 @@ using Google.Protobuf;
 using Telbezo.Common;
 using Telbezo.Data.DataObject;
 using Telbezo.Data.DataObject.Withs;
-using Telbezo.Data.DataModel;
+using Telbezo.Data.DM;
 using System;
 using System.Linq;
 using Telbezo.Data.Care.Signing;

@@ -6,6 +6,7 @@ using Telbezo.Common;
 using Telbezo.Common.Interval;
 using Telbezo.Data.Care.Signing;
 using Telbezo.Data.Cqrs.DataObjects;
+using Telbezo.Data.DM;
 using Telbezo.Data.UnitOfWork;
 
 namespace Telbezo.Data.Care.Edit;
@@ -34,7 +35,7 @@ namespace Telbezo.Data.Care.Edit;
             _origin = planTasks;
             _defaultEditStrategy = new DOEditStrategy<PlanTasks>(planTasks);
             // Passing null instead of today turns off the today check in the wrapper.
-            DataObject = new PlanTasksEditWrapper(_defaultEditStrategy.DataObject, timingContext, _checktoday ? systemClock.LdToday() : null);
+            DataObject = new PlanTasksEditWrapper(_defaultEditStrategy.DataObject, _checktoday ? systemClock.LdToday() : null);
         }
 
         public PlanTasksEditWrapper DataObject { get; private set; }

@@ -6,6 +6,7 @@ using Telbezo.Common;
 using Telbezo.Common.Interval;
 using Telbezo.Data.Cqrs.DataObjects;
 using Telbezo.Data.DataObject.Store;
+using Telbezo.Data.DM;
 using Telbezo.Data.Read;
 using Telbezo.Data.UnitOfWork;
 
@@ -32,7 +33,7 @@ public class PlanTasksGroupEditStrategy
         _defaultEditStrategy = new DOEditStrategy<PlanTasksGroups>(planTasksGroups);
         var cloned = _defaultEditStrategy.DataObject.Clone();
 
-        DataObject = new PlanTasksGroupsEditWrapper(cloned, timingContext, _checktoday);
+        DataObject = new PlanTasksGroupsEditWrapper(cloned, _checktoday);
         // The returned task is not awaited, so the repair may finish after the constructor
         // returns; CheckAndApplyChanges runs it again before saving.
         Todo();

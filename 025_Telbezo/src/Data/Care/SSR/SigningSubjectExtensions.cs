@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Telbezo.Data.Care.Signing;
-using FlightLog.Care;
 using Telbezo.Data.Adm;
-using Uid = System.Int32;
 
 namespace Telbezo.Data.Care.SSR
 {

@@ -2,9 +2,7 @@ using Telbezo.Common.Interval;
 using Telbezo.Data.Adm;
 using Telbezo.Data.Care.Signing;
 using Telbezo.Data.DataObject.Versionable;
-using Telbezo.Data.Repository;
 
-using Telbezo.Utils.Services;
 
 namespace Telbezo.Data.Care.SSR
 {

@@ -5,7 +5,6 @@ using Telbezo.Data.Care.Signing;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Care;
 using Telbezo.Utils;
-using Uid = Telbezo.Common.Cqrs.Id;
 
 namespace Telbezo.Data.Care.SSR;
 

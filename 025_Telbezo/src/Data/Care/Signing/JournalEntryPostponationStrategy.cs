@@ -4,7 +4,6 @@ using Telbezo.Common.Interval;
 using Telbezo.Data.Care.Edit;
 using Telbezo.Data.DataObject.Versionable;
 using Telbezo.Data.UnitOfWork;
-using Uid = System.String;
 
 namespace Telbezo.Data.Care.Signing;
 
@@ -33,18 +32,15 @@ public class JournalEntryPostponationStrategy
 
         var ti = await timingContextProvider.Get();
 
-        var ptes = new PlanTasksEditStrategy(pt, systemClock, ti, isNew: true);
+        var ptes = new PlanTasksEditStrategy(pt, systemClock, ti, checktoday: true);
         ptes.DataObject.PostponedFrom = jet.Id;
 
         ptes.DataObject.CreateTask(
             standardTaskId: schedule.PlanedTask.Definition.StandardTaskId,
             keyword: keyword,
-            info: $"am {postponeTo.ToDateTime():dd.MM.yyyy}",
-            amount: default,
-            amountParam: default,
-            packageCode: default,
+            interval: $"am {postponeTo.ToDateTime():dd.MM.yyyy}",
             note: PostponedToHelper.GetPlanTasksNoteForPostponedToDate(planedFor),
-            dc: schedule.PlanedTask.Definition.DataCollection);
+            dataCollection: schedule.PlanedTask.Definition.DataCollection);
 
         // Changes must be applied before the id is recorded on the journal entry.
         ptes.ApplyChanges();

@@ -8,7 +8,6 @@ using Google.Protobuf.Reflection;
 using Telbezo.Common;
 using Telbezo.Common.Interval;
 using Telbezo.Data.DataObject.Versionable;
-using Telbezo.Data.Util;
 
 namespace Telbezo.Data.Care.Signing
 {
