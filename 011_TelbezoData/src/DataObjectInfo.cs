@@ -4,6 +4,17 @@ namespace Telbezo.Data;
 
 public sealed partial class DataObjectInfo
 {
+    public DataObjectInfo(DataObjectType type, string? name) : this()
+    {
+        Type = type;
+        Name = name ?? string.Empty;
+    }
+
+    /// <summary>
+    /// The kind of a data object type; the name tells apart types of one kind (forms, settings).
+    /// </summary>
+    public static DataObjectInfo Create(DataObjectType type, string? name = null) => new(type, name);
+
     /// <summary>
     /// The DoInfo a data object type declares as public static field or property; null when it
     /// declares none.

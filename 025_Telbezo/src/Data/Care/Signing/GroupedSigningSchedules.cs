@@ -79,7 +79,7 @@ public class SigningSchedulesGroupingStrategy
 
         foreach (var group in all)
         {
-            if (group.All(x => x.SignCode != SignCode.Planned)
+            if (group.All(x => x.SignCode != SignCode.None)
                 || group.Count() != 1)
             {
                 continue;

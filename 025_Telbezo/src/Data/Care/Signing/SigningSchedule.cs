@@ -75,7 +75,7 @@ public class SigningSchedule
     /// A copy of the token's data, else of the plan task's.
     /// </summary>
     public IDictionary<string, string> GetDataCollecion() =>
-        new Dictionary<string, string>((IDictionary<string, string>)TaskToken?.DataCollection ?? PlanedTask?.Definition?.DataCollection ?? new Dictionary<string, string>());
+        new Dictionary<string, string>((IDictionary<string, string>)TaskToken?.DataCollection ?? (IDictionary<string, string>)PlanedTask?.Definition?.DataCollection ?? new Dictionary<string, string>());
 
     /// <summary>
     /// A slot of the task from <paramref name="from"/> to <paramref name="to"/>; no end gives no

@@ -1,0 +1,17 @@
+using Google.Protobuf;
+
+namespace Telbezo.Common
+{
+    public static class MessageExtensions
+    {
+        /// <summary>
+        /// Sets every field of the message back to its default (empty lists and maps, unset
+        /// messages).
+        /// </summary>
+        public static void Clear(this IMessage message)
+        {
+            foreach (var field in message.Descriptor.Fields.InFieldNumberOrder())
+                field.Accessor.Clear(message);
+        }
+    }
+}
