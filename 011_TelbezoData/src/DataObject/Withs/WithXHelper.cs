@@ -15,6 +15,8 @@ namespace Telbezo.Data.DataObject.Withs
         [Google.Protobuf.Reflection.OriginalName("EXTERNAL_REFERENCE_TYPE_UNSPECIFIED")] Unspecified = 0,
         [Google.Protobuf.Reflection.OriginalName("TO_STANDARD_REASON")] ToStandardReason = 10001,
         [Google.Protobuf.Reflection.OriginalName("TO_STANDARD_TASK")] ToStandardTask = 10002,
+        [Google.Protobuf.Reflection.OriginalName("JOURNAL_ENTRY_TASK")] JournalEntry_Task = 10003,
+        [Google.Protobuf.Reflection.OriginalName("BASE_ID_LV_CODE")] BaseIdLvCode = 10004,
     }
     /// <summary>
     /// No zero member, so default(DataEntryType) is not a named value.

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 using Telbezo.Common;
 using Telbezo.Data.Care.Signing;
-using Telbezo.Data.Infrastructure;
 
 namespace Telbezo.Data.Scopes
 {
