@@ -219,6 +219,12 @@ public static class IntervalIncrementorHelper
     public static IIntervalIncrementor? Create(string? interval, LocalDate? from = null, LocalDate? to = null) =>
         IntervalIncrementorFactory.Create(interval, from ?? LocalDate.MinDate, to);
 
-    public static bool IsLikeGroupInterval(string? interval) =>
+    public static bool IsLikeGroupInterval(this string? interval) =>
         interval != null && interval.TrimStart().StartsWith(IntervalIncrementorFactory.LikeGroupText, StringComparison.OrdinalIgnoreCase);
+
+    /// <summary>
+    /// True for "wie Gruppe <paramref name="group"/>".
+    /// </summary>
+    public static bool IsLikeGroupInterval(this string? interval, string group) =>
+        interval.IsLikeGroupInterval() && Create(interval) is IntervalIncrementorLikeGroup g && string.Equals(g.Group, group, StringComparison.OrdinalIgnoreCase);
 }
