@@ -26,5 +26,8 @@ public static class LocalDateHelper
 
     public static TimeSpan? ToTimeSpanEx(this Period period) => period == null ? null : TimeSpan.FromMinutes(period.Minutes);
 
-    public static Period ToPeriodEx(this TimeSpan? span) => span == null ? null : new Period { Minutes = (int)Math.Round(span.Value.TotalMinutes) };
+    /// <summary>
+    /// No span gives an empty period (0 minutes), so an entry always carries one.
+    /// </summary>
+    public static Period ToPeriodEx(this TimeSpan? span) => new() { Minutes = (int)Math.Round(span?.TotalMinutes ?? 0) };
 }

@@ -21,9 +21,9 @@ public class NoteDocumentationMessageInitializer : IDocumentationMessageInitiali
             }
         }
 
-        // Reached even when the message lacks a note or a data collection, where d is still null.
-        // Add also throws if _Note already exists.
-        d.Add(DataCollectionKey._Note, note ?? string.Empty);
+        // A message without a note or a data collection is left as it is. Add throws if _Note
+        // already exists.
+        d?.Add(DataCollectionKey._Note, note ?? string.Empty);
 
         return Task.CompletedTask;
     }

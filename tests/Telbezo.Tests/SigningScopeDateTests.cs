@@ -1,0 +1,80 @@
+using Telbezo.Common.Interval;
+using Telbezo.Data;
+using Telbezo.Data.Care;
+using Telbezo.Data.Care.Signing;
+using Telbezo.Data.Care.SSR;
+
+namespace Telbezo.Tests;
+
+/// <summary>
+/// The date and interval rules of the signing data: cutting and joining periods, cropping plan
+/// tasks to a period, and the view ranges of the signing overview.
+/// </summary>
+public class SigningScopeDateTests
+{
+    static readonly LocalDate Monday = new(2024, 3, 4);
+
+    static SigningSubject Subject(Uid subjectId, LocalDate from, LocalDate to, params LocalDate[] tokenDates)
+    {
+        var ss = new SigningSubject { Options = new SigningSubjectFillOptions { SubjectId = subjectId, From = from, To = to.DayEndDate() } };
+        foreach (var d in tokenDates)
+            ss.Tokens.Add(new TToken { Id = Uid.NewGuid(), Date = d, Keyword = $"{d.Day}" });
+        return ss;
+    }
+
+    [Fact]
+    public void TrimKeepsTheDaysOfTheRangeAndTokensPostponedIntoIt()
+    {
+        var ss = Subject(Uid.NewGuid(), Monday, Monday.AddDays(2), Monday.AddHours(8), Monday.AddDays(2).AddHours(8));
+        ss.Tokens.Add(new TToken
+        {
+            Id = Uid.NewGuid(), Date = Monday.AddHours(9), SignCode = SignCode.Postpone, Keyword = "moved",
+            Note = PostponedToHelper.GetTaskTokensNoteForPostponedToDate(Monday.AddDays(2), ""),
+        });
+
+        var trimmed = ss.Trim(Monday.AddDays(2), Monday.AddDays(2));
+
+        Assert.Equal(Monday.AddDays(2), trimmed.Options.From);
+        Assert.Equal(Monday.AddDays(2).DayEndDate(), trimmed.Options.To);
+        Assert.Equal(["6", "moved"], trimmed.Tokens.Select(x => x.Keyword));
+        Assert.Throws<ArgumentOutOfRangeException>(() => ss.Trim(Monday.AddDays(-1), Monday));
+    }
+
+    [Fact]
+    public void OverlappingPeriodsJoinWithoutDoubleTokens()
+    {
+        var subject = Uid.NewGuid();
+        var first = Subject(subject, Monday, Monday.AddDays(1), Monday.AddHours(8));
+        var second = Subject(subject, Monday.AddDays(1), Monday.AddDays(3), Monday.AddDays(3).AddHours(8));
+
+        Assert.True(second.TryMerge(first, out var merged));
+
+        Assert.Equal(Monday, merged.Options.From);
+        Assert.Equal(Monday.AddDays(3).DayEndDate(), merged.Options.To);
+        Assert.Equal(["4", "7"], merged.Tokens.Select(x => x.Keyword));
+        Assert.False(first.TryMerge(Subject(subject, Monday.AddDays(5), Monday.AddDays(6)), out _));
+    }
+
+    [Fact]
+    public void DayBasedTaskStartsOnItsFirstDayInsideTheCrop()
+    {
+        var def = new PlanTaskDefinition { Id = 1, Keyword = "Verband", Interval = "alle 2 Tage" };
+
+        var task = new PTask(Uid.NewGuid(), Uid.NewGuid(), def, Monday, null, Monday.AddDays(3), Monday.AddDays(10));
+
+        Assert.Equal(Monday.AddDays(4), task.From);
+        Assert.Equal(Monday.AddDays(10).DayEndDate(), task.To);
+        Assert.True(task.IsWithin(Monday.AddDays(10), Monday.AddDays(20)));
+    }
+
+    [Fact]
+    public void WeekViewRunsFromMondayToSunday()
+    {
+        var ranges = TimingContext.Default.GetRanges(0, TimingContext.Week).ToArray();
+
+        Assert.Equal(7, ranges.Length);
+        Assert.Equal(DayOfWeek.Monday, ranges[0].Date.DayOfWeek);
+        Assert.Equal(ranges[0].Date.AddDays(6).DayEndDate(), ranges[6].To);
+        Assert.Empty(TimingContext.Default.GetRanges(0, "unknown"));
+    }
+}
