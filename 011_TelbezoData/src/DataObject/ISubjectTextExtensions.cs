@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Telbezo.Common;
-using Telbezo.Common.Collections.Ranges;
 using Telbezo.Data.DataObject;
 using Telbezo.Data.DataObject.Store;
 

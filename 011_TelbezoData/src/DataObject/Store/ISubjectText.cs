@@ -21,5 +21,11 @@ namespace Telbezo.Data.DataObject.Store
         /// first.
         /// </summary>
         IEnumerable<DateRange> GetAvailableDates(LocalDate from);
+
+        /// <summary>
+        /// The stored bytes of the version valid on <paramref name="date"/>, of the latest one when
+        /// it is null; null when there is none.
+        /// </summary>
+        Google.Protobuf.ByteString GetValue(LocalDate date = null);
     }
 }
