@@ -159,6 +159,9 @@ public sealed class LocalDate : global::System.IComparable, global::System.IComp
   public static bool operator <=(LocalDate left, LocalDate right) {
     return left == right || left < right;
   }
+  public static global::System.TimeSpan operator -(LocalDate left, LocalDate right) {
+    return left.Subtract(right);
+  }
   public static LocalDate Min(params LocalDate[] dates) {
     // Starts from MaxDate, so with no non-null argument the result is MaxDate, not null. A null
     // array throws in Where.

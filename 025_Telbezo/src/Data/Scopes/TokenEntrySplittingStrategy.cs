@@ -4,7 +4,6 @@ using System.Linq;
 using Telbezo.Common.Splitting;
 using Telbezo.Data.Care;
 using Telbezo.Data.Scopes.Care;
-using Telbezo.Data.Scopes.Common.Helper;
 
 namespace Telbezo.Data.Scopes;
 
