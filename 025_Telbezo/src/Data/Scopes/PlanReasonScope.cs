@@ -82,7 +82,7 @@ public class PlanReasonScope
 
         // Task sets match the reason's base id and stay while To is on or after the date, or open.
         PlanTasks[] thisTasks =
-            allTasks.Where(x => PlanTasks.ToBaseID(this.PlanReasonId) == x.Id && (x.To >= date || x.To == null))
+            allTasks.Where(x => Data.Care.PlanTasks.ToBaseID(this.PlanReasonId) == x.Id && (x.To >= date || x.To == null))
                 .ToArray();
         // With no matching set, TasksNotes and PlanTasks keep their earlier values.
         if (thisTasks.Length == 0)
@@ -96,7 +96,7 @@ public class PlanReasonScope
         // open; a task whose To equals the date is kept.
         var scopes = thisTasks.SelectMany(x =>
                 x.Tasks.Where(a => (a.From == null || a.From <= date) && (a.To == null || a.To >= date)).Select(xx =>
-                    new PTask(PlanTasks.GetTaskGUID(x.Id, xx.Id), x.SubjectId, xx, x.From, x.To))).Select(x =>
+                    new PTask(Data.Care.PlanTasks.GetTaskGUID(x.Id, xx.Id), x.SubjectId, xx, x.From, x.To))).Select(x =>
                 new PlanTaskScope(_systemClock, x))
             .ToList();
         // Groups are applied before ordering, so whatever Apply changes on the scopes is seen by

@@ -75,7 +75,7 @@ namespace Telbezo.Data.Care.Signing
 		/// A null from means open start (MinDate), a null to means open end (MaxDate); a given to
 		/// is pushed to its day end so the last day counts in full.
 		/// </summary>
-		public PTask(Uid id, Uid subjectId, PlanTaskDefinition def, LocalDate from, LocalDate to, LocalDate cropFrom, LocalDate cropTo)
+		public PTask(Uid id, Uid subjectId, PlanTaskDefinition def, LocalDate from, LocalDate to, LocalDate cropFrom = null, LocalDate cropTo = null)
 		{
 			Id = id;
 			SubjectId = subjectId;

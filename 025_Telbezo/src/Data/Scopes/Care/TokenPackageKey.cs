@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using Telbezo.Data.Database.Enums;
 
 // ReSharper disable once CheckNamespace
 namespace Telbezo.Data.Scopes.Care;
