@@ -1,6 +1,7 @@
 using Telbezo.Identity.Db;
 using Telbezo.Identity.IdSrv.Components;
 using Telbezo.Identity.IdSrv.Services;
+using Telbezo.Identity.Services;
 using Telbezo.Identity.IdSrv.Wellatia;
 using OpenIddict.Abstractions;
 using OpenIddict.Client;
@@ -15,6 +16,7 @@ using Microsoft.AspNetCore.HttpOverrides;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.FluentUI.AspNetCore.Components;
 using Serilog;
 using Telbezo.Identity.IdSrv.Bravizo;
 using Telbezo.Utils;
@@ -84,6 +86,8 @@ public class Program : ProgramBase
         app.MapRazorComponents<App>();
         app.UseMiddleware<RestartOnIdleMiddleware>();
         app.MapControllers();
+        app.MapGrpcService<IdMngServiceImpl>();
+        app.MapGrpcService<Telbezo.Identity.IdMng.Api.Services.UserService>();
     }
 
     public override void ConfigureServices(IServiceCollection services, IConfiguration configuration)
@@ -165,13 +169,17 @@ public class Program : ProgramBase
         services.AddControllers();
         services.AddMvc();
         services.AddRazorComponents();
+        services.AddFluentUIComponents();
         services.Configure<ForwardedHeadersOptions>(options => { options.ForwardedHeaders = ForwardedHeaders.All; });
 
-        services.AddAuthentication(options =>
+        // Telbezo.Common's AddAuthentication(services, options) has the framework's signature, so
+        // the options are configured apart and the framework's AddAuthentication() is called.
+        services.Configure<Microsoft.AspNetCore.Authentication.AuthenticationOptions>(options =>
                 {
                     options.DefaultScheme = "SmartScheme"; // Fallback, entscheidet unten
                     options.DefaultChallengeScheme = "SmartScheme";
-                })
+                });
+        services.AddAuthentication()
                 .AddPolicyScheme("SmartScheme", "Cookie or Bearer", options =>
                 {
                     // Requests with a "Bearer " Authorization header, in any case, are validated
@@ -351,7 +359,7 @@ public class Program : ProgramBase
         {
             options.UseSqlServer(configuration.GetConnectionString("td13identity"));
         }, contextLifetime: ServiceLifetime.Scoped, optionsLifetime: ServiceLifetime.Scoped);
-        services.AddTransient(sp => () => sp.GetRequiredService<TdIdentityDbContext>());
+        services.AddTransient<Func<TdIdentityDbContext>>(sp => () => sp.GetRequiredService<TdIdentityDbContext>());
         // Stays null when Hosting:Domain is missing or not an absolute URI. Fido2 then gets
         // neither domain nor origin from it.
         var domainUri = (Uri.TryCreate(domain, UriKind.Absolute, out var domainUri2) ? domainUri2 : null);
@@ -406,9 +414,9 @@ public class Program : ProgramBase
 
 
         services.AddTransient<Td13ProfileService>();
-        services.AddTransient(sp => () => sp.GetRequiredService<Td13ProfileService>());
+        services.AddTransient<Func<Td13ProfileService>>(sp => () => sp.GetRequiredService<Td13ProfileService>());
         services.AddTransient<Td45ProfileService>();
-        services.AddTransient(sp => () => sp.GetRequiredService<Td45ProfileService>());
+        services.AddTransient<Func<Td45ProfileService>>(sp => () => sp.GetRequiredService<Td45ProfileService>());
         // Each tenant key wraps its profile service in CachedProfileService, using the key as the
         // cache name. The Func registrations let consumers resolve the service late.
         services.AddKeyedTransient<IProfileService>("wellatia", (sp, key) => new CachedProfileService($"{key}", sp.GetRequiredService<Func<Td13ProfileService>>(), sp.GetRequiredService<Microsoft.Extensions.Caching.Memory.IMemoryCache>()));
@@ -417,6 +425,11 @@ public class Program : ProgramBase
         services.AddKeyedTransient<Func<IProfileService>>("bravizo", (sp, key) => () => sp.GetRequiredKeyedService<IProfileService>(key));
 
         services.AddTransient<TenantsOfUserProvider>();
+        services.AddTransient<UserStore>();
+        services.AddTransient<Controllers.Connect.TdTokenIdentityProvider>();
+        services.AddSingleton<TenantFromConfigProvider>();
+        services.AddSingleton<ConnectionStringProvider45>();
+        services.AddGrpc();
     }
 
     /// <summary>
