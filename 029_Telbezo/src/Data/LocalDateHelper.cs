@@ -15,6 +15,12 @@ public static class LocalDateHelper
 
     public static LocalDate Inc(this LocalDate date) => date == null ? null : date >= LocalDate.MaxDate ? LocalDate.MaxDate : date.AddMinutes(1);
 
+    /// <summary>
+    /// Rounds down to a multiple of roundTicks within DateTimeHelper's bounds, e.g. 10:08 with ten
+    /// minutes gives 10:00.
+    /// </summary>
+    public static LocalDate Clip(this LocalDate date, long roundTicks) => date == null ? null : new LocalDate(Telbezo.Common.DateTimeHelper.Clip(date.ToDateTime(), roundTicks));
+
     public static LocalDate FirstDateInMonth(this LocalDate date) => date == null ? null : new LocalDate(date.Year, date.Month, 1);
 
     /// <summary>

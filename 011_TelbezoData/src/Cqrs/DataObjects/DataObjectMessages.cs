@@ -22,6 +22,22 @@ public class DataObjectQueryPredicateParameterBuilder
         return this;
     }
 
+    public DataObjectQueryPredicateParameterBuilder SetSubjectIds(IEnumerable<Uid> subjectIds)
+    {
+        _p.SubjectIds = string.Join(",", (subjectIds ?? []).Select(x => x.ToGuidString()));
+        return this;
+    }
+
+    /// <summary>
+    /// Objects whose period touches from..to; null leaves that end open.
+    /// </summary>
+    public DataObjectQueryPredicateParameterBuilder SetPeriod(LocalDate from, LocalDate to)
+    {
+        _p.From = from;
+        _p.To = to;
+        return this;
+    }
+
     public DataObjectQueryPredicateParameterBuilder SetId(Uid id) => SetIds([id]);
 
     public DataObjectQueryPredicateParameterBuilder SetIds(IEnumerable<Uid> ids)
