@@ -216,7 +216,7 @@ public static class IntervalIncrementorHelper
     /// The incrementor of an interval text from <paramref name="from"/> (default: MinDate) to
     /// <paramref name="to"/> (open when null); null for an empty or unknown text.
     /// </summary>
-    public static IIntervalIncrementor? Create(string? interval, LocalDate? from = null, LocalDate? to = null) =>
+    public static IIntervalIncrementor? Create(this string? interval, LocalDate? from = null, LocalDate? to = null) =>
         IntervalIncrementorFactory.Create(interval, from ?? LocalDate.MinDate, to);
 
     public static bool IsLikeGroupInterval(string? interval) =>

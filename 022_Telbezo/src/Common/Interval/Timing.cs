@@ -94,6 +94,8 @@ public class TimingContext(TimingInfo info)
 
     public TimingInfo Info { get; } = info;
 
+    public TimingParser Parser => new(Info);
+
     /// <summary>
     /// The view ranges (key, name) the signing overview offers.
     /// </summary>

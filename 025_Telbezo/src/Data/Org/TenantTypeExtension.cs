@@ -11,10 +11,10 @@ namespace Telbezo.Data.Org
             // including ones added later, falls back to All.
             return tt switch
             {
-                TenantType.Hkp => StandardTaskTenantTypes.Residence,
-                TenantType.Mkkp => StandardTaskTenantTypes.BirthRegistry,
-                TenantType.Valmetra => StandardTaskTenantTypes.DeathRegistry,
-                TenantType.Ph => StandardTaskTenantTypes.Adoption,
+                TenantType.Hkp => StandardTaskTenantTypes.Hkp,
+                TenantType.Mkkp => StandardTaskTenantTypes.Mkkp,
+                TenantType.Valmetra => StandardTaskTenantTypes.Valmetra,
+                TenantType.Ph => StandardTaskTenantTypes.Ph,
                 _ => StandardTaskTenantTypes.All
             };
         }
