@@ -14,6 +14,7 @@ using Telbezo.Medi.Components;
 using Telbezo.Medi.Helpers;
 using Telbezo.Medi.Persistence;
 using Telbezo.Medi.Pdf;
+using MedicationOrderEntry = Telbezo.Medi.Persistence.MedicationOrderEntry;
 
 namespace Telbezo.Medi;
 
@@ -822,8 +823,7 @@ internal static class MediEndpoints
                 StringComparison.OrdinalIgnoreCase)).Select(x => x.Code).ToArray();
         return new RazorComponentResult<AspEntriesCardsComponent>(new
         {
-            SearchPerform = true,
-            Codes = codes
+            AspCodes = codes
         });
     }
 
@@ -860,8 +860,8 @@ internal static class MediEndpoints
 
         return new RazorComponentResult<DocsRequisitionsComponent>(new
         {
-            GroupedModel = matches.GroupBy(x => x.Gda, x => x.Item).ToArray(),
-            Gda = gdaRealmForm
+            Groups = matches.GroupBy(x => x.Gda, x => x.Item).ToArray(),
+            SelectedGda = gdaRealmForm
         });
     }
 }
