@@ -1,24 +1,19 @@
 namespace Telbezo.Data.Forms;
 
 /// <summary>
-/// One labelled value of a data object or form as the masterdata and form views show it.
+/// One labelled value of a form or data object as shown in a report, with an optional unit.
 /// </summary>
-public class Field
+public class Field(string name, string value, string unit, bool isImportant = false, bool isSecondary = false)
 {
-    public Field(string name, string value, string unit, bool isHighlighted = false, bool isSensitive = false)
-    {
-        Name = name;
-        Value = value ?? string.Empty;
-        Unit = unit ?? string.Empty;
-        IsHighlighted = isHighlighted;
-        IsSensitive = isSensitive;
-    }
+    public string Name { get; } = name;
 
-    public string Name { get; }
-    public string Value { get; }
-    public string Unit { get; }
-    public bool IsHighlighted { get; }
-    public bool IsSensitive { get; }
+    public string Value { get; } = value ?? string.Empty;
+
+    public string Unit { get; } = unit;
+
+    public bool IsImportant { get; } = isImportant;
+
+    public bool IsSecondary { get; } = isSecondary;
 
     public string ValueWithUnit => string.IsNullOrEmpty(Unit) ? Value : $"{Value} {Unit}";
 }
@@ -26,17 +21,12 @@ public class Field
 /// <summary>
 /// A field of a form, with its field id and the changes made to it.
 /// </summary>
-public class Field2 : Field
+public class Field2(int fieldId, string name, string value, string unit, bool isImportant, bool isSecondary, FormFieldDiffOperation[] diffs)
+    : Field(name, value, unit, isImportant, isSecondary)
 {
-    public Field2(int fieldId, string name, string value, string unit, bool isHighlighted, bool isSensitive, FormFieldDiffOperation[] diffs)
-        : base(name, value, unit, isHighlighted, isSensitive)
-    {
-        FieldId = fieldId;
-        Diffs = diffs ?? [];
-    }
+    public int FieldId { get; } = fieldId;
 
-    public int FieldId { get; }
-    public FormFieldDiffOperation[] Diffs { get; }
+    public FormFieldDiffOperation[] Diffs { get; } = diffs ?? [];
 }
 
 /// <summary>
@@ -49,13 +39,14 @@ public class FieldMD : Field2
     public FieldMD(int fieldId, string name, string value, FormFieldDiffOperation[] diffs)
         : this(fieldId, name, value, string.Empty, false, false, diffs) { }
 
-    public FieldMD(int fieldId, string name, string value, string unit, bool isHighlighted, bool isSensitive, FormFieldDiffOperation[] diffs)
-        : base(fieldId, name, value, unit, isHighlighted, isSensitive, diffs) { }
+    public FieldMD(int fieldId, string name, string value, string unit, bool isImportant, bool isSecondary, FormFieldDiffOperation[] diffs)
+        : base(fieldId, name, value, unit, isImportant, isSecondary, diffs) { }
 }
 
 public class GroupOfFields : IGroupOfFields
 {
     public string Name { get; set; } = string.Empty;
+
     public List<Field> Fields { get; } = [];
 
     IEnumerable<Field> IGroupOfFields.Fields => Fields;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Telbezo.Data.Care.Signing;
 using Telbezo.Data.Adm;
-using Uid = System.Int32;
 
 namespace Telbezo.Data.Care.SSR
 {
