@@ -16,11 +16,6 @@ public sealed partial class DataObjectInfo
     public static DataObjectInfo Create(DataObjectType type, string? name = null) => new(type, name);
 
     /// <summary>
-    /// The info of a data object type; a null name is stored as the empty name.
-    /// </summary>
-    public static DataObjectInfo Create(DataObjectType type, string? name) => new() { Type = type, Name = name ?? string.Empty };
-
-    /// <summary>
     /// The DoInfo a data object type declares as public static field or property; null when it
     /// declares none.
     /// </summary>
