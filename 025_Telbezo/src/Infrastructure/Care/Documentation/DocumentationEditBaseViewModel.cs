@@ -185,7 +185,7 @@ public abstract class DocumentationEditBaseViewModel : INotifyPropertyChanged {
     private void SetTodoGroups() {
         var group = string.Empty;
         for (int i = 0; i < _entriesToDo.Count; i++) {
-            if (_entriesToDo[i].Container is SigningScheduleMessageContainer { SignCode: SigningCode.ToDo } container) {
+            if (_entriesToDo[i].Container is SigningScheduleMessageContainer { SignCode: SignCode.None } container) {
                 var timingPeriodDef = _timingContext!.Info.GetTimingPeriodDef(container.Date, container.Span);
                 if (timingPeriodDef != TimingPeriodDef.Empty) {
                     // Only the first entry of a run with the same period keyword gets a label, so
@@ -204,7 +204,7 @@ public abstract class DocumentationEditBaseViewModel : INotifyPropertyChanged {
     private void SetDoneGroups() {
         var group = string.Empty;
         for (int i = 0; i < _entriesDone.Count; i++) {
-            if (_entriesDone[i].Container is SigningScheduleMessageContainer { SignCode: not SigningCode.ToDo } container) {
+            if (_entriesDone[i].Container is SigningScheduleMessageContainer { SignCode: not SignCode.None } container) {
                 // The label is the hour, so 14:05 and 14:40 give "14" on the first entry only.
                 // Midnight gives "00", which is shown as no label.
                 var label = container.SigningSchedule.TaskToken.Date.ToString("HH");
@@ -262,7 +262,7 @@ public abstract class DocumentationEditBaseViewModel : INotifyPropertyChanged {
             // Merging happens only for to-do items that compare equal and share a keyword with the
             // entry already at that position. The first container stays the head and later ones
             // are appended to Others.
-            if (comparison == 0 && index != -1 && container.SignCode == SigningCode.ToDo && IsSameEntryAt(index, out other)) {
+            if (comparison == 0 && index != -1 && container.SignCode == SignCode.None && IsSameEntryAt(index, out other)) {
                 // The merged entry gets an empty Group. Groups are only recomputed when
                 // AddContainers calls SetTodoGroups.
                 DocumentationEntry delta =  other switch{

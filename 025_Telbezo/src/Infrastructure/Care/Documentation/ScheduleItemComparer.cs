@@ -67,13 +67,13 @@ namespace Telbezo.Infrastructure.Care.Documentation
                 return x_after_y;
 
             // Additional ohne Unterschrift ans Ende verlegen
-            if (x.Cause == Cause.Additional && x.SignCode == SignCode.Unsigned)
-                if (y.Cause != Cause.Additional || y.SignCode != SignCode.Unsigned)
+            if (x.Cause == Cause.Additional && x.SignCode == SignCode.None)
+                if (y.Cause != Cause.Additional || y.SignCode != SignCode.None)
                     return x_after_y;
             // Mirror of the check above, so an unsigned additional item always sorts after one
             // that is not.
-            if (x.Cause != Cause.Additional || x.SignCode != SignCode.Unsigned)
-                if (y.Cause == Cause.Additional && y.SignCode == SignCode.Unsigned)
+            if (x.Cause != Cause.Additional || x.SignCode != SignCode.None)
+                if (y.Cause == Cause.Additional && y.SignCode == SignCode.None)
                     return x_priorTo_y;
 
             // Nach OnDemand einreihen
@@ -102,7 +102,7 @@ namespace Telbezo.Infrastructure.Care.Documentation
 
             // Only an unsigned x moves forward; the reverse case falls through to the keyword
             // comparison.
-            if (x.SignCode == SignCode.Unsigned && y.SignCode != SignCode.Unsigned)
+            if (x.SignCode == SignCode.None && y.SignCode != SignCode.None)
                 return x_priorTo_y;
 
             // Culture-sensitive comparison; a null keyword sorts before any text.
