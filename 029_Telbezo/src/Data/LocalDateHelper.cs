@@ -15,6 +15,12 @@ public static class LocalDateHelper
 
     public static LocalDate Inc(this LocalDate date) => date == null ? null : date >= LocalDate.MaxDate ? LocalDate.MaxDate : date.AddMinutes(1);
 
+    /// <summary>
+    /// Rounds down to a multiple of roundTicks within DateTimeHelper's bounds, e.g. 10:08 with ten
+    /// minutes gives 10:00.
+    /// </summary>
+    public static LocalDate Clip(this LocalDate date, long roundTicks) => date == null ? null : new LocalDate(Telbezo.Common.DateTimeHelper.Clip(date.ToDateTime(), roundTicks));
+
     public static LocalDate FirstDateInMonth(this LocalDate date) => date == null ? null : new LocalDate(date.Year, date.Month, 1);
 
     /// <summary>
@@ -26,5 +32,8 @@ public static class LocalDateHelper
 
     public static TimeSpan? ToTimeSpanEx(this Period period) => period == null ? null : TimeSpan.FromMinutes(period.Minutes);
 
-    public static Period ToPeriodEx(this TimeSpan? span) => span == null ? null : new Period { Minutes = (int)Math.Round(span.Value.TotalMinutes) };
+    /// <summary>
+    /// No span gives an empty period (0 minutes), so an entry always carries one.
+    /// </summary>
+    public static Period ToPeriodEx(this TimeSpan? span) => new() { Minutes = (int)Math.Round(span?.TotalMinutes ?? 0) };
 }
