@@ -35,6 +35,8 @@ public enum Span
 {
     Unspecified = 0,
     Day = 1,
+    WhileHospitalStay = 2,
+    Admission = 3,
 }
 
 public interface IFormWithData

@@ -1,7 +1,6 @@
 using Telbezo.Common;
 using Telbezo.Data.Cqrs.DataObjects;
 using Telbezo.Data.DataObject;
-using Telbezo.Data.Forms.Import;
 
 namespace Telbezo.Data.Forms;
 

@@ -23,6 +23,10 @@ public enum FormFieldDiffAction
     [Google.Protobuf.Reflection.OriginalName("INSERT")] Insert = 3,
     [Google.Protobuf.Reflection.OriginalName("REPLACE_TEXT")] ReplaceText = 4,
     [Google.Protobuf.Reflection.OriginalName("REPLACE_VALUE")] ReplaceValue = 5,
+    // Older names of the same numbers (TextUnDiffStrategy): None 0, Replace 4, Unknown 5.
+    [Google.Protobuf.Reflection.OriginalName("FORM_FIELD_DIFF_ACTION_UNSPECIFIED", PreferredAlias = false)] None = Unspecified,
+    [Google.Protobuf.Reflection.OriginalName("REPLACE_TEXT", PreferredAlias = false)] Replace = ReplaceText,
+    [Google.Protobuf.Reflection.OriginalName("REPLACE_VALUE", PreferredAlias = false)] Unknown = ReplaceValue,
 }
 
 /// <summary>

@@ -22,7 +22,11 @@ public enum ScoringMode { Maximum, Sum }
 public enum Cardinality { Single, Multi }
 public enum QuestionType
 {
-Text, WithNote, Multiselect, MultiselectWithNote, MultiselectWithOptionNotes, RegionText, AddOtherForm
+Text, WithNote, Multiselect, MultiselectWithNote, MultiselectWithOptionNotes, RegionText, AddOtherForm,
+/// <summary>
+/// The name the question form component gives a region title.
+/// </summary>
+Headline = RegionText
 }
 public interface IHasOptions
 {

@@ -61,7 +61,7 @@ public static class QuestionFormExtensions
 	/// A RegionText entry closes the current section and starts a new one titled with its text; it
 	/// is not part of either section. Entries before the first region come out with a null title.
 	/// </summary>
-	public static System.Collections.Generic.IEnumerable<(string, IQuestionEntry[])> SplitIntoSections(this System.Collections.Generic.IEnumerable<IQuestionEntry> entries)
+	public static System.Collections.Generic.IEnumerable<(string? Region, IQuestionEntry[] entries)> SplitIntoSections(this System.Collections.Generic.IEnumerable<IQuestionEntry> entries)
 	{
 		string? currentSectionTitle = null;
 		var currentSection = new System.Collections.Generic.List<IQuestionEntry>();

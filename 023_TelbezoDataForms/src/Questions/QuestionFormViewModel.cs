@@ -1,5 +1,3 @@
-using Telbezo.Data.Controls.ViewModels;
-
 namespace Telbezo.Data.Forms.Questions;
 
 public class QuestionFormViewModel : QuestionFormViewModelBase<IQuestionForm>;

@@ -1,0 +1,32 @@
+using Autofac;
+using Telbezo.Data.Forms.Anamneses;
+using Telbezo.Data.Forms.Biographies;
+using Telbezo.Data.Forms.Psychochecks;
+using Telbezo.Data.Forms.Questions;
+using Telbezo.Data.Forms.Ratings;
+
+namespace Telbezo.Data.Forms;
+
+/// <summary>
+/// Registers the form factories (each as itself and as IFormFactory, so all of them can be resolved
+/// together) and the form view models.
+/// </summary>
+public class AutofacModule : Autofac.Module
+{
+    protected override void Load(ContainerBuilder builder)
+    {
+        builder.RegisterType<BiographyFactory>().AsSelf().As<IFormFactory>();
+        builder.RegisterType<PsychocheckFactory>().AsSelf().As<IFormFactory>();
+        builder.RegisterType<BradenFactory>().AsSelf().As<IFormFactory>();
+        builder.RegisterType<QuestionFormFactory<Besd>>().AsSelf().As<IFormFactory>();
+        builder.RegisterType<QuestionFormFactory<Notfall>>().AsSelf().As<IFormFactory>();
+        builder.RegisterType<QuestionFormFactory<HkpVAssessment>>().AsSelf().As<IFormFactory>();
+        builder.RegisterType<BAssFactory>().AsSelf().As<IFormFactory>();
+
+        builder.RegisterAssemblyTypes(ThisAssembly)
+            .Where(t => t.Namespace?.StartsWith("Telbezo.Data.Forms") == true && t.Name.EndsWith("ViewModel") && !t.IsAbstract)
+            .AsSelf();
+
+        base.Load(builder);
+    }
+}

@@ -1,0 +1,21 @@
+namespace Telbezo.Data.Forms.Delegations;
+
+/// <summary>
+/// The delegation of care tasks (PTasks) from From to To; without tasks nothing is delegated.
+/// </summary>
+public sealed partial class Delegation : IFormAsReference
+{
+    public static string Name => "Delegation";
+
+    public static int FormType => (int)FormTypes.Delegation;
+
+    int IForm.FormType => FormType;
+
+    string IForm.Name => Name;
+
+    public string Keyword => Name;
+
+    public bool IsHidden => false;
+
+    public bool IsEmpty() => PTasks.Count == 0;
+}

@@ -1,0 +1,51 @@
+using Telbezo.Data.Forms.Fields;
+
+namespace Telbezo.Data.Forms;
+
+/// <summary>
+/// One labelled value of a form or data object as it is shown; highlighted fields are drawn with
+/// emphasis.
+/// </summary>
+public class Field(string name, string value, string description = "", bool isHighlighted = false)
+{
+    public string Name { get; } = name;
+    public string Value { get; } = value ?? string.Empty;
+    public string Description { get; } = description;
+    public bool IsHighlighted { get; } = isHighlighted;
+
+    public virtual string GetHtml() => FieldHtml.Text(Value);
+}
+
+/// <summary>
+/// A field of a versioned form: FieldId is its number in the form, Diffs the changes against the
+/// previous version (empty when diffs are not shown).
+/// </summary>
+public class Field2(int fieldId, string name, string value, string description = "", bool isHighlighted = false,
+    FormFieldDiffOperation[]? diffs = null) : Field(name, value, description, isHighlighted)
+{
+    public int FieldId { get; } = fieldId;
+    public FormFieldDiffOperation[] Diffs { get; } = diffs ?? [];
+
+    public override string GetHtml() => Diffs.Length > 0 ? FieldHtml.Diff(Value, Diffs) : base.GetHtml();
+}
+
+/// <summary>
+/// A field whose value is Markdown (unless isMarkdown is false, then it is plain text).
+/// </summary>
+public class FieldMD : Field2
+{
+    public FieldMD(string name, string value) : this(0, name, value, []) { }
+
+    public FieldMD(int fieldId, string name, string value, FormFieldDiffOperation[] diffs)
+        : this(fieldId, name, value, string.Empty, false, true, diffs) { }
+
+    public FieldMD(int fieldId, string name, string value, string description, bool isHighlighted, bool isMarkdown,
+        FormFieldDiffOperation[] diffs) : base(fieldId, name, value, description, isHighlighted, diffs)
+    {
+        IsMarkdown = isMarkdown;
+    }
+
+    public bool IsMarkdown { get; }
+
+    public override string GetHtml() => IsMarkdown && Diffs.Length == 0 ? Markdig.Markdown.ToHtml(Value) : base.GetHtml();
+}
