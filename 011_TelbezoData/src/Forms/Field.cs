@@ -16,6 +16,8 @@ public class Field(string name, string value, string unit, bool isImportant = fa
     public bool IsSecondary { get; } = isSecondary;
 
     public string ValueWithUnit => string.IsNullOrEmpty(Unit) ? Value : $"{Value} {Unit}";
+
+    public virtual string GetHtml() => Fields.FieldHtml.Text(ValueWithUnit);
 }
 
 /// <summary>
@@ -27,6 +29,11 @@ public class Field2(int fieldId, string name, string value, string unit, bool is
     public int FieldId { get; } = fieldId;
 
     public FormFieldDiffOperation[] Diffs { get; } = diffs ?? [];
+
+    /// <summary>
+    /// With diffs, the words inserted since the previous version are marked ins, removed text del.
+    /// </summary>
+    public override string GetHtml() => Diffs.Length > 0 ? Fields.FieldHtml.Diff(Value, Diffs) : base.GetHtml();
 }
 
 /// <summary>
@@ -41,6 +48,8 @@ public class FieldMD : Field2
 
     public FieldMD(int fieldId, string name, string value, string unit, bool isImportant, bool isSecondary, FormFieldDiffOperation[] diffs)
         : base(fieldId, name, value, unit, isImportant, isSecondary, diffs) { }
+
+    public override string GetHtml() => Diffs.Length > 0 ? base.GetHtml() : Markdig.Markdown.ToHtml(Value);
 }
 
 public class GroupOfFields : IGroupOfFields

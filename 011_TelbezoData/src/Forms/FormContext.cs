@@ -22,7 +22,8 @@ public sealed class FormContext
 
     public FormContext Add(string key, object value) => new(_values.SetItem(key, value));
 
-    public FormContext AddRNote(RNote rnote) => Add("SubjectId", rnote.SubjectId).Add("SubjectTextId", rnote.Id).Add("Date", rnote.From);
+    public FormContext AddRNote(RNote rnote) => Add("SubjectId", rnote.SubjectId).Add("SubjectTextId", rnote.Id).Add("Date", rnote.From)
+        .Add("FormIndexTotal", rnote.Forms.Count);
 
     public FormContext AddFormIndex(int index) => Add("Key", index);
 
@@ -34,4 +35,9 @@ public sealed class FormContext
     public FormContext AddReasonId(Uid reasonId) => Add("ReasonId", reasonId);
 
     public FormContext AddShowDiffs(bool showDiffs) => Add("ShowDiffs", showDiffs);
+
+    /// <summary>
+    /// The form is shown as of the report's own date, not as of today.
+    /// </summary>
+    public FormContext AsSpecificDate() => Add("SpecificDate", true);
 }
