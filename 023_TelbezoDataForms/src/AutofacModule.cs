@@ -21,6 +21,7 @@ public class AutofacModule : Autofac.Module
         builder.RegisterType<QuestionFormFactory<Besd>>().AsSelf().As<IFormFactory>();
         builder.RegisterType<QuestionFormFactory<Notfall>>().AsSelf().As<IFormFactory>();
         builder.RegisterType<QuestionFormFactory<HkpVAssessment>>().AsSelf().As<IFormFactory>();
+        builder.RegisterType<QuestionFormFactory<NNN>>().AsSelf().As<IFormFactory>();
         builder.RegisterType<BAssFactory>().AsSelf().As<IFormFactory>();
 
         builder.RegisterAssemblyTypes(ThisAssembly)
