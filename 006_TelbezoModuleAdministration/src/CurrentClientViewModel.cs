@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using Telbezo.Common;
+using Telbezo.Data.Settings;
 using Telbezo.Common.Services;
 using Telbezo.Common.Session;
 using Telbezo.Data;

@@ -11,6 +11,7 @@ using Telbezo.Common;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.GKK;
 using Telbezo.Data.Gkk;
+using Telbezo.Infrastructure.GKK;
 
 namespace Telbezo.Module.GKK;
 

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Telbezo.Common;
+using Telbezo.Data.Settings;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Engagements;
 using Telbezo.Data.Scopes.Care;

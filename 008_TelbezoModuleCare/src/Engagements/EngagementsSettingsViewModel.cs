@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using Telbezo.Common;
+using Telbezo.Data.Settings;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Infrastructure.Care.Engagements;

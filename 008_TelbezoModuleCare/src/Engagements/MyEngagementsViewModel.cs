@@ -6,6 +6,7 @@ using Telbezo.Data.Cqrs.Engagements;
 using Telbezo.Infrastructure.Care.Engagements;
 using Telbezo.Module.Care.Settings;
 using Telbezo.Common;
+using Telbezo.Data.Settings;
 using Telbezo.Common.Session;
 
 namespace Telbezo.Module.Care.Engagements

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Threading.Tasks;
 using Telbezo.Common;
+using Telbezo.Data.Settings;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Engagements;
 using Telbezo.Infrastructure.Care.Engagements;
