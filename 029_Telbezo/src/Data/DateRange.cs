@@ -43,6 +43,10 @@ public sealed partial class DateRange
     {
     }
 
+    public DateRange(DateTime from, DateTime to) : this(new LocalDate(from), new LocalDate(to))
+    {
+    }
+
     /// <summary>
     /// The start; the name callers use besides From.
     /// </summary>

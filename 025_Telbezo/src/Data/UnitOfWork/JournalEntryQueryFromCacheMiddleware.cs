@@ -2,6 +2,7 @@ using Autofac;
 using Telbezo.Data.Care;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.DataObjects;
+using Telbezo.Data.Cqrs.SubjectTexts;
 using Telbezo.Data.DataObject.Store;
 using Telbezo.Data.Read.Cache;
 

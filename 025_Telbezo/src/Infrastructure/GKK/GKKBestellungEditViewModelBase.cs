@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Telbezo.Common;
+using Telbezo.Module.GKK;
 using Telbezo.Data;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.InformationProvider;

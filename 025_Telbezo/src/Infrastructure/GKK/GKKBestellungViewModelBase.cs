@@ -8,6 +8,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using Serilog;
 using Telbezo.Common;
+using Telbezo.Module.GKK;
+using Telbezo.Utils;
 using Telbezo.Data;
 using Telbezo.Data.Fensavio;
 using Telbezo.Data.Cqrs;

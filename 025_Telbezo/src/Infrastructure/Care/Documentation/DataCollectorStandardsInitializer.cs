@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Autofac;
 using Telbezo.Data;
+using Telbezo.Data.Cqrs;
 using Telbezo.Common;
 using Telbezo.Data.Care;
 using Serilog;

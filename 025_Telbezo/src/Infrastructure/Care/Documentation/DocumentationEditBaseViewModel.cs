@@ -9,6 +9,7 @@ using Telbezo.Common;
 using Telbezo.Common.Interval;
 using Telbezo.Common.Session;
 using Telbezo.Data;
+using Telbezo.Data.Care;
 using Telbezo.Utils;
 
 namespace Telbezo.Infrastructure.Care.Documentation;

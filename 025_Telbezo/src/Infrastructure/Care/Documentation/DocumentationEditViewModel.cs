@@ -161,7 +161,7 @@ namespace Telbezo.Infrastructure.Care.Documentation
             }
 
             _otherContainers = new DocumentationMessageContainer[] {
-                new FromStandardTasksMessageContainer(Name.IsBeratung(subjectName), _standardTasksSearchStrategy, AddStandardTask),
+                new FromStandardTasksMessageContainer(Data.Adm.Name.IsBeratung(subjectName), _standardTasksSearchStrategy, AddStandardTask),
                 new ToggleSideBarMessageContainer(ToggleStandardTasks, TogglePlanTasks),
             };
 

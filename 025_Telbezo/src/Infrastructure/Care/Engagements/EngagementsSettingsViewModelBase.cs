@@ -5,6 +5,7 @@ using Telbezo.Common.Session;
 using Telbezo.Data;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Engagements;
+using Telbezo.Data.Cqrs.SubjectGroups;
 using Telbezo.Data.InformationProvider;
 
 namespace Telbezo.Infrastructure.Care.Engagements;

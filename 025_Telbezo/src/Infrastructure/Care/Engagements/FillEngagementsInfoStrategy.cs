@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Telbezo.Data;
+using Telbezo.Data.Cqrs;
 using Telbezo.Common;
 
 namespace Telbezo.Infrastructure.Care.Engagements
