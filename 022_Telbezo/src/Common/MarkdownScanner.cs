@@ -5,6 +5,25 @@ namespace Telbezo.Common;
 /// </summary>
 public static partial class MarkdownScanner
 {
+    private static readonly System.Text.RegularExpressions.Regex TitlePattern = new(@"^( ){0,3}# +(?<title>.*?)( )*$", System.Text.RegularExpressions.RegexOptions.Multiline);
+
+    /// <summary>
+    /// The text of the first "# " line; empty when there is none.
+    /// </summary>
+    public static string GetTitle(string text) => GetTitle(text, out _);
+
+    /// <summary>
+    /// As GetTitle; split is where the text after the title line starts, null without a title.
+    /// </summary>
+    public static string GetTitle(string text, out int? split)
+    {
+        split = null;
+        var m = string.IsNullOrEmpty(text) ? System.Text.RegularExpressions.Match.Empty : TitlePattern.Match(text);
+        if (!m.Success) return string.Empty;
+        split = m.Index + m.Length;
+        return m.Groups["title"].Value.TrimEnd('\r', ' ');
+    }
+
     /// <summary>
     /// The lines under the header line equal to title (e.g. "## LVLP") up to the next header of the
     /// same or a higher level; null when there is no such header.
