@@ -14,5 +14,8 @@ public enum Permissions : long
     Coordination = 1 << 4,
     Delegation = 1 << 5,
     Admin = 1 << 6,
+    SeeCare = 1 << 7,
+    CarePlanEdit = 1 << 8,
+    MirgliedsnummerField = 1 << 9,
     ALL = Login | Care | Doc | Org | Coordination | Delegation | Admin,
 }

@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Telbezo.Data.Care;
 using Telbezo.Data.Care.Signing;
+using Telbezo.Data.InformationProvider;
 
 namespace Telbezo.Data.Scopes;
 

@@ -2,6 +2,7 @@ using Telbezo.Common.Interval;
 using Telbezo.Data.Adm;
 using Telbezo.Data.Care.Signing;
 using Telbezo.Data.DataObject.Versionable;
+using Telbezo.Data.InformationProvider;
 
 
 namespace Telbezo.Data.Care.SSR
