@@ -7,6 +7,7 @@ namespace Telbezo.Data.Read
     public interface IDataObjectAccess
     {
         IDataObjectHistoryRepository<T> GetDataObjectHistoryRepository<T>(LocalDate lowerLimit = null) where T : IDataObject;
+        IDataObjectRepository<T> GetDataObjectRepository<T>() where T : IDataObject;
     }
     /// <summary>
     /// T only constrains the type; results are ISubjectText from the base repository, not T.

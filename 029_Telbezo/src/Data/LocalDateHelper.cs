@@ -1,7 +1,7 @@
 namespace Telbezo.Data;
 
 /// <summary>
-/// The LocalDate and Uid counterparts of DateTimeHelper: day and month bounds at minute precision,
+/// The LocalDate counterparts of DateTimeHelper: day and month bounds at minute precision,
 /// one-minute steps, and the Period (minutes) to TimeSpan conversions. Null in gives null out.
 /// </summary>
 public static class LocalDateHelper
@@ -27,8 +27,6 @@ public static class LocalDateHelper
     /// The last minute of the month, e.g. February 2024 gives 29 Feb 23:59.
     /// </summary>
     public static LocalDate LastDateInMonth(this LocalDate date) => date?.FirstDateInMonth().AddMonths(1).Dec();
-
-    public static bool IsNullOrEmpty(this Uid uid) => uid == null || uid.Id.IsEmpty || uid == Uid.Empty;
 
     public static TimeSpan? ToTimeSpanEx(this Period period) => period == null ? null : TimeSpan.FromMinutes(period.Minutes);
 

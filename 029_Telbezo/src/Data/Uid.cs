@@ -50,4 +50,9 @@ public static class UidExtensions
     /// Null becomes an empty string; otherwise the Guid's "D" form.
     /// </summary>
     public static string ToGuidString(this Uid? uid) => uid == null ? string.Empty : uid.ToGuid().ToString();
+
+    /// <summary>
+    /// Null, no bytes and the empty Guid all count as empty.
+    /// </summary>
+    public static bool IsNullOrEmpty(this Uid? uid) => uid == null || uid.Id.IsEmpty || uid.ToGuid() == Guid.Empty;
 }

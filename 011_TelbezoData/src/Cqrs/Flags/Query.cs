@@ -4,7 +4,6 @@ using System.Diagnostics;
 using Google.Protobuf;
 using Google.Protobuf.Collections;
 using Google.Protobuf.Reflection;
-using Telbezo.Data.CommonTypes;
 
 namespace Telbezo.Data.Cqrs.Flags
 {

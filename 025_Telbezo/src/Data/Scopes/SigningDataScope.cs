@@ -137,7 +137,7 @@ namespace Telbezo.Data.Scopes
                 var q = new DataObjectQuery(dop);
 #pragma warning restore CS0618 // Typ oder Element ist veraltet.
 
-                var nl = await cmdQryEngine.QueryEx<Care.RNote>(q);
+                var nl = await cmdQryEngine.QueryEx<Data.Care.RNote>(q);
                 
                 // Owners of the fetched pinned notes are passed to Catch as well, before the notes
                 // scope is built.

@@ -56,8 +56,8 @@ public class SigningSchedulesTokenNoteScope
         }
 
         // Prefetches initials for every distinct owner in one call so GetSync inside the loop can
-        // answer without awaiting; the returned value is discarded.
-        _ = await _initialProvider.Catch(token.Select(x => x.OwnerId).Distinct());
+        // answer without awaiting.
+        await _initialProvider.Catch(token.Select(x => x.OwnerId).Distinct());
         foreach (IGrouping<string, TToken> gt in token.GroupBy(x => x.Keyword))
         {
             bool hasInfo = false;
