@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Telbezo.Data.Care;
 using Telbezo.Data.Care.Signing;
+using Telbezo.Data.InformationProvider;
 
 namespace Telbezo.Data.Scopes;
 
@@ -55,8 +56,8 @@ public class SigningSchedulesTokenNoteScope
         }
 
         // Prefetches initials for every distinct owner in one call so GetSync inside the loop can
-        // answer without awaiting; the returned value is discarded.
-        _ = await _initialProvider.Catch(token.Select(x => x.OwnerId).Distinct());
+        // answer without awaiting.
+        await _initialProvider.Catch(token.Select(x => x.OwnerId).Distinct());
         foreach (IGrouping<string, TToken> gt in token.GroupBy(x => x.Keyword))
         {
             bool hasInfo = false;
