@@ -70,6 +70,8 @@ public sealed partial class DataObjectManipulationsTransactionCommand : ICmd
     {
         Manipulations.AddRange(manipulations);
     }
+
+    public void Add(DataObjectDeleteCommand delete) => Manipulations.Add(new DataObjectManipulationCommand { Delete = delete });
 }
 
 public sealed partial class DataObjectChangeCommand

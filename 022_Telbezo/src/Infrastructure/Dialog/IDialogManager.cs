@@ -31,12 +31,14 @@ namespace Telbezo.Infrastructure.Dialog
         /// </summary>
         None,
         Ok,
+        OK = Ok,
         Abbruch,
         Ja,
         Nein,
         /// <summary>
         /// The "no" answer under its other name: same value as Nein.
         /// </summary>
-        No_Cancel_2 = Nein
+        No_Cancel_2 = Nein,
+        No = Nein,
     }
 }

@@ -16,7 +16,7 @@ public class GKKBestellungValidator : AbstractValidator<GKKBestellung>
         RuleFor(x => x.VNummer).Must(Common.VNummerHelper.IsValid).WithMessage("Die Versicherungsnummer ist ungültig.");
         RuleFor(x => x.Diagnose).NotEmpty().WithMessage("Es ist keine Diagnose angegeben.");
         RuleFor(x => x.Begruendung).NotEmpty().WithMessage("Es ist keine Begründung angegeben.");
-        RuleFor(x => x.UnfallVom).NotNull().When(x => x.Unfall).WithMessage("Das Datum des Unfalls fehlt.");
+        RuleFor(x => x).Must(x => !x.Unfall || x.UnfallVom != null).WithMessage("Das Datum des Unfalls fehlt.");
         RuleFor(x => x.Artikel).NotEmpty().WithMessage("Es ist kein Artikel bestellt.");
         RuleForEach(x => x.Artikel).ChildRules(a =>
         {
