@@ -59,7 +59,7 @@ namespace Telbezo.Module.Administration
                     .Named<IInformationProvider<GroupInfo, Uid>>("groupEmployee")
                     .SingleInstance();
 
-                builder.RegisterType<StandardTitleProvider>()
+                builder.RegisterType<StandardReasonTitleProvider>()
                     .Named<IInformationProvider<string, Uid>>("standard")
                     .SingleInstance();
 
@@ -194,7 +194,7 @@ namespace Telbezo.Module.Administration
                     .Named<IInformationProvider<long, Uid>>("tenanttype")
                     .SingleInstance();
 
-                builder.RegisterType<StdReasonSystemProvider>()
+                builder.RegisterType<StandardReasonSystemProvider>()
                     .Named<IInformationProvider<string, Uid>>("srs")
                     .SingleInstance();
 

@@ -39,4 +39,8 @@ public interface IInformationProviderFactory
     IInformationProvider<long, Uid> OfSubjectAttribute();
     IInformationProvider<string, Uid> OfSsn();
     IInformationProvider<string, Uid> OfStandardReasonSystem();
+    /// <summary>
+    /// The titles of the standards, under the key "standard" the desktop client registers.
+    /// </summary>
+    IInformationProvider<string, Uid> OfStandard();
 }

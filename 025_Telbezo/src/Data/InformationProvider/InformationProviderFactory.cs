@@ -54,6 +54,10 @@ public class InformationProviderFactory : IInformationProviderFactory
 	{
 		return _stringOfUid("srs");
 	}
+	public IInformationProvider<string, Uid> OfStandard()
+	{
+		return _stringOfUid("standard");
+	}
 	public IInformationProvider<Address, Uid> OfAddress()
 	{
 		return _addressOfUuid("address");
