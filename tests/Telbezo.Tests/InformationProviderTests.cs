@@ -127,4 +127,16 @@ public class InformationProviderTests
         Assert.Equal(2, second.Count());
         Assert.Single(engine.Queries);
     }
+
+    [Fact]
+    public async Task Tenant_type_defaults_to_one_when_the_reply_has_no_id()
+    {
+        var engine = new FakeEngine(q => ((TenantTypeQuery)q).Id == A
+            ? MessageContainer.Pack([new IdWithNumber(A, 3)])
+            : MessageContainer.Pack([new IdWithNumber(Uid.Empty, 7)]));
+        var tenantType = new TenantTypeProvider(engine);
+
+        Assert.Equal(3, await tenantType.GetAsync(A));
+        Assert.Equal(1, await tenantType.GetAsync(B));
+    }
 }
