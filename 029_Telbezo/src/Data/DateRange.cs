@@ -54,6 +54,11 @@ public sealed partial class DateRange
 
     public static DateRange WholeDay(LocalDate date) => new(date.Date, date.DayEndDate());
 
+    /// <summary>
+    /// The length from From to To (open ends count as MinDate and MaxDate).
+    /// </summary>
+    public TimeSpan Span => End.Subtract(Start);
+
     private LocalDate Start => From ?? LocalDate.MinDate;
 
     private LocalDate End => To ?? LocalDate.MaxDate;
@@ -101,6 +106,15 @@ public sealed partial class DateRange
     {
         for (var from = Start; from <= End; from = new LocalDate(from.Year + 1, 1, 1))
             yield return new DateRange(from, LocalDate.Min(End, new LocalDate(from.Year, 12, 31, 23, 59)));
+    }
+
+    /// <summary>
+    /// One range per calendar month touched, cut at the month bounds.
+    /// </summary>
+    public IEnumerable<DateRange> SplitMonths()
+    {
+        for (var from = Start; from <= End; from = from.FirstDateInMonth().AddMonths(1))
+            yield return new DateRange(from, LocalDate.Min(End, from.LastDateInMonth()));
     }
 
     public string ToFormatedString() => FormatString(From, To);

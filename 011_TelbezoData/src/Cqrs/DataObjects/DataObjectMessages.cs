@@ -46,6 +46,11 @@ public class DataObjectQueryPredicateParameterBuilder
         return this;
     }
 
+    /// <summary>
+    /// Comma-separated labels.
+    /// </summary>
+    public DataObjectQueryPredicateParameterBuilder SetLabels(string labels) => SetLabels(labels.Split(',', StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries));
+
     public DataObjectQueryPredicateParameterBuilder SetLabels(IEnumerable<string> labels)
     {
         _p.Labels.Clear();
@@ -62,6 +67,18 @@ public sealed partial class DataObjectQuery : IQuery
     {
         Where = where;
     }
+
+    public DataObjectQuery(DataObjectQueryPredicateParameter where, DataObjectQuerySelectParameter select) : this(where)
+    {
+        Select = select;
+    }
+}
+
+/// <summary>
+/// The date of the latest data object of the kind before a date.
+/// </summary>
+public sealed partial class DataObjectPreviousDateQuery : IQuery<LocalDate>
+{
 }
 
 public sealed partial class DataObjectManipulationsTransactionCommand : ICmd

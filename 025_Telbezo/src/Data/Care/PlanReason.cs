@@ -356,6 +356,11 @@ public sealed class PlanReason : IDataObject,
     /// True only when the text holds more than three characters beyond the heading, so a bare title
     /// counts as empty.
     /// </summary>
+    /// <summary>
+    /// A reason without text and without standards.
+    /// </summary>
+    public bool IsEmpty() => string.IsNullOrWhiteSpace(Text) && Standards.Count == 0;
+
     public bool HasText()
     {
         bool any = false;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Telbezo.Data.Cqrs;
-using Telbezo.Data.Infrastructure;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Org;
 using Telbezo.Data.Read;

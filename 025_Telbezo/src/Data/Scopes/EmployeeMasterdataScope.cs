@@ -5,7 +5,6 @@ using Telbezo.Data.Adm;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Forms;
 using Telbezo.Data.Read;
-using Telbezo.Data.Write;
 
 namespace Telbezo.Data.Scopes {
     public class EmployeeMasterdataScope

@@ -1,7 +1,6 @@
 using Telbezo.Common.Session;
 using Telbezo.Data.Fensavio;
 using Telbezo.Data.Cqrs;
-using Telbezo.Data.Infrastructure;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Read;
 

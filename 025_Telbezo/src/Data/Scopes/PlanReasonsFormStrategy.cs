@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using Telbezo.Common;
-using Telbezo.Common.Data.Forms;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.References;
 using Telbezo.Data.Forms;

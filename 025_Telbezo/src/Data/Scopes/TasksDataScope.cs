@@ -6,6 +6,7 @@ using Telbezo.Common;
 using Telbezo.Common.Interval;
 using Telbezo.Data.Care;
 using Telbezo.Data.Cqrs;
+using Telbezo.Data.DataObject;
 using Telbezo.Data.Care.Signing;
 using Telbezo.Data.Read;
 
@@ -49,7 +50,7 @@ public class TasksDataScope(PTaskProvider pTaskProvider, ICmdQryEngine cmdQryEng
         var da = new DataObjectAccess(cmdQryEngine);
         var dogo = isToday
             ? await da.GetDataObjectRepository<PlanTasksGroups>().GetDataObject(subjectId)
-            : (await da.GetDataObjectHistoryRepository<PlanTasksGroups>(date).GetDataObject(subjectId)).GetReadOnlyDataObject(date);
+            : (await da.GetDataObjectHistoryRepository<PlanTasksGroups>(date).GetDataObject(subjectId)).GetReadOnlyDataObject<PlanTasksGroups>(date);
         // Grouping is kept only when there is at least one group, so Apply below runs only then.
         if (dogo?.Groups.Count > 0)
         {

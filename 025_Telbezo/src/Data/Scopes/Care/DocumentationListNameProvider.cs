@@ -1,19 +1,6 @@
 using System.Linq;
 using Telbezo.Data.Adm;
-using Telbezo.Data.DocTypes;
 using Telbezo.Data.InformationProvider;
-using Telbezo.Data.Items;
-using Telbezo.Data.ItemTypes;
-using Telbezo.Data.Scopes.Care.Events;
-using Telbezo.Data.Scopes.Care.Helper;
-using Telbezo.Data.Scopes.Care.Items;
-using Telbezo.Data.Scopes.Care.ItemTypes;
-using Telbezo.Data.Scopes.Care.MedicationDose;
-using Telbezo.Data.Scopes.Care.Token.QrGeneration;
-using Telbezo.Data.Scopes.Common.Helper;
-using Telbezo.Data.Scopes.Persistence.Implementations;
-using Telbezo.Data.Scopes.Persistence.Implementations.Doc;
-using Telbezo.Data.Scopes.Persistence.Implementations.DocItem;
 using Telbezo.Utils;
 using System.Threading.Tasks;
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using Telbezo.ApplicationUseCase;
 using Telbezo.Data.Care;
 using Telbezo.Data.Care.Signing;
 using Telbezo.Data.Cqrs;
@@ -16,9 +15,6 @@ using Telbezo.Data.DataObject.Store;
 using Telbezo.Data.DataObject.Withs;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Read;
-using Telbezo.Data.Sql.DbManagement;
-using Telbezo.Data.Sql.Support.Filter;
-using Telbezo.UseCaseExec;
 
 namespace Telbezo.Data.Scopes.Care
 {
@@ -83,7 +79,7 @@ namespace Telbezo.Data.Scopes.Care
             {
                 DataObjectQueryPredicateParameter dop = new DataObjectQueryPredicateParameterBuilder().SetIds(pinnedIds).Build();
                 DataObjectQuery doq = new DataObjectQuery(dop, null);
-                RNote[] rNotes = await _cmdQryEngine.QueryEx(doq);
+                RNote[] rNotes = await _cmdQryEngine.QueryEx<RNote>(doq);
                 if (rNotes.Length != 0)
                 {
                     await _subjectTextInitialsProvider.Catch(rNotes.Select(x => x.Id));
@@ -105,7 +101,7 @@ namespace Telbezo.Data.Scopes.Care
             {
                 DataObjectQueryPredicateParameter dop = new DataObjectQueryPredicateParameterBuilder().SetDataObjectInfo<RNote>().SetSubjectId(subjectId).SetLabels(labels).Build();
                 DataObjectQuery doq = new DataObjectQuery(dop, null);
-                var rNotes = (await _cmdQryEngine.QueryEx(doq)).Where(x => x.IsDeleted == false).ToArray(); ;
+                var rNotes = (await _cmdQryEngine.QueryEx<RNote>(doq)).Where(x => x.IsDeleted == false).ToArray(); ;
                 // Pinned Ids are read so labelled notes still show whether they are pinned.
                 FindSubjectTextsWithFlag2 fswf = FindSubjectTextsWithFlag2.Create(SubjectTextFlagNames.PinnedRNote, subjectId);
                 var pinned = await _cmdQryEngine.QueryEx(fswf);

@@ -3,7 +3,6 @@ using Telbezo.Data;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.PdfReport;
 using Telbezo.Data.DataObject;
-using Telbezo.Data.DataObject.ForeignEntities;
 using Telbezo.Data.DataObject.Withs;
 
 namespace Telbezo.Data.Scopes.Care;
