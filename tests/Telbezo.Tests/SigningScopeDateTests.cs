@@ -78,3 +78,47 @@ public class SigningScopeDateTests
         Assert.Empty(TimingContext.Default.GetRanges(0, "unknown"));
     }
 }
+
+/// <summary>
+/// The signing overview table: columns by view range, rows by task, cells joined where a slot
+/// reaches into the next column.
+/// </summary>
+public class SigningScheduleGridTests
+{
+    sealed class Scope : Telbezo.Data.Scopes.ISigningDataScope
+    {
+        public List<Tuple<DateRange, string>> Absences { get; } = [];
+        public LocalDate From { get; set; }
+        public string Labels { get; set; }
+        public string Name { get; set; }
+        public Telbezo.Data.Scopes.SigningSchedulesTokenNoteScope NotesScope => null;
+        public Uid[] PinnedRNotes { get; set; }
+        public Telbezo.Data.Scopes.SigningSubjectRNotesScope RNotesScope => null;
+        public List<SigningSchedule> Schedules { get; } = [];
+        public Uid SubjectId { get; set; }
+        public LocalDate To { get; set; }
+    }
+
+    [Fact]
+    public void DayViewHasAColumnPerPeriodAndJoinsASlotOverTwoPeriods()
+    {
+        var day = LocalDate.Today;
+        var def = new PlanTaskDefinition { Id = 1, Keyword = "Mobilisation", Interval = "täglich", Timing = "07:00-10:00" };
+        var ss = new SigningSubject { Options = new SigningSubjectFillOptions { From = day, To = day.DayEndDate() } };
+        ss.PTasks.Add(new PTask(Uid.NewGuid(), Uid.NewGuid(), def, day, day));
+        var scope = new Scope { From = day, To = day.DayEndDate() };
+        scope.Schedules.AddRange(new SigningScheduleBuilder(TimingContext.Default).GetSchedules(ss));
+
+        var grid = new Telbezo.Data.Scopes.SigningScheduleGrid(TimingContext.Default);
+        grid.Initialize(scope, TimingContext.Default.GetRanges(0, TimingContext.Day).ToArray());
+
+        Assert.Equal(["früh", "vormittags", "mittags", "nachmittags", "abends", "nachts"], grid.Columns.Select(x => x.Keyword));
+        Assert.Single(grid.Days);
+        var row = Assert.Single(grid.Rows);
+        var cells = row.Split(grid.Columns).ToArray();
+        Assert.Equal((0, 1), (cells[0].ColStart, cells[0].ColEnd));
+        Assert.Single(cells[0].Schedules);
+        Assert.Equal(5, cells.Length);
+        Assert.All(cells.Skip(1), x => Assert.Empty(x.Schedules));
+    }
+}
