@@ -5,6 +5,7 @@ using Microsoft.Web.WebView2.Core;
 using Serilog;
 
 using Telbezo.Common;
+using Telbezo.Utils;
 using System.Diagnostics;
 using System.Linq;
 

@@ -16,6 +16,7 @@ using Microsoft.Web.WebView2.Wpf;
 using Newtonsoft.Json;
 using Serilog;
 using Telbezo.Common;
+using Telbezo.Utils;
 using Telbezo.Common.UI;
 
 namespace Telbezo.Infrastructure.Controls;

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using Telbezo.Common;
+using Telbezo.Utils;
 
 namespace Telbezo.Infrastructure.Session;
 

@@ -1,6 +1,7 @@
 using Google.Protobuf;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Session;
+using Telbezo.Utils;
 
 namespace Telbezo.Common
 {
