@@ -10,5 +10,10 @@ public enum MDPosition
   Start = 1,
   Help = 2,
   Header = 3,
-  Body = 4
+  Body = 4,
+  // The same areas under the names the plan editor uses.
+  Empty = None,
+  Beginning = Start,
+  Heading = Header,
+  Text = Body
 }

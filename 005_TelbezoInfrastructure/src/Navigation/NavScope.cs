@@ -21,5 +21,25 @@ public enum NavScope
     /// <summary>
     /// Covers every scope except care; a new scope must be added here by hand.
     /// </summary>
-    moduleCareAdmin = engagements | standards | gkk | data | administration | settings
+    moduleCareAdmin = engagements | standards | gkk | data | administration | settings,
+
+    // The names callers use, each on the scope (tab) its pages belong to.
+    None = none,
+    Undefined = none,
+    QuickAccess = none,
+    Full = any,
+    Start = any,
+    Item = settings,
+    General = settings,
+    Clients = administration,
+    GroupEmployee = administration,
+    Main = care,
+    Personal = care,
+    GroupCare = care,
+    GroupClient = care,
+    Masterdata = data,
+    Admin = gkk,
+    GroupPlanning = standards,
+    GroupCareAdmin = engagements,
+    Work = engagements,
 }

@@ -12,4 +12,16 @@ public enum NavType
     none = 0,
     tab = 0x1,
     qat = 0x2,
+
+    // The names callers use: items of the tabs (navigation pages, start page) and of the quick
+    // access toolbar (actions); Item asks for both.
+    Tab = tab,
+    QAT = qat,
+    Item = tab | qat,
+    Navigation = tab,
+    Navigate = tab,
+    Main = tab,
+    Page = tab,
+    Root = tab,
+    Action = qat,
 }

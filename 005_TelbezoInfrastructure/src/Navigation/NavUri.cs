@@ -16,7 +16,7 @@ public class NavUri : IEquatable<NavUri>
     /// <summary>
     /// Throws if the scheme is not a NavType name.
     /// </summary>
-    public NavType NavType => (NavType)Enum.Parse(typeof(NavType), _uri.Scheme);
+    public NavType NavType => (NavType)Enum.Parse(typeof(NavType), _uri.Scheme, true);
 
     public NavScope NavScope
     {
@@ -24,7 +24,7 @@ public class NavUri : IEquatable<NavUri>
         {
             if (!string.IsNullOrEmpty(_uri.Host))
             {
-                return (NavScope)Enum.Parse(typeof(NavScope), _uri.Host);
+                return (NavScope)Enum.Parse(typeof(NavScope), _uri.Host, true);
             }
 
             return NavScope.none;
@@ -166,7 +166,7 @@ public class NavUri : IEquatable<NavUri>
         {
             if (!string.IsNullOrEmpty(_uri.Host))
             {
-                label = ((NavScope)Enum.Parse(typeof(NavScope), _uri.Host)).GetDisplayName();
+                label = ((NavScope)Enum.Parse(typeof(NavScope), _uri.Host, true)).GetDisplayName();
             }
         }
         else if (_uri.Segments.Length > depth - 1)

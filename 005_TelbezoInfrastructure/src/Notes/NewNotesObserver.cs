@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Threading.Tasks;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Telbezo.Common.Session;
 using Telbezo.Data;
 using Telbezo.Data.Cqrs;

@@ -30,5 +30,32 @@ public enum SessionLevel
     level41_Dispose_prepare = 41,
     level42_Dispose = 42,
     level43_Dispose_after = 43,
-    level44_Disposed = 44
+    level44_Disposed = 44,
+
+    // The stage names callers use, on the stages above: start-up and views (creation), the login
+    // screen and the checks at login, the work while logged in, leaving the session (logout) and
+    // closing the program (dispose).
+    StartingUp = level11_creation_prepare,
+    ViewInit = level12_create,
+    Navigation = level13_creation_after,
+    Server = level21_login_prepare,
+    SrvWpf = level21_login_prepare,
+    Login = level21_login_idle,
+    Context = level22_login,
+    LoggedInRestricted = level23_login_after,
+    LoggedIn = level24_loggedIn,
+    Running = level24_loggedIn,
+    Data = level24_loggedIn,
+    Upload = level24_loggedIn,
+    Level6 = level24_loggedIn,
+    Client = level24_loggedIn,
+    SubInhaber = level24_loggedIn,
+    LoggedInAsUser1 = level24_loggedIn,
+    Inactivity = level31_logout_prepare,
+    Administration = level31_logout_prepare,
+    Principal = level31_logout_prepare,
+    LoggedInAsUser6 = level31_logout_prepare,
+    OnLine = level32_logout,
+    Closing = level41_Dispose_prepare,
+    Close = level44_Disposed
 }

@@ -37,6 +37,14 @@ namespace Telbezo.Infrastructure.Dialog
         /// <summary>
         /// The "no" answer under its other name: same value as Nein.
         /// </summary>
-        No_Cancel_2 = Nein
+        No_Cancel_2 = Nein,
+        // The answers under their English names.
+        Unknown = None,
+        OK = Ok,
+        Commit = Ok,
+        Cancel = Abbruch,
+        Abort = Abbruch,
+        Yes = Ja,
+        No = Nein
     }
 }
