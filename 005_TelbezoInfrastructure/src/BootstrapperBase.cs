@@ -88,7 +88,7 @@ public abstract class BootstrapperBase<TShell> : Caliburn.Micro.BootstrapperBase
         public object GetInstance(Type type, string contractName = null) =>
             string.IsNullOrEmpty(contractName)
                 ? container.ResolveOptional(type)
-                : container.ResolveOptionalNamed(contractName, type);
+                : container.ResolveOptionalService(new Autofac.Core.KeyedService(contractName, type));
 
         public IEnumerable<object> GetInstances(Type type, string contractName = null)
         {

@@ -34,7 +34,7 @@ namespace Telbezo.Infrastructure {
         /// <param name="collection"></param>
         /// <param name="newList"></param>
         /// <returns></returns>
-        public static ICollection<T> Assimilate<T>(ICollection<T> collection, IEnumerable<T> newList) {
+        public static ICollection<T> Assimilate<T>(this ICollection<T> collection, IEnumerable<T> newList) {
             // A null collection is returned unchanged; a null or empty newList empties the
             // collection.
             if (collection != null) {

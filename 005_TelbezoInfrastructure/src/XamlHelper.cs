@@ -92,7 +92,7 @@ namespace Telbezo.Infrastructure
         /// only the containers of its items are searched. An item without a container gives null,
         /// which the check below ends.
         /// </summary>
-        public static IEnumerable<T> GetVisualChildren<T>(DependencyObject start, Predicate<T> predicate = null) where T : DependencyObject
+        public static IEnumerable<T> GetVisualChildren<T>(this DependencyObject start, Predicate<T> predicate = null) where T : DependencyObject
         {
             if (start == null) yield break;
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(start); i++)

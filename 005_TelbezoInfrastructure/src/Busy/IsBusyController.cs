@@ -1,7 +1,6 @@
 using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
 using System.Timers;
-using Timer = System.Timers.Timer;
 using System.Windows;
 using System.Windows.Threading;
 using MahApps.Metro.Controls;

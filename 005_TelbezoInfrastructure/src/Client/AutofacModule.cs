@@ -20,7 +20,7 @@ using Telbezo.Infrastructure.PdfViewer;
 using Telbezo.Infrastructure.Session;
 using Telbezo.Infrastructure.XReport;
 namespace Telbezo.Infrastructure.Client;
-public class AutofacModule : Module
+public class AutofacModule : Autofac.Module
 {
     /// <summary>
     /// Add registrations to the container.

@@ -1,3 +1,4 @@
+using Telbezo.Common;
 namespace Telbezo.Infrastructure.Controls;
 public interface IWebBrowserIntercom
 {

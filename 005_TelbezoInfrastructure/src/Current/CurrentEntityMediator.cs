@@ -6,10 +6,12 @@ using Telbezo.Common.Composition;
 using Telbezo.Common.Configuration;
 using Telbezo.Utils;
 using Telbezo.Utils.Logging;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
 
 namespace Telbezo.Infrastructure.Current
 {
-    public class CurrentEntityMediator : ICurrentEntityMediator<MediatedCurrentRegion>, IDeactivate2
+    public class CurrentEntityMediator : ICurrentEntityMediator1, IDeactivate2
     {
         public ReadOnlyObservableCollection<ICurrent> GetSubscribedCurrents(MediatedCurrentRegion region)
         {

@@ -1,3 +1,4 @@
+using Telbezo.Common;
 //--------------------------------------------------------------------------
 namespace Telbezo.Infrastructure.MDEditor;
 public interface IMDCompletionDataHandler

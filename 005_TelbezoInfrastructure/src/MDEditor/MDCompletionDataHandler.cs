@@ -1,4 +1,5 @@
 using System.Windows;
+using Telbezo.Common;
 
 namespace Telbezo.Infrastructure.MDEditor
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Timers;
-using Timer = System.Timers.Timer;
 using System.Windows.Controls;
 
 using Microsoft.Xaml.Behaviors;

@@ -1,4 +1,3 @@
-using Telbezo.Data.ClientObject;
 using Telbezo.Infrastructure.Session;
 //--------------------------------------------------------------------------
 namespace Telbezo.Infrastructure.Navigation;

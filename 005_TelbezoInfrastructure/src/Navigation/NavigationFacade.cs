@@ -2,9 +2,6 @@ using System.Collections;
 using Caliburn.Micro;
 using Telbezo.Common;
 using Telbezo.Common.Configuration;
-using Telbezo.Common.Contracts;
-using Telbezo.Common.Controls.INavigation;
-using Telbezo.Common.Logging;
 using Telbezo.Infrastructure.Session;
 using Telbezo.Utils;
 

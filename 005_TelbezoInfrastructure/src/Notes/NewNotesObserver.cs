@@ -68,7 +68,7 @@ namespace Telbezo.Infrastructure.Notes
                 return;
             }
 
-            var mySubjectId = principal.Identity.SubjectId.ToUidEx();
+            var mySubjectId = principal.GetSubjectId();
             var query = new IsFlagSetForSubject
             {
                 Flag = SubjectFlagNames.NewNote
@@ -89,7 +89,7 @@ namespace Telbezo.Infrastructure.Notes
             // back the flag.
             _timer.Stop();
             var cmd = new SetSubjectFlagCommand(
-                (await _authenticationContext.GetPrincipal()).Identity.SubjectId.ToUidEx(),
+                (await _authenticationContext.GetPrincipal()).GetSubjectId(),
                 SubjectFlagNames.NewNote);
             await _cmdQryEngine.ExecuteAsync(cmd);
             // Re-reads the flag at once so the highlight reflects the new state and polling

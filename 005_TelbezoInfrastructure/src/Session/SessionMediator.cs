@@ -73,6 +73,22 @@ public class SessionMediator<TEnum> : INotifyPropertyChanged, ISessionMediator<T
    }
 
    /// <summary>
+   /// With throwFailedException, a failure of the action is passed on after it is logged, so the
+   /// level's run sees it.
+   /// </summary>
+   public void RegisterAsync(Func<Task> toDo, TEnum level, string info, bool throwFailedException, bool doOnce = false)
+   {
+      AddInfo(new LoginToDoInfo()
+      {
+         Action = toDo,
+         Level = level.ToInt32(CultureInfo.InvariantCulture),
+         DoOnce = doOnce,
+         Info = info,
+         ThrowFailedException = throwFailedException
+      });
+   }
+
+   /// <summary>
    /// Runs all remaining levels up to the highest enum value. Then it resets the state to -1 so
    /// that levels above -1 can run again in a new session.
    /// </summary>
@@ -256,6 +272,8 @@ public class SessionMediator<TEnum> : INotifyPropertyChanged, ISessionMediator<T
       catch (Exception e)
       {
          this.Log().Error(e);
+         if (item.ThrowFailedException)
+            throw;
       }
 
       this.Log().Debug(string.Format("SessionMediator: Done {0}", item.Info));
@@ -296,4 +314,6 @@ public class LoginToDoInfo
    public object Action;
 
    public bool DoOnce;
+
+   public bool ThrowFailedException;
 }
