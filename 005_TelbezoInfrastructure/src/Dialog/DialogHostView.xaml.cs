@@ -13,6 +13,8 @@ namespace Telbezo.Infrastructure.Dialog
         /// </summary>
         private Timer _timer;
 
+        public DialogHostView() => InitializeComponent();
+
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();

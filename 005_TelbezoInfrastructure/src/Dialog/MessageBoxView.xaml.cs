@@ -5,11 +5,11 @@ namespace Telbezo.Infrastructure.Dialog
     public partial class MessageBoxView : UserControl
     {
         /// <summary>
-        /// Does not call InitializeComponent, so the XAML content is not loaded by this
-        /// constructor.
+        /// Loads the XAML content (the Message text block the view model binds to by name).
         /// </summary>
         public MessageBoxView()
         {
+            InitializeComponent();
         }
     }
 }

@@ -9,5 +9,6 @@ public partial class SubjectText2HistoryView : UserControl
     /// </summary>
     public SubjectText2HistoryView()
     {
+        InitializeComponent();
     }
 }

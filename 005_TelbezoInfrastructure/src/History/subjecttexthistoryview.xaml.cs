@@ -9,5 +9,6 @@ public partial class SubjectTextHistoryView : UserControl
     /// </summary>
     public SubjectTextHistoryView()
     {
+        InitializeComponent();
     }
 }

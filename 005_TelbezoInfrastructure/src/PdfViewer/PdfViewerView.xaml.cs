@@ -5,5 +5,6 @@ namespace Telbezo.Infrastructure.PdfViewer
 {
    public partial class PdfViewerView : UserControl
 	{
+		public PdfViewerView() => InitializeComponent();
 	}
 }

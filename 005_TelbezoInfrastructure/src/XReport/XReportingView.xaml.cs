@@ -2,4 +2,5 @@ namespace Telbezo.Infrastructure.XReport;
 
 public partial class XReportingView
 {
+    public XReportingView() => InitializeComponent();
 }
