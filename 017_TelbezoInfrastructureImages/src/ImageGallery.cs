@@ -15,7 +15,6 @@ using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Documents;
 using Telbezo.Data.Documents;
 
-using Telbezo.Common.Data.Documents;
 
 using static Telbezo.Common.LoggingExtensions;
 

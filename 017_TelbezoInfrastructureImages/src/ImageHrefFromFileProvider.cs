@@ -1,4 +1,5 @@
 using Telbezo.Common;
+using Telbezo.Utils;
 using Telbezo.Data;
 
 namespace Telbezo.Infrastructure.Images

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Telbezo.Data.Documents;
 
