@@ -1,3 +1,4 @@
+using System.IO;
 using Telbezo.Common;
 using Telbezo.Utils;
 using Telbezo.Data;

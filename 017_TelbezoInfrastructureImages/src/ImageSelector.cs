@@ -210,7 +210,7 @@ public class ImageSelector : ContentControl
         {
             // A Uid.Empty parameter starts an upload. Any non-Uid parameter, including the null Id
             // of the cancel entry, falls through to ImageSelectedCommand with null.
-            if (id1 == global::Telbezo.Common.Uid.Empty)
+            if (id1 == global::Telbezo.Data.Uid.Empty)
             {
                 UploadNewImage();
             }
@@ -307,7 +307,7 @@ public class ImageSelector : ContentControl
         // Without a file name nothing is uploaded, and only IsBusy is reset.
         if (!String.IsNullOrEmpty(fileName))
         {
-            var docId = global::Telbezo.Common.Uid.NewGuid();
+            var docId = global::Telbezo.Data.Uid.NewGuid();
             var uploader = new UploadDocumentChunkingStrategy();
             this.Log().Debug("UploadNewImage 4");
             var meta = new UploadDocumentChunkingMetadata(docId, SubjectId, Path.GetFileName(fileName), description);
@@ -412,7 +412,7 @@ public class ImageSelector : ContentControl
             {
                 Id = x,
                 SubjectId = SubjectId,
-                Size = DocumentSize.S1024x768
+                Size = DocumentSize.S1024X768
             }).Select(x => Engine.QueryAsync(x)).ToList();
             // All image queries run at once and are applied in completion order. Each round
             // removes every finished task, so the loop ends when all are done.
@@ -448,8 +448,8 @@ public class ImageSelector : ContentControl
 
         // The two fixed entries are added only if absent, so repeated refreshes never duplicate
         // them.
-        if (!Entries.Where(x => x.Id == global::Telbezo.Common.Uid.Empty).Any())
-            Entries.Add(new ImageGalleryEntry() { Id = global::Telbezo.Common.Uid.Empty, Title = "Von Datei", CanDelete = false });
+        if (!Entries.Where(x => x.Id == global::Telbezo.Data.Uid.Empty).Any())
+            Entries.Add(new ImageGalleryEntry() { Id = global::Telbezo.Data.Uid.Empty, Title = "Von Datei", CanDelete = false });
         if (!Entries.Where(x => x.Id == null).Any())
             Entries.Add(new ImageGalleryEntry() { Id = null, Title = "Abbruch", CanDelete = false });
         // This runs only on the first pass that gets past the early returns. If no real document

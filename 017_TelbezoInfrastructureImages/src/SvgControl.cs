@@ -432,23 +432,22 @@ public class SvgControl : Control
         var currentOrientation = DocumentRef.ImageDescription.Orientation;
         // An unset orientation is treated as 0 degrees, so the first turn from a fresh document
         // goes to 90 degrees, or to 270 degrees when turning backwards.
-        if (currentOrientation == SvgOrientation.None)
-            currentOrientation = SvgOrientation.Rotate_0;
+        if (currentOrientation == SvgOrientation.Unspecified)
+            currentOrientation = SvgOrientation.Normal;
         var orientations = new[]
         {
-            SvgOrientation.Rotate_0,
-            SvgOrientation.Rotate_90,
-            SvgOrientation.Rotate_180,
-            SvgOrientation.Rotate_270
+            SvgOrientation.Normal,
+            SvgOrientation.Rotate90,
+            SvgOrientation.Rotate180,
+            SvgOrientation.Rotate270
         };
         var index = Array.IndexOf(orientations, currentOrientation);
         if (index >= 0)
         {
             var direction = p is string s && s == "-1" ? -1 : 1;
             index += direction;
-            // Wraps the index into 0..3. For example, Rotate_270 forwards gives 3 + 1 = 4, then 4
-            // - 4 = 0, which is Rotate_0; Rotate_0 backwards gives -1 + 4 = 3, which is
-            // Rotate_270.
+            // Wraps the index into 0..3. For example, Rotate270 forwards gives 3 + 1 = 4, then 4
+            // - 4 = 0, which is Normal; Normal backwards gives -1 + 4 = 3, which is Rotate270.
             if (index > 3)
                 index -= 4;
             else if (index < 0)
@@ -668,8 +667,8 @@ public class SvgControl : Control
         });
         var size = ApplyScale(new SvgShapePoint
         {
-            X = rect.right,
-            Y = rect.bottom
+            X = rect.width,
+            Y = rect.height
         });
         if (DocumentRef.ImageDescription != null)
         {

@@ -80,7 +80,7 @@ public partial class SvgControlForFileNameWindow
                 }
                 catch (Exception e)
                 {
-                    LoggingExtensions.Log<SvgControlForFileNameWindow>(this).Error(e);
+                    this.Log().Error(e);
                 }
             })
             .ConfigureAwait(false);
@@ -88,7 +88,7 @@ public partial class SvgControlForFileNameWindow
         }
         catch (Exception e)
         {
-            LoggingExtensions.Log<SvgControlForFileNameWindow>(this).Error(e);
+            this.Log().Error(e);
         }
         
         // ConfigureAwait(false) lets the code after the await run off the UI thread. Dependency

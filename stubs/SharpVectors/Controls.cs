@@ -8,6 +8,9 @@ using System.Windows.Media;
 using SharpVectors.Renderers.Wpf;
 using SharpVectors.Runtime;
 
+[assembly: System.Windows.Markup.XmlnsDefinition("http://sharpvectors.codeplex.com/runtime/", "SharpVectors.Runtime")]
+[assembly: System.Windows.Markup.XmlnsDefinition("http://sharpvectors.codeplex.com/svgc/", "SharpVectors.Converters")]
+
 namespace SharpVectors.Runtime
 {
     public class SvgDrawingCanvas : Canvas

@@ -1,0 +1,21 @@
+namespace Telbezo.Data.Documents;
+
+public sealed partial class DocumentRef
+{
+    /// <summary>
+    /// The image or PDF description, whichever the oneof holds; null clears it.
+    /// </summary>
+    public IDocumentDescription? Description
+    {
+        get => (IDocumentDescription?)ImageDescription ?? PdfDescription;
+        set
+        {
+            switch (value)
+            {
+                case ImageDescription image: ImageDescription = image; break;
+                case PdfDescription pdf: PdfDescription = pdf; break;
+                default: ClearDescription(); break;
+            }
+        }
+    }
+}
