@@ -96,6 +96,18 @@ public static class RotationHelper
         };
     }
 
+    /// <summary>
+    /// The orientation after one more quarter turn clockwise (Normal, Rotate90, Rotate180,
+    /// Rotate270, Normal); an orientation outside these starts again at Rotate90.
+    /// </summary>
+    public static SvgOrientation RotateClockwise(this SvgOrientation orientation) => orientation switch
+    {
+        SvgOrientation.Rotate90 => SvgOrientation.Rotate180,
+        SvgOrientation.Rotate180 => SvgOrientation.Rotate270,
+        SvgOrientation.Rotate270 => SvgOrientation.Normal,
+        _ => SvgOrientation.Rotate90
+    };
+
     private static bool IsQuarterTurn(SvgOrientation orientation) =>
         orientation is SvgOrientation.Rotate90 or SvgOrientation.Rotate270;
 }
