@@ -12,7 +12,15 @@ public enum AppUpdateStatus
   WaitForRestart,
   WaitForUser,
   Error,
-  Done
+  Done,
+  // The states under the names the update managers use; found / not found are states of their
+  // own.
+  NoUpdateFound,
+  UpdateFound,
+  Checking = CheckForUpdates,
+  Prepare = Downloading,
+  WaitForAnswer = WaitForUser,
+  Installed = Done
 }
 public interface IAppUpdateManager : IDisposable
 {

@@ -4,6 +4,7 @@ using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Options;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Session;
+using IModule = Telbezo.Infrastructure.IModule;
 
 namespace Telbezo;
 

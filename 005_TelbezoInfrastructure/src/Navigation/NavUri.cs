@@ -11,7 +11,7 @@ public class NavUri : IEquatable<NavUri>
 {
     private readonly Uri _uri;
 
-    public NavUri(NavType type, NavScope scope, string group, string item) { _uri = GetUri(type, scope, group, item); }
+    public NavUri(NavType type, NavScope scope, string group = null, string item = null) { _uri = GetUri(type, scope, group, item); }
 
     /// <summary>
     /// Throws if the scheme is not a NavType name.
