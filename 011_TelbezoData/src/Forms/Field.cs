@@ -14,4 +14,40 @@ public class Field(string name, string value, string unit, bool isImportant = fa
     public bool IsImportant { get; } = isImportant;
 
     public bool IsSecondary { get; } = isSecondary;
+
+    public string ValueWithUnit => string.IsNullOrEmpty(Unit) ? Value : $"{Value} {Unit}";
+}
+
+/// <summary>
+/// A field of a form, with its field id and the changes made to it.
+/// </summary>
+public class Field2(int fieldId, string name, string value, string unit, bool isImportant, bool isSecondary, FormFieldDiffOperation[] diffs)
+    : Field(name, value, unit, isImportant, isSecondary)
+{
+    public int FieldId { get; } = fieldId;
+
+    public FormFieldDiffOperation[] Diffs { get; } = diffs ?? [];
+}
+
+/// <summary>
+/// A field whose value is markdown.
+/// </summary>
+public class FieldMD : Field2
+{
+    public FieldMD(string name, string value) : this(0, name, value, []) { }
+
+    public FieldMD(int fieldId, string name, string value, FormFieldDiffOperation[] diffs)
+        : this(fieldId, name, value, string.Empty, false, false, diffs) { }
+
+    public FieldMD(int fieldId, string name, string value, string unit, bool isImportant, bool isSecondary, FormFieldDiffOperation[] diffs)
+        : base(fieldId, name, value, unit, isImportant, isSecondary, diffs) { }
+}
+
+public class GroupOfFields : IGroupOfFields
+{
+    public string Name { get; set; } = string.Empty;
+
+    public List<Field> Fields { get; } = [];
+
+    IEnumerable<Field> IGroupOfFields.Fields => Fields;
 }
