@@ -66,6 +66,8 @@ public static class ActionCommand
 {
     public static ActionCommandAsync<T> CreateAsync<T>(string name, Func<T, Task> execute, Func<T, bool>? canExecute = null) =>
         new(name, execute, canExecute);
+    public static ActionCommandSync CreateSync(string name, Action execute, Func<bool>? canExecute = null) =>
+        new(name, execute, canExecute);
 }
 
 /// <summary>
