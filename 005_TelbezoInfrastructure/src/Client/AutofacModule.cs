@@ -8,6 +8,7 @@ using Telbezo.Common.Configuration;
 using Telbezo.Common.Services;
 using Telbezo.Common.Session;
 using Telbezo.Data;
+using Telbezo.Data.Settings;
 using Telbezo.Data.SubjectValue;
 using Telbezo.Infrastructure.Busy;
 using Telbezo.Infrastructure.Controls;

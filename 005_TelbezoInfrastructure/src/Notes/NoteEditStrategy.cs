@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Telbezo.Common;
 using Telbezo.Data;
 using Telbezo.Data.Cqrs.Notes;
-using Telbezo.Data.Exceptions;
 using Telbezo.Data.Notes;
 using Telbezo.Data.UnitOfWork;
 using Telbezo.Infrastructure.Dialog;

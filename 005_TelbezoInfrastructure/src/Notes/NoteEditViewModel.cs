@@ -15,12 +15,9 @@ using Telbezo.Data.Cqrs.SBAccount;
 using Telbezo.Data.Cqrs.SbXxx;
 using Telbezo.Data.Cqrs.SubjectGroups;
 using Telbezo.Data.DataObject;
-using Telbezo.Data.Dk.Defaults;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Notes;
-using Telbezo.Infrastructure.Data;
 using Telbezo.Infrastructure.Dialog;
-using Telbezo.Infrastructure.Utils;
 
 namespace Telbezo.Infrastructure.Notes;
 

@@ -1,4 +1,5 @@
 using Google.Protobuf;
+using Telbezo.Data.Settings;
 
 namespace Telbezo.Common;
 

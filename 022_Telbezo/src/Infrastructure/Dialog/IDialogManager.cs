@@ -16,6 +16,11 @@ namespace Telbezo.Infrastructure.Dialog
             DialogResult defaultValue = DialogResult.Ok,
             DialogResult cancelValue = DialogResult.Abbruch);
 
+        /// <summary>
+        /// Shows the content with an Ok button only.
+        /// </summary>
+        Task<DialogResult> ShowDialogAsync(object content) => ShowDialogAsync(content, DialogResults.Ok);
+
         Task<DialogResult> ShowMessageAsync(
             string message,
             IEnumerable<DialogResult> results,

@@ -1,0 +1,6 @@
+namespace Telbezo.Data.Cqrs.Flags;
+
+/// <summary>
+/// Answered per subject: its id and whether the flag is set.
+/// </summary>
+public sealed partial class IsFlagSetForSubject : IQueryMany<IdWithBool>;
