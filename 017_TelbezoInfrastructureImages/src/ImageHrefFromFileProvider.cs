@@ -1,4 +1,6 @@
+using System.IO;
 using Telbezo.Common;
+using Telbezo.Utils;
 using Telbezo.Data;
 
 namespace Telbezo.Infrastructure.Images

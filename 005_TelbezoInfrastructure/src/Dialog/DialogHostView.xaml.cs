@@ -1,5 +1,6 @@
 using System;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Telbezo.Common;
 
 namespace Telbezo.Infrastructure.Dialog
@@ -11,6 +12,8 @@ namespace Telbezo.Infrastructure.Dialog
         /// trigger centering.
         /// </summary>
         private Timer _timer;
+
+        public DialogHostView() => InitializeComponent();
 
         public override void OnApplyTemplate()
         {

@@ -16,6 +16,11 @@ namespace Telbezo.Infrastructure.Dialog
             DialogResult defaultValue = DialogResult.Ok,
             DialogResult cancelValue = DialogResult.Abbruch);
 
+        /// <summary>
+        /// Shows the content with an Ok button only.
+        /// </summary>
+        Task<DialogResult> ShowDialogAsync(object content) => ShowDialogAsync(content, DialogResults.Ok);
+
         Task<DialogResult> ShowMessageAsync(
             string message,
             IEnumerable<DialogResult> results,
@@ -40,5 +45,13 @@ namespace Telbezo.Infrastructure.Dialog
         /// </summary>
         No_Cancel_2 = Nein,
         No = Nein,
+        // The answers under their English names.
+        Unknown = None,
+        OK = Ok,
+        Commit = Ok,
+        Cancel = Abbruch,
+        Abort = Abbruch,
+        Yes = Ja,
+        No = Nein
     }
 }
