@@ -16,7 +16,7 @@ namespace Telbezo.Data.DataObject.Withs
     /// <summary>
     /// A label of a subject: the kind of data object it comes from, a category and its value.
     /// </summary>
-    public record Label(int LabelType, string Category, string Value)
+    public record Label(int LabelType, string Category, string Name)
     {
         public Label(DataObjectType labelType, string category, string value) : this((int)labelType, category, value)
         {

@@ -216,9 +216,15 @@ public static class IntervalIncrementorHelper
     /// The incrementor of an interval text from <paramref name="from"/> (default: MinDate) to
     /// <paramref name="to"/> (open when null); null for an empty or unknown text.
     /// </summary>
-    public static IIntervalIncrementor? Create(string? interval, LocalDate? from = null, LocalDate? to = null) =>
+    public static IIntervalIncrementor? Create(this string? interval, LocalDate? from = null, LocalDate? to = null) =>
         IntervalIncrementorFactory.Create(interval, from ?? LocalDate.MinDate, to);
 
-    public static bool IsLikeGroupInterval(string? interval) =>
+    public static bool IsLikeGroupInterval(this string? interval) =>
         interval != null && interval.TrimStart().StartsWith(IntervalIncrementorFactory.LikeGroupText, StringComparison.OrdinalIgnoreCase);
+
+    /// <summary>
+    /// True for "wie Gruppe <paramref name="group"/>".
+    /// </summary>
+    public static bool IsLikeGroupInterval(this string? interval, string group) =>
+        interval.IsLikeGroupInterval() && Create(interval) is IntervalIncrementorLikeGroup g && string.Equals(g.Group, group, StringComparison.OrdinalIgnoreCase);
 }
