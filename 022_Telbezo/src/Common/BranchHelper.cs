@@ -1,38 +1,37 @@
-namespace Telbezo.Common;
-
-/// <summary>
-/// Branch ids: the id of the organisation (its base id, whose last four bytes are zero) with the
-/// two levels of the branch below it in those bytes, sub1 in bytes 12-13 and sub2 in bytes 14-15.
-/// </summary>
-public static class BranchHelper
+namespace Telbezo.Common
 {
     /// <summary>
-    /// Sub1 of the branches in use, of the archive and of the bin.
+    /// Branch ids derive from the id of the tenant's base branch: the last two bytes of the Guid
+    /// hold the sub-branch numbers (sub1, sub2); both are 0 on the base branch itself.
     /// </summary>
-    public const int Sub1Base = 1;
-    public const int Sub1Archive = 2;
-    public const int Sub1Bin = 3;
-
-    public static Guid GetBranchId(this Guid baseId, int sub1, int sub2)
+    public static class BranchHelper
     {
-        var bytes = baseId.ToByteArray();
-        BitConverter.TryWriteBytes(bytes.AsSpan(12, 2), (ushort)sub1);
-        BitConverter.TryWriteBytes(bytes.AsSpan(14, 2), (ushort)sub2);
-        return new Guid(bytes);
+        public const int Sub1Base = 0;
+        public const int Sub1Archive = 98;
+        public const int Sub1Bin = 99;
+
+        public static int GetSub1(this Guid id) => id.ToByteArray()[14];
+
+        public static Guid GetBranchBaseId(this Guid id) => GetBranchId(id, 0, 0);
+
+        public static Guid GetBranchId(this Guid baseId, int sub1, int sub2)
+        {
+            var bytes = baseId.ToByteArray();
+            bytes[14] = (byte)sub1;
+            bytes[15] = (byte)sub2;
+            return new Guid(bytes);
+        }
+
+        /// <summary>
+        /// True for the branch itself and for the branches below it, e.g. every branch of the
+        /// tenant is below its base branch.
+        /// </summary>
+        public static bool IsEqualOrSubBranch(Guid branchId, Guid otherId)
+        {
+            if (branchId.GetBranchBaseId() != otherId.GetBranchBaseId()) return false;
+            var parent = branchId.ToByteArray();
+            var other = otherId.ToByteArray();
+            return parent[14] == 0 || (parent[14] == other[14] && (parent[15] == 0 || parent[15] == other[15]));
+        }
     }
-
-    public static Guid GetBranchBaseId(Guid branchId) => branchId.GetBranchId(0, 0);
-
-    public static int GetSub1(Guid branchId) => BitConverter.ToUInt16(branchId.ToByteArray(), 12);
-
-    public static int GetSub2(Guid branchId) => BitConverter.ToUInt16(branchId.ToByteArray(), 14);
-
-    /// <summary>
-    /// True when <paramref name="other"/> is <paramref name="branchId"/> or lies below it: same
-    /// organisation, and each level that branchId sets (not zero) is the same.
-    /// </summary>
-    public static bool IsEqualOrSubBranch(Guid branchId, Guid other) =>
-        GetBranchBaseId(branchId) == GetBranchBaseId(other)
-        && (GetSub1(branchId) == 0 || GetSub1(branchId) == GetSub1(other)
-            && (GetSub2(branchId) == 0 || GetSub2(branchId) == GetSub2(other)));
 }
