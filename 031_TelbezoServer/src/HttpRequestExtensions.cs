@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Primitives;
 using Telbezo.Server.Services;
 using UAParser;
+using ClientInfo = Telbezo.Server.Services.ClientInfo;
 
 namespace Telbezo.Server;
 

@@ -13,7 +13,6 @@ using Microsoft.FluentUI.AspNetCore.Components;
 using Microsoft.IdentityModel.Tokens;
 using Microsoft.IdentityModel.Protocols.OpenIdConnect;
 using NeoSmart.Caching.Sqlite;
-using NeoSmart.Caching.Sqlite.AspNetCore;
 using Prometheus;
 using Sentry;
 using System.IdentityModel.Tokens.Jwt;

@@ -27,7 +27,7 @@ public class BranchInfoComponent : ComponentBase
 
         // Each of the three commands is checked separately against the same branch id, so the
         // header may show any subset of them.
-        if (CanExecute("EditBranchName", new CanExecuteContainer.Subject(BranchInfoScope?.BranchId)))
+        if (CanExecute.Invoke("EditBranchName", new CanExecuteContainer.Subject(BranchInfoScope?.BranchId)))
         {
             result = result.AddCommand(new SectionHeaderScope.Command(
                 "EditBranchName",
@@ -35,7 +35,7 @@ public class BranchInfoComponent : ComponentBase
                 ("subjectid", $"{BranchInfoScope?.BranchId}")));
         }
 
-        if (CanExecute("EditBranch", new CanExecuteContainer.Subject(BranchInfoScope?.BranchId)))
+        if (CanExecute.Invoke("EditBranch", new CanExecuteContainer.Subject(BranchInfoScope?.BranchId)))
         {
             result = result.AddCommand(new SectionHeaderScope.Command(
                 "EditBranch",
@@ -43,7 +43,7 @@ public class BranchInfoComponent : ComponentBase
                 ("subjectid", $"{BranchInfoScope?.BranchId}")));
         }
 
-        if (CanExecute("EditGroups", new CanExecuteContainer.Subject(BranchInfoScope?.BranchId)))
+        if (CanExecute.Invoke("EditGroups", new CanExecuteContainer.Subject(BranchInfoScope?.BranchId)))
         {
             result = result.AddCommand(new SectionHeaderScope.Command(
                 "EditGroups",

@@ -31,7 +31,7 @@ public class BranchesEmployeeComponent : ComponentBase
 
         // The check and the command both use SubjectId, so the command's subjectid argument names
         // the employee that was checked.
-        if (CanExecute("EditBranchesEmployee", new CanExecuteContainer.Subject2(SubjectId)))
+        if (CanExecute.Invoke("EditBranchesEmployee", new CanExecuteContainer.Subject2(SubjectId)))
         {
             result = result.AddCommand(new SectionHeaderScope.Command(
                 "EditBranchesEmployee",

@@ -51,7 +51,7 @@ public partial class ClientMasterdataComponent : ComponentBase
             string.Empty);
 
         // Editing is offered only for the current view, never when a date is chosen.
-        if (!Date.HasValue && CanExecute("EditMasterdataClient", new CanExecuteContainer.Subject2(SubjectId)))
+        if (!Date.HasValue && CanExecute.Invoke("EditMasterdataClient", new CanExecuteContainer.Subject2(SubjectId)))
         {
             headerScope = headerScope.AddCommand(new SectionHeaderScope.Command("EditMasterdataClient", "ändern", ("subjectid", $"{SubjectId}")));
         }

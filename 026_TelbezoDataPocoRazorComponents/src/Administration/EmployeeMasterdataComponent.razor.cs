@@ -26,7 +26,7 @@ public partial class EmployeeMasterdataComponent : ComponentBase
         SectionHeaderScope scope = new( "Stammdaten", EmployeeMasterData?.Name ?? string.Empty, string.Empty);
 
         // Editing is offered only when no date is chosen, as for client master data.
-        if (!Date.HasValue && CanExecute("EditMasterdataEmployee", new CanExecuteContainer.Subject2(SubjectId)))
+        if (!Date.HasValue && CanExecute.Invoke("EditMasterdataEmployee", new CanExecuteContainer.Subject2(SubjectId)))
         {
             scope = scope.AddCommand(new SectionHeaderScope.Command("EditMasterdataEmployee", "ändern", ("subjectid", $"{SubjectId}")));
         }

@@ -41,7 +41,7 @@ public partial class PersonenstammblattComponent : ComponentBase
         SectionHeaderScope scope = new("Personenstammblatt", string.Empty, string.Empty);
 
         // Unlike the master data headers, editing is offered whatever Date is set to.
-        if (CanExecute("EditPersonenstammblatt", new CanExecuteContainer.Subject2(SubjectId)))
+        if (CanExecute.Invoke("EditPersonenstammblatt", new CanExecuteContainer.Subject2(SubjectId)))
         {
             scope = scope.AddCommand(new SectionHeaderScope.Command("EditPersonenstammblatt", "ändern", ("subjectid", $"{SubjectId}")));
         }

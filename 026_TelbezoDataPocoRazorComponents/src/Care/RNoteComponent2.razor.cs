@@ -7,7 +7,6 @@ using Telbezo.Data.Care;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Poco.RazorComponents;
 using Telbezo.Data.Poco.RazorComponents.Care;
-using Telbezo.Data.Queries;
 using Telbezo.Data.Read;
 
 namespace Telbezo.Data.Poco.RazorComponents.Care;

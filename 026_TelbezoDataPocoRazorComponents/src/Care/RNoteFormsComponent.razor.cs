@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using Telbezo.Common.Data.Forms;
 using Telbezo.Data.Care;
 using Telbezo.Data.Forms;
 using Telbezo.Data.Forms.Questions;

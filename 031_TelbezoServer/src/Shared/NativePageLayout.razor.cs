@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Routing;
-using Telbezo.Common.Kernel.Boot;
 
 namespace Telbezo.Server.Shared;
 

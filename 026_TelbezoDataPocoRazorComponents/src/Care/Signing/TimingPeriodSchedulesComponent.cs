@@ -5,7 +5,6 @@ using Telbezo.Data.Care.Signing;
 using Telbezo.Common.Interval;
 using Telbezo.Data.Scopes;
 using Telbezo.Data.Cqrs;
-using Telbezo.Data.Forms.Interfaces;
 
 namespace Telbezo.Data.Poco.RazorComponents.Care.Signing;
 
