@@ -16,7 +16,7 @@ public static class IconsTd
         SignCode.NotPossible or SignCode.NotWelcomed =>
             Of(size, new Icons.Regular.Size16.Dismiss(), new Icons.Regular.Size20.Dismiss(), new Icons.Regular.Size24.Dismiss(), new Icons.Regular.Size32.Dismiss()).WithColor(Color.Error),
         SignCode.NotRequired =>
-            Of(size, new Icons.Regular.Size16.Subtract(), new Icons.Regular.Size20.Subtract(), new Icons.Regular.Size24.Subtract(), new Icons.Regular.Size32.Subtract()).WithColor(Color.Neutral),
+            Of(size, new Icons.Regular.Size16.SubtractCircle(), new Icons.Regular.Size20.SubtractCircle(), new Icons.Regular.Size24.SubtractCircle(), new Icons.Regular.Size32.SubtractCircle()).WithColor(Color.Neutral),
         SignCode.Postpone =>
             Of(size, new Icons.Regular.Size16.ArrowForward(), new Icons.Regular.Size20.ArrowForward(), new Icons.Regular.Size24.ArrowForward(), new Icons.Regular.Size32.ArrowForward()).WithColor(Color.Warning),
         _ => cause switch

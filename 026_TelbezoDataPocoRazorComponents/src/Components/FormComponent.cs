@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Telbezo.Data.Forms;
+using Telbezo.Data.Forms.Questions;
 
 namespace Telbezo.Data.Poco.RazorComponents.Components;
 
