@@ -10,8 +10,6 @@ using Telbezo.Data.Settings;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Busy;
 using Telbezo.Infrastructure.Care.Documentation;
-using Telbezo.Infrastructure.Care.Signing;
-using Telbezo.Infrastructure.Data;
 using Telbezo.Infrastructure.XReport;
 using Telbezo.Module.Care;
 using Telbezo.Module.Data.Services;

@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.FluentUI.AspNetCore.Components;
 using Telbezo.Infrastructure.XReport;
-using Telbezo.Server.Infrastructure.XReport;
 
 namespace Telbezo.Server.Components
 {

@@ -2,16 +2,11 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using System.Text.Json;
 using Telbezo.Data;
+using static Telbezo.Data.XReportCommands;
 using Telbezo.Data.Poco.RazorComponents;
 using Telbezo.Infrastructure;
-using Telbezo.Infrastructure.Action;
 using Telbezo.Infrastructure.Care.Documentation;
-using Telbezo.Infrastructure.Report;
 using Telbezo.Infrastructure.XReport;
-using Telbezo.Infrastructure.XReport.Action;
-using Telbezo.Server.Infrastructure;
-using Telbezo.Server.Infrastructure.Care.Documentation;
-using Telbezo.Server.Infrastructure.XReport;
 
 namespace Telbezo.Server.Components
 {
@@ -100,7 +95,7 @@ namespace Telbezo.Server.Components
             return CanExecuteContainer.Delegate(commandid => commandid switch
             {
                 "ChangePinRNote" => true,
-                nameof(Infrastructure.XReport.Action.Sign) => true,
+                nameof(Sign) => true,
                 nameof(CreateRNote) => true,
                 nameof(DokuSelectDate) => true,
                 nameof(EditRNote) => true,

@@ -7,7 +7,6 @@ using System;
 using System.Threading.Tasks;
 using Telbezo.Data.Care;
 using Telbezo.Infrastructure.Care.Documentation;
-using Telbezo.Data.Jobs;
 using Telbezo.Module.Care;
 
 namespace Telbezo.Server.Components.Signing

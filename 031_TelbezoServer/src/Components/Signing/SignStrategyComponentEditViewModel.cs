@@ -6,7 +6,6 @@ using Telbezo.Common.Configuration;
 using Telbezo.Common.Interval;
 using Telbezo.Common.Session;
 using Telbezo.Data;
-using Telbezo.Data.Care.Validation;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.InformationProvider;
 using Microsoft.AspNetCore.Components;

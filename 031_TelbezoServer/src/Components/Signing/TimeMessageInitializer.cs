@@ -1,5 +1,4 @@
 using Telbezo.Common.Session;
-using Telbezo.Data.Care.Mutation;
 using Telbezo.Data.Care.Signing;
 using Telbezo.Infrastructure.Care.Documentation;
 using Microsoft.FluentUI.AspNetCore.Components;

@@ -27,7 +27,7 @@ public partial class Signing : ComponentBase
     [Inject] private ISystemClock SystemClock { get; set; } = null!;
     [Inject] private SignStrategy SignStrategy { get; set; } = null!;
     [Inject] private NavigationManager NavigationManager { get; set; } = null!;
-    [Inject] public InformationProvider.IInformationProviderFactory InformationProviderFactory { get; set; } = null!;
+    [Inject] public Data.InformationProvider.IInformationProviderFactory InformationProviderFactory { get; set; } = null!;
 
     [Inject] private IDialogService DialogService { get; set; }
 

@@ -12,7 +12,6 @@ using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Engagements;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Server.Shared;
-using Icons = Microsoft.FluentUI.AspNetCore.Components.Icons;
 
 namespace Telbezo.Server.Pages.Team
 {
