@@ -8,7 +8,7 @@ public class FieldsSplittingTests
     [Fact]
     public void MasterDataFieldsFillTheTwoColumnsInOrderTheFirstTakingTheOddOne()
     {
-        Field[] fields = ["Vorname", "Nachname", "Geburtsdatum", "SVNR", "Telefon"].Select(n => new Field(n, "x", "")).ToArray();
+        Field[] fields = new[] { "Vorname", "Nachname", "Geburtsdatum", "SVNR", "Telefon" }.Select(n => new Field(n, "x", "")).ToArray();
 
         var parts = new FieldsSplittingStrategy().Split(fields, 2).ToArray();
 
