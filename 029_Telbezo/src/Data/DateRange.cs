@@ -35,6 +35,13 @@ public sealed partial class DateRange
         To = to;
     }
 
+    /// <summary>
+    /// From the given start on, open to the end.
+    /// </summary>
+    public DateRange(LocalDate from) : this(from, (LocalDate)null)
+    {
+    }
+
     public DateRange(LocalDate from, TimeSpan span) : this(from, from?.Add(span))
     {
     }
