@@ -3,10 +3,12 @@ using Autofac;
 using Autofac.Core;
 using Caliburn.Micro;
 using Telbezo.Common;
+using Telbezo.Data.Settings;
 using Telbezo.Common.Configuration;
 using Telbezo.Common.Services;
 using Telbezo.Common.Session;
 using Telbezo.Data;
+using Telbezo.Data.Settings;
 using Telbezo.Data.SubjectValue;
 using Telbezo.Infrastructure.Busy;
 using Telbezo.Infrastructure.Controls;
@@ -20,7 +22,7 @@ using Telbezo.Infrastructure.PdfViewer;
 using Telbezo.Infrastructure.Session;
 using Telbezo.Infrastructure.XReport;
 namespace Telbezo.Infrastructure.Client;
-public class AutofacModule : Module
+public class AutofacModule : Autofac.Module
 {
     /// <summary>
     /// Add registrations to the container.

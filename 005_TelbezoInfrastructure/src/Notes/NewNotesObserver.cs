@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Threading.Tasks;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using Telbezo.Common.Session;
 using Telbezo.Data;
 using Telbezo.Data.Cqrs;
@@ -67,7 +68,7 @@ namespace Telbezo.Infrastructure.Notes
                 return;
             }
 
-            var mySubjectId = principal.Identity.SubjectId.ToUidEx();
+            var mySubjectId = principal.GetSubjectId();
             var query = new IsFlagSetForSubject
             {
                 Flag = SubjectFlagNames.NewNote
@@ -88,7 +89,7 @@ namespace Telbezo.Infrastructure.Notes
             // back the flag.
             _timer.Stop();
             var cmd = new SetSubjectFlagCommand(
-                (await _authenticationContext.GetPrincipal()).Identity.SubjectId.ToUidEx(),
+                (await _authenticationContext.GetPrincipal()).GetSubjectId(),
                 SubjectFlagNames.NewNote);
             await _cmdQryEngine.ExecuteAsync(cmd);
             // Re-reads the flag at once so the highlight reflects the new state and polling

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using Telbezo.Common;
+using Telbezo.Utils;
 
 namespace Telbezo.Infrastructure.Session;
 
@@ -68,6 +69,22 @@ public class SessionMediator<TEnum> : INotifyPropertyChanged, ISessionMediator<T
          Level = level.ToInt32(CultureInfo.InvariantCulture),
          DoOnce = doOnce,
          Info = info
+      });
+   }
+
+   /// <summary>
+   /// With throwFailedException, a failure of the action is passed on after it is logged, so the
+   /// level's run sees it.
+   /// </summary>
+   public void RegisterAsync(Func<Task> toDo, TEnum level, string info, bool throwFailedException, bool doOnce = false)
+   {
+      AddInfo(new LoginToDoInfo()
+      {
+         Action = toDo,
+         Level = level.ToInt32(CultureInfo.InvariantCulture),
+         DoOnce = doOnce,
+         Info = info,
+         ThrowFailedException = throwFailedException
       });
    }
 
@@ -255,6 +272,8 @@ public class SessionMediator<TEnum> : INotifyPropertyChanged, ISessionMediator<T
       catch (Exception e)
       {
          this.Log().Error(e);
+         if (item.ThrowFailedException)
+            throw;
       }
 
       this.Log().Debug(string.Format("SessionMediator: Done {0}", item.Info));
@@ -295,4 +314,6 @@ public class LoginToDoInfo
    public object Action;
 
    public bool DoOnce;
+
+   public bool ThrowFailedException;
 }
