@@ -36,7 +36,6 @@ namespace Telbezo.Infrastructure.Dialog
         /// </summary>
         None,
         Ok,
-        OK = Ok,
         Abbruch,
         Ja,
         Nein,
@@ -44,7 +43,6 @@ namespace Telbezo.Infrastructure.Dialog
         /// The "no" answer under its other name: same value as Nein.
         /// </summary>
         No_Cancel_2 = Nein,
-        No = Nein,
         // The answers under their English names.
         Unknown = None,
         OK = Ok,
