@@ -72,6 +72,11 @@ public sealed partial class DataObjectQuery : IQuery
     {
         Select = select;
     }
+
+    public DataObjectQuery(DataObjectQueryPredicateParameter where, DataObjectQuerySelectParameter select, bool distinct) : this(where, select)
+    {
+        Distinct = distinct;
+    }
 }
 
 /// <summary>

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 
-using Telbezo.Common.Enums;
 using Telbezo.Common.Extensions;
 using Telbezo.Data.Adm;
 using Telbezo.Data.Care.Signing;
@@ -14,7 +13,6 @@ using Telbezo.Data.Cqrs.PdfReport;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Read;
 
-using LocalDate = NodaTime.LocalDate;
 
 namespace Telbezo.Data.Scopes
 {

@@ -7,6 +7,7 @@ using Telbezo.Data.Forms;
 using Telbezo.Data.Read;
 
 namespace Telbezo.Data.Scopes {
+    using Name = Telbezo.Data.Adm.Name;
     public class EmployeeMasterdataScope
     {
         readonly ICmdQryEngine _cmdQryEngine;

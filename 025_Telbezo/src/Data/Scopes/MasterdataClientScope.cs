@@ -11,6 +11,8 @@ using Telbezo.Data.Read;
 
 namespace Telbezo.Data.Scopes;
 
+using Name = Telbezo.Data.Adm.Name;
+
 /// <summary>
 /// Holds one client's name, address, agency master data and personal record, as valid on one date.
 /// </summary>

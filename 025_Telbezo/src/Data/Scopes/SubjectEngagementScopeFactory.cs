@@ -8,8 +8,6 @@ using Telbezo.Infrastructure.Notes;
 
 namespace Telbezo.Data.Scopes;
 
-using static InformationProviderExtensions;
-
 public class SubjectEngagementScopeFactory
 {
   private readonly ICmdQryEngine              _cmdQryEngine;
@@ -356,7 +354,7 @@ public class SubjectEngagementScopeFactory
       .SetDataObjectInfo<Absences>()
       .SetSubjectIds(engagedAtIds)
       .Build(), null, false);
-    var absencesResult = await _cmdQryEngine.QueryEx(queryAbsences);
+    var absencesResult = await _cmdQryEngine.QueryEx<Absences>(queryAbsences);
 
     var addressInfo = default(Dictionary<Uid, string>);
     if (showAddress || showCity || showPhone)
@@ -366,7 +364,7 @@ public class SubjectEngagementScopeFactory
         .SetSubjectIds(engagedAtIds)
         .Build(), null, false);
       // show city and/or address
-      addressInfo = (await _cmdQryEngine.QueryEx(queryAddress)).ToDictionary(x => x.SubjectId, x =>
+      addressInfo = (await _cmdQryEngine.QueryEx<Address>(queryAddress)).ToDictionary(x => x.SubjectId, x =>
       {
         // Branch order matters: the combined cases must be tested before the single-flag ones,
         // otherwise a city-only branch would shadow city plus address. Empty parts are dropped so

@@ -1,0 +1,17 @@
+namespace Telbezo.Data.Cqrs.Engagements;
+
+/// <summary>
+/// The hand-written half of GetSubjectEngagementsQuery: the engagements of a subject (or at a
+/// client) in a period.
+/// </summary>
+public sealed partial class GetSubjectEngagementsQuery : IQueryMany<SubjectEngagement>
+{
+}
+
+/// <summary>
+/// The hand-written half of GetSubjectEngagementsOfSourceQuery: the engagements of the clients a
+/// subject is engaged at.
+/// </summary>
+public sealed partial class GetSubjectEngagementsOfSourceQuery : IQueryMany<SubjectEngagement>
+{
+}
