@@ -15,5 +15,11 @@ namespace Telbezo.Data.Read
     public interface IDataObjectHistoryRepository<T> : IDataObjectRepository<ISubjectText> where T : IDataObject
     {
         Task<HistoryPoint[]> GetHistoryPoints(DataObjectQueryPredicateParameter where, DateRange changedWithin = null);
+
+        /// <summary>
+        /// The changes of the subject's data objects of type T.
+        /// </summary>
+        Task<HistoryPoint[]> GetHistoryPointsForSubjectId(Uid subjectId, DateRange changedWithin = null) =>
+            GetHistoryPoints(new DataObjectQueryPredicateParameterBuilder().SetDataObjectInfo<T>().SetSubjectId(subjectId).Build(), changedWithin);
     }
 }

@@ -3,6 +3,7 @@ using Telbezo.Data.Care;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.DataObjects;
 using Telbezo.Data.DataObject.Store;
+using Telbezo.Data.Cqrs.SubjectTexts;
 using Telbezo.Data.Read.Cache;
 
 namespace Telbezo.Data.UnitOfWork;

@@ -45,13 +45,13 @@ public class SubjectFactory : ISubjectFactory
         };
         uow.DoE.AddEntity(ba);
         await SetBranchAttribute(ba);
-        var name = new Name
+        var name = new Adm.Name
         {
             Id = Uid.NewGuid(),
             SubjectId = subjectId
         };
         uow.DoE.AddEntity(name);
-        SetName(name, Name.EmptyName, string.Empty);
+        SetName(name, Adm.Name.EmptyName, string.Empty);
         // Skipped when no information provider factory was given.
         _subjectAttributeInfoProvider?.Set(subjectId, (long)attr);
         return name;
@@ -72,7 +72,7 @@ public class SubjectFactory : ISubjectFactory
         ba.Entries.Add(ba1);
     }
 
-    private void SetName(Name name, string name1, string name2)
+    private void SetName(Adm.Name name, string name1, string name2)
     {
         name.Name1 = name1;
         name.Name2 = name2;

@@ -7,7 +7,6 @@ using Telbezo.Data.Read;
 using Telbezo.Data.Read.Cache;
 using Telbezo.Data.Read.Query;
 using Telbezo.Infrastructure.Cache;
-using Telbezo.Infrastructure.Session;
 
 namespace Telbezo.Data.UnitOfWork
 {

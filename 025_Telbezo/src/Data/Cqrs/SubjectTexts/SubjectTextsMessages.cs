@@ -2,7 +2,8 @@ namespace Telbezo.Data.Cqrs.SubjectTexts;
 
 // The Cqrs roles of protos/cqrs/subjecttexts/subjecttexts.proto.
 
-public sealed partial class SubjectTextsQuery : IQuery { }
+/// <summary>Answers the stored subject texts (with their versions) the predicate selects.</summary>
+public sealed partial class SubjectTextsQuery : IQueryMany<Telbezo.Data.DataObject.Store.SubjectText> { }
 
 public sealed partial class UpdateDataInfoQuery : IQueryMany<UpdateDataInfoResult>
 {
