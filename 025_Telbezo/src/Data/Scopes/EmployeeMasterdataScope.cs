@@ -5,9 +5,9 @@ using Telbezo.Data.Adm;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Forms;
 using Telbezo.Data.Read;
-using Telbezo.Data.Write;
 
 namespace Telbezo.Data.Scopes {
+    using Name = Telbezo.Data.Adm.Name;
     public class EmployeeMasterdataScope
     {
         readonly ICmdQryEngine _cmdQryEngine;
