@@ -72,6 +72,11 @@ public sealed partial class DataObjectQuery : IQuery
     {
         Select = select;
     }
+
+    public DataObjectQuery(DataObjectQueryPredicateParameter where, DataObjectQuerySelectParameter select, bool distinct) : this(where, select)
+    {
+        Distinct = distinct;
+    }
 }
 
 /// <summary>
@@ -87,6 +92,8 @@ public sealed partial class DataObjectManipulationsTransactionCommand : ICmd
     {
         Manipulations.AddRange(manipulations);
     }
+
+    public void Add(DataObjectDeleteCommand delete) => Manipulations.Add(new DataObjectManipulationCommand { Delete = delete });
 }
 
 public sealed partial class DataObjectChangeCommand
