@@ -40,7 +40,7 @@ namespace Telbezo.Infrastructure.Notes
             var note = new Note
             {
                 Id = Uid.NewGuid(),
-                SubjectId = principal.Identity.SubjectId.ToUidEx(),
+                SubjectId = principal.GetSubjectId(),
                 From = date,
                 To = date.Date == date ? date.DayEndDate() : date
             };
@@ -123,7 +123,7 @@ namespace Telbezo.Infrastructure.Notes
             {
                 Id = Uid.NewGuid(),
                 NoteId = noteId,
-                SubjectId = (await uow.AuthContext.GetPrincipal()).Identity.SubjectId.ToUidEx(),
+                SubjectId = (await uow.AuthContext.GetPrincipal()).GetSubjectId(),
                 Date = _systemClock.LdNow(),
                 Text = vm.Text
             };
