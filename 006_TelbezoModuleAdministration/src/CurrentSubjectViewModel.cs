@@ -17,6 +17,7 @@ using Telbezo.Data.Cqrs.SbXxx;
 using Telbezo.Data.DataObject.Store;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Infrastructure;
+using Telbezo.Utils;
 
 
 namespace Telbezo.Module.Administration

@@ -8,6 +8,7 @@ using Telbezo.Common;
 using Telbezo.Data.DataObject;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Dialog;
+using Telbezo.Utils;
 
 namespace Telbezo.Module.Administration;
 

@@ -5,6 +5,7 @@ using Telbezo.Common;
 using Telbezo.Data;
 using Telbezo.Data.Org;
 using Telbezo.Data.UnitOfWork;
+using Telbezo.Utils;
 
 namespace Telbezo.Module.Administration;
 

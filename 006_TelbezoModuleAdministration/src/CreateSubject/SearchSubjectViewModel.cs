@@ -18,6 +18,7 @@ using Telbezo.Infrastructure.Geonames;
 using Telbezo.Module.Administration.VereinsManager;
 using Telbezo.Common;
 using Telbezo.Common.Session;
+using Telbezo.Utils;
 
 namespace Telbezo.Module.Administration.CreateSubject;
 

@@ -22,6 +22,7 @@ using Telbezo.Infrastructure.Dialog;
 using Telbezo.Infrastructure.XReport;
 using Telbezo.Module.Administration.VereinsManager;
 using Telbezo.Module.Data.Settings;
+using Telbezo.Utils;
 
 namespace Telbezo.Module.Administration.Kpv
 {

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Telbezo.Common;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Connect;
+using Telbezo.Utils;
 
 namespace Telbezo.Module.Administration.VereinsManager;
 
