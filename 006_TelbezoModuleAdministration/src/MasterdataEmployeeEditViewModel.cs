@@ -5,6 +5,7 @@ using Telbezo.Data;
 using Telbezo.Data.Adm;
 using Telbezo.Data.UnitOfWork;
 using Telbezo.Data.DataObject.Store;
+using Telbezo.Data.DataObject;
 using Telbezo.Data.Read;
 using Telbezo.Data.Org;
 using System;

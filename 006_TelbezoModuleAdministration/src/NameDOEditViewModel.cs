@@ -5,6 +5,7 @@ using Telbezo.Data.Adm;
 using Telbezo.Data.DataObject;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Dialog;
+using Name = Telbezo.Data.Adm.Name;
 
 namespace Telbezo.Module.Administration
 {
