@@ -2,8 +2,6 @@ using Autofac;
 
 using Telbezo.Common.Interval;
 using Telbezo.Common.Session;
-using Telbezo.Data.Database;
-using Telbezo.Data.EF;
 using Telbezo.Data.Views.Components;
 using Telbezo.Data.Settings;
 using Telbezo.Data.Views.Components.Pages.Summaries;

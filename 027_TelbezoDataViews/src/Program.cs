@@ -30,7 +30,6 @@ using Telbezo.Data.Cqrs.Care;
 using Telbezo.Data.Forms;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Poco;
-using Telbezo.Data.Poco.Care;
 using Telbezo.Data.Poco.RazorComponents;
 using Telbezo.Data.Poco.RazorComponents.Care;
 using Telbezo.Data.Read;

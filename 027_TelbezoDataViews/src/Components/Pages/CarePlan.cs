@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using Telbezo.Data.Crm;
 using Telbezo.Data.Poco.RazorComponents;
 using Telbezo.Data.Poco.RazorComponents.Care;
 

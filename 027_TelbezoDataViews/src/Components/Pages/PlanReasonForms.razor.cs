@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Caching.Memory;
 using Telbezo.Data.Forms;
 using Telbezo.Data.Poco.RazorComponents;
-using Telbezo.Data.Repositories;
 using Telbezo.Data.Scopes;
 using Telbezo.Data.Views.Components.Layout;
 

@@ -6,6 +6,7 @@ namespace Telbezo.Data.Views.Components.Pages
     using Microsoft.AspNetCore.Components;
     using Telbezo.Data.Cqrs;
     using Telbezo.Data.Cqrs.Server;
+    using Telbezo.Common.Session;
 
     [global::Microsoft.AspNetCore.Authorization.AuthorizeAttribute]
     [global::Microsoft.AspNetCore.Components.RouteAttribute("/serverinfo")]

@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Logging;
+using Telbezo.Data.Cqrs;
 
 namespace Telbezo.Data.Views.Components.Pages.Summaries;
 
