@@ -76,7 +76,7 @@ public class Program : ProgramBase {
                 cBuilder.RegisterType<SubjectBirthDateProvider>().InstancePerLifetimeScope().Named<IInformationProvider<LocalDate, Uid>>("birthdate");
                 cBuilder.RegisterType<SubjectSsnProvider>().InstancePerLifetimeScope().Named<IInformationProvider<string, Uid>>("ssn");
                 cBuilder.RegisterType<SubjectAddressProvider>().InstancePerLifetimeScope().Named<IInformationProvider<Adm.Address, Uid>>("address");
-                cBuilder.RegisterType<GroupInfoProvider>().InstancePerLifetimeScope().Named<IInformationProvider<Data.Poco.RazorComponents.GroupInfo, Uid>>("groups");
+                cBuilder.RegisterType<GroupInfoProvider>().InstancePerLifetimeScope().Named<IInformationProvider<GroupInfo, Uid>>("groups");
                 cBuilder.RegisterType<BranchNameProvider>().InstancePerLifetimeScope().Named<IInformationProvider<string, Uid>>("branch");
                 cBuilder.RegisterType<SubjectBadgeProvider>().InstancePerLifetimeScope().Named<IInformationProvider<string, Uid>>("badge");
                 cBuilder.RegisterType<SubjectLabelsProvider>().InstancePerLifetimeScope().Named<IInformationProvider<string, Uid>>("labels");
