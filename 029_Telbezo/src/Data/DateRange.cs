@@ -35,6 +35,13 @@ public sealed partial class DateRange
         To = to;
     }
 
+    /// <summary>
+    /// From the given start on, open to the end.
+    /// </summary>
+    public DateRange(LocalDate from) : this(from, (LocalDate)null)
+    {
+    }
+
     public DateRange(LocalDate from, TimeSpan span) : this(from, from?.Add(span))
     {
     }
@@ -57,6 +64,11 @@ public sealed partial class DateRange
     }
 
     public static DateRange WholeDay(LocalDate date) => new(date.Date, date.DayEndDate());
+
+    /// <summary>
+    /// The length from From to To (open ends count as MinDate and MaxDate).
+    /// </summary>
+    public TimeSpan Span => End.Subtract(Start);
 
     private LocalDate Start => From ?? LocalDate.MinDate;
 
@@ -105,6 +117,15 @@ public sealed partial class DateRange
     {
         for (var from = Start; from <= End; from = new LocalDate(from.Year + 1, 1, 1))
             yield return new DateRange(from, LocalDate.Min(End, new LocalDate(from.Year, 12, 31, 23, 59)));
+    }
+
+    /// <summary>
+    /// One range per calendar month touched, cut at the month bounds.
+    /// </summary>
+    public IEnumerable<DateRange> SplitMonths()
+    {
+        for (var from = Start; from <= End; from = from.FirstDateInMonth().AddMonths(1))
+            yield return new DateRange(from, LocalDate.Min(End, from.LastDateInMonth()));
     }
 
     public string ToFormatedString() => FormatString(From, To);
