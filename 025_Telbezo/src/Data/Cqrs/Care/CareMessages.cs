@@ -14,3 +14,10 @@ public sealed partial class GetEngagementsSubjectIdsQuery : IQueryMany<Uid>
 public sealed partial class ClearSigningSubjectCacheCommand : ICmd
 {
 }
+
+/// <summary>
+/// Makes the server fail while reading signing data (the error page of the views tries it).
+/// </summary>
+public sealed partial class GetSigningSubjectCrashTestQuery : IQuery<GetSigningSubjectResponse>
+{
+}

@@ -1,0 +1,6 @@
+namespace Telbezo.Data.Cqrs.Kpv;
+
+/// <summary>
+/// The contributions of the period as export text of the tenant (006 ContributionsExportStrategy).
+/// </summary>
+public sealed partial class ExportContributionQuery : IQuery<string>;
