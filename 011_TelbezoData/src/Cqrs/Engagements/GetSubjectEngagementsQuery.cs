@@ -15,3 +15,10 @@ public sealed partial class GetSubjectEngagementsQuery : IQueryMany<SubjectEngag
 public sealed partial class GetSubjectEngagementsOfSourceQuery : IQueryMany<SubjectEngagement>
 {
 }
+
+/// <summary>
+/// The tours of the subjects in the period: for each, the subjects engaged at.
+/// </summary>
+public sealed partial class GetSubjectToursQuery : IQueryMany<GetSubjectToursResult>;
+
+public sealed partial class SetSubjectEngagementNoteCommand : ICmd;

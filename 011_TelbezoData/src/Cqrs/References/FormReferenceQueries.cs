@@ -23,3 +23,10 @@ public sealed partial class GetDataObjectsOfFormReferenceQuery : IQueryMany<IDat
 public sealed partial class GetSubjectTextIdsOfFormReferenceQuery : IQueryMany<Uid>
 {
 }
+
+/// <summary>
+/// The subject texts holding forms of the types, of a branch or a group.
+/// </summary>
+public sealed partial class GetSubjectTextIdsOfFormForManyReferenceQuery : IQueryMany<Uid>
+{
+}
