@@ -53,6 +53,7 @@ public class DocumentationUoW : IDocumentationUoW
                 continue;
             }
 
+            // an additional entry carries its plan task, or (added to a planned slot) only the slot
             var planTask = (msg as SigningMessageAdditionalPlaned)?.PlanTask ?? msg.Schedule?.PlanedTask;
             var subjectId = (msg as SigningMessageAdditionalTaskToken)?.SubjectId ?? planTask?.SubjectId ?? msg.Schedule?.TaskToken?.SubjectId;
             var day = msg.GetDate()?.Date;
@@ -64,8 +65,8 @@ public class DocumentationUoW : IDocumentationUoW
             }
 
             jet.CreateEntry(
-                (msg as SigningMessageAdditionalTaskToken)?.StandardTaskId ?? planTask?.Definition.StandardTaskId,
-                sm.GetKeyword(), signCode, sm.GetCause() ?? Cause.NoCause, now,
+                (msg as SigningMessageAdditionalTaskToken)?.StandardTaskId ?? planTask?.Definition?.StandardTaskId,
+                planTask?.Definition?.Keyword ?? sm.GetKeyword(), signCode, sm.GetCause() ?? Cause.NoCause, now,
                 scheduledStart: msg.Schedule?.Date, scheduledSpan: msg.Schedule?.Span,
                 doneAt: (msg as IDocumentationMessageWithDoneAt)?.DoneAt, pTaskId: planTask?.Id,
                 note: (msg as IDocumentationMessageWithNote)?.Note,
