@@ -20,3 +20,13 @@ public sealed partial class GroupsQuery : IQueryMany<IIdWithValue<GroupInfo>>;
 /// The names of all branches, as id and name pairs.
 /// </summary>
 public sealed partial class BranchNameQuery : IQueryMany<IIdWithValue<string>>;
+
+/// <summary>
+/// The subjects whose name matches, as id and text pairs; SearchAll beyond one's own branches.
+/// </summary>
+public sealed partial class MySubjectSearchQuery : IQueryMany<IdWithText>;
+
+/// <summary>
+/// The subjects of a provider that match the name and address parts.
+/// </summary>
+public sealed partial class SubjectSearchQuery : IQueryMany<SubjectSearchResult>;
