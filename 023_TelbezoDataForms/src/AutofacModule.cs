@@ -1,9 +1,13 @@
 using Autofac;
 using Telbezo.Data.Forms.Anamneses;
 using Telbezo.Data.Forms.Biographies;
+using Telbezo.Data.Forms.Delegations;
+using Telbezo.Data.Forms.Onkologisch;
+using Telbezo.Data.Forms.Palliativ;
 using Telbezo.Data.Forms.Psychochecks;
 using Telbezo.Data.Forms.Questions;
 using Telbezo.Data.Forms.Ratings;
+using Telbezo.Data.Forms.Wunde;
 
 namespace Telbezo.Data.Forms;
 
@@ -23,6 +27,11 @@ public class AutofacModule : Autofac.Module
         builder.RegisterType<QuestionFormFactory<HkpVAssessment>>().AsSelf().As<IFormFactory>();
         builder.RegisterType<QuestionFormFactory<NNN>>().AsSelf().As<IFormFactory>();
         builder.RegisterType<BAssFactory>().AsSelf().As<IFormFactory>();
+        builder.RegisterType<WundbeschreibungenFactory>().AsSelf().As<IFormFactory>();
+        builder.RegisterType<BlankFormFactory<PalliativData>>().AsSelf().As<IFormFactory>();
+        builder.RegisterType<BlankFormFactory<PaediatricPalliativData>>().AsSelf().As<IFormFactory>();
+        builder.RegisterType<BlankFormFactory<OncologicalData>>().AsSelf().As<IFormFactory>();
+        builder.RegisterType<BlankFormFactory<Delegation>>().AsSelf().As<IFormFactory>();
 
         builder.RegisterAssemblyTypes(ThisAssembly)
             .Where(t => t.Namespace?.StartsWith("Telbezo.Data.Forms") == true && t.Name.EndsWith("ViewModel") && !t.IsAbstract)

@@ -22,4 +22,13 @@ public enum FormTypes
 
     , HkpVAssessment = 14
     , Besd = 15
+
+    // Another version's form types (027 RNoteForms2/3 list them); the tree shows no numbers for
+    // them: these are this build's and must match api2's.
+    , Almoseninfo = 16
+    , Besondererbezug = 17
+    , Line4Bundle5 = 18
+    , Line4Bundle6 = 19
+    , Arbeit = 20
+    , Kurzausfahrt = 21
 }
