@@ -42,10 +42,10 @@ public partial class WundenComponent : ComponentBase
             var u = string.Join(",", WundenViewModel.ObjectIds);
             scope = scope
                     .AddCommand(new SectionHeaderScope.Command("CreateWound", "neue Wunde erfassen",
-                new("subjectid", WundenViewModel?.SubjectId.ToGuidString())))
+                ("subjectid", WundenViewModel?.SubjectId.ToGuidString())))
                     .AddCommand(new SectionHeaderScope.Command("PrintWound", "alle Verläufe",
-                    new("subjectid", WundenViewModel?.SubjectId.ToGuidString()),
-                    new("objectids",u)));
+                    ("subjectid", WundenViewModel?.SubjectId.ToGuidString()),
+                    ("objectids",u)));
         }
         return scope;
     }
@@ -64,10 +64,10 @@ public partial class WundenComponent : ComponentBase
         {
             scope = scope
                     .AddCommand(new SectionHeaderScope.Command("CreateWound", "neue Teilwunde erfassen",
-                new("subjectid", WundenViewModel?.SubjectId.ToGuidString()),new("objectid", entry.Wundbeschreibungen.ObjectId)))
+                ("subjectid", WundenViewModel?.SubjectId.ToGuidString()),("objectid", entry.Wundbeschreibungen.ObjectId)))
                     .AddCommand(new SectionHeaderScope.Command("PrintWound", "Verlauf",
-                    new("subjectid", WundenViewModel?.SubjectId.ToGuidString()),
-                    new("objectid", entry.Wundbeschreibungen.ObjectId)));
+                    ("subjectid", WundenViewModel?.SubjectId.ToGuidString()),
+                    ("objectid", entry.Wundbeschreibungen.ObjectId)));
         }
         return scope;
     }
