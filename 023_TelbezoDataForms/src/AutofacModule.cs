@@ -28,10 +28,10 @@ public class AutofacModule : Autofac.Module
         builder.RegisterType<QuestionFormFactory<NNN>>().AsSelf().As<IFormFactory>();
         builder.RegisterType<BAssFactory>().AsSelf().As<IFormFactory>();
         builder.RegisterType<WundbeschreibungenFactory>().AsSelf().As<IFormFactory>();
-        builder.RegisterType<BlankFormFactory<PalliativData>>().AsSelf().As<IFormFactory>();
-        builder.RegisterType<BlankFormFactory<PaediatricPalliativData>>().AsSelf().As<IFormFactory>();
-        builder.RegisterType<BlankFormFactory<OncologicalData>>().AsSelf().As<IFormFactory>();
-        builder.RegisterType<BlankFormFactory<Delegation>>().AsSelf().As<IFormFactory>();
+        builder.RegisterType<PalliativDataFactory>().AsSelf().As<IFormFactory>();
+        builder.RegisterType<PaediatricPalliativDataFactory>().AsSelf().As<IFormFactory>();
+        builder.RegisterType<OncologicalDataFactory>().AsSelf().As<IFormFactory>();
+        builder.RegisterType<DelegationFactory>().AsSelf().As<IFormFactory>();
 
         builder.RegisterAssemblyTypes(ThisAssembly)
             .Where(t => t.Namespace?.StartsWith("Telbezo.Data.Forms") == true && t.Name.EndsWith("ViewModel") && !t.IsAbstract)

@@ -12,9 +12,10 @@ public static class StateForm
 }
 
 /// <summary>
-/// Makes the forms that start as a blank message.
+/// Makes the forms that start as a blank message (one subclass per form, so that form locators that
+/// look for a factory of its own find it).
 /// </summary>
-public class BlankFormFactory<T> : IFormFactory where T : IForm, new()
+public abstract class BlankFormFactory<T> : IFormFactory where T : IForm, new()
 {
     public int FormType => new T().FormType;
 

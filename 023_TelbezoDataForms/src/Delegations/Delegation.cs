@@ -19,3 +19,5 @@ public sealed partial class Delegation : IFormAsReference
 
     public bool IsEmpty() => PTasks.Count == 0;
 }
+
+public class DelegationFactory : BlankFormFactory<Delegation>;

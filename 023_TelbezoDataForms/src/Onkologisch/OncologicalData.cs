@@ -25,6 +25,8 @@ public sealed partial class OncologicalData : IFormAsReference, IFormWithDiff
         State == OncologicalState.Undefined ? null : State == OncologicalState.IsOncological, DiffOperations, withDiffs);
 }
 
+public class OncologicalDataFactory : BlankFormFactory<OncologicalData>;
+
 public class OncologicalDataViewModel : FormViewModelBase<OncologicalData>, IFormVMWithKeyword
 {
     public string Keyword => Data.Keyword;

@@ -50,6 +50,10 @@ public sealed partial class PaediatricPalliativData : IFormAsReference, IFormWit
         State == PalliativeState.Undefined ? null : State == PalliativeState.IsPalliative, DiffOperations, withDiffs);
 }
 
+public class PalliativDataFactory : BlankFormFactory<PalliativData>;
+
+public class PaediatricPalliativDataFactory : BlankFormFactory<PaediatricPalliativData>;
+
 public class PalliativDataViewModel : FormViewModelBase<PalliativData>, IFormVMWithKeyword
 {
     public string Keyword => Data.Keyword;
