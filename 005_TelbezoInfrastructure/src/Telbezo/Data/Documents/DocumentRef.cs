@@ -20,17 +20,8 @@ public sealed partial class DocumentRef
     }
 
     /// <summary>
-    /// A hash of the whole reference (document, size, description) that is the same in every
-    /// process, unlike GetHashCode (strings hash per process): FNV-1a over the serialized message.
-    /// Image addresses name a document of a note with it (hash2).
+    /// The same number in every process (unlike GetHashCode over the bytes): the hash2 by which
+    /// the image query finds this document of its subject text.
     /// </summary>
-    public int GetUniqueHashCode()
-    {
-        var hash = 2166136261;
-        foreach (var b in Google.Protobuf.MessageExtensions.ToByteArray(this))
-        {
-            hash = (hash ^ b) * 16777619u;
-        }
-        return unchecked((int)hash);
-    }
+    public int GetUniqueHashCode() => DocumentId.ToGuidEx2().GetHashCode();
 }
