@@ -7,6 +7,7 @@ using Telbezo.Data.Read;
 using Telbezo.Data.Scopes;
 
 namespace Telbezo.Data.Poco.RazorComponents.Administration;
+using Name = Telbezo.Data.Adm.Name;
 
 public partial class ClientMasterdataComponent : ComponentBase
 {

@@ -15,4 +15,26 @@ public sealed partial class RNote : IDataObject
     /// The referenced documents in their sort order.
     /// </summary>
     public IEnumerable<DocumentRef> DocumentRefsSorted => DocumentReferences.Values.OrderBy(x => x.Sort);
+
+    public bool HasDocumentRefs() => DocumentReferences.Count > 0;
+
+    /// <summary>
+    /// The note's forms are what keeps versions (the "Verlauf").
+    /// </summary>
+    public bool HasVersions() => Forms.Count > 0;
+
+    /// <summary>
+    /// Nothing written: no keyword, no text, no forms and no documents.
+    /// </summary>
+    public bool IsEmpty() => string.IsNullOrWhiteSpace(Keyword) && string.IsNullOrWhiteSpace(Text) && Forms.Count == 0 && DocumentReferences.Count == 0;
+
+    /// <summary>
+    /// The keyword, or the text where the note has none.
+    /// </summary>
+    public string GetKeyword() => string.IsNullOrEmpty(Keyword) ? Text : Keyword;
+
+    /// <summary>
+    /// The text as markdown: its line breaks kept as hard breaks.
+    /// </summary>
+    public string GetMD() => (Text ?? string.Empty).Replace("\r\n", "\n").Replace("\n", "  \n");
 }

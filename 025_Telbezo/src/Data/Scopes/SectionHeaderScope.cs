@@ -9,7 +9,7 @@ namespace Telbezo.Data.Scopes
 
         private string _lastSubject;
 
-        public SectionHeaderScope(string title, string title2, string subject, bool hiddenPrint)
+        public SectionHeaderScope(string title, string title2, string subject, bool hiddenPrint = false)
         {
             this.Title = title;
             this.Title2 = title2;

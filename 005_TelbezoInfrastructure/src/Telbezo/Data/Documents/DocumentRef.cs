@@ -18,4 +18,10 @@ public sealed partial class DocumentRef
             }
         }
     }
+
+    /// <summary>
+    /// The same number in every process (unlike GetHashCode over the bytes): the hash2 by which
+    /// the image query finds this document of its subject text.
+    /// </summary>
+    public int GetUniqueHashCode() => DocumentId.ToGuidEx2().GetHashCode();
 }

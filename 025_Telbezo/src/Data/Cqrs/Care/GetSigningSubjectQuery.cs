@@ -6,3 +6,5 @@ namespace Telbezo.Data.Cqrs.Care;
 public sealed partial class GetSigningSubjectQuery : IQuery<GetSigningSubjectResponse>
 {
 }
+
+public sealed partial class ClearSigningSubjectCacheCommand : ICmd;

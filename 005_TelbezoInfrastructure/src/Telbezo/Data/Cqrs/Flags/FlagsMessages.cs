@@ -4,3 +4,5 @@ namespace Telbezo.Data.Cqrs.Flags;
 /// Answered per subject: its id and whether the flag is set.
 /// </summary>
 public sealed partial class IsFlagSetForSubject : IQueryMany<IdWithBool>;
+
+public sealed partial class SetSubjectTextFlagCommand : ICmd;
