@@ -1,6 +1,7 @@
 using System;
 using System.Security.Claims;
 using Autofac;
+using Autofac.Core;
 using Telbezo.Common.Interval;
 using Telbezo.Common.Session;
 using Telbezo.Data;

@@ -8,3 +8,8 @@ public sealed partial class GetSigningSubjectQuery : IQuery<GetSigningSubjectRes
 }
 
 public sealed partial class ClearSigningSubjectCacheCommand : ICmd;
+
+/// <summary>
+/// Answered with the ids of the subjects engaged in the period at the group, branch or owner.
+/// </summary>
+public sealed partial class GetEngagementsSubjectIdsQuery : IQueryMany<Uid>;

@@ -4,3 +4,8 @@ using Telbezo.Common;
 namespace Telbezo.Data.Cqrs.Identity;
 
 public sealed partial class KickIdentity : ICmd { }
+
+/// <summary>
+/// Answered with whether the password is the signed-in user's.
+/// </summary>
+public sealed partial class CheckPasswordQuery : IQuery<bool> { }

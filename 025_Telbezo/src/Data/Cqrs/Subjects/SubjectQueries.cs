@@ -20,3 +20,8 @@ public sealed partial class GroupsQuery : IQueryMany<IIdWithValue<GroupInfo>>;
 /// The names of all branches, as id and name pairs.
 /// </summary>
 public sealed partial class BranchNameQuery : IQueryMany<IIdWithValue<string>>;
+
+/// <summary>
+/// The subjects whose name matches, as id and name pairs.
+/// </summary>
+public sealed partial class MySubjectSearchQuery : IQueryMany<IdWithText>;
