@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Telbezo.Data.Adm;
 using Telbezo.Data.Scopes;
-using Telbezo.Data.Poco.RazorComponents.Components;
 
 namespace Telbezo.Data.Poco.RazorComponents.Administration;
 

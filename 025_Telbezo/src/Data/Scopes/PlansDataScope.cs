@@ -41,7 +41,7 @@ namespace Telbezo.Data.Scopes
 
 		public LocalDate Date { get; private set; }
 
-		public async Task SetSubjectId( Uid subjectId, LocalDate date, bool canEdit )
+		public async Task SetSubjectId( Uid subjectId, LocalDate date, bool canEdit = false )
 		{
 			
 			var today = _systemClock.LdNow();

@@ -6,10 +6,3 @@ namespace Telbezo.Data.Cqrs.Care;
 public sealed partial class GetSigningSubjectQuery : IQuery<GetSigningSubjectResponse>
 {
 }
-
-public sealed partial class ClearSigningSubjectCacheCommand : ICmd;
-
-/// <summary>
-/// Answered with the ids of the subjects engaged in the period at the group, branch or owner.
-/// </summary>
-public sealed partial class GetEngagementsSubjectIdsQuery : IQueryMany<Uid>;
