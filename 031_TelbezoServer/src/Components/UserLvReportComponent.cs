@@ -38,9 +38,9 @@ namespace Telbezo.Server.Components
 
             var d = await cmdQryEngine.QueryEx(
                 new LvReportQuery(
-                    DateStart: LocalDate.Today.AddDays(-14),
-                    DateEnd: LocalDate.Today,
-                    SubjectId: subjectid));
+                    LocalDate.Today.AddDays(-14),
+                    LocalDate.Today,
+                    subjectid));
 
             // Rows sharing a calendar day are merged into one. Sorting first keeps the newest day
             // at the top, because GroupBy keeps groups in the order their first element appears.

@@ -15,3 +15,11 @@ public sealed partial class GetSubjectEngagementsQuery : IQueryMany<SubjectEngag
 public sealed partial class GetSubjectEngagementsOfSourceQuery : IQueryMany<SubjectEngagement>
 {
 }
+
+public sealed partial class SubjectEngagement
+{
+    /// <summary>
+    /// Span and timing as one short line (e.g. "30 Mo"), as EngagementEngaged shows them.
+    /// </summary>
+    public string Info => ((Span != 0 ? Span.ToString() : "") + " " + Timing).Trim();
+}

@@ -30,6 +30,14 @@ namespace Telbezo.Infrastructure.Notes
             Id = id;
         }
 
+        /// <summary>
+        /// Without filler, edit strategy or visibility strategy: the caller fills the data itself
+        /// (the web notes page).
+        /// </summary>
+        public NoteViewModelBase(Uid id) : this(id, null, null, null, null)
+        {
+        }
+
         public INoteEditStrategy NoteEditStrategy { get; }
 
         public Uid Id { get; }

@@ -33,6 +33,11 @@ public class SigningSchedule
     public string Keyword => TaskToken?.Keyword is { Length: > 0 } k ? k : PlanedTask?.Definition?.Keyword ?? string.Empty;
 
     /// <summary>
+    /// The plan task's note (markdown), shown under the slot on the web signing page.
+    /// </summary>
+    public string Note => PlanedTask?.Definition?.Note ?? string.Empty;
+
+    /// <summary>
     /// None while no token signs the slot.
     /// </summary>
     public SignCode SignCode => TaskToken?.SignCode ?? SignCode.None;

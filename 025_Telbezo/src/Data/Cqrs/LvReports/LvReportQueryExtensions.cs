@@ -2,7 +2,7 @@ using Telbezo.Data;
 
 namespace Telbezo.Data.Cqrs.LvReports;
 
-public sealed partial class LvReportQuery
+public sealed partial class LvReportQuery : IQueryMany<LvReportEntry>
 {
     public LvReportQuery(LocalDate from, LocalDate to, Uid ownerId, string[]? ignoreLvs = null) : this()
     {

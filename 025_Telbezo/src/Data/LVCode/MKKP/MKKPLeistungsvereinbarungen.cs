@@ -29,5 +29,12 @@ public enum PlaceOfAction
     SchoolPlace = 3,
     OutpatientHospitalPlace = 4,
     LocalDoctorPlace = 5,
-    OtherPlace = 6
+    OtherPlace = 6,
+    // the names the web data collector (031 DCMkkpComponent) uses for the same places
+    Residence = ResidencePlace,
+    Kindergarten = KindergartenPlace,
+    School = SchoolPlace,
+    Hospital = OutpatientHospitalPlace,
+    Specialist = LocalDoctorPlace,
+    Other = OtherPlace
 }

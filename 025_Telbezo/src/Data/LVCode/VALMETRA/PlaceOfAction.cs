@@ -10,5 +10,13 @@ public enum PlaceOfAction
     LkhRankweilPlace = 2,
     BasePlace = 3,
     MedicalOrinationPlace = 4,
-    OtherPlace = 5
+    OtherPlace = 5,
+    // the names the web data collectors (031 DCPds, DCValmetraV1/V2) use for the same places
+    Residence = ResidencePlace,
+    Hospital = LkhRankweilPlace,
+    Base = BasePlace,
+    Station = BasePlace,
+    MedicalPractice = MedicalOrinationPlace,
+    DoctorsOffice = MedicalOrinationPlace,
+    Other = OtherPlace
 }

@@ -19,7 +19,7 @@ public static class DocumentTypeHelper
     /// <summary>
     /// "application/octet-stream" for undefined and unknown types.
     /// </summary>
-    public static string GetContentType(DocumentType type) => type switch
+    public static string GetContentType(this DocumentType type) => type switch
     {
         DocumentType.Pdf or DocumentType.EdiPdf => "application/pdf",
         DocumentType.Jpeg => "image/jpeg",
