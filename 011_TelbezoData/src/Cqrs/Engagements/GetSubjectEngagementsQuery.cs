@@ -16,6 +16,13 @@ public sealed partial class GetSubjectEngagementsOfSourceQuery : IQueryMany<Subj
 {
 }
 
+/// <summary>
+/// The tours of the subjects in the period: for each, the subjects engaged at.
+/// </summary>
+public sealed partial class GetSubjectToursQuery : IQueryMany<GetSubjectToursResult>;
+
+public sealed partial class SetSubjectEngagementNoteCommand : ICmd;
+
 public sealed partial class SubjectEngagement
 {
     /// <summary>

@@ -14,3 +14,17 @@ public sealed partial class GetEngagementsSubjectIdsQuery : IQueryMany<Uid>
 public sealed partial class ClearSigningSubjectCacheCommand : ICmd
 {
 }
+
+/// <summary>
+/// Makes the server fail while reading signing data (the error page of the views tries it).
+/// </summary>
+public sealed partial class GetSigningSubjectCrashTestQuery : IQuery<GetSigningSubjectResponse>
+{
+}
+
+/// <summary>
+/// The entry of the Asp-Liste with the code.
+/// </summary>
+public sealed partial class GetAspEntryQuery : IQuery<AspEntry>
+{
+}
