@@ -22,3 +22,11 @@ public sealed partial class GetSubjectEngagementsOfSourceQuery : IQueryMany<Subj
 public sealed partial class GetSubjectToursQuery : IQueryMany<GetSubjectToursResult>;
 
 public sealed partial class SetSubjectEngagementNoteCommand : ICmd;
+
+public sealed partial class SubjectEngagement
+{
+    /// <summary>
+    /// Span and timing as one short line (e.g. "30 Mo"), as EngagementEngaged shows them.
+    /// </summary>
+    public string Info => ((Span != 0 ? Span.ToString() : "") + " " + Timing).Trim();
+}
