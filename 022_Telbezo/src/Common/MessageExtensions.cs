@@ -13,5 +13,11 @@ namespace Telbezo.Common
             foreach (var field in message.Descriptor.Fields.InFieldNumberOrder())
                 field.Accessor.Clear(message);
         }
+
+        /// <summary>
+        /// The SHA-256 of the message's wire bytes: equal for equal field values, so a change can be told.
+        /// </summary>
+        public static byte[] GetSHA256(this IMessage message)
+            => System.Security.Cryptography.SHA256.HashData(message.ToByteArray());
     }
 }

@@ -14,6 +14,7 @@ using Telbezo.Data.Cqrs;
 using Microsoft.AspNetCore.Http.HttpResults;
 using Telbezo.Data.Poco.RazorComponents.Medi;
 using Telbezo.Data.Care;
+using Telbezo.Common;
 
 namespace Microsoft.AspNetCore.Builder;
 
