@@ -6,3 +6,10 @@ namespace Telbezo.Data.Cqrs.Care;
 public sealed partial class GetSigningSubjectQuery : IQuery<GetSigningSubjectResponse>
 {
 }
+
+/// <summary>
+/// The crash test of the signing-subject query: answered like GetSigningSubjectQuery, or by the error it raises.
+/// </summary>
+public sealed partial class GetSigningSubjectCrashTestQuery : IQuery<GetSigningSubjectResponse>
+{
+}

@@ -4,6 +4,8 @@ namespace Telbezo.Data.Cqrs.Documents;
 
 public sealed partial class GetImageQuery : IQuery<GetImageResult>;
 
+public sealed partial class GetSubjectTextImageQuery : IQuery<GetImageResult>;
+
 public sealed partial class GetDocumentQuery : IQuery<GetDocumentResult>;
 
 public sealed partial class GetDescriptionQuery : IQuery<GetDescriptionResult>;
