@@ -13,3 +13,5 @@ public sealed partial class GetSigningSubjectQuery : IQuery<GetSigningSubjectRes
 public sealed partial class GetSigningSubjectCrashTestQuery : IQuery<GetSigningSubjectResponse>
 {
 }
+
+public sealed partial class ClearSigningSubjectCacheCommand : ICmd;
