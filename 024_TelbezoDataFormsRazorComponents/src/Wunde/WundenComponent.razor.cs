@@ -42,7 +42,7 @@ public partial class WundenComponent : ComponentBase
             var u = string.Join(",", WundenViewModel.ObjectIds);
             scope = scope
                     .AddCommand(new SectionHeaderScope.Command("CreateWound", "neue Wunde erfassen",
-                new("subjectid", WundenViewModel?.SubjectId.ToGuidString())))
+                ("subjectid", WundenViewModel?.SubjectId.ToGuidString())))
                     .AddCommand(new SectionHeaderScope.Command("PrintWound", "alle Verläufe",
                     new("subjectid", WundenViewModel?.SubjectId.ToGuidString()),
                     new("objectids",u)));
