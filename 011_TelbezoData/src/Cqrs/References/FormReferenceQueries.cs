@@ -23,3 +23,7 @@ public sealed partial class GetDataObjectsOfFormReferenceQuery : IQueryMany<IDat
 public sealed partial class GetSubjectTextIdsOfFormReferenceQuery : IQueryMany<Uid>
 {
 }
+
+public sealed partial class GetSubjectTextIdsOfFormForManyReferenceQuery : IQueryMany<Uid>
+{
+}

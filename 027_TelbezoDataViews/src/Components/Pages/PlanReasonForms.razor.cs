@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Caching.Memory;
 using Telbezo.Data.Forms;
 using Telbezo.Data.Poco.RazorComponents;
+using Telbezo.Data.Poco.RazorComponents.Components;
 using Telbezo.Data.Scopes;
 using Telbezo.Data.Views.Components.Layout;
 
