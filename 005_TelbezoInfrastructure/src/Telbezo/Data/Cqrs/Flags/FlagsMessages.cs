@@ -5,4 +5,7 @@ namespace Telbezo.Data.Cqrs.Flags;
 /// </summary>
 public sealed partial class IsFlagSetForSubject : IQueryMany<IdWithBool>;
 
+/// <summary>
+/// Sets the flags of one subject text.
+/// </summary>
 public sealed partial class SetSubjectTextFlagCommand : ICmd;
