@@ -13,6 +13,14 @@ namespace Telbezo.Data.Poco.RazorComponents.Care
         public bool ShowName { get; set; }
         [Parameter]
         public bool ShowDiffs { get; set; } = true;
+        // what Telbezo.Data.Views' rnoteformspartial/rnoteforms3partial pass (another version's names):
+        // RNoteId is the subject text id; the task start/stop flags are taken but not shown here
+        [Parameter]
+        public Guid RNoteId { get => SubjectTextId; set => SubjectTextId = value; }
+        [Parameter]
+        public bool StartTask { get; set; }
+        [Parameter]
+        public bool StopTask { get; set; }
 
         /// <summary>
         /// Sequence numbers must stay fixed per call site so the renderer can diff between renders.
