@@ -20,12 +20,6 @@ using Telbezo.Module.Administration.Labels;
 using Telbezo.Module.Administration.StammdatenC;
 using Telbezo.Module.Administration.VereinsManager;
 using Telbezo.Module.Data;
-using Telbezo.Module.Data.Basics;
-using Telbezo.Module.Data.BasicTypeObjects;
-using Telbezo.Module.Data.DataObjectCtrl;
-using Telbezo.Module.Data.MasterData;
-using Telbezo.Module.Data.SubjectLinkTable;
-using Telbezo.Infrastructure.BasicObjectList;
 
 namespace Telbezo.Module.Administration
 {

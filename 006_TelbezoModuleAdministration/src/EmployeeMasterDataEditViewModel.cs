@@ -6,7 +6,6 @@ using Telbezo.Data.UnitOfWork;
 using System;
 using Telbezo.Infrastructure;
 using Telbezo.Data.DataObject;
-using Telbezo.Data.Poco.Adm;
 using Telbezo.Module.Administration.StammdatenE;
 
 namespace Telbezo.Module.Administration

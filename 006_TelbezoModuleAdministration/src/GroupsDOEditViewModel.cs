@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Telbezo.Data;
 using Telbezo.Data.DataObject;
-using Telbezo.Data.I18n;
+using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Org;
 using Telbezo.Data.UnitOfWork;
 using Telbezo.Infrastructure;

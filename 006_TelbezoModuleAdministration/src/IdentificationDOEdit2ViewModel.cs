@@ -10,6 +10,8 @@ using Telbezo.Data;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Identity;
 using Telbezo.Data.DataObject;
+using Telbezo.Data.InformationProvider;
+using InformationProvider = Telbezo.Data.InformationProvider;
 using Telbezo.Data.Org;
 using Telbezo.Data.UnitOfWork;
 using Telbezo.Infrastructure;

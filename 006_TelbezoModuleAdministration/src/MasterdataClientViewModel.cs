@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Telbezo.Common.Session;
 using Telbezo.Data;
-using Telbezo.Data.ClearDependency;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Current;
 using Telbezo.Infrastructure.Navigation;

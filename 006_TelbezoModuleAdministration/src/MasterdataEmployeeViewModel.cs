@@ -5,7 +5,6 @@ using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Controls;
 using Telbezo.Infrastructure.Current;
 using Telbezo.Infrastructure.Navigation;
-using Telbezo.Infrastructure.WebApi;
 using Telbezo.Infrastructure.XReport;
 
 namespace Telbezo.Module.Administration

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Telbezo.Infrastructure.ModuleManagement;
 using Telbezo.Infrastructure.Navigation;
 using Telbezo.Common.Session;
 using Telbezo.Data.Services;

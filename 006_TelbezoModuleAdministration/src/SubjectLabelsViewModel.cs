@@ -7,6 +7,7 @@ using Telbezo.Data;
 using Telbezo.Data.Adm;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Labels;
+using Name = Telbezo.Data.Adm.Name;
 using Telbezo.Data.DataObject;
 using Telbezo.Data.UnitOfWork;
 

@@ -16,6 +16,13 @@ public sealed partial class DataObjectInfo
     public static DataObjectInfo Create(DataObjectType type, string? name = null) => new(type, name);
 
     /// <summary>
+    /// Two infos are equal when type and name are (callers compare the registered DoInfo with one
+    /// created or read elsewhere).
+    /// </summary>
+    public static bool operator ==(DataObjectInfo? left, DataObjectInfo? right) => Equals(left, right);
+    public static bool operator !=(DataObjectInfo? left, DataObjectInfo? right) => !Equals(left, right);
+
+    /// <summary>
     /// The DoInfo a data object type declares as public static field or property; null when it
     /// declares none.
     /// </summary>

@@ -9,10 +9,8 @@ using Telbezo.Common;
 using Telbezo.Data;
 using Telbezo.Data.Kpv;
 using Telbezo.Data.Setting;
-using Telbezo.Data.UI;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Dialog;
-using Telbezo.Infrastructure.UI;
 using Telbezo.Module.Data.Settings;
 using static Telbezo.Infrastructure.PropertyChangedBaseExtensions;
 

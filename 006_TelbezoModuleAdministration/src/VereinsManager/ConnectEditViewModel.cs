@@ -16,7 +16,6 @@ using Telbezo.Data.Cqrs;
 using Telbezo.Data.Read;
 using Telbezo.Data.Adm;
 using Telbezo.Data.Cqrs.Vmgr;
-using Telbezo.Data.Kpv.Contributions;
 
 namespace Telbezo.Module.Administration.VereinsManager;
 

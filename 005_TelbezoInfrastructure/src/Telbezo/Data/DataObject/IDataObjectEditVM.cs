@@ -6,3 +6,10 @@ public interface IDataObjectEditVM
   /// </summary>
   Task StartEdit(IDataObject d);
 }
+
+/// <summary>
+/// An editor of data objects of type T.
+/// </summary>
+public interface IDataObjectEditVM<T> : IDataObjectEditVM where T : IDataObject
+{
+}
