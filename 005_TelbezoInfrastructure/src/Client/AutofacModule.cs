@@ -48,7 +48,8 @@ public class AutofacModule : Autofac.Module
       builder.RegisterType<CurrentEntityMediator>().As<ICurrentEntityMediator>().As<ICurrentEntityMediator1>()
              .SingleInstance();
       builder.RegisterType<SubjectTextHistoryViewModel>();
-      builder.RegisterType<SubjectTextHistoryViewModelIOCContainer>();
+      builder.RegisterType<SubjectTextHistoryViewModelIOCContainer>()
+             .UsingConstructor(typeof(ICurrentEntityMediator), typeof(IEnumerable<ISubjectTextHistoryDataProvider>), typeof(Telbezo.Data.InformationProvider.IInformationProviderFactory));
       // The decorations for the main display get the IDisplayRepository registered under the name
       // DisplayRepositoryKey.Main, which must be registered elsewhere.
       builder.RegisterType<DisplayRepositoryDecorationsOfMain>().WithParameter(ResolvedParameter.ForNamed<IDisplayRepository>(DisplayRepositoryKey.Main))

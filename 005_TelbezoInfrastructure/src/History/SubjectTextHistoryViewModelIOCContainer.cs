@@ -15,4 +15,15 @@ public class SubjectTextHistoryViewModelIOCContainer(ICurrentEntityMediator     
     public IEnumerable<ISubjectTextHistoryDataProvider> SubjectTextHistoryDataProviders { get; } = historyDataProviders;
 
     public IInformationProviderFactory InformationProviderFactory { get; } = informationProviderFactory;
+
+    /// <summary>
+    /// For one screen of its own: the mediator and the one history provider come from factories
+    /// (a null mediator means no current subject is followed).
+    /// </summary>
+    public SubjectTextHistoryViewModelIOCContainer(Func<ICurrentEntityMediator>          mediator,
+                                                   Func<ISubjectTextHistoryDataProvider> historyDataProvider,
+                                                   IInformationProviderFactory           informationProviderFactory)
+        : this(mediator(), [historyDataProvider()], informationProviderFactory)
+    {
+    }
 }

@@ -46,7 +46,7 @@ namespace Telbezo.Infrastructure.Notes
             };
             // Both bounds use today's date, so the window is two calendar months, e.g. 15 Mar
             // gives 15 Feb to 15 Apr.
-            var res = await _cmdQryEngine.QueryEx(query);
+            var res = (await _cmdQryEngine.QueryOneEx(query))?.Notes ?? [];
             NotesViewModel.Fill(res.Select(x => new NotesViewModel.FillEntry
             {
                 Id = x.Id,

@@ -302,7 +302,7 @@ public class NoteEditViewModel : IDataObjectEditVM, INotifyPropertyChanged, IChi
                 // of the day.
                 var findSubjectQuery = new FindSubjectsOfGroupIdQuery
                 {
-                    Attribute = SubjectAttribute.Employee,
+                    Attribute = (int)SubjectAttribute.Employee,
                     From = LocalDate.Today,
                     To = LocalDate.Today.DayEndDate(),
                     GroupId = gid

@@ -19,4 +19,11 @@ public class NoteViewModel : NoteViewModelBase
         : base(id, filler, noteEditStrategy, noteViewModelVisibilityChangedStrategy, onDropped)
     {
     }
+
+    /// <summary>
+    /// A note read once for its data (no editing, no visibility tracking).
+    /// </summary>
+    public NoteViewModel(Uid id) : this(id, null, null, null, null)
+    {
+    }
 }
