@@ -1,7 +1,10 @@
 using System;
 using Autofac;
+using Autofac.Builder;
+using Autofac.Core;
 using Telbezo.Data;
 using Telbezo.Data.Adm;
+using Name = Telbezo.Data.Adm.Name;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.DataObject;
 using Telbezo.Data.InformationProvider;
@@ -196,7 +199,7 @@ namespace Telbezo.Module.Administration
 				builder.RegisterType<AdministrationModule>().WithMetadata<ModuleMetadata>(delegate (MetadataConfiguration<ModuleMetadata> am)
 				{
 					am.For((ModuleMetadata m) => m.Level, Telbezo.Infrastructure.Session.SessionLevel.Level6);
-				}).As<IModule>();
+				}).As<Telbezo.Infrastructure.IModule>();
 				builder.RegisterType<SearchSubjectViewModel>();
 				builder.RegisterType<ContributionsViewModel>();
 				// AsSelf lets this view model also be resolved by its concrete type, alongside its

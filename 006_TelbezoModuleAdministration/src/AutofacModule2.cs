@@ -6,6 +6,7 @@ using Telbezo.Common;
 using Telbezo.Common.Configuration;
 using Telbezo.Data;
 using Telbezo.Data.Adm;
+using Name = Telbezo.Data.Adm.Name;
 using Telbezo.Data.Org;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Services;

@@ -11,6 +11,7 @@ using Telbezo.Module.Administration.StammdatenC;
 using Telbezo.Module.Administration.VereinsManager;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Adm;
+using Name = Telbezo.Data.Adm.Name;
 using Telbezo.Data.DataObject.Store;
 using Telbezo.Index;
 using Telbezo.Common.Services;

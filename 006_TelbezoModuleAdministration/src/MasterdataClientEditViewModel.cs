@@ -8,6 +8,7 @@ using Telbezo.Common.Session;
 using Telbezo.Data;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Adm;
+using Name = Telbezo.Data.Adm.Name;
 using Telbezo.Data.Fensavio;
 using Telbezo.Data.DataObject;
 using Telbezo.Data.Read;

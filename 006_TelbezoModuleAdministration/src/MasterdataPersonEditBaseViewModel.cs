@@ -9,6 +9,7 @@ using Telbezo.Data.Read;
 using Telbezo.Data.Org;
 using Telbezo.Infrastructure;
 using Telbezo.Data.Adm;
+using Name = Telbezo.Data.Adm.Name;
 
 namespace Telbezo.Module.Administration
 {

@@ -123,7 +123,7 @@ Oder **wählen** Sie einen vorhandenen Eintrag.";
                     // ManagedInBranch entry is added at most once per adoption.
                     if (found)
                     {
-                        ba.Entries.Add(new BranchAttributeEntry { BranchId = currentBranch.ToUidEx(), SubjectAttribute = SubjectAttribute.ManagedInBranch });
+                        ba.Entries.Add(new BranchAttributeEntry { BranchId = currentBranch.ToUidEx(), Attribute = (int)SubjectAttribute.ManagedInBranch });
                     }
                 }
                 else
@@ -136,12 +136,12 @@ Oder **wählen** Sie einen vorhandenen Eintrag.";
                         var client = await uow.ClientFactory.CreateAsync();
                         subjectId = client.SubjectId;
 
-                        var n = await uow.GetDataObjectOrNew<Data.Adm.Name>(subjectId);
+                        var n = await uow.GetDataObjectOrNew<Telbezo.Data.Adm.Name>(subjectId);
                         // Null fields from the search result are stored as empty strings so Name
                         // and Address never hold null.
                         n.Name1 = ssvm.SelectedItem.Name1 ?? string.Empty;
                         n.Name2 = ssvm.SelectedItem.Name2 ?? string.Empty;
-                        var a = await uow.GetDataObjectOrNew<Data.Adm.Address>(subjectId);
+                        var a = await uow.GetDataObjectOrNew<Telbezo.Data.Adm.Address>(subjectId);
                         a.Street = ssvm.SelectedItem.Street ?? string.Empty;
                         a.City = ssvm.SelectedItem.City ?? string.Empty;
                         a.Postcode = ssvm.SelectedItem.Postcode ?? string.Empty;

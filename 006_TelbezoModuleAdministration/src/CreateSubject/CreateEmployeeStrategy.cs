@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Telbezo.Common.Session;
 using Telbezo.Data;
 using Telbezo.Data.Adm;
+using Name = Telbezo.Data.Adm.Name;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Identity;
 using Telbezo.Data.Org;

@@ -55,7 +55,7 @@ namespace Telbezo.Module.Administration.CreateSubject
                     _informationProviderFactory.OfSubjectAttribute().Set(clientUid, (long)attr);
 
                     createResult = await _editDataObjectStrategy.Edit(uow, clientUid, DataObjectInfo.Create(DataObjectType.Name));
-                    var name = await uow.DoE.GetDataObjectRepository<Data.Adm.Name>().GetDataObject(
+                    var name = await uow.DoE.GetDataObjectRepository<Telbezo.Data.Adm.Name>().GetDataObject(
                         clientUid);
                     // The record is kept only if the dialog succeeded and a non-empty first name
                     // was saved.

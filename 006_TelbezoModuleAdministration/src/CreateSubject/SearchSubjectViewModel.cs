@@ -10,6 +10,7 @@ using Caliburn.Micro;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Subjects;
 using Telbezo.Data.Poco.CQRS;
+using Connect = Telbezo.Data.Poco.CQRS.Connect;
 using Telbezo.Index.Service;
 using Telbezo.Index.Service.Model;
 using Telbezo.Infrastructure;

@@ -139,10 +139,10 @@ namespace Telbezo.Module.Administration.Kpv
         public ContributionsTextFormatDE[] Formats { get { return new[] { ContributionsTextFormatDE.Standard, ContributionsTextFormatDE.Kurz }; } }
         public ContributionsTextFormatDE Format
         {
-            get => _entry.Format;
+            get => (ContributionsTextFormatDE)_entry.Format;
             set
             {
-                _entry.Format = value;
+                _entry.Format = (ContributionsTextFormat)value;
                 NotifyOfPropertyChange(() => Format);
             }
         }

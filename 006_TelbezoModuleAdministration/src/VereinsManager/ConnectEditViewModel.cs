@@ -16,6 +16,7 @@ using Telbezo.Data.Cqrs;
 using Telbezo.Data.Read;
 using Telbezo.Data.Adm;
 using Telbezo.Data.Cqrs.Vmgr;
+using static Telbezo.Data.Kpv.Contributions;
 
 namespace Telbezo.Module.Administration.VereinsManager;
 

@@ -26,7 +26,7 @@ namespace Telbezo.Common
         /// True for the branch itself and for the branches below it, e.g. every branch of the
         /// tenant is below its base branch.
         /// </summary>
-        public static bool IsEqualOrSubBranch(Guid branchId, Guid otherId)
+        public static bool IsEqualOrSubBranch(this Guid branchId, Guid otherId)
         {
             if (branchId.GetBranchBaseId() != otherId.GetBranchBaseId()) return false;
             var parent = branchId.ToByteArray();

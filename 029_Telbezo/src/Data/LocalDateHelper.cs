@@ -24,6 +24,11 @@ public static class LocalDateHelper
     public static LocalDate FirstDateInMonth(this LocalDate date) => date == null ? null : new LocalDate(date.Year, date.Month, 1);
 
     /// <summary>
+    /// The Monday (or startOfWeek) of the date's week, at midnight.
+    /// </summary>
+    public static LocalDate FirstDateOfWeek(this LocalDate date, DayOfWeek startOfWeek = DayOfWeek.Monday) => date == null ? null : new LocalDate(Telbezo.Common.DateTimeHelper.FirstDateOfWeek(date.ToDateTime(), startOfWeek).Date);
+
+    /// <summary>
     /// The last minute of the month, e.g. February 2024 gives 29 Feb 23:59.
     /// </summary>
     public static LocalDate LastDateInMonth(this LocalDate date) => date?.FirstDateInMonth().AddMonths(1).Dec();

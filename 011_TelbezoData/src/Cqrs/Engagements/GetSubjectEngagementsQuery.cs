@@ -15,3 +15,11 @@ public sealed partial class GetSubjectEngagementsQuery : IQueryMany<SubjectEngag
 public sealed partial class GetSubjectEngagementsOfSourceQuery : IQueryMany<SubjectEngagement>
 {
 }
+
+/// <summary>
+/// The hand-written half of GetSubjectToursQuery: the tours of subjects in a period, one result
+/// per subject and day.
+/// </summary>
+public sealed partial class GetSubjectToursQuery : IQueryMany<GetSubjectToursResult>
+{
+}
