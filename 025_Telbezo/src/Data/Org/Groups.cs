@@ -3,8 +3,7 @@ using Telbezo.Data.DataObject;
 namespace Telbezo.Data.Org;
 
 /// <summary>
-/// The groups a subject belongs to, each entry with its period: a data object of the subject
-/// (protos/org/org.proto).
+/// The groups a client or employee belongs to, each for a period: a data object of the subject.
 /// </summary>
 public sealed partial class Groups : IDataObject
 {
