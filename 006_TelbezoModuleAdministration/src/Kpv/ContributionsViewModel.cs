@@ -248,7 +248,7 @@ namespace Telbezo.Module.Administration.Kpv
 				var query = new DataObjectQuery(dataParams);
 				var qryResult = await _cmdQryEngine.QueryAsync(query);
 
-				Contributions = query.UnpackManyEx(qryResult).OrderBy(x => x.From).ToArray();
+				Contributions = query.UnpackManyEx<Contributions>(qryResult).OrderBy(x => x.From).ToArray();
 
 				// Per month: Clients counts distinct subjects. Sum adds (ObsoletePrice + Price) *
 				// Quantity * (100 - Discount) / 100, e.g. (2 + 8) * 3 at 10 % gives 27.

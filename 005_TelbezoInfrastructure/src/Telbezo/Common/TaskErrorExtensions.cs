@@ -47,4 +47,9 @@ public static class TaskErrorExtensions
     /// The message of a failed task's exception; empty when it did not fail.
     /// </summary>
     public static string GetErrorMsg(this Task task) => task.Exception?.GetMsg() ?? string.Empty;
+
+    /// <summary>
+    /// True once the task has run to completion without failing or being cancelled.
+    /// </summary>
+    public static bool IsSuccess(this Task task) => task.IsCompletedSuccessfully;
 }
