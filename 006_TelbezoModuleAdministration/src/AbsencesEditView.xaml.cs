@@ -10,6 +10,7 @@ namespace Telbezo.Module.Administration
 		/// </summary>
 		public AbsencesEditView()
 		{
+			InitializeComponent();
 		}
 	}
 }

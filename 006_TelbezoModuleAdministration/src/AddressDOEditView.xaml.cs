@@ -26,6 +26,7 @@ using Telbezo.Data.DataObject.Withs;
 		/// </summary>
 		public AddressDOEditView()
 		{
+			InitializeComponent();
 		}
 	}
 }

@@ -16,6 +16,7 @@ namespace Telbezo.Module.Administration
 		/// </summary>
 		public BranchAttributeDOEditRolemodelsView()
 		{
+			InitializeComponent();
 		}
 	}
 }

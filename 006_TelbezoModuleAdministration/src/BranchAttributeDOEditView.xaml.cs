@@ -12,6 +12,7 @@ namespace Telbezo.Module.Administration
 		/// </summary>
 		public BranchAttributeDOEditView()
 		{
+			InitializeComponent();
 		}
 	}
 }

@@ -17,6 +17,7 @@ namespace Telbezo.Module.Administration
 		/// </summary>
 		public CurrentClient2View()
 		{
+			InitializeComponent();
 		}
 	}
 }

@@ -14,6 +14,7 @@ namespace Telbezo.Module.Administration
 		/// </summary>
 		public CurrentClientView()
 		{
+			InitializeComponent();
 		}
 	}
 }

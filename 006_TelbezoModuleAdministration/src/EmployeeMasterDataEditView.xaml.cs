@@ -9,6 +9,7 @@ namespace Telbezo.Module.Administration
 		/// </summary>
 		public EmployeeMasterDataEditView()
 		{
+			InitializeComponent();
 		}
 	}
 }

@@ -23,6 +23,7 @@ using System.Windows.Controls;
 		/// </summary>
 		public GroupsDOEditView()
 		{
+			InitializeComponent();
 		}
 	}
 }

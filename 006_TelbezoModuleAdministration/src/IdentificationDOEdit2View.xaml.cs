@@ -15,6 +15,7 @@ namespace Telbezo.Module.Administration
 		/// </summary>
 		public IdentificationDOEdit2View()
 		{
+			InitializeComponent();
 		}
 	}
 }

@@ -25,6 +25,7 @@ using Telbezo.Data.DataObject.Withs;
 		/// </summary>
 		public NameDOEditView()
 		{
+			InitializeComponent();
 		}
 	}
 }

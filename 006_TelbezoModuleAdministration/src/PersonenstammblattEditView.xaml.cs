@@ -17,6 +17,7 @@ namespace Telbezo.Module.Administration
 		/// </summary>
 		public PersonenstammblattEditView()
 		{
+			InitializeComponent();
 		}
 	}
 }

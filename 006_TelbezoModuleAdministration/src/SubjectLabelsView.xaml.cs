@@ -19,6 +19,7 @@ namespace Telbezo.Module.Administration
 		/// </summary>
 		public SubjectLabelsView()
 		{
+			InitializeComponent();
 		}
 	}
 }

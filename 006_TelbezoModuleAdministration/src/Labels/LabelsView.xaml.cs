@@ -12,5 +12,6 @@ public partial class LabelsView : UserControl
     /// </summary>
     public LabelsView()
     {
+        InitializeComponent();
     }
 }

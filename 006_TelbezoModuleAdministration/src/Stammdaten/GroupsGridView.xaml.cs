@@ -9,5 +9,6 @@ public partial class GroupsGridView : UserControl
 	/// </summary>
 	public GroupsGridView()
 	{
+		InitializeComponent();
 	}
 }

@@ -9,5 +9,6 @@ public partial class PersonenstammblattVEditView : UserControl
     /// </summary>
     public PersonenstammblattVEditView()
     {
+        InitializeComponent();
     }
 }

@@ -9,5 +9,6 @@ public partial class VersicherungsnummerEditView : UserControl
     /// </summary>
     public VersicherungsnummerEditView()
     {
+        InitializeComponent();
     }
 }

@@ -4,5 +4,6 @@ namespace Telbezo.Module.Administration.StammdatenE
 {
     public partial class EmploymentView : UserControl
     {
+        public EmploymentView() => InitializeComponent();
     }
 }

@@ -24,14 +24,20 @@ public static class LocalDateHelper
     public static LocalDate FirstDateInMonth(this LocalDate date) => date == null ? null : new LocalDate(date.Year, date.Month, 1);
 
     /// <summary>
-    /// The Monday (or startOfWeek) of the date's week, at midnight.
-    /// </summary>
-    public static LocalDate FirstDateOfWeek(this LocalDate date, DayOfWeek startOfWeek = DayOfWeek.Monday) => date == null ? null : new LocalDate(Telbezo.Common.DateTimeHelper.FirstDateOfWeek(date.ToDateTime(), startOfWeek).Date);
-
-    /// <summary>
     /// The last minute of the month, e.g. February 2024 gives 29 Feb 23:59.
     /// </summary>
     public static LocalDate LastDateInMonth(this LocalDate date) => date?.FirstDateInMonth().AddMonths(1).Dec();
+
+    /// <summary>
+    /// The Monday (start of day) of the date's week.
+    /// </summary>
+    public static LocalDate FirstDateOfWeek(this LocalDate date) =>
+        date == null ? null : new LocalDate(Telbezo.Common.DateTimeHelper.FirstDateOfWeek(date.ToDateTime()));
+
+    /// <summary>
+    /// The last minute of the date's week (Sunday 23:59), like LastDateInMonth.
+    /// </summary>
+    public static LocalDate LastDateOfWeek(this LocalDate date) => date?.FirstDateOfWeek().AddDays(7).Dec();
 
     public static TimeSpan? ToTimeSpanEx(this Period period) => period == null ? null : TimeSpan.FromMinutes(period.Minutes);
 
