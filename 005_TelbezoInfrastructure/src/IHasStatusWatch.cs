@@ -11,6 +11,6 @@ public interface IHasStatusWatch
 public interface IStatusWatch : INotifyPropertyChanged
 {
   bool IsBusy { get; }
-  Task SetBusy(Task task, String comment);
+  Task SetBusy(Task task, String comment = null);
   IDisposable SetBusy(string name = null);
 }

@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -103,7 +104,7 @@ namespace Telbezo.Infrastructure
         protected bool SetProperty<T>(
           ref T value,
           T newValue,
-          string propertyName)
+          [CallerMemberName] string propertyName = null)
         {
             bool flag = false;
             // An equal value raises no notification, runs no hooks and returns false.

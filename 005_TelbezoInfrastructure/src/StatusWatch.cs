@@ -72,7 +72,7 @@ namespace Telbezo.Infrastructure
             }
         }
 
-        public Task SetBusy(Task task, string comment)
+        public Task SetBusy(Task task, string comment = null)
         {
             Guid c;
             Task t = null;

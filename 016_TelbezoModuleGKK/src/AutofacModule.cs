@@ -24,7 +24,7 @@ namespace Telbezo.Module.GKK
                 builder.RegisterType<GKKBestellungEditStrategy>();
                 builder.RegisterType<GKKBestellungEditViewModel>();
 
-                builder.RegisterType<GKKBestellungEditViewModel>();
+                builder.RegisterType<GKKBestellungEditViewModel>().As<Telbezo.Infrastructure.GKK.GKKBestellungEditViewModelBase>();
 
                 builder.RegisterType<GKKBestellungPrintStrategy>();
 

@@ -7,11 +7,9 @@ namespace Telbezo.Module.GKK.Bestellung
     /// </summary>
     public partial class GKKBestellungEditView : UserControl
     {
-        /// <summary>
-        /// InitializeComponent is not called here, so the XAML content of this view is not built.
-        /// </summary>
         public GKKBestellungEditView()
         {
+            InitializeComponent();
         }
     }
 }

@@ -9,11 +9,9 @@ namespace Telbezo.Module.GKK.Bestellung
     {
         #region Constructor
 
-        /// <summary>
-        /// Does not call InitializeComponent, so the LayoutRoot grid in the XAML is never created.
-        /// </summary>
         public GKKBestellungView()
         {
+            InitializeComponent();
         }
         #endregion
     }

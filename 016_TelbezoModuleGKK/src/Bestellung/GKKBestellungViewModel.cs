@@ -9,7 +9,7 @@ using Telbezo.Data.Cqrs.GKK;
 using Telbezo.Data.Gkk;
 using Telbezo.Data.SubjectValue;
 using Telbezo.Data.UnitOfWork;
-using Telbezo.Data.UnitOfWork.Mapping;
+using Telbezo.Utils;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Current;
 using Telbezo.Infrastructure.Dialog;
@@ -98,7 +98,7 @@ public class GKKBestellungViewModel : ScreenTD
             default:
                 return "unbekannt";
         }
-    }, s => s.Item2).Select(x => new Grouping<string, string>(x.Key, x.Select(b => b.Item2)))
+    }, s => s.Item2).Select(x => new Grouping<string, string>(x.Key, x))
         .ToList();
 
     public string SVName

@@ -7,11 +7,9 @@ namespace Telbezo.Module.GKK.Bestellung
     /// </summary>
     public partial class GKKMeldungView : UserControl
     {
-        /// <summary>
-        /// InitializeComponent is not called here, so the XAML is not loaded.
-        /// </summary>
         public GKKMeldungView()
         {
+            InitializeComponent();
         }
     }
 }

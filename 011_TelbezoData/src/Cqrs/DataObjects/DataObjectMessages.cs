@@ -1,5 +1,7 @@
+using System.Linq.Expressions;
 using Google.Protobuf;
 using Telbezo.Data.DataObject;
+using Telbezo.Data.DataObject.Store;
 
 namespace Telbezo.Data.Cqrs.DataObjects;
 
@@ -56,6 +58,24 @@ public class DataObjectQueryPredicateParameterBuilder
         _p.Labels.Clear();
         _p.Labels.AddRange(labels);
         return this;
+    }
+
+    /// <summary>
+    /// A condition on the stored subject texts, sent as the text of its body with the captured
+    /// values put in (e.g. "(st.LastChanged > 2024-05-01)").
+    /// </summary>
+    public DataObjectQueryPredicateParameterBuilder SetPredicate(Expression<Func<ISubjectText, bool>> predicate)
+    {
+        _p.Where = new CapturedValues().Visit(predicate.Body).ToString();
+        return this;
+    }
+
+    private sealed class CapturedValues : ExpressionVisitor
+    {
+        protected override Expression VisitMember(MemberExpression node) =>
+            node.Expression is null or ConstantExpression
+                ? Expression.Constant(Expression.Lambda(node).Compile().DynamicInvoke(), node.Type)
+                : base.VisitMember(node);
     }
 
     public DataObjectQueryPredicateParameter Build() => _p.Clone();

@@ -4,3 +4,11 @@ namespace Telbezo.Data.Cqrs.Flags;
 /// Answered per subject: its id and whether the flag is set.
 /// </summary>
 public sealed partial class IsFlagSetForSubject : IQueryMany<IdWithBool>;
+
+/// <summary>
+/// Answered per subject text carrying the flag: its id and the flag's value.
+/// </summary>
+public sealed partial class FindSubjectTextsWithFlag : IQueryMany<IdWithNumber>
+{
+    public FindSubjectTextsWithFlag(string flag) : this() => Flag = flag ?? string.Empty;
+}
