@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Telbezo.Common.Data.Forms;
 using Telbezo.Common.Session;
 using Telbezo.Data;
 using Telbezo.Data.Cqrs;

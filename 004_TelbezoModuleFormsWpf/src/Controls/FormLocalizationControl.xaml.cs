@@ -1,6 +1,7 @@
 using System.Windows;
 
 using Telbezo.Data.Documents;
+using Localization = Telbezo.Data.Documents.Localization;
 
 namespace Telbezo.Module.Forms.Wpf.Controls;
 

@@ -3,7 +3,6 @@ using Telbezo.Common;
 using Telbezo.Data;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Forms.Delegations;
-using Telbezo.Infrastructure.Client;
 using Telbezo.Infrastructure.XReport;
 
 namespace Telbezo.Module.Forms.Wpf.Delegations
