@@ -65,7 +65,7 @@ public class ImageDescriptionXmlConverter
     {
         var points = string.Join(" ", shape.Points.Select(p => $"{N(p.X)},{N(p.Y)}"));
         var id = new XAttribute("id", $"shape{index}");
-        return shape.Type switch
+        var element = shape.Type switch
         {
             SvgShapeType.Polygon => new XElement(Svg + "polygon", id,
                 new XAttribute("points", points),
@@ -82,6 +82,19 @@ public class ImageDescriptionXmlConverter
                 new XAttribute("stroke-dasharray", $"{N(stroke * 4)} {N(stroke * 2)}")),
             _ => new XElement(Svg + "g", id)
         };
+        // A shape's text (the reference length's "5 cm") stands at its first point.
+        if (string.IsNullOrEmpty(shape.Text) || shape.Points.Count == 0)
+        {
+            return element;
+        }
+
+        return new XElement(Svg + "g", element,
+            new XElement(Svg + "text",
+                new XAttribute("x", N(shape.Points[0].X)),
+                new XAttribute("y", N(shape.Points[0].Y - stroke * 2)),
+                new XAttribute("font-size", N(stroke * 12)),
+                new XAttribute("fill", "yellow"),
+                shape.Text));
     }
 
     private static string N(double value) => value.ToString("0.##", CultureInfo.InvariantCulture);

@@ -8,6 +8,7 @@ using System.Windows.Input;
 using System.Xml.Linq;
 using Telbezo.Common.Data.Documents.LocalizationTemplates;
 using Telbezo.Data.Documents;
+using Localization = Telbezo.Data.Documents.Localization;
 
 namespace Telbezo.Infrastructure.Images
 {
