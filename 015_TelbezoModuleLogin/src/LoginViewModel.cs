@@ -39,7 +39,7 @@ public class LoginViewModel : Screen
     public string IdentityAddress
     {
         get { return _identityAddress; }
-        private set { SetProperty(ref _identityAddress, value, () => IdentityAddress); }
+        private set { this.SetProperty(ref _identityAddress, value, () => IdentityAddress); }
     }
 
 

@@ -103,6 +103,8 @@ namespace Telbezo.Infrastructure.Dialog
         /// Only the first answer counts; later clicks during closing are ignored and the buttons
         /// are disabled through ActionsEnabled.
         /// </summary>
+        public void TryClose() => TryClose(null);
+
         public void TryClose(object dialogResult)
         {
             if (IsClosing)

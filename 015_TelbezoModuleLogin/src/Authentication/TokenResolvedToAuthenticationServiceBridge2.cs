@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using Telbezo.Common;
 using Telbezo.Common.Services;
 using Telbezo.Common.Session;
+using Telbezo.Utils;
 
 namespace Telbezo.Module.Login.Authentication
 {
