@@ -6,7 +6,7 @@ namespace Telbezo.Module.Forms.Wpf.Onkologisch
     public partial class OncologicalDataView : UserControl
     {
         /// <summary>
-        /// Code-behind only loads the XAML, whose root is an empty grid.
+        /// Code-behind only loads the XAML: the oncological state of the form.
         /// </summary>
         public OncologicalDataView()
         {

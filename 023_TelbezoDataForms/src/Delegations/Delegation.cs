@@ -19,3 +19,8 @@ public sealed partial class Delegation : IFormAsReference
 
     public bool IsEmpty() => PTasks.Count == 0;
 }
+
+/// <summary>
+/// The PDF of one delegation (004 ShowDelegationCommand shows it in the report viewer).
+/// </summary>
+public sealed partial class DelegationPdfQuery : Telbezo.Data.Cqrs.IPdfQuery;
