@@ -1,6 +1,6 @@
 using System.Windows;
 using Telbezo.Common.Session;
-using Telbezo.Data.LVCode.KKP;
+using Telbezo.Data.LVCode.MKKP;
 using Telbezo.Module.Care;
 
 namespace Telbezo.Module.Fensavio

@@ -2,7 +2,7 @@ using System;
 using Caliburn.Micro;
 using System.Windows;
 using Telbezo.Common.Session;
-using Telbezo.Data.LVCode.PDS;
+using Telbezo.Data.LVCode.VALMETRA;
 using Telbezo.Module.Care;
 
 namespace Telbezo.Module.Fensavio

@@ -11,6 +11,7 @@ using Telbezo.Common.Session;
 using Telbezo.Data;
 using Telbezo.Data.Fensavio;
 using Telbezo.Data.DataObject;
+using IDataObject = Telbezo.Data.DataObject.IDataObject;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Org;
 using Telbezo.Data.UnitOfWork;

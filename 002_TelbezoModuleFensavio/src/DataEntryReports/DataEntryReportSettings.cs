@@ -1,6 +1,5 @@
 using Telbezo.Data.Cqrs.PdfReport;
 using Telbezo.Infrastructure;
-using Telbezo.Infrastructure.Settings;
 
 namespace Telbezo.Module.Fensavio.DataEntryReports;
 

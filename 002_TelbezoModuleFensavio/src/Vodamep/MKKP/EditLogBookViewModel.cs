@@ -12,17 +12,15 @@ using Autofac;
 using Caliburn.Micro;
 using Common;
 using Common.Session;
-using Data;
-using Data.Components.Transactions;
-using Data.Fensavio;
-using Data.Cqrs;
-using Data.Cqrs.DataObjects;
-using Data.DataObject.Withs;
-using Data.InformationProvider;
-using Data.Validators.Fensavio;
+using Telbezo.Data;
+using Telbezo.Data.Fensavio;
+using Telbezo.Data.Cqrs;
+using Telbezo.Data.Cqrs.DataObjects;
+using Telbezo.Data.DataObject.Withs;
+using Telbezo.Data.InformationProvider;
 using Infrastructure;
 using Infrastructure.Busy;
-using Data.UnitOfWork;
+using Telbezo.Data.UnitOfWork;
 
 public class EditLogBookViewModel: Screen
 {

@@ -29,5 +29,14 @@ public enum PlaceOfAction
     SchoolPlace = 3,
     OutpatientHospitalPlace = 4,
     LocalDoctorPlace = 5,
-    OtherPlace = 6
+    OtherPlace = 6,
+
+    // the names the data-collector controls (002, 031) use; PS ("please select") is the unchosen place
+    PS = UndefinedPlace,
+    Residence = ResidencePlace,
+    Kindergarten = KindergartenPlace,
+    School = SchoolPlace,
+    Hospital = OutpatientHospitalPlace,
+    Specialist = LocalDoctorPlace,
+    Other = OtherPlace
 }

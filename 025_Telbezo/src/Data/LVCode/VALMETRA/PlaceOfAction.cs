@@ -10,5 +10,16 @@ public enum PlaceOfAction
     LkhRankweilPlace = 2,
     BasePlace = 3,
     MedicalOrinationPlace = 4,
-    OtherPlace = 5
+    OtherPlace = 5,
+
+    // the names the data-collector controls (002, 031) use; PS ("please select") is the unchosen place
+    PS = UndefinedPlace,
+    Residence = ResidencePlace,
+    Hospital = LkhRankweilPlace,
+    Clinic = LkhRankweilPlace,
+    Base = BasePlace,
+    Station = BasePlace,
+    MedicalPractice = MedicalOrinationPlace,
+    DoctorsOffice = MedicalOrinationPlace,
+    Other = OtherPlace
 }
