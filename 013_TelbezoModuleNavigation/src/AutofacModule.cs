@@ -3,6 +3,7 @@ using Autofac.Core;
 using Telbezo.Common.Configuration;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Navigation;
+using IModule = Telbezo.Infrastructure.IModule;
 
 namespace Telbezo.Module.Navigation;
 

@@ -19,6 +19,17 @@ namespace Telbezo.Module.Navigation
             _navigationFacade = navigationFacade;
             _policyClient = policyClient;
         }
+        /// <summary>
+        /// The navigation is built anew at every login (data level) and cleared when the session
+        /// falls back to view init (logout closes what is open).
+        /// </summary>
+        public Task InitializeAsync()
+        {
+            _sessionController.RegisterAsync(RebuildNavigation, SessionLevel.Data, nameof(RebuildNavigation));
+            _sessionController.Register(ClearNavigation, SessionLevel.ViewInit, nameof(ClearNavigation));
+            return Task.CompletedTask;
+        }
+
         private void ClearNavigation()
         {
             _navigationFacade.CurrentUri= null;
