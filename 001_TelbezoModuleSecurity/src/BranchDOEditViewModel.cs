@@ -10,7 +10,6 @@ using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Org;
 using Telbezo.Data.UnitOfWork;
 using Telbezo.Infrastructure;
-using Telbezo.Infrastructure.Base;
 
 namespace Telbezo.Module.Security
 {

@@ -9,6 +9,7 @@ using Telbezo.Data.Adm;
 using Telbezo.Infrastructure.Dialog;
 using Telbezo.Common;
 using Telbezo.Data.Org;
+using Telbezo.Data.InformationProvider;
 
 namespace Telbezo.Module.Security.Identity;
 
