@@ -28,7 +28,7 @@ namespace Telbezo.Module.Security
         public async Task<IEnumerable<IDataObject>> StartEditBySubjectId(IUnitOfWork uow, Uid subjectId)
         {
             var sa = await _subjectAttributeInformationProvider.GetAsync(subjectId);
-            if (sa != SubjectAttribute.Organization)
+            if (sa != (long)SubjectAttribute.Organization)
                 return [];
 
             var d = await uow.GetDataObjectOrNew<BranchGroup>(subjectId);

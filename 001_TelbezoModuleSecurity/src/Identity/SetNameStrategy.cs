@@ -10,6 +10,7 @@ using Telbezo.Infrastructure.Dialog;
 using Telbezo.Common;
 using Telbezo.Data.Org;
 using Telbezo.Data.InformationProvider;
+using Name = Telbezo.Data.Adm.Name;
 
 namespace Telbezo.Module.Security.Identity;
 
