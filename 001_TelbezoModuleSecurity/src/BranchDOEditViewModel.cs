@@ -10,7 +10,6 @@ using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Org;
 using Telbezo.Data.UnitOfWork;
 using Telbezo.Infrastructure;
-using Telbezo.Infrastructure.Base;
 
 namespace Telbezo.Module.Security
 {
@@ -30,7 +29,7 @@ namespace Telbezo.Module.Security
         public async Task<IEnumerable<IDataObject>> StartEditBySubjectId(IUnitOfWork uow, Uid subjectId)
         {
             var sa = await _informationProviderFactory.OfSubjectAttribute().GetAsync(subjectId);
-            if (sa != SubjectAttribute.Organization)
+            if (sa != (long)SubjectAttribute.Organization)
                 return [];
 
             var d = await uow.GetDataObjectOrNew<Branch>(subjectId);

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -104,7 +103,7 @@ namespace Telbezo.Infrastructure
         protected bool SetProperty<T>(
           ref T value,
           T newValue,
-          [CallerMemberName] string propertyName = null)
+          [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             bool flag = false;
             // An equal value raises no notification, runs no hooks and returns false.

@@ -12,3 +12,8 @@ public sealed partial class FindSubjectTextsWithFlag : IQueryMany<IdWithNumber>
 {
     public FindSubjectTextsWithFlag(string flag) : this() => Flag = flag ?? string.Empty;
 }
+
+/// <summary>
+/// Sets the flags of one subject text.
+/// </summary>
+public sealed partial class SetSubjectTextFlagCommand : ICmd;
