@@ -7,19 +7,14 @@ using Telbezo.Common.Configuration;
 using Telbezo.Data;
 using Telbezo.Data.Care;
 using Telbezo.Infrastructure;
-using Telbezo.Infrastructure.Application;
 using Telbezo.Infrastructure.Care.Documentation;
-using Telbezo.Infrastructure.Care.RNote;
 using Telbezo.Infrastructure.History;
 using Telbezo.Infrastructure.Navigation;
 using Telbezo.Infrastructure.XReport;
 using Telbezo.Module.Care.RNotes;
 using Telbezo.Module.Care.Wunde;
-using Telbezo.Infrastructure.Timeline;
-using Telbezo.Module.Care.Doc;
 using Telbezo.Module.Care.SigningHistory;
 using Telbezo.Module.Care.SSR;
-using Telbezo.Module.Care.TasksOnDemand;
 
 namespace Telbezo.Module.Care
 {
@@ -27,7 +22,7 @@ namespace Telbezo.Module.Care
 	/// Registers the WPF screens, commands and data collectors of the care module; it registers
 	/// nothing unless the container builder carries AppMetadata marking a WPF host.
 	/// </summary>
-	public class AutofacModule2 : Autofac.Module
+	public class AutofacModule : Autofac.Module
 	{
 		protected override void Load(ContainerBuilder builder)
 		{
@@ -113,7 +108,7 @@ namespace Telbezo.Module.Care
 	}
 
 	/// <summary>
-	/// Unlike AutofacModule2, this registration does not depend on the host being WPF.
+	/// Unlike AutofacModule, this registration does not depend on the host being WPF.
 	/// </summary>
 	public class AutofacModule3 : Autofac.Module
 	{

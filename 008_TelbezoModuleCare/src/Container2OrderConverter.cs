@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using Telbezo.Data.Care;
-using Telbezo.Wpf;
 using Telbezo.Infrastructure.Care.Documentation;
 
 namespace Telbezo.Module.Care

@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using Google.Protobuf;
-using org.telbezo.messages.pdf.report;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -8,6 +7,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Web;
 using System.Windows.Threading;
+using Telbezo.Utils;
 using Telbezo.Common;
 using Telbezo.Common.Session;
 using Telbezo.Data;

@@ -1,4 +1,3 @@
-using Telbezo.Infrastructure.UI;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

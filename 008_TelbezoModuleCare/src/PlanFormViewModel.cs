@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Telbezo.Data;
 using Telbezo.Data.Care;
 using Telbezo.Data.Scopes;
-using Telbezo.Data.Types;
 using Telbezo.Data.UnitOfWork;
 using Telbezo.Common.Session;
 using Telbezo.Infrastructure;
@@ -15,14 +14,11 @@ using Telbezo.Data.Forms;
 using Telbezo.Module.Care.RNotes;
 using Telbezo.Common;
 using Telbezo.Infrastructure.Dialog;
-using Telbezo.Infrastructure.Extensions;
 using Telbezo.Data.DataObject;
 using Telbezo.Data.DataObject.Cache;
 using Telbezo.Data.Read;
-using Telbezo.Infrastructure.SQL;
 using Telbezo.Utils;
 using Telbezo.Infrastructure.Navigation;
-using Telbezo.Common.Data.Forms;
 
 namespace Telbezo.Module.Care;
 

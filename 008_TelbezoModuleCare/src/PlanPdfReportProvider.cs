@@ -7,7 +7,6 @@ using Telbezo.Data.Cqrs.PdfReport;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Current;
 using Telbezo.Infrastructure.XPdfReport;
-using Telbezo.Infrastructure.Extensions;
 
 namespace Telbezo.Module.Care;
 

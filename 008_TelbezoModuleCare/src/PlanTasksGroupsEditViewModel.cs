@@ -1,6 +1,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
-using Telbezo.Data.Care;
+using PlanTasksGroupsEntry = Telbezo.Data.Care.PlanTasksGroupsEntry;
 using Telbezo.Data.DM;
 using Telbezo.Infrastructure;
 

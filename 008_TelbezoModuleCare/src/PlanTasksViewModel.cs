@@ -17,11 +17,7 @@ using Telbezo.Common.Session;
 using Telbezo.Infrastructure.Controls;
 using System.Collections.Immutable;
 using System.Data;
-using Telbezo.CalendarPicker;
 using Telbezo.Data.Care;
-using Telbezo.Data.Care.Battery;
-using Telbezo.Data.Care.Condition;
-using Telbezo.Data.Care.Demand;
 using Telbezo.Data.Care.Signing;
 
 namespace Telbezo.Module.Care

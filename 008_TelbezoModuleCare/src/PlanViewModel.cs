@@ -7,7 +7,6 @@ using Telbezo.Data.UnitOfWork;
 using Telbezo.Data;
 using Telbezo.Common.Session;
 using Telbezo.Common;
-using Telbezo.Common.Config;
 using Telbezo.Infrastructure.Controls;
 using Telbezo.Infrastructure.Images;
 using Telbezo.Infrastructure.Current;

@@ -10,13 +10,10 @@ using Telbezo.Data.Cqrs.Labels;
 using Telbezo.Data.Cqrs.PdfReport;
 using Telbezo.Data.Cqrs.RNotes;
 using Telbezo.Data.DataObject.Withs;
-using Telbezo.Data.DataObject.Withs.Helpers;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Current;
-using Telbezo.Infrastructure.Labels;
 using Telbezo.Infrastructure.XPdfReport;
-using Telbezo.Infrastructure.XPdfReport.View;
 
 namespace Telbezo.Module.Care
 {

@@ -5,13 +5,13 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using Telbezo.Common;
 using Telbezo.Data;
+using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.PdfReport;
 using Telbezo.Data.Cqrs.RNotes;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Current;
 using Telbezo.Infrastructure.XPdfReport;
-using Telbezo.Infrastructure.XPdfReport.View;
 
 namespace Telbezo.Module.Care
 {

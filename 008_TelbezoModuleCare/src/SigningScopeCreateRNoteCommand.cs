@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Telbezo.Utils;
 using Telbezo.Common;
 using Telbezo.Data;
 using Telbezo.Infrastructure.XReport;

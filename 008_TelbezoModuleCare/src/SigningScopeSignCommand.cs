@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Threading.Tasks;
 using Telbezo.Common;
 using Telbezo.Data;
-using Telbezo.Infrastructure.Client.Net.SubjectTextMapping;
 using Telbezo.Infrastructure.XReport;
 namespace Telbezo.Module.Care;
 

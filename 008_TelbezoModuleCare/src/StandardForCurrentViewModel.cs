@@ -2,7 +2,6 @@ using System;
 using Telbezo.Data;
 using Telbezo.Data.Cqrs;
 using Telbezo.Infrastructure.Current;
-using Telbezo.Infrastructure.Plan;
 
 namespace Telbezo.Module.Care;
 

@@ -5,7 +5,6 @@ using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Standards;
 using Telbezo.Data.Standards;
 using Telbezo.Infrastructure;
-using Telbezo.Infrastructure.Plan;
 
 namespace Telbezo.Module.Care;
 

@@ -12,7 +12,6 @@ using Telbezo.Data.Cqrs.PdfReport;
 using Telbezo.Data.Cqrs.SubjectsQuery;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Infrastructure;
-using Telbezo.Infrastructure.Care.Services;
 using Telbezo.Infrastructure.Current;
 using Telbezo.Infrastructure.XPdfReport;
 
@@ -25,7 +24,7 @@ namespace Telbezo.Module.Care
     /// </summary>
     public class SubjectTokensPdfReportProvider
         : Screen
-        , IPdfReportProvider<Data.Cqrs.IPdfQuery>
+        , IPdfReportProvider<Telbezo.Data.Cqrs.IPdfQuery>
         , IDisposable
     {
         private readonly ISystemClock _systemClock;
@@ -135,7 +134,7 @@ namespace Telbezo.Module.Care
             _tageBis = _systemClock.LdToday();
         }
 
-        public Task<Data.Cqrs.IPdfQuery?> Resolve()
+        public Task<Telbezo.Data.Cqrs.IPdfQuery?> Resolve()
         {
             var pattern = new List<string>();
             JournalEntryTokenQueryResultMode resultMode = JournalEntryTokenQueryResultMode.All;
@@ -234,7 +233,7 @@ namespace Telbezo.Module.Care
 
             var pdfQuery = new SubjectTokensPdfQuery() { Query = query, };
 
-            return Task.FromResult<Data.Cqrs.IPdfQuery?>(pdfQuery);
+            return Task.FromResult<Telbezo.Data.Cqrs.IPdfQuery?>(pdfQuery);
         }
 
         private void SetSubject(object? arg)

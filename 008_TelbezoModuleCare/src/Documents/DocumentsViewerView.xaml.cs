@@ -9,5 +9,6 @@ public partial class DocumentsViewerView : UserControl
     /// </summary>
     public DocumentsViewerView()
     {
+        InitializeComponent();
     }
 }

@@ -3,7 +3,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Telbezo.Data;
-using Telbezo.Infrastructure.GongSolutionsWpfDragDrop;
 
 namespace Telbezo.Module.Care.Engagements
 {

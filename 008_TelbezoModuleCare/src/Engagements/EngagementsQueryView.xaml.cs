@@ -9,5 +9,6 @@ public partial class EngagementsQueryView : UserControl
     /// </summary>
     public EngagementsQueryView()
     {
+        InitializeComponent();
     }
 }

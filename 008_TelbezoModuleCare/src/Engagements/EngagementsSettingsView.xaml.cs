@@ -9,5 +9,6 @@ public partial class EngagementsSettingsView : UserControl
     /// </summary>
     public EngagementsSettingsView()
     {
+        InitializeComponent();
     }
 }

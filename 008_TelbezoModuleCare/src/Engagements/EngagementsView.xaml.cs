@@ -7,6 +7,7 @@ public partial class EngagementsView : UserControl
 {
     public EngagementsView()
     {
+        InitializeComponent();
     }
 
     /// <summary>

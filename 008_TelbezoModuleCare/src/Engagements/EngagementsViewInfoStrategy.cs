@@ -11,7 +11,6 @@ using Telbezo.Infrastructure.Busy;
 using Telbezo.Infrastructure.Care;
 using Telbezo.Infrastructure.Care.Engagements;
 using Telbezo.Infrastructure.Current;
-using Telbezo.Infrastructure.Tasks;
 using Telbezo.Infrastructure.XReport;
 using Telbezo.Data;
 using Telbezo.Common.Session;

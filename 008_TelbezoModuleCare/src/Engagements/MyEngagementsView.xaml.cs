@@ -9,5 +9,6 @@ public partial class MyEngagementsView : UserControl
     /// </summary>
     public MyEngagementsView()
     {
+        InitializeComponent();
     }
 }

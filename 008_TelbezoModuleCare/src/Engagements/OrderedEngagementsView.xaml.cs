@@ -9,5 +9,6 @@ public partial class OrderedEngagementsView : UserControl
     /// </summary>
     public OrderedEngagementsView()
     {
+        InitializeComponent();
     }
 }

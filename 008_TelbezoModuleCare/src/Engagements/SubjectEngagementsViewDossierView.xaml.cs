@@ -9,5 +9,6 @@ public partial class SubjectEngagementsViewDossierView : UserControl
     /// </summary>
     public SubjectEngagementsViewDossierView()
     {
+        InitializeComponent();
     }
 }

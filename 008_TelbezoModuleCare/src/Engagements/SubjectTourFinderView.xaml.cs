@@ -9,5 +9,6 @@ public partial class SubjectTourFinderView : UserControl
     /// </summary>
     public SubjectTourFinderView()
     {
+        InitializeComponent();
     }
 }

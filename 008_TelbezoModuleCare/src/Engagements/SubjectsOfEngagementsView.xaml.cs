@@ -7,6 +7,7 @@ public partial class SubjectsOfEngagementsView : UserControl
 {
     public SubjectsOfEngagementsView()
     {
+        InitializeComponent();
     }
 
     /// <summary>

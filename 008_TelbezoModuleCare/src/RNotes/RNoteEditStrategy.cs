@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Google.Protobuf;
 using Microsoft.Extensions.Logging;
 using Telbezo.Common;
-using Telbezo.Common.Data.Forms;
 using Telbezo.Common.Session;
 using Telbezo.Data;
 using Telbezo.Data.Care;

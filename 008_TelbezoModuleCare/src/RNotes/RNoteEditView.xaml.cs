@@ -8,12 +8,9 @@ namespace Telbezo.Module.Care.RNotes
     /// </summary>
     public partial class RNoteEditView : UserControl
     {
-        /// <summary>
-        /// The constructor never calls InitializeComponent, so the named elements declared in the
-        /// XAML are not created by this code.
-        /// </summary>
         public RNoteEditView()
         {
+            InitializeComponent();
         }
     }
 }

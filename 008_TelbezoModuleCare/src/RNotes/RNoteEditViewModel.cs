@@ -11,7 +11,6 @@ using Telbezo.Data.Care;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Labels;
 using Telbezo.Data.Forms;
-using Telbezo.Data.Utils;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Dialog;
 using Telbezo.Infrastructure.XReport;

@@ -8,12 +8,9 @@ namespace Telbezo.Module.Care.RNotes
     /// </summary>
     public partial class RNoteView : UserControl
     {
-        /// <summary>
-        /// InitializeComponent is not called here, so the XAML tree and its named controls are not
-        /// built by this constructor.
-        /// </summary>
         public RNoteView()
         {
+            InitializeComponent();
         }
     }
 }

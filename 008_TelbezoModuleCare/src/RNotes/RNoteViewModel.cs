@@ -10,17 +10,13 @@ using Telbezo.Common;
 using Telbezo.Common.Session;
 using Telbezo.Data;
 using Telbezo.Data.Care;
-using Telbezo.Data.Care.RNotes;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Documents;
 using Telbezo.Data.Documents;
 using Telbezo.Data.Forms;
 using Telbezo.Data.InformationProvider;
-using Telbezo.Data.TdForms.Care.ReportNote;
-using Telbezo.Data.UI;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Images;
-using Label = Telbezo.Data.Label;
 
 namespace Telbezo.Module.Care.RNotes;
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using Telbezo.Common.Data;
 using Telbezo.Data;
 using Telbezo.Data.Care.Signing;
 using Telbezo.Data.Care.SSR;

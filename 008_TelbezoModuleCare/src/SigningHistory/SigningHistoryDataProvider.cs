@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Caliburn.Micro;
+using Telbezo.Utils;
 using Telbezo.Common;
 using Telbezo.Data;
 using Telbezo.Data.Care;

@@ -5,7 +5,6 @@ using Telbezo.Data.Forms.Wunde;
 using Telbezo.Data.Forms;
 using Telbezo.Data.Cqrs.References;
 using Telbezo.Data.Cqrs;
-using Telbezo.Common.Data.Forms;
 using Telbezo.Infrastructure.XReport;
 
 namespace Telbezo.Module.Care.Wunde;

@@ -2,12 +2,12 @@ using System.Windows.Controls;
 
 namespace Telbezo.Infrastructure.History;
 
-public partial class SubjectText2HistoryView : UserControl
+public partial class SubjectTextHistory2View : UserControl
 {
     /// <summary>
     /// Only the empty view with the matching XAML is bound here.
     /// </summary>
-    public SubjectText2HistoryView()
+    public SubjectTextHistory2View()
     {
         InitializeComponent();
     }
