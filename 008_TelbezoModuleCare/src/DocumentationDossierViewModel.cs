@@ -627,7 +627,7 @@ namespace Telbezo.Module.Care
                 Labels = [];
                 var query = new GetLabelNames
                 {
-                    LabelType = LabelTypeEnum.TtPatient,
+                    LabelType = 4,
                     Category = "Label"
                 };
                 var labels = await _cmdQryEngine.QueryEx(query);

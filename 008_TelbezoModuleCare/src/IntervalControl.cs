@@ -236,7 +236,7 @@ namespace Telbezo.Module.Care
 				if ( !string.IsNullOrEmpty(Interval) )
 				{
 					// Relative dates are computed from the clock's current day, with no end date.
-					incrementor = IntervalIncrementorHelper.Create(Interval, SystemClock.LdNow(), Data.LocalDate.MaxDate);
+					incrementor = IntervalIncrementorHelper.Create(Interval, SystemClock.LdNow(), Telbezo.Data.LocalDate.MaxDate);
 				}
 				Incrementor = incrementor;
 			}

@@ -37,7 +37,7 @@ public class PlanViewModel : Infrastructure.XReport.XReportHtmlBaseViewModel, In
 
         // Reloads the page whenever the "current_client" value changes; the explicit call shows
         // the initial page.
-        _currentSubject = _currentMediator.Subscribe<Uid>(SetCurrentSubject, this, tag: "current_client");
+        _currentSubject = _currentMediator.Subscribe<Uid>(SetCurrentSubject, this, key: "current_client");
         SetCurrentSubject(null);
         }
 

@@ -127,7 +127,7 @@ namespace Telbezo.Module.Care
                 Labels = Array.Empty<SelectableEntity<string>>();
                 var labelNames = await _engine.QueryEx(new GetLabelNames
                 {
-                    LabelType = LabelNamesQuery.Types.LabelType.Entry,
+                    LabelType = 3,
                     Category = "Label"
                 });
                 if (labelNames.Length > 0)

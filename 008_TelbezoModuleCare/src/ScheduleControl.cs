@@ -29,7 +29,7 @@ namespace Telbezo.Module.Care
 			nameof(Cause),
 			typeof(Cause),
 			typeof(ScheduleControl),
-			new PropertyMetadata(Cause.None));
+			new PropertyMetadata(Cause.NoCause));
 
 		public static DependencyProperty CauseProperty = CausePropertyKey.DependencyProperty;
 
@@ -90,7 +90,7 @@ namespace Telbezo.Module.Care
 		private void SetProperties()
 		{
 			var schedule = Schedule;
-			Cause = schedule?.Cause ?? Cause.None;
+			Cause = schedule?.Cause ?? Cause.NoCause;
 			SignCode = schedule?.TaskToken != null ? Schedule?.TaskToken.SignCode ?? SignCode.None : SignCode.None;
 			Deleted = schedule?.TaskToken != null && (Schedule?.TaskToken.Deleted ?? false);
 		}

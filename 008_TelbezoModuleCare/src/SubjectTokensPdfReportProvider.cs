@@ -78,23 +78,23 @@ namespace Telbezo.Module.Care
         private string? _currentSubjectName;
         public string? CurrentSubjectName { get => _currentSubjectName; set => this.SetProperty(ref _currentSubjectName, value, nameof(CurrentSubjectName)); }
 
-        private JournalEntryTokenQuery.SelectionOneofCase _selectionMode = JournalEntryTokenQuery.SelectionOneofCase.JustSubjectId;
+        private JournalEntryTokenQuery.SelectionOneofCase _selectionMode = JournalEntryTokenQuery.SelectionOneofCase.SubjectId;
         /// <summary>
-        /// Only JustSubjectId and None are ever set. None stands for the multi-client mode.
+        /// Only SubjectId and None are ever set. None stands for the multi-client mode.
         /// </summary>
         public bool IsSelectionModeJustSubject
         {
-            get => _selectionMode == JournalEntryTokenQuery.SelectionOneofCase.JustSubjectId;
+            get => _selectionMode == JournalEntryTokenQuery.SelectionOneofCase.SubjectId;
             set
             {
                 var notify = false;
 
-                if (value && _selectionMode != JournalEntryTokenQuery.SelectionOneofCase.JustSubjectId)
+                if (value && _selectionMode != JournalEntryTokenQuery.SelectionOneofCase.SubjectId)
                 {
-                    _selectionMode = JournalEntryTokenQuery.SelectionOneofCase.JustSubjectId;
+                    _selectionMode = JournalEntryTokenQuery.SelectionOneofCase.SubjectId;
                     notify = true;
                 }
-                else if (!value && _selectionMode == JournalEntryTokenQuery.SelectionOneofCase.JustSubjectId)
+                else if (!value && _selectionMode == JournalEntryTokenQuery.SelectionOneofCase.SubjectId)
                 {
                     _selectionMode = JournalEntryTokenQuery.SelectionOneofCase.None;
                     notify = true;
@@ -144,7 +144,7 @@ namespace Telbezo.Module.Care
             if (OhneHausbesuch)
             {
                 pattern.Add("Hausbesuch");
-                resultMode = JournalEntryTokenQueryResultMode.Exclude;
+                resultMode = JournalEntryTokenQueryResultMode.OnlySubjectsWithoutTokens;
             }
             else
             {
@@ -153,25 +153,25 @@ namespace Telbezo.Module.Care
                 if (Hausbesuch)
                 {
                     pattern.Add("Hausbesuch");
-                    resultMode = JournalEntryTokenQueryResultMode.Include;
+                    resultMode = JournalEntryTokenQueryResultMode.OnlySubjectsWithTokens;
                 }
 
                 if (Evaluierung)
                 {
                     pattern.Add("Evaluierung");
-                    resultMode = JournalEntryTokenQueryResultMode.Include;
+                    resultMode = JournalEntryTokenQueryResultMode.OnlySubjectsWithTokens;
                 }
 
                 if (Vitalwerte)
                 {
                     pattern.AddRange(["Blutdruck", "Puls", "Blutzucker", "Gewicht", "Temperatur", "Sauerstoffsättigung", "Atemfrequenz"]);
-                    resultMode = JournalEntryTokenQueryResultMode.Include;
+                    resultMode = JournalEntryTokenQueryResultMode.OnlySubjectsWithTokens;
                 }
 
                 if (Medikation)
                 {
                     pattern.AddRange(["Medikament", "Injektion", "Insulininjektion"]);
-                    resultMode = JournalEntryTokenQueryResultMode.Include;
+                    resultMode = JournalEntryTokenQueryResultMode.OnlySubjectsWithTokens;
                 }
             }
 

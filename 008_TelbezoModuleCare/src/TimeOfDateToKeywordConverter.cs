@@ -28,7 +28,7 @@ namespace Telbezo.Module.Care
 			// MinValue stands for "no usable time", so the lookup is skipped and null is returned.
 			if (date != LocalDate.MinValue)
 			{
-				inSpanKeyword = TimingInfoSingleton.Instance.GetInSpanKeyword(date!);
+				inSpanKeyword = TimingInfo.Default.GetInSpanKeyword(date!);
 			};
 			return inSpanKeyword;
 		}

@@ -156,7 +156,7 @@ namespace Telbezo.Module.Care
         /// </summary>
         public void SetSpan(int span)
         {
-            Timing = TimingInfoSingleton.Instance.GetTimingPeriodDef(Timing.SpanToStart, TimeSpan.FromMinutes(span));
+            Timing = TimingInfo.Default.GetTimingPeriodDef(Timing.SpanToStart, TimeSpan.FromMinutes(span));
             IsPopupOpen = false;
         }
 
@@ -175,7 +175,7 @@ namespace Telbezo.Module.Care
                 newSpan = newSpan.Subtract(newStart.Subtract(Timing.SpanToStart));
             }
 
-            Timing = TimingInfoSingleton.Instance.GetTimingPeriodDef(newStart, newSpan);
+            Timing = TimingInfo.Default.GetTimingPeriodDef(newStart, newSpan);
 
             // Re-captures the mouse so clicks outside the subtree still reach the close handler.
             Mouse.Capture(this, CaptureMode.SubTree);
@@ -270,7 +270,7 @@ namespace Telbezo.Module.Care
                     span = span.Add(TimeSpan.FromMinutes(-1));
                 }
 
-                Timing = TimingInfoSingleton.Instance.GetTimingPeriodDef(TimeSpan.FromMinutes(Math.Round(LowerValue * 60 / 5) * 5), span);
+                Timing = TimingInfo.Default.GetTimingPeriodDef(TimeSpan.FromMinutes(Math.Round(LowerValue * 60 / 5) * 5), span);
 
                 _meChangesTimingValue = false;
             }

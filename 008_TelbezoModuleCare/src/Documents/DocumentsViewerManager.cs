@@ -26,6 +26,6 @@ public class DocumentsViewerManager : IDocumentsViewer
         // The load is not awaited, so the dialog shows at once and its list fills in when the
         // query returns.
         _ = vm.LoadFromSubjectTextId(id);
-        IDialogResult _ = await _dialogManager.ShowDialogAsync(vm);
+        _ = await _dialogManager.ShowDialogAsync(vm);
     }
 }

@@ -105,7 +105,7 @@ namespace Telbezo.Module.Care.RNotes
             // CanShowForms; Close removes this handler before VM is disposed.
             if (VM is INotifyPropertyChanged notifier) notifier.PropertyChanged += VM_PropertyChanged;
 
-            AllLabels = await Engine.QueryEx(new GetLabelNames { LabelType = LabelType.Caption, Category = 
+            AllLabels = await Engine.QueryEx(new GetLabelNames { LabelType = 3, Category = 
             	"Label" });
             // Runs after VM is set, so CanViewVersions reflects the loaded note before the view
             // can offer the versions report.

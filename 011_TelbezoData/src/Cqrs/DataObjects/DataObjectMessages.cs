@@ -86,6 +86,13 @@ public sealed partial class DataObjectPreviousDateQuery : IQuery<LocalDate>
 {
 }
 
+/// <summary>
+/// The dates on which data objects of the kind changed (008 SigningHistoryDataProvider).
+/// </summary>
+public sealed partial class DataObjectChangedDateQuery : IQueryMany<DataObjectChangedDateQueryResponse>
+{
+}
+
 public sealed partial class DataObjectManipulationsTransactionCommand : ICmd
 {
     public DataObjectManipulationsTransactionCommand(params DataObjectManipulationCommand[] manipulations) : this()

@@ -43,4 +43,10 @@ public static class DocumentTypeHelper
         DocumentType.Avif => "avif",
         _ => "bin"
     };
+
+    /// <summary>
+    /// JPEG, JPEG XL, PNG, WebP and AVIF are images; PDFs are not.
+    /// </summary>
+    public static bool IsImage(this DocumentType type) => type is DocumentType.Jpeg or DocumentType.Jpegxl
+        or DocumentType.Png or DocumentType.Webp or DocumentType.Avif;
 }
