@@ -103,7 +103,7 @@ namespace Telbezo.Infrastructure
         protected bool SetProperty<T>(
           ref T value,
           T newValue,
-          string propertyName)
+          [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             bool flag = false;
             // An equal value raises no notification, runs no hooks and returns false.

@@ -239,16 +239,16 @@ public class PlanEditPlanTasksViewModel : ScreenTD
 
         if (standard is not null)
         {
-            // The standard supplies keyword, interval, timing, note and data collection. The two
-            // null arguments are left unset for a new task.
+            // The standard supplies keyword, note and data collection (standard tasks carry no
+            // interval or timing: SetDefaultForNewTask takes the plan's usual ones). From and To stay unset.
             var pt = Current.CreateTask(
                 standard.Id,
                 standard.Keyword,
-                standard.Interval,
-                standard.Timing,
                 null,
                 null,
-                standard.Note,
+                null,
+                null,
+                standard.Notes,
                 standard.GetDataCollection());
 
             // Defaults are computed before the task is added to the list, so the new task does not
@@ -295,7 +295,7 @@ public class PlanEditPlanTasksViewModel : ScreenTD
         Current = context;
         PlanTasksGroupsEditViewModel.SetContext(groupsDo);
 
-        if (PlanTasksGroupsEditViewModel?.Current?.Groups is { } col)
+        if (PlanTasksGroupsEditViewModel?.Current?.Groups is INotifyCollectionChanged col)
         {
             // ReSharper disable once ArrangeAccessorOwnerBody
             col.CollectionChanged += PlanEditPlanTasksViewModel_CollectionChanged;
@@ -417,7 +417,7 @@ public class PlanEditPlanTasksViewModel : ScreenTD
         // The handler is detached only on a real close. A plain deactivation keeps it attached.
         if (close)
         {
-            if (PlanTasksGroupsEditViewModel?.Current?.Groups is { } col)
+            if (PlanTasksGroupsEditViewModel?.Current?.Groups is INotifyCollectionChanged col)
             {
                 col.CollectionChanged -= PlanEditPlanTasksViewModel_CollectionChanged;
             }

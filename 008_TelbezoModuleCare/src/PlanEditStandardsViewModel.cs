@@ -155,7 +155,7 @@ public class PlanEditStandardsViewModel : ScreenTD
 	private void PlanEditStandardsViewModel_OnGesture(object sender, GestureInfo<Uid> e)
 	{
 		// Fire and forget; the gesture event handler cannot await.
-		AddStandard(e.Data);
+		AddStandard(e.Entity);
 	}
 
 	protected override Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)

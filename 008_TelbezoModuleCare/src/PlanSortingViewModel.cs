@@ -204,7 +204,7 @@ namespace Telbezo.Module.Care
         /// </summary>
         private void TaskMove(Uid id, int sid, int direction)
         {
-            PlanTasksEditStrategy editStrategy = new(_planTasks.Single(x => x.Id == id), _systemClock, false);
+            PlanTasksEditStrategy editStrategy = new(_planTasks.Single(x => x.Id == id), _systemClock, Common.Interval.TimingContext.Default, false);
             PlanTaskDefinitionEditEntry2 editEntry = editStrategy.DataObject.Tasks.Single(x => x.Definition.Id == sid);
             editStrategy.DataObject.Sort(editEntry, direction);
             editStrategy.ApplyChanges();

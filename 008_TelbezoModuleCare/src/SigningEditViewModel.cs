@@ -103,7 +103,7 @@ namespace Telbezo.Module.Care
         }
 
 
-        protected override void InsertEntry(ObservableCollection<DocumentationEntry> list, int index,
+        protected override void InsertEntry(IList<DocumentationEntry> list, int index,
             DocumentationEntry entry)
         {
             if (entry.PresentToUser)

@@ -5,6 +5,7 @@ using Telbezo.Data.DataObject.Withs;
 using Telbezo.Data;
 using Telbezo.Data.Standards;
 using Telbezo.Common;
+using System.IO;
 using System.Text.RegularExpressions;
 
 namespace Telbezo.Module.Care.Standards
@@ -179,7 +180,7 @@ namespace Telbezo.Module.Care.Standards
 
 				stdTask.DataCollection = x.HasProperty("DataCollection") ? x.GetProperty("DataCollection")?.ToString() : string.Empty;
 				stdTask.Regex = x.HasProperty("Regex") ? x.GetProperty("Regex")?.ToString() : string.Empty;
-				stdTask.Note = x.HasProperty("Note") ? x.GetProperty("Note")?.ToString() : string.Empty;
+				stdTask.Notes = x.HasProperty("Note") ? x.GetProperty("Note")?.ToString() : string.Empty;
 
 				stdTasks.Add(stdTask);
 			}
