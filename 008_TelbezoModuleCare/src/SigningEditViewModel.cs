@@ -32,10 +32,11 @@ namespace Telbezo.Module.Care
             IEnumerable<IDocumentationMessageInitializer> signingMessageInitializer,
             IEnumerable<IDocumentationMessageCleaner> signingMessageCleaner, StandardTasksSearchStrategy standardTasksSearchStrategy,
             ICmdQryEngine standardQryEngine, IInformationProviderFactory informationProviderFactory, FlyoutCurrentStandardTasks flyoutCurrentStandardTasks,
-            Common.Session.IAuthenticationContext authenticationContext, IDataCollectorFactory dataCollectorFactory) : base(
+            Common.Session.IAuthenticationContext authenticationContext, IDataCollectorFactory dataCollectorFactory,
+            Common.Interval.ITimingContextProvider timingContextProvider, Common.ISystemClock systemClock) : base(
             signingMessageInitializer, signingMessageCleaner, standardTasksSearchStrategy, standardQryEngine,
             informationProviderFactory,
-            flyoutCurrentStandardTasks, authenticationContext, dataCollectorFactory)
+            flyoutCurrentStandardTasks, authenticationContext, dataCollectorFactory, timingContextProvider, systemClock)
         {
         }
 
