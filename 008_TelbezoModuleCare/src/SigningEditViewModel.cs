@@ -112,7 +112,7 @@ namespace Telbezo.Module.Care
                 // Entries shown to the user are first inserted as a placeholder with a null second
                 // argument; 25 ms later the real entry is written into the list on the UI
                 // dispatcher.
-                list.Insert(index, new DocumentationEntry(entry.Timing, null, entry.PresentToUser));
+                list.Insert(index, new DocumentationEntry(entry.Container, null, entry.PresentToUser));
                 _ = Task.Delay(25).ContinueWith(_ =>
                         _dispatcher.Invoke(() => list[0] = entry)
                 );

@@ -32,8 +32,9 @@ public class EngagementsViewModel : EngagementsViewModelBase, IViewAware, IHasSt
     private bool _canViewDossier;
 
     public EngagementsViewModel(IInformationProviderFactory informationProviderFactory, IAuthenticationContext authenticationContext, ICmdQryEngine cmdQryEngine, ICurrentEntityMediator currentEntityMediator,
-        EngagementsViewInfoStrategy engagementsViewInfoStrategy, SubjectEngagementsViewDossierStrategy engagementsViewDossierStrategy, IContextPolicyClient policyClient, EngagementsSettingsViewModel engagementsSettingsViewModel, INoteEditStrategy noteEditStrategy, INoteViewModelFactory noteViewModelFactory)
-        : base(informationProviderFactory, authenticationContext, cmdQryEngine, engagementsSettingsViewModel)
+        EngagementsViewInfoStrategy engagementsViewInfoStrategy, SubjectEngagementsViewDossierStrategy engagementsViewDossierStrategy, IContextPolicyClient policyClient, EngagementsSettingsViewModel engagementsSettingsViewModel, INoteEditStrategy noteEditStrategy, INoteViewModelFactory noteViewModelFactory,
+        Telbezo.Common.Interval.ITimingContextProvider timingContextProvider)
+        : base(informationProviderFactory, authenticationContext, cmdQryEngine, engagementsSettingsViewModel, timingContextProvider)
     {
         _currentEntityMediator = currentEntityMediator;
         _engagementsViewInfoStrategy = engagementsViewInfoStrategy;

@@ -53,7 +53,7 @@ public class FillInfoStrategy
 		var pageSizeParameter = new DataObjectQuery(parameter.Build());
 		
 		var query = await _cmdQryEngine.QueryAsync(pageSizeParameter);
-		var addresses = query.UnpackMany<Address>();
+		var addresses = pageSizeParameter.UnpackManyEx<Address>(query);
 
 		foreach (var address in addresses)
 		{

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Google.Protobuf.Collections;
+using Telbezo.Data;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Engagements;
 using Telbezo.Infrastructure.Care.Engagements;

@@ -2,6 +2,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Telbezo.Common;
 using Telbezo.Data.Settings;
+using Telbezo.Data;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Engagements;
 using Telbezo.Infrastructure.Care.Engagements;
@@ -58,7 +59,7 @@ namespace Telbezo.Module.Care.Engagements
 	        var subjectEngagements = SubjectsOfEngagementsViewModel.Engagements.Entries.SelectMany(x => x.Items)   // All engagement items
 														.Where(x => x.HasTask && !x.IsAbsent)                   // That have tasks and not absent
 														.SelectMany(x => x.Engaged)                             // Get engaged (snapshot)
-														.Where(x => x.SubjectId == (Data.Uid)null)              // Engaged without relation
+														.Where(x => x.SubjectId == (Telbezo.Data.Uid)null)              // Engaged without relation
 														.Select(x => new SubjectEngagement                      // Map answer to a SubjectEngagement which is all the query wants
 		                                                    {
 			                                                    Date = x.Item.Date.ToLocalDateEx(),

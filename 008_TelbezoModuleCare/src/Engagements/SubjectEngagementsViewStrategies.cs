@@ -65,6 +65,6 @@ public class SubjectEngagementsViewDossierStrategy(IXReportPdfViewer pdfViewer)
     /// <summary>
     /// The dossier of the subjects engaged with, over the whole period (not only the dates given).
     /// </summary>
-    public Task ViewDossier(LocalDate from, LocalDate to, (DateTime Date, Uid SubjectId)[] consider) =>
+    public Task ViewDossier(LocalDate from, LocalDate to, (LocalDate Date, Uid SubjectId)[] consider) =>
         ViewDossier(from, to, consider.Select(x => x.SubjectId).ToArray());
 }

@@ -277,7 +277,7 @@ public class SubjectTourFinderViewModel : ScreenTD, IHideDialogTitle {
 					SubjectIds = { _subjectId },
 					From = _systemClock.LdToday().AddDays(-30),
 					To = _systemClock.LdToday().AddDays(7),
-					Type = SubjectTourType.Full,
+					Type = SubjectTourType.PlanedActual,
 				});
 		}
 	}

@@ -12,6 +12,7 @@ using Telbezo.Data.Cqrs.Engagements;
 using Telbezo.Data.Cqrs.Notes;
 using Telbezo.Data.Cqrs.SbXxx;
 using Telbezo.Data.Cqrs.SubjectGroups;
+using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Notes;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Care.Engagements;
@@ -172,7 +173,7 @@ namespace Telbezo.Module.Care.Engagements
             q.Query.From = from;
             q.Query.To = to;
             q.Query.WithSpans = Engagements.Settings.ShowSpans;
-            q.Settings.PageFormat=Data.Cqrs.Engagements.PageFormats.A4;
+            q.Settings.PageFormat=Telbezo.Data.Cqrs.Engagements.PageFormats.A4;
             q.Query.SubjectIds.Add(entry.Entity.SubjectId);
             
             await _engagementsViewTourStrategy.View(q);

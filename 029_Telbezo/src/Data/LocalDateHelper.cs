@@ -28,6 +28,17 @@ public static class LocalDateHelper
     /// </summary>
     public static LocalDate LastDateInMonth(this LocalDate date) => date?.FirstDateInMonth().AddMonths(1).Dec();
 
+    /// <summary>
+    /// The Monday (start of day) of the date's week.
+    /// </summary>
+    public static LocalDate FirstDateOfWeek(this LocalDate date) =>
+        date == null ? null : new LocalDate(Telbezo.Common.DateTimeHelper.FirstDateOfWeek(date.ToDateTime()));
+
+    /// <summary>
+    /// The last minute of the date's week (Sunday 23:59), like LastDateInMonth.
+    /// </summary>
+    public static LocalDate LastDateOfWeek(this LocalDate date) => date?.FirstDateOfWeek().AddDays(7).Dec();
+
     public static TimeSpan? ToTimeSpanEx(this Period period) => period == null ? null : TimeSpan.FromMinutes(period.Minutes);
 
     /// <summary>

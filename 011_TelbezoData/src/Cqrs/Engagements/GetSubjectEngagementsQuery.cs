@@ -15,3 +15,10 @@ public sealed partial class GetSubjectEngagementsQuery : IQueryMany<SubjectEngag
 public sealed partial class GetSubjectEngagementsOfSourceQuery : IQueryMany<SubjectEngagement>
 {
 }
+
+/// <summary>
+/// Sets the note of one engagement (008 SubjectTourFinderViewModel).
+/// </summary>
+public sealed partial class SetSubjectEngagementNoteCommand : ICmd
+{
+}

@@ -25,3 +25,8 @@ public sealed partial class BranchNameQuery : IQueryMany<IIdWithValue<string>>;
 /// The subjects whose name matches, as id and text pairs; SearchAll beyond one's own branches.
 /// </summary>
 public sealed partial class MySubjectSearchQuery : IQueryMany<IdWithText>;
+
+/// <summary>
+/// The subjects of a provider matching name and address (008 SubjectTourFinderViewModel).
+/// </summary>
+public sealed partial class SubjectSearchQuery : IQueryMany<SubjectSearchResult>;
