@@ -17,6 +17,14 @@ public sealed partial class GetSubjectEngagementsOfSourceQuery : IQueryMany<Subj
 }
 
 /// <summary>
+/// The hand-written half of GetSubjectToursQuery: the tours of subjects in a period, one result
+/// per subject and day.
+/// </summary>
+public sealed partial class GetSubjectToursQuery : IQueryMany<GetSubjectToursResult>
+{
+}
+
+/// <summary>
 /// Sets the note of one engagement (008 SubjectTourFinderViewModel).
 /// </summary>
 public sealed partial class SetSubjectEngagementNoteCommand : ICmd
