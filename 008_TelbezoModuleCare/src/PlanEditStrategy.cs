@@ -55,7 +55,7 @@ namespace Telbezo.Module.Care
                 // saved text are normalised; a null result becomes an empty string.
                 planReason.Text = MarkdownScanner.Tidy(planReason.Text) ?? string.Empty;
 
-                var planTasksEditStrategy = new PlanTasksEditStrategy(planTasks, _systemClock, allowMaineditUpdate: true);
+                var planTasksEditStrategy = new PlanTasksEditStrategy(planTasks, _systemClock, Common.Interval.TimingContext.Default);
 
                 // Repeats the back-link check on the fresh edit strategy, so the copy shown in the
                 // dialog points at this reason.
@@ -66,7 +66,7 @@ namespace Telbezo.Module.Care
 
                 await _dataCollectorStandardsInitializer.Initialize(
                         planTasksEditStrategy.DataObject.Tasks.Select(x => (x.Definition.StandardTaskId, x.DataCollection)),
-                        loadResourceFallback: true);
+                        setValue: true);
 
                 // Task groups are looked up per subject, not per reason; a missing record is
                 // created and added here, and is only persisted if the dialog is confirmed.
@@ -81,7 +81,7 @@ namespace Telbezo.Module.Care
                     uow.DoE.AddEntity(planTasksGroups);
                 }
 
-                var groupsEditStrategy = new PlanTasksGroupEditStrategy(uow, _uoWManager.DoA, planTasksGroups, _systemClock.LdToday());
+                var groupsEditStrategy = new PlanTasksGroupEditStrategy(uow, _uoWManager.DoA, planTasksGroups, _systemClock.LdToday(), Common.Interval.TimingContext.Default);
 
                 await vm.SetPlanDOs(planReason, planTasksEditStrategy.DataObject, groupsEditStrategy.DataObject);
 
@@ -165,7 +165,7 @@ namespace Telbezo.Module.Care
                     planReason.Tasks.Add(planTasks.Id);
                 }
 
-                var plansEditStrategy = new PlanTasksEditStrategy(planTasks, _systemClock, allowMaineditUpdate: true);
+                var plansEditStrategy = new PlanTasksEditStrategy(planTasks, _systemClock, Common.Interval.TimingContext.Default);
                 if (plansEditStrategy.DataObject.PlanReasonId != planReason.Id)
                 {
                     plansEditStrategy.DataObject.PlanReasonId = planReason.Id;

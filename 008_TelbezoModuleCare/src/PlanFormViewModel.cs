@@ -201,9 +201,9 @@ public class PlanFormViewModel : XReportHtmlBaseViewModel, IWebBrowserDisplay
         await vm.Start(rnote);
 
         DialogResult res = await _dialogManager.ShowDialogAsync(vm, DialogResults.OkCancel, "Bericht");
-        if (res == DialogResults.Ok)
+        if (res == DialogResult.Ok)
         {
-            await uow.DoE.CommitAsync(rnote.Id);
+            await uow.DoE.CommitAsync([rnote.Id]);
 
             if (_refreshDelegate != null)
                 await _refreshDelegate();

@@ -49,7 +49,7 @@ public class PlanRemoveStrategy
                 PlanTasks task = await _uow.DoE.GetDataObjectRepository<PlanTasks>().GetDataObjectById(taskId);
                 if (task != null)
                 {
-                    PlanTasksEditStrategy taskStrategy = new PlanTasksEditStrategy(task, _systemClock, enableSorting: true);
+                    PlanTasksEditStrategy taskStrategy = new PlanTasksEditStrategy(task, _systemClock, Common.Interval.TimingContext.Default);
                     
                     foreach (var entry in taskStrategy.DataObject.Tasks)
                     {

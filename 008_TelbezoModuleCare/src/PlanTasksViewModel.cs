@@ -114,11 +114,11 @@ public class PlanTasksViewModel:
                 // The task number is read before any change, because RemoveTask addresses the task
                 // by this number in its source plan.
                 var taskNrAtPlanTo = PlanTasks.GetTaskNr(planTask.Id);
-                var strat = new Telbezo.Data.Care.Edit.PlanTasksEditStrategy(planToInsert, _systemClock, true);
-                var stratR = new Telbezo.Data.Care.Edit.PlanTasksEditStrategy(planToRemove, _systemClock, true);
+                var strat = new Telbezo.Data.Care.Edit.PlanTasksEditStrategy(planToInsert, _systemClock, Common.Interval.TimingContext.Default, true);
+                var stratR = new Telbezo.Data.Care.Edit.PlanTasksEditStrategy(planToRemove, _systemClock, Common.Interval.TimingContext.Default, true);
                 stratR.DataObject.CreateTask(
-                    standardTaskID: planTask.Definition.StandardTaskId,
-                    keyWord: planTask.Definition.Keyword,
+                    standardTaskId: planTask.Definition.StandardTaskId,
+                    keyword: planTask.Definition.Keyword,
                     interval: planTask.Interval,
                     timing: planTask.Timing,
                     from: planTask.From,

@@ -173,7 +173,7 @@ namespace Telbezo.Module.Care.Engagements
             q.Query.From = from;
             q.Query.To = to;
             q.Query.WithSpans = Engagements.Settings.ShowSpans;
-            q.Settings.PageFormat=Telbezo.Data.Cqrs.Engagements.PageFormats.A4;
+            q.Settings.PageFormat=Telbezo.Data.Cqrs.Engagements.PageFormats.A4Portrait;
             q.Query.SubjectIds.Add(entry.Entity.SubjectId);
             
             await _engagementsViewTourStrategy.View(q);

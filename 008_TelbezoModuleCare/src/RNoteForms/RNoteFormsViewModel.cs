@@ -123,7 +123,7 @@ namespace Telbezo.Module.Care.RNoteForms
 
                 // The callback returns false when applying the visitor produced no form view
                 // models, which tells Create that nothing was produced.
-                await _rNoteEditStrategyFactory().Create(subjectId, async editVm =>
+                await _rNoteEditStrategyFactory().Create(subjectId, (Func<RNoteEditViewModel, Task<bool>>)(async editVm =>
                 {
                     await editVm.VM.ApplyVisitor(visitor);
                     if (!editVm.VM.FormVMs.Any())
@@ -131,13 +131,13 @@ namespace Telbezo.Module.Care.RNoteForms
                         return false;
                     }
                     return true;
-                }, false);
+                }), false);
             }
             else
             {
                 // Commands that the note strategy does not handle fall through to the base class.
                 var result = await _rNoteXReportCommandStrategy.InvokeXReportSentCommand(commandId, data);
-                if (!result.Handled)
+                if (!result.Success)
                 {
                     await base.InvokeXReportSentCommand(commandId, data);
                 }

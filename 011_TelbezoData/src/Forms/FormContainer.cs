@@ -1,3 +1,5 @@
+using Google.Protobuf;
+
 namespace Telbezo.Data.Forms;
 
 /// <summary>
@@ -5,4 +7,8 @@ namespace Telbezo.Data.Forms;
 /// </summary>
 public sealed partial class FormContainer : IFormContainer
 {
+    /// <summary>
+    /// The form stored as its type number and its serialized data.
+    /// </summary>
+    public static FormContainer Create(IForm form) => new() { Type = form.FormType, Data = form.ToByteString() };
 }

@@ -7,6 +7,30 @@ namespace Telbezo.Data.DataObject.Versionable
     /// </summary>
     public class DataObjectVersionable<T>(ISubjectText subjectText) : IVersionable<T>, ISubjectText where T : IDataObject
     {
+        /// <summary>
+        /// A data object as read (its current state, e.g. from the unit of work): one version
+        /// without bounds of its own (008 PlanTasksViewModel builds the plan tasks of it).
+        /// </summary>
+        public DataObjectVersionable(T dataObject) : this(new CurrentState(dataObject))
+        {
+        }
+
+        private sealed class CurrentState(T dataObject) : ISubjectText
+        {
+            public Uid Id => null;
+            public Uid SubjectId => dataObject.SubjectId;
+            public Uid OwnerId => (dataObject as Withs.IWithOwnerId)?.OwnerId;
+            public DataObjectType DataObjectType => DataObjectInfo.FromType(typeof(T))?.Type ?? default;
+            public string TypeId => DataObjectInfo.FromType(typeof(T))?.Name;
+            public int CurrentNr => 0;
+            public LocalDate Created => null;
+            public LocalDate LastChanged => null;
+            public LocalDate DateFrom => LocalDate.MinDate;
+            public LocalDate DateTo => LocalDate.MaxDate;
+            public IEnumerable<DateRange> GetAvailableDates(LocalDate from) => [new DateRange(DateFrom, DateTo)];
+            public Google.Protobuf.ByteString GetValue(LocalDate date = null) => Google.Protobuf.MessageExtensions.ToByteString(dataObject);
+        }
+
         public Uid Id => subjectText.Id;
         public T Latest => DataObjectFactory<T>.Instance.Create(subjectText);
         public LocalDate LatestDate => subjectText.LastChanged;

@@ -361,6 +361,13 @@ public sealed class PlanReason : IDataObject,
     /// </summary>
     public bool IsEmpty() => string.IsNullOrWhiteSpace(Text) && Standards.Count == 0;
 
+    /// <summary>
+    /// The ids of the reason's task lists: the PlanTasks whose id is the reason's base id (which
+    /// points back through PlanReasonId). The reason itself keeps no list (field 6 is reserved), so
+    /// adding to this list changes nothing.
+    /// </summary>
+    public IList<Uid> Tasks => [PlanTasks.ToBaseID(Id)];
+
     public bool HasText()
     {
         bool any = false;

@@ -36,5 +36,20 @@ public sealed partial class RNote : IDataObject
     /// <summary>
     /// The text as markdown: its line breaks kept as hard breaks.
     /// </summary>
+    /// <summary>
+    /// The object ids of the versioned forms the note holds (their history is the note's "Verlauf").
+    /// </summary>
+    public IEnumerable<string> GetObjectIds() => Forms.Values
+        .Select(x => Telbezo.Data.Forms.FormLocatorsContainer.Instance.CreateData(x))
+        .OfType<Telbezo.Data.Forms.IFormAsReference2>()
+        .Select(x => x.ObjectId)
+        .Where(x => !string.IsNullOrEmpty(x))
+        .Distinct();
+
+    /// <summary>
+    /// Adds the form under the next form number (FormsCount counts up, numbers are not reused).
+    /// </summary>
+    public void AddForm(Telbezo.Data.Forms.IForm form) => Forms.Add(++FormsCount, Telbezo.Data.Forms.FormContainer.Create(form));
+
     public string GetMD() => (Text ?? string.Empty).Replace("\r\n", "\n").Replace("\n", "  \n");
 }
