@@ -10,13 +10,10 @@ using Telbezo.Data.Cqrs.Labels;
 using Telbezo.Data.Cqrs.PdfReport;
 using Telbezo.Data.Cqrs.RNotes;
 using Telbezo.Data.DataObject.Withs;
-using Telbezo.Data.DataObject.Withs.Helpers;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Current;
-using Telbezo.Infrastructure.Labels;
 using Telbezo.Infrastructure.XPdfReport;
-using Telbezo.Infrastructure.XPdfReport.View;
 
 namespace Telbezo.Module.Care
 {
@@ -130,7 +127,7 @@ namespace Telbezo.Module.Care
                 Labels = Array.Empty<SelectableEntity<string>>();
                 var labelNames = await _engine.QueryEx(new GetLabelNames
                 {
-                    LabelType = LabelNamesQuery.Types.LabelType.Entry,
+                    LabelType = 3,
                     Category = "Label"
                 });
                 if (labelNames.Length > 0)

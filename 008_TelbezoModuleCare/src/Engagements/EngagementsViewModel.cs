@@ -6,22 +6,16 @@ using System.Windows.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using Telbezo.Data;
-using Telbezo.Data.AssessmentCategories;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Engagements;
 using Telbezo.Data.Cqrs.Tasks;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Notes;
-using Telbezo.Data.Tasks.Relations;
 using Telbezo.Infrastructure;
-using Telbezo.Infrastructure.Avatar;
 using Telbezo.Infrastructure.Busy;
 using Telbezo.Infrastructure.Care.Engagements;
 using Telbezo.Infrastructure.Current;
 using Telbezo.Infrastructure.Notes;
-using Telbezo.Infrastructure.Task;
-using Telbezo.Infrastructure.Tasks;
-using Telbezo.Infrastructure.User;
 using Telbezo.Common.Session;
 
 namespace Telbezo.Module.Care.Engagements;
@@ -38,8 +32,9 @@ public class EngagementsViewModel : EngagementsViewModelBase, IViewAware, IHasSt
     private bool _canViewDossier;
 
     public EngagementsViewModel(IInformationProviderFactory informationProviderFactory, IAuthenticationContext authenticationContext, ICmdQryEngine cmdQryEngine, ICurrentEntityMediator currentEntityMediator,
-        EngagementsViewInfoStrategy engagementsViewInfoStrategy, SubjectEngagementsViewDossierStrategy engagementsViewDossierStrategy, IContextPolicyClient policyClient, EngagementsSettingsViewModel engagementsSettingsViewModel, INoteEditStrategy noteEditStrategy, INoteViewModelFactory noteViewModelFactory)
-        : base(informationProviderFactory, authenticationContext, cmdQryEngine, engagementsSettingsViewModel)
+        EngagementsViewInfoStrategy engagementsViewInfoStrategy, SubjectEngagementsViewDossierStrategy engagementsViewDossierStrategy, IContextPolicyClient policyClient, EngagementsSettingsViewModel engagementsSettingsViewModel, INoteEditStrategy noteEditStrategy, INoteViewModelFactory noteViewModelFactory,
+        Telbezo.Common.Interval.ITimingContextProvider timingContextProvider)
+        : base(informationProviderFactory, authenticationContext, cmdQryEngine, engagementsSettingsViewModel, timingContextProvider)
     {
         _currentEntityMediator = currentEntityMediator;
         _engagementsViewInfoStrategy = engagementsViewInfoStrategy;

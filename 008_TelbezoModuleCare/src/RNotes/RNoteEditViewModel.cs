@@ -11,7 +11,6 @@ using Telbezo.Data.Care;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Labels;
 using Telbezo.Data.Forms;
-using Telbezo.Data.Utils;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Dialog;
 using Telbezo.Infrastructure.XReport;
@@ -106,7 +105,7 @@ namespace Telbezo.Module.Care.RNotes
             // CanShowForms; Close removes this handler before VM is disposed.
             if (VM is INotifyPropertyChanged notifier) notifier.PropertyChanged += VM_PropertyChanged;
 
-            AllLabels = await Engine.QueryEx(new GetLabelNames { LabelType = LabelType.Caption, Category = 
+            AllLabels = await Engine.QueryEx(new GetLabelNames { LabelType = 3, Category = 
             	"Label" });
             // Runs after VM is set, so CanViewVersions reflects the loaded note before the view
             // can offer the versions report.
