@@ -22,7 +22,7 @@ using Infrastructure;
 using Infrastructure.Busy;
 using Telbezo.Data.UnitOfWork;
 
-public class EditLogBookViewModel: Screen
+public class EditLogBookViewModel: ScreenTD
 {
     private readonly ICmdQryEngine _engine;
 
@@ -153,8 +153,8 @@ public class EditLogBookViewModel: Screen
                 var tenantType = await _informationProviderFactory.OfTenantType()
                             .GetAsync(principal.TenantId.ToUidEx());
 
-                isMkkp = tenantType == Data.Fensavio.TenantType.Mkkp;
-                isPeople = tenantType == Data.Fensavio.TenantType.Org;
+                isMkkp = tenantType == (long)Telbezo.Data.Org.TenantType.Mkkp;
+                isPeople = tenantType == (long)Telbezo.Data.Org.TenantType.AlltagsstuetzendePflege;
 
                 timesNames = isMkkp
                     ? new[]
@@ -181,7 +181,7 @@ public class EditLogBookViewModel: Screen
 
                 var date = new LocalDate(Year, SelectedEntry.Month, 1);
 
-                var req = new Data.Cqrs.LvReports.DataEntryReportQuery()
+                var req = new Telbezo.Data.Cqrs.LvReports.DataEntryReportQuery()
                 {
                     From = date,
                     To = date.LastDateInMonth(),

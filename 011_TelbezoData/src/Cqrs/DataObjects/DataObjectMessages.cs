@@ -40,6 +40,12 @@ public class DataObjectQueryPredicateParameterBuilder
         return this;
     }
 
+    public DataObjectQueryPredicateParameterBuilder SetOwnerId(Uid ownerId)
+    {
+        _p.OwnerIds = ownerId.ToGuidString();
+        return this;
+    }
+
     public DataObjectQueryPredicateParameterBuilder SetId(Uid id) => SetIds([id]);
 
     public DataObjectQueryPredicateParameterBuilder SetIds(IEnumerable<Uid> ids)
@@ -79,6 +85,23 @@ public class DataObjectQueryPredicateParameterBuilder
     }
 
     public DataObjectQueryPredicateParameter Build() => _p.Clone();
+}
+
+/// <summary>
+/// Builds what a data object query returns instead of the objects: the text of the selected
+/// member path of the stored subject text (e.g. "Id").
+/// </summary>
+public class DataObjectQuerySelectParameterBuilder
+{
+    private readonly DataObjectQuerySelectParameter _p = new();
+
+    public DataObjectQuerySelectParameterBuilder SetSelect<T>(Expression<Func<ISubjectText, T>> select)
+    {
+        _p.Select = select.Body.ToString()[(select.Parameters[0].Name!.Length + 1)..];
+        return this;
+    }
+
+    public DataObjectQuerySelectParameter Build() => _p.Clone();
 }
 
 public sealed partial class DataObjectQuery : IQuery
