@@ -30,3 +30,10 @@ public sealed partial class SubjectEngagement
     /// </summary>
     public string Info => ((Span != 0 ? Span.ToString() : "") + " " + Timing).Trim();
 }
+
+/// <summary>
+/// Sets the note of one engagement (008 SubjectTourFinderViewModel).
+/// </summary>
+public sealed partial class SetSubjectEngagementNoteCommand : ICmd
+{
+}

@@ -30,7 +30,9 @@ public enum PlaceOfAction
     OutpatientHospitalPlace = 4,
     LocalDoctorPlace = 5,
     OtherPlace = 6,
-    // the names the web data collector (031 DCMkkpComponent) uses for the same places
+
+    // the names the data-collector controls (002, 031) use; PS ("please select") is the unchosen place
+    PS = UndefinedPlace,
     Residence = ResidencePlace,
     Kindergarten = KindergartenPlace,
     School = SchoolPlace,

@@ -11,9 +11,12 @@ public enum PlaceOfAction
     BasePlace = 3,
     MedicalOrinationPlace = 4,
     OtherPlace = 5,
-    // the names the web data collectors (031 DCPds, DCValmetraV1/V2) use for the same places
+
+    // the names the data-collector controls (002, 031) use; PS ("please select") is the unchosen place
+    PS = UndefinedPlace,
     Residence = ResidencePlace,
     Hospital = LkhRankweilPlace,
+    Clinic = LkhRankweilPlace,
     Base = BasePlace,
     Station = BasePlace,
     MedicalPractice = MedicalOrinationPlace,
