@@ -63,6 +63,13 @@ namespace Exceptionless
 
     public static class ExceptionlessClientExtensions
     {
+        /// <summary>The WPF client's registration (Exceptionless.Wpf): unhandled exceptions are submitted.</summary>
+        public static void Register(this ExceptionlessClient client, bool showDialog = true)
+        {
+            client.RegisterAppDomainUnhandledExceptionHandler();
+            client.RegisterTaskSchedulerUnobservedTaskExceptionHandler();
+        }
+
         public static void RegisterOnProcessExitHandler(this ExceptionlessClient client)
         {
         }
