@@ -8,9 +8,10 @@ namespace Telbezo.Module.Security;
 public partial class BranchGroupDOEditView : UserControl
 {
 	/// <summary>
-	/// The view is bound by name; the constructor sets nothing up.
+	/// The view is bound by name; the constructor only loads the XAML.
 	/// </summary>
 	public BranchGroupDOEditView()
 	{
+		InitializeComponent();
 	}
 }

@@ -13,6 +13,7 @@ public partial class SetPasswordView : UserControl
     /// </summary>
     public SetPasswordView()
     {
+        InitializeComponent();
     }
 
 }

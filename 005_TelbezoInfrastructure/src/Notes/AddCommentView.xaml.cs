@@ -9,6 +9,7 @@ namespace Telbezo.Infrastructure.Notes
         /// </summary>
         public AddCommentView()
         {
+            InitializeComponent();
         }
     }
 }

@@ -9,5 +9,6 @@ public partial class InfoView : UserControl
     /// </summary>
     public InfoView()
     {
+        InitializeComponent();
     }
 }

@@ -9,5 +9,6 @@ public partial class MyNotesView : UserControl
     /// </summary>
     public MyNotesView()
     {
+        InitializeComponent();
     }
 }

@@ -11,5 +11,6 @@ public partial class NoteEditView : UserControl
     /// </summary>
     public NoteEditView()
     {
+        InitializeComponent();
     }
 }

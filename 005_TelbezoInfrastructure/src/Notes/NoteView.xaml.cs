@@ -9,5 +9,6 @@ public partial class NoteView : UserControl
     /// </summary>
     public NoteView()
     {
+        InitializeComponent();
     }
 }

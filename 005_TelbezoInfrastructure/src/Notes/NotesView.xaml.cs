@@ -9,5 +9,6 @@ public partial class NotesView : UserControl
     /// </summary>
     public NotesView()
     {
+        InitializeComponent();
     }
 }
