@@ -5,7 +5,7 @@ namespace Telbezo.Infrastructure.History;
 public partial class SubjectText2HistoryView : UserControl
 {
     /// <summary>
-    /// Only the empty view with the matching XAML is bound here.
+    /// Only loads the XAML; the view model is bound by convention.
     /// </summary>
     public SubjectText2HistoryView()
     {

@@ -5,7 +5,7 @@ namespace Telbezo.Infrastructure.History;
 public partial class SubjectTextHistoryView : UserControl
 {
     /// <summary>
-    /// Only the layout grid from the matching XAML is bound here.
+    /// Only loads the XAML; the view model is bound by convention.
     /// </summary>
     public SubjectTextHistoryView()
     {
