@@ -17,16 +17,8 @@ public sealed partial class GetSubjectEngagementsOfSourceQuery : IQueryMany<Subj
 }
 
 /// <summary>
-/// The hand-written half of GetSubjectToursQuery: the tours of subjects in a period, one result
-/// per subject and day.
+/// The tours of the subjects in the period: for each, the subjects engaged at.
 /// </summary>
-public sealed partial class GetSubjectToursQuery : IQueryMany<GetSubjectToursResult>
-{
-}
+public sealed partial class GetSubjectToursQuery : IQueryMany<GetSubjectToursResult>;
 
-/// <summary>
-/// Sets the note of one engagement (008 SubjectTourFinderViewModel).
-/// </summary>
-public sealed partial class SetSubjectEngagementNoteCommand : ICmd
-{
-}
+public sealed partial class SetSubjectEngagementNoteCommand : ICmd;

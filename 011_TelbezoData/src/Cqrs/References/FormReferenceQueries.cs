@@ -24,6 +24,9 @@ public sealed partial class GetSubjectTextIdsOfFormReferenceQuery : IQueryMany<U
 {
 }
 
+/// <summary>
+/// The subject texts holding forms of the types, of a branch or a group.
+/// </summary>
 public sealed partial class GetSubjectTextIdsOfFormForManyReferenceQuery : IQueryMany<Uid>
 {
 }

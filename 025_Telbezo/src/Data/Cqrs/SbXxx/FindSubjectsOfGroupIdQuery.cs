@@ -1,8 +1,6 @@
-using Telbezo.Data.Cqrs.SubjectGroups;
-
 namespace Telbezo.Data.Cqrs.SbXxx;
 
 /// <summary>
-/// The members of a group (optionally with an attribute and a period); callers read SubjectId.
+/// The subjects of the attribute (client, employee) in the group during the period.
 /// </summary>
-public sealed partial class FindSubjectsOfGroupIdQuery : IQueryMany<SubjectOfGroupResult>;
+public sealed partial class FindSubjectsOfGroupIdQuery : IQueryMany<FindSubjectResult>;

@@ -27,6 +27,6 @@ public sealed partial class BranchNameQuery : IQueryMany<IIdWithValue<string>>;
 public sealed partial class MySubjectSearchQuery : IQueryMany<IdWithText>;
 
 /// <summary>
-/// The subjects of a provider matching name and address (008 SubjectTourFinderViewModel).
+/// The subjects of a provider that match the name and address parts.
 /// </summary>
 public sealed partial class SubjectSearchQuery : IQueryMany<SubjectSearchResult>;
