@@ -118,10 +118,3 @@ public sealed partial class DataObjectChangeCommand
         },
     };
 }
-
-/// <summary>
-/// The dates on which data objects of the kind changed (008 SigningHistoryDataProvider).
-/// </summary>
-public sealed partial class DataObjectChangedDateQuery : IQueryMany<DataObjectChangedDateQueryResponse>
-{
-}
