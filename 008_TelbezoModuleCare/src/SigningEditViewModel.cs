@@ -32,10 +32,11 @@ namespace Telbezo.Module.Care
             IEnumerable<IDocumentationMessageInitializer> signingMessageInitializer,
             IEnumerable<IDocumentationMessageCleaner> signingMessageCleaner, StandardTasksSearchStrategy standardTasksSearchStrategy,
             ICmdQryEngine standardQryEngine, IInformationProviderFactory informationProviderFactory, FlyoutCurrentStandardTasks flyoutCurrentStandardTasks,
-            Common.Session.IAuthenticationContext authenticationContext, IDataCollectorFactory dataCollectorFactory) : base(
+            Common.Session.IAuthenticationContext authenticationContext, IDataCollectorFactory dataCollectorFactory,
+            Common.Interval.ITimingContextProvider timingContextProvider, Common.ISystemClock systemClock) : base(
             signingMessageInitializer, signingMessageCleaner, standardTasksSearchStrategy, standardQryEngine,
             informationProviderFactory,
-            flyoutCurrentStandardTasks, authenticationContext, dataCollectorFactory)
+            flyoutCurrentStandardTasks, authenticationContext, dataCollectorFactory, timingContextProvider, systemClock)
         {
         }
 
@@ -103,7 +104,7 @@ namespace Telbezo.Module.Care
         }
 
 
-        protected override void InsertEntry(ObservableCollection<DocumentationEntry> list, int index,
+        protected override void InsertEntry(IList<DocumentationEntry> list, int index,
             DocumentationEntry entry)
         {
             if (entry.PresentToUser)
@@ -111,7 +112,7 @@ namespace Telbezo.Module.Care
                 // Entries shown to the user are first inserted as a placeholder with a null second
                 // argument; 25 ms later the real entry is written into the list on the UI
                 // dispatcher.
-                list.Insert(index, new DocumentationEntry(entry.Timing, null, entry.PresentToUser));
+                list.Insert(index, new DocumentationEntry(entry.Container, null, entry.PresentToUser));
                 _ = Task.Delay(25).ContinueWith(_ =>
                         _dispatcher.Invoke(() => list[0] = entry)
                 );

@@ -12,12 +12,10 @@ using Telbezo.Data.Cqrs.Engagements;
 using Telbezo.Data.Cqrs.Notes;
 using Telbezo.Data.Cqrs.SbXxx;
 using Telbezo.Data.Cqrs.SubjectGroups;
+using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Notes;
-using Telbezo.Data.Notes.Extensions;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Care.Engagements;
-using Telbezo.Infrastructure.Client;
-using Telbezo.Infrastructure.Data;
 using Telbezo.Infrastructure.Dialog;
 using Telbezo.Infrastructure.Notes;
 using InformationProviderFactory=Telbezo.Data.InformationProvider.InformationProviderFactory;
@@ -175,7 +173,7 @@ namespace Telbezo.Module.Care.Engagements
             q.Query.From = from;
             q.Query.To = to;
             q.Query.WithSpans = Engagements.Settings.ShowSpans;
-            q.Settings.PageFormat=Data.Cqrs.Engagements.PageFormats.A4;
+            q.Settings.PageFormat=Telbezo.Data.Cqrs.Engagements.PageFormats.A4Portrait;
             q.Query.SubjectIds.Add(entry.Entity.SubjectId);
             
             await _engagementsViewTourStrategy.View(q);
