@@ -21,3 +21,8 @@ public sealed partial class Delegation : IFormAsReference
 }
 
 public class DelegationFactory : BlankFormFactory<Delegation>;
+
+/// <summary>
+/// The PDF of one delegation (004 ShowDelegationCommand shows it in the report viewer).
+/// </summary>
+public sealed partial class DelegationPdfQuery : Telbezo.Data.Cqrs.IPdfQuery;

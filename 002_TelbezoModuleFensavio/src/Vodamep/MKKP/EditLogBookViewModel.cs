@@ -12,19 +12,17 @@ using Autofac;
 using Caliburn.Micro;
 using Common;
 using Common.Session;
-using Data;
-using Data.Components.Transactions;
-using Data.Fensavio;
-using Data.Cqrs;
-using Data.Cqrs.DataObjects;
-using Data.DataObject.Withs;
-using Data.InformationProvider;
-using Data.Validators.Fensavio;
+using Telbezo.Data;
+using Telbezo.Data.Fensavio;
+using Telbezo.Data.Cqrs;
+using Telbezo.Data.Cqrs.DataObjects;
+using Telbezo.Data.DataObject.Withs;
+using Telbezo.Data.InformationProvider;
 using Infrastructure;
 using Infrastructure.Busy;
-using Data.UnitOfWork;
+using Telbezo.Data.UnitOfWork;
 
-public class EditLogBookViewModel: Screen
+public class EditLogBookViewModel: ScreenTD
 {
     private readonly ICmdQryEngine _engine;
 
@@ -155,8 +153,8 @@ public class EditLogBookViewModel: Screen
                 var tenantType = await _informationProviderFactory.OfTenantType()
                             .GetAsync(principal.TenantId.ToUidEx());
 
-                isMkkp = tenantType == Data.Fensavio.TenantType.Mkkp;
-                isPeople = tenantType == Data.Fensavio.TenantType.Org;
+                isMkkp = tenantType == (long)Telbezo.Data.Org.TenantType.Mkkp;
+                isPeople = tenantType == (long)Telbezo.Data.Org.TenantType.AlltagsstuetzendePflege;
 
                 timesNames = isMkkp
                     ? new[]
@@ -183,7 +181,7 @@ public class EditLogBookViewModel: Screen
 
                 var date = new LocalDate(Year, SelectedEntry.Month, 1);
 
-                var req = new Data.Cqrs.LvReports.DataEntryReportQuery()
+                var req = new Telbezo.Data.Cqrs.LvReports.DataEntryReportQuery()
                 {
                     From = date,
                     To = date.LastDateInMonth(),

@@ -1,5 +1,7 @@
+using System.Linq.Expressions;
 using Google.Protobuf;
 using Telbezo.Data.DataObject;
+using Telbezo.Data.DataObject.Store;
 
 namespace Telbezo.Data.Cqrs.DataObjects;
 
@@ -38,6 +40,12 @@ public class DataObjectQueryPredicateParameterBuilder
         return this;
     }
 
+    public DataObjectQueryPredicateParameterBuilder SetOwnerId(Uid ownerId)
+    {
+        _p.OwnerIds = ownerId.ToGuidString();
+        return this;
+    }
+
     public DataObjectQueryPredicateParameterBuilder SetId(Uid id) => SetIds([id]);
 
     public DataObjectQueryPredicateParameterBuilder SetIds(IEnumerable<Uid> ids)
@@ -58,7 +66,42 @@ public class DataObjectQueryPredicateParameterBuilder
         return this;
     }
 
+    /// <summary>
+    /// A condition on the stored subject texts, sent as the text of its body with the captured
+    /// values put in (e.g. "(st.LastChanged > 2024-05-01)").
+    /// </summary>
+    public DataObjectQueryPredicateParameterBuilder SetPredicate(Expression<Func<ISubjectText, bool>> predicate)
+    {
+        _p.Where = new CapturedValues().Visit(predicate.Body).ToString();
+        return this;
+    }
+
+    private sealed class CapturedValues : ExpressionVisitor
+    {
+        protected override Expression VisitMember(MemberExpression node) =>
+            node.Expression is null or ConstantExpression
+                ? Expression.Constant(Expression.Lambda(node).Compile().DynamicInvoke(), node.Type)
+                : base.VisitMember(node);
+    }
+
     public DataObjectQueryPredicateParameter Build() => _p.Clone();
+}
+
+/// <summary>
+/// Builds what a data object query returns instead of the objects: the text of the selected
+/// member path of the stored subject text (e.g. "Id").
+/// </summary>
+public class DataObjectQuerySelectParameterBuilder
+{
+    private readonly DataObjectQuerySelectParameter _p = new();
+
+    public DataObjectQuerySelectParameterBuilder SetSelect<T>(Expression<Func<ISubjectText, T>> select)
+    {
+        _p.Select = select.Body.ToString()[(select.Parameters[0].Name!.Length + 1)..];
+        return this;
+    }
+
+    public DataObjectQuerySelectParameter Build() => _p.Clone();
 }
 
 public sealed partial class DataObjectQuery : IQuery

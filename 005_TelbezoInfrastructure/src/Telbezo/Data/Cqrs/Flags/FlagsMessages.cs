@@ -6,6 +6,14 @@ namespace Telbezo.Data.Cqrs.Flags;
 public sealed partial class IsFlagSetForSubject : IQueryMany<IdWithBool>;
 
 /// <summary>
+/// Answered per subject text carrying the flag: its id and the flag's value.
+/// </summary>
+public sealed partial class FindSubjectTextsWithFlag : IQueryMany<IdWithNumber>
+{
+    public FindSubjectTextsWithFlag(string flag) : this() => Flag = flag ?? string.Empty;
+}
+
+/// <summary>
 /// Sets the flags of one subject text.
 /// </summary>
 public sealed partial class SetSubjectTextFlagCommand : ICmd;
