@@ -6,6 +6,7 @@ using Telbezo.Common;
 using Telbezo.Common.Configuration;
 using Telbezo.Data;
 using Telbezo.Data.Adm;
+using Name = Telbezo.Data.Adm.Name;
 using Telbezo.Data.Org;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Services;
@@ -20,12 +21,6 @@ using Telbezo.Module.Administration.Labels;
 using Telbezo.Module.Administration.StammdatenC;
 using Telbezo.Module.Administration.VereinsManager;
 using Telbezo.Module.Data;
-using Telbezo.Module.Data.Basics;
-using Telbezo.Module.Data.BasicTypeObjects;
-using Telbezo.Module.Data.DataObjectCtrl;
-using Telbezo.Module.Data.MasterData;
-using Telbezo.Module.Data.SubjectLinkTable;
-using Telbezo.Infrastructure.BasicObjectList;
 
 namespace Telbezo.Module.Administration
 {
