@@ -1,6 +1,8 @@
+using Telbezo.Data.Cqrs.SubjectGroups;
+
 namespace Telbezo.Data.Cqrs.SbXxx;
 
 /// <summary>
-/// The subjects of the attribute (client, employee) in the group during the period.
+/// The members of a group (optionally with an attribute and a period); callers read SubjectId.
 /// </summary>
-public sealed partial class FindSubjectsOfGroupIdQuery : IQueryMany<FindSubjectResult>;
+public sealed partial class FindSubjectsOfGroupIdQuery : IQueryMany<SubjectOfGroupResult>;
