@@ -13,7 +13,7 @@ namespace Telbezo.Data.Forms;
 
 /// <summary>
 /// Registers the form factories (each as itself and as IFormFactory, so all of them can be resolved
-/// together) and the form view models.
+/// together), the form view models, and the form locator as the IFormVMFactory (008 RNoteViewModel).
 /// </summary>
 public class AutofacModule : Autofac.Module
 {
@@ -32,6 +32,8 @@ public class AutofacModule : Autofac.Module
         builder.RegisterType<PaediatricPalliativDataFactory>().AsSelf().As<IFormFactory>();
         builder.RegisterType<OncologicalDataFactory>().AsSelf().As<IFormFactory>();
         builder.RegisterType<DelegationFactory>().AsSelf().As<IFormFactory>();
+
+        builder.RegisterInstance(FormLocatorsContainer.Instance).As<IFormVMFactory>();
 
         builder.RegisterAssemblyTypes(ThisAssembly)
             .Where(t => t.Namespace?.StartsWith("Telbezo.Data.Forms") == true && t.Name.EndsWith("ViewModel") && !t.IsAbstract)
