@@ -32,6 +32,8 @@ namespace Telbezo.Server
             _ = builder.RegisterType<HasNewNotesStrategy>().InstancePerLifetimeScope();
             _ = builder.RegisterType<AuthenticationStateProviderAsTelbezoPrincipal>()
                 .As<IAuthenticationContext>().InstancePerLifetimeScope();
+            // PersonenstammblattScope (and the other scopes that check permissions) asks for it
+            _ = builder.RegisterType<ContextPolicyClient>().As<IContextPolicyClient>();
 
             // The DocumentationEditViewModel constructor parameter is filled with a
             // SignStrategyComponentEditViewModel resolved from the same context, so SignStrategy
