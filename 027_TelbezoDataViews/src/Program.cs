@@ -66,6 +66,8 @@ public class Program : ProgramBase {
 
                 cBuilder.RegisterType<SigningSubjectRepository>().As<ISigningSubjectRepository>();
                 cBuilder.RegisterType<DataObjectAccess>().As<IDataObjectAccess>();
+                cBuilder.RegisterType<ContextPolicyClient>().As<IContextPolicyClient>();
+                cBuilder.RegisterType<Telbezo.Data.Policy.TdPolicy>().As<Telbezo.Common.Policy.IPolicy>();
 
                 cBuilder.RegisterType<EventAggregator>().As<IEventAggregator>().InstancePerLifetimeScope();
 
