@@ -61,9 +61,7 @@ public class AutofacModule : Autofac.Module
                 .WithParameter(ResolvedParameter.ForNamed<IDisplayRepository>("displayRepository_current2"))
                 .Named<object>("CurrentTop");
 
-            // Resolves the main repository through its IDisplayRepositoryDecorations service;
-            // NavigationDisplayRepository must expose that service under the same name for this to
-            // resolve.
+            // Resolves the main repository through its IDisplayRepositoryDecorations service.
             builder.RegisterType<DecorationsViewModel>()
                 .WithParameter(ResolvedParameter.ForNamed<IDisplayRepositoryDecorations>("displayRepository_main"))
                 .Named<object>("Decoration");
@@ -76,6 +74,7 @@ public class AutofacModule : Autofac.Module
             // displays.
             builder.RegisterType<NavigationDisplayRepository>()
                 .Named<IDisplayRepository>("displayRepository_main")
+                .Named<IDisplayRepositoryDecorations>("displayRepository_main")
                 .SingleInstance();
 
             builder.RegisterType<NavigationQatViewModel>()
