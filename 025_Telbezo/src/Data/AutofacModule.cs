@@ -74,6 +74,7 @@ namespace Telbezo.Data
                     builder.RegisterType<NoteDocumentationMessageInitializer>().As<IDocumentationMessageInitializer>();
                     builder.RegisterType<DoneAtDocumentationMessageCleaner>().As<IDocumentationMessageCleaner>();
                     builder.RegisterType<NoteDocumentationMessageCleaner>().As<IDocumentationMessageCleaner>();
+                    builder.RegisterType<Telbezo.Common.Interval.TimingContextProvider>().As<Telbezo.Common.Interval.ITimingContextProvider>().SingleInstance().PreserveExistingDefaults();
                     // Registered by delegate, so a new constructor parameter on DocumentationUoW
                     // must be added here by hand.
                     builder.Register((ctx) => new Services.DocumentationUoW(ctx.Resolve<IUnitOfWorkManager>(), ctx.Resolve<ISystemClock>(), ctx.Resolve<Data.InformationProvider.IInformationProviderFactory>(), ctx.Resolve<Telbezo.Common.Interval.ITimingContextProvider>(), ctx.Resolve<Microsoft.Extensions.Logging.ILogger<Telbezo.Data.Services.DocumentationUoW>>())).As<Services.IDocumentationUoW>();
