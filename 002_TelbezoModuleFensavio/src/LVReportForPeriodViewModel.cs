@@ -24,7 +24,7 @@ namespace Telbezo.Module.Fensavio
 	/// Base view model for the monthly PDF service reports; any change to settings or filters
 	/// schedules a rebuild, delayed by 1000 ms so bursts of edits build once.
 	/// </summary>
-	public class LVReportForPeriodViewModel : XReportHtmlBaseViewModel
+	public class LVReportForPeriodViewModel : XReportHtmlBaseViewModel, Telbezo.Infrastructure.Navigation.IWebBrowserDisplay
 	{
 		private string _subscriptionKey;
 
@@ -108,6 +108,9 @@ namespace Telbezo.Module.Fensavio
 			// The oncological filter is shown only for tenant type 2.
 			QuerySettings.IsFilterOncologicalVisible = tenantType == 2L;
 		}
+
+		// The page has no view of its own: the shell shows it in its browser, as other report pages.
+		XReportUri Telbezo.Infrastructure.Navigation.IWebBrowserDisplay.XReportUri => XReportUri;
 
 		public LVReportSettingsNpc LVReportSettings { get; }
 

@@ -43,7 +43,10 @@ namespace Telbezo.Module.Administration
                 builder.RegisterType<BranchAttributeDOEditRolemodelsViewModel>();
 
                 builder.RegisterType<CurrentClient2ViewModel>();
-                builder.RegisterType<CurrentClientViewModel>();
+                // The mediator finds the current client ("current_client") through this name,
+                // as it finds the current employee below.
+                builder.RegisterType<CurrentClientViewModel>().AsSelf().Named<ICurrent<Uid>>(
+                        "current_client");
 
                 // Basics: Create Subject
 
