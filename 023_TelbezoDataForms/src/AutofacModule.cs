@@ -33,7 +33,12 @@ public class AutofacModule : Autofac.Module
         builder.RegisterType<OncologicalDataFactory>().AsSelf().As<IFormFactory>();
         builder.RegisterType<DelegationFactory>().AsSelf().As<IFormFactory>();
 
-        builder.RegisterInstance(FormLocatorsContainer.Instance).As<IFormVMFactory>();
+        // View models that take services (DelegationViewModel) are resolved in the caller's scope.
+        builder.Register(ctx =>
+        {
+            var c = ctx.Resolve<IComponentContext>();
+            return FormLocatorsContainer.Instance.WithActivator(t => c.ResolveOptional(t));
+        }).As<IFormVMFactory>();
 
         builder.RegisterAssemblyTypes(ThisAssembly)
             .Where(t => t.Namespace?.StartsWith("Telbezo.Data.Forms") == true && t.Name.EndsWith("ViewModel") && !t.IsAbstract)

@@ -5,13 +5,17 @@ namespace Telbezo.Data.Forms;
 
 /// <summary>
 /// Finds, by form type number, the form message, its factory and its view model among the types of
-/// this assembly (one shared Instance). Only classes with a constructor without parameters are taken.
+/// this assembly (one shared Instance). Only classes with a constructor without parameters are taken,
+/// except view models: one that needs services (DelegationViewModel) comes from the activator given
+/// to WithActivator (the container, Telbezo.Data.Forms.AutofacModule), else none is made.
 /// </summary>
 public sealed class FormLocatorsContainer : IFormVMFactory
 {
     public static FormLocatorsContainer Instance { get; } = new(typeof(IForm).Assembly);
 
     private readonly List<(Type Form, Type VM)> _vmTypes = [];
+
+    private Func<Type, object?>? _vmActivator;
 
     public FormLocatorsContainer(Assembly assembly)
     {
@@ -25,12 +29,22 @@ public sealed class FormLocatorsContainer : IFormVMFactory
                 .SelectMany(g => forms.Select(f => TryClose(g, f)).OfType<Type>()));
         FormFactoryTypeLocator = new FormFactoryTypeLocator(factories);
 
-        foreach (var vm in types.Where(t => !t.IsGenericTypeDefinition && HasEmptyCtor(t)))
+        foreach (var vm in types.Where(t => !t.IsGenericTypeDefinition))
         {
             var i = vm.GetInterfaces().FirstOrDefault(x => x.IsGenericType && x.GetGenericTypeDefinition() == typeof(IFormVM<>));
             if (i != null)
                 _vmTypes.Add((i.GetGenericArguments()[0], vm));
         }
+    }
+
+    /// <summary>
+    /// The same locators; view models without a constructor without parameters come from vmActivator.
+    /// </summary>
+    public FormLocatorsContainer WithActivator(Func<Type, object?> vmActivator)
+    {
+        var copy = (FormLocatorsContainer)MemberwiseClone();
+        copy._vmActivator = vmActivator;
+        return copy;
     }
 
     public FormTypeLocator FormTypeLocator { get; }
@@ -67,8 +81,8 @@ public sealed class FormLocatorsContainer : IFormVMFactory
         var formType = form.GetType();
         var vmType = _vmTypes.Where(x => x.Form == formType).Concat(_vmTypes.Where(x => x.Form.IsAssignableFrom(formType)))
             .Select(x => x.VM).FirstOrDefault();
-        if (vmType == null) return null!;
-        var vm = (IFormVM)Activator.CreateInstance(vmType)!;
+        var vm = vmType == null ? null : (IFormVM?)(HasEmptyCtor(vmType) ? Activator.CreateInstance(vmType) : _vmActivator?.Invoke(vmType));
+        if (vm == null) return null!;
         await vm.SetData(context, form);
         return vm;
     }
