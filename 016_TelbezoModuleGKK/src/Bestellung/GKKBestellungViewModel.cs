@@ -157,7 +157,7 @@ public class GKKBestellungViewModel : ScreenTD
             if (array.Length > 1)
             {
                 var select = new GKKBestellungSelectViewModel(array.Select(x => x.Select(y => y.Entry).First()));
-                _dialogManager.ShowDialogAsync(select, DialogResults.Ok);
+                await _dialogManager.ShowDialogAsync(select, DialogResults.Ok);
                 gKKBestellung = select.Selected;
                 if (gKKBestellung is null)
                 {
