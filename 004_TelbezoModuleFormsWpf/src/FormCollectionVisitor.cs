@@ -175,7 +175,7 @@ public abstract class FormCollectionVisitor<T> : IFormCollectionVisitor where T 
         var f = FormLocatorsContainer.Instance.CreateData(formContainer) as IFormAsReference2;
 
         //zur Überprüfung des Gültigkeitsbereichs wird in diesem Fall immer die fix vergebene Uid des Subjekttextes genommen
-        if(f.Span == Span.Day && formsCollection.Date.Date == entry.FormContainerTuple.Reference.DateTo.Date.ToDateTimeEx())
+        if(f?.Span == Span.Day && formsCollection.Date.Date == entry.FormContainerTuple.Reference.DateTo.Date.ToDateTimeEx())
         {
             var predCreate = new DataObjectQueryPredicateParameterBuilder()
                 .SetId(entry.FormContainerTuple.Reference.SubjectTextId)
