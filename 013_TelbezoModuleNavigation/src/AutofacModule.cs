@@ -61,7 +61,9 @@ public class AutofacModule : Autofac.Module
                 .WithParameter(ResolvedParameter.ForNamed<IDisplayRepository>("displayRepository_current2"))
                 .Named<object>("CurrentTop");
 
-            // Resolves the main repository through its IDisplayRepositoryDecorations service.
+            // Resolves the main repository through its IDisplayRepositoryDecorations service;
+            // NavigationDisplayRepository must expose that service under the same name for this to
+            // resolve.
             builder.RegisterType<DecorationsViewModel>()
                 .WithParameter(ResolvedParameter.ForNamed<IDisplayRepositoryDecorations>("displayRepository_main"))
                 .Named<object>("Decoration");
@@ -74,7 +76,6 @@ public class AutofacModule : Autofac.Module
             // displays.
             builder.RegisterType<NavigationDisplayRepository>()
                 .Named<IDisplayRepository>("displayRepository_main")
-                .Named<IDisplayRepositoryDecorations>("displayRepository_main")
                 .SingleInstance();
 
             builder.RegisterType<NavigationQatViewModel>()

@@ -8,7 +8,7 @@ using Telbezo.Infrastructure.Session;
 
 namespace Telbezo.Module.Navigation
 {
-    public class NavigationDisplayRepository : DisplayRepositoryBase, IDisplayRepositoryDecorations
+    public class NavigationDisplayRepository : DisplayRepositoryBase
     {
         private List<KeyValuePair<int, object>> _dictionary;
         private INavigationFacade _navFacade;
@@ -26,11 +26,6 @@ namespace Telbezo.Module.Navigation
                 sessionController.OnStateChanged += SessionController_OnStateChanged;
             MatchShouldDisplayWithDisplayed();
         }
-
-        /// <summary>
-        /// The decorations of the screens shown.
-        /// </summary>
-        public IEnumerable<Telbezo.Infrastructure.IScreenDecoration> Decorations => Displays.Select(x => x.Instance).OfType<Telbezo.Infrastructure.IHasDecorations>().SelectMany(x => x.Decorations);
 
         private void _navFacade_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
