@@ -61,9 +61,8 @@ public class AutofacModule : Autofac.Module
                 .WithParameter(ResolvedParameter.ForNamed<IDisplayRepository>("displayRepository_current2"))
                 .Named<object>("CurrentTop");
 
-            // Resolves the main repository through its IDisplayRepositoryDecorations service;
-            // NavigationDisplayRepository must expose that service under the same name for this to
-            // resolve.
+            // Resolves the main repository's decorations (DisplayRepositoryDecorationsOfMain,
+            // registered by the infrastructure module under the same name).
             builder.RegisterType<DecorationsViewModel>()
                 .WithParameter(ResolvedParameter.ForNamed<IDisplayRepositoryDecorations>("displayRepository_main"))
                 .Named<object>("Decoration");
