@@ -26,6 +26,8 @@ namespace Telbezo.Module.Navigation
         public Task InitializeAsync()
         {
             _sessionController.RegisterAsync(RebuildNavigation, SessionLevel.Data, nameof(RebuildNavigation));
+            // Before sign-in too: the login fillers give their items (login page, server page) up to the Login level only.
+            _sessionController.RegisterAsync(_navigationFacade.Rebuild, SessionLevel.Login, nameof(INavigationFacade.Rebuild));
             _sessionController.Register(ClearNavigation, SessionLevel.ViewInit, nameof(ClearNavigation));
             return Task.CompletedTask;
         }

@@ -45,7 +45,8 @@ namespace Telbezo.Module.Data
                         var baseEngine           = sp.Resolve<ActorSystemCmdQueryEngine>();
                         var systemClock         = sp.Resolve<ISystemClock>();
 
-                        var builder = new UoWContextBuilder();
+                        // Resolved, so the client's decorators (019: edit contexts that report failed saves) apply.
+                        var builder = sp.ResolveOptional<UoWContextBuilder>() ?? new UoWContextBuilder();
 
                         // The error dialog middleware is added only when both a dialog manager
                         // factory and a logout strategy are registered, so it sits first in the
