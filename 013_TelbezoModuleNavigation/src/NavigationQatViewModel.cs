@@ -25,12 +25,12 @@ namespace Telbezo.Module.Navigation
         /// <summary>
         /// Rebuilt on every read, so it always shows the scope that is current at that moment.
         /// </summary>
-        public IEnumerable<INavNode> Qats
+        public IEnumerable<Telbezo.Infrastructure.MvvmCommon.NavigationItemViewModel> Qats
         {
             get
             {
                 var uri = new NavUri(NavType.QAT, _currentNavScope.Current); 
-                return _navFacade.GetNavigationNodes(uri).ToList();
+                return _navFacade.GetNavigationNodes(uri).Select(x => new Telbezo.Infrastructure.MvvmCommon.NavigationItemViewModel(x, _navFacade)).ToList();
             }
         }
 

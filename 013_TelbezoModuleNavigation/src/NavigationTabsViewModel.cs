@@ -29,12 +29,12 @@ namespace Telbezo.Module.Navigation
         /// <summary>
         /// Rebuilt on every read from the current scope.
         /// </summary>
-        public IEnumerable<INavNode> Tabs
+        public IEnumerable<Telbezo.Infrastructure.MvvmCommon.NavigationItemViewModel> Tabs
         {
             get
             {
                 var uri = new NavUri(NavType.Tab, _currentNavScope.Current);
-                return _navFacade.GetNavigationNodes(uri).ToList();
+                return _navFacade.GetNavigationNodes(uri).Select(x => new Telbezo.Infrastructure.MvvmCommon.NavigationItemViewModel(x, _navFacade)).ToList();
             }
         }
 
