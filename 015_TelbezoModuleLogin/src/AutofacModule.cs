@@ -27,7 +27,8 @@ public class AutofacModule : Autofac.Module
             builder.RegisterType<AutoLogoutController>().SingleInstance();
 
             builder.RegisterType<AuthenticationSessionControllerBridge>();
-            builder.RegisterType<TokenResolvedToAuthenticationServiceBridge2>();
+            // Single instance: the event aggregator holds its subscribers weakly, so the container keeps it alive.
+            builder.RegisterType<TokenResolvedToAuthenticationServiceBridge2>().SingleInstance();
             builder.RegisterType<AuthModule>().WithMetadata<ModuleMetadata>(m => m.For(x => x.Level, SessionLevel.Server)).As<IModule>();
             builder.RegisterType<LoginModule>().WithMetadata<ModuleMetadata>(m => m.For(x => x.Level, SessionLevel.Server)).As<IModule>();
 

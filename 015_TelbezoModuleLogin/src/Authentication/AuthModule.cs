@@ -21,7 +21,8 @@ public class AuthModule : IModule
 
     public Task InitializeAsync()
     {
-        // The instances are not kept; they stay alive through the event subscriptions they make.
+        // The instances are not kept: the first stays alive through its LoggedIn subscription, the
+        // second is a single instance of the container (the event aggregator holds it weakly).
         var b1 = _authenticationSessionControllerBridge?.Invoke();
 
         //we need it instantiated
