@@ -104,6 +104,15 @@ namespace Telbezo.Module.Care
         }
 
 
+        protected override Task OnInitialize(Telbezo.Data.Uid subjectId, Telbezo.Data.LocalDate date,
+            IEnumerable<SigningSchedule> schedules, IEnumerable<PTask> ptasks)
+        {
+            // The lists of the dialog are filled from the schedules and plan tasks kept by the base.
+            FillContainers();
+            return base.OnInitialize(subjectId, date, schedules, ptasks);
+        }
+
+
         protected override void InsertEntry(IList<DocumentationEntry> list, int index,
             DocumentationEntry entry)
         {
