@@ -1,6 +1,7 @@
 // Stand-in for Caliburn.Micro (WPF part): cal:Message.Attach. "Method(args)" or
 // "[Event Name] = [Action Method(args)]" (several separated by ';') calls the method on the first
-// DataContext up the tree that has it; a "CanMethod" property on that target guards it.
+// DataContext up the tree that has it; a "CanMethod" property, or a "CanMethod" method taking the
+// same arguments (evaluated again when the target raises PropertyChanged for it), guards it.
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows;
@@ -101,6 +102,31 @@ public static partial class Message
                 source.SetBinding(UIElement.IsEnabledProperty, new Binding(guard.Name) { Source = found.Target, Mode = BindingMode.OneWay });
                 _guardBound = true;
             }
+            else if (GuardMethod(found.Target) != null)
+            {
+                source.IsEnabled = GuardAllows(found);
+                if (found.Target is System.ComponentModel.INotifyPropertyChanged inpc && !ReferenceEquals(_watched, inpc))
+                {
+                    _watched = inpc;
+                    inpc.PropertyChanged += (_, e) =>
+                    {
+                        if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == "Can" + methodName)
+                            source.Dispatcher.Invoke(UpdateGuard);
+                    };
+                }
+            }
+        }
+
+        object? _watched;
+
+        MethodInfo? GuardMethod(object target) => target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+            .FirstOrDefault(m => m.Name == "Can" + methodName && m.ReturnType == typeof(bool) && m.GetParameters().Length == args.Length);
+
+        bool GuardAllows((object Target, MethodInfo Method) found)
+        {
+            if (GuardMethod(found.Target) is not { } guard) return true;
+            var context = new ActionExecutionContext { Source = source, Target = found.Target, Method = guard, View = source };
+            return guard.Invoke(found.Target, MessageBinder.DetermineParameters(context, args, guard.GetParameters())) is true;
         }
 
         public async void Invoke(object sender, EventArgs e)
@@ -108,7 +134,7 @@ public static partial class Message
             if (FindTarget() is not { } found)
                 throw new InvalidOperationException($"No target found for method {methodName}.");
             var guard = found.Target.GetType().GetProperty("Can" + methodName, BindingFlags.Public | BindingFlags.Instance);
-            if (guard?.GetValue(found.Target) is false) return;
+            if (guard?.GetValue(found.Target) is false || !GuardAllows(found)) return;
             var context = new ActionExecutionContext
             {
                 Source = source,
