@@ -20,6 +20,7 @@ namespace Telbezo.Module.Navigation
             _currentNavScope = currentNavScope;
             _navFacade.NavigationNodesChanged += _navFacade_NavigationNodesChanged;
             _currentNavScope.CurrentChanged3 += CurrentNavScope_CurrentChanged2;
+            _navFacade.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(INavigationFacade.CurrentUri)) NotifyOfPropertyChange(() => Pages); };
         }
         public INavigationFacade NavFacade
         {
@@ -38,6 +39,10 @@ namespace Telbezo.Module.Navigation
             }
         }
 
+        /// <summary>
+        /// The pages of the tab that holds CurrentUri, shown in the row below the tabs.
+        /// </summary>
+        public IEnumerable<Telbezo.Infrastructure.MvvmCommon.NavigationItemViewModel>? Pages => Tabs.FirstOrDefault(x => x.IsSelected)?.Children;
 
         /// <summary>
         /// Raised when the node set is rebuilt, so the tabs must be read again.
@@ -45,6 +50,7 @@ namespace Telbezo.Module.Navigation
         private void _navFacade_NavigationNodesChanged(object? sender, EventArgs e)
         {
             NotifyOfPropertyChange(() => Tabs);
+            NotifyOfPropertyChange(() => Pages);
         }
 
         /// <summary>
@@ -56,6 +62,7 @@ namespace Telbezo.Module.Navigation
             if(e.ToEntity != _navFacade.CurrentUri?.NavScope)
                 _navFacade.CurrentUri = new NavUri(NavType.Tab, NavScope.Start, "Start", "Start");
             NotifyOfPropertyChange(() => Tabs);
+            NotifyOfPropertyChange(() => Pages);
         }
     }
 }

@@ -15,6 +15,19 @@ public class NavigationItemViewModel(INavNode node, INavigationFacade facade, ob
 
     public string FullPath => node.Uri?.ToString();
 
+    /// <summary>
+    /// True while the current page lies under this node (the tab whose pages are shown).
+    /// </summary>
+    public bool IsSelected => facade?.CurrentUri is { } uri && node.Uri is { } own && own.IsBaseOf(uri);
+
+    /// <summary>
+    /// The nodes under this one (a tab's pages); a page with several entries (submenu) lists each entry.
+    /// </summary>
+    public IEnumerable<NavigationItemViewModel> Children =>
+        (node is NavNodeForAction { HasSubmenu: true } action
+            ? action.Entries.Select(u => (INavNode)new NavNodeForAction(u, () => action.Execute(u)))
+            : node.Children).Select(x => new NavigationItemViewModel(x, facade)).ToList();
+
     public ICommand Command { get; } = new RelayCommand(async _ =>
     {
         if (node is NavNodeForAction action)
