@@ -1,6 +1,6 @@
 // Stand-in for Caliburn.Micro (WPF part): name-based view location. "A.B.FooViewModel" finds the
-// view "A.B.FooView" (with a context: "A.B.Foo.Context"), and sub-namespace mappings let models of
-// one namespace find their views in another.
+// view "A.B.FooView" (with a context: "A.B.Foo.Context"; a model "A.B.Foo" also "A.B.FooView.Context"),
+// and sub-namespace mappings let models of one namespace find their views in another.
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
@@ -70,6 +70,9 @@ public static class ViewLocator
             if (context != null)
             {
                 yield return prefix + baseName + "." + context;
+                // A model without a "ViewModel"/"Model" ending would need a namespace named like
+                // itself, which its own assembly cannot declare: its context views sit under its view name.
+                if (baseName == name) yield return prefix + baseName + suffix + "." + context;
                 continue;
             }
             yield return prefix + baseName + suffix;
