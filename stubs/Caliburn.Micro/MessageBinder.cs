@@ -1,6 +1,7 @@
 // Stand-in for Caliburn.Micro (WPF part): turns the argument texts of cal:Message.Attach into
 // values: special values ($eventArgs, $dataContext, $source, $view, $executionContext and those
-// added to SpecialValues), element names (their main value), quoted strings and literals.
+// added to SpecialValues, also with a property: $dataContext.Name), element names (their main value),
+// quoted strings and literals.
 using System.ComponentModel;
 using System.Reflection;
 using System.Windows;
@@ -31,6 +32,8 @@ public static class MessageBinder
     static object? Evaluate(ActionExecutionContext context, string text)
     {
         if (SpecialValues.TryGetValue(text, out var resolver)) return resolver(context);
+        if (text.StartsWith('$') && text.IndexOf('.') is > 0 and var at && SpecialValues.TryGetValue(text[..at], out var special))
+            return special(context) is { } value ? value.GetType().GetProperty(text[(at + 1)..])?.GetValue(value) : null;
         if (text.Length >= 2 && (text[0] == '\'' || text[0] == '"') && text[^1] == text[0]) return text[1..^1];
         var dot = text.IndexOf('.');
         var name = dot < 0 ? text : text[..dot];
