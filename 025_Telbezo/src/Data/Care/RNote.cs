@@ -34,9 +34,6 @@ public sealed partial class RNote : IDataObject
     public string GetKeyword() => string.IsNullOrEmpty(Keyword) ? Text : Keyword;
 
     /// <summary>
-    /// The text as markdown: its line breaks kept as hard breaks.
-    /// </summary>
-    /// <summary>
     /// The object ids of the versioned forms the note holds (their history is the note's "Verlauf").
     /// </summary>
     public IEnumerable<string> GetObjectIds() => Forms.Values
@@ -51,5 +48,8 @@ public sealed partial class RNote : IDataObject
     /// </summary>
     public void AddForm(Telbezo.Data.Forms.IForm form) => Forms.Add(++FormsCount, Telbezo.Data.Forms.FormContainer.Create(form));
 
+    /// <summary>
+    /// The text as markdown: its line breaks kept as hard breaks.
+    /// </summary>
     public string GetMD() => (Text ?? string.Empty).Replace("\r\n", "\n").Replace("\n", "  \n");
 }

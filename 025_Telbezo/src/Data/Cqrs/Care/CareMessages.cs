@@ -21,10 +21,3 @@ public sealed partial class ClearSigningSubjectCacheCommand : ICmd
 public sealed partial class GetSigningSubjectCrashTestQuery : IQuery<GetSigningSubjectResponse>
 {
 }
-
-/// <summary>
-/// The entry of the Asp-Liste with the code.
-/// </summary>
-public sealed partial class GetAspEntryQuery : IQuery<AspEntry>
-{
-}

@@ -437,16 +437,3 @@ namespace Telbezo.Data.Cqrs.Fensavio {
 }
 
 #endregion Designer generated code
-
-namespace Telbezo.Data.Cqrs.Fensavio
-{
-  /// <summary>
-  /// Sends the Vodamep report of a month (002 VodamepViewModel).
-  /// </summary>
-  public sealed partial class SendVodamepReportCommand : ICmd { }
-
-  /// <summary>
-  /// Validates the Vodamep report of a month (002 VodamepViewModel).
-  /// </summary>
-  public sealed partial class ValidateVodamepReportQuery : IQuery<ValidateVodamepReportResult> { }
-}
