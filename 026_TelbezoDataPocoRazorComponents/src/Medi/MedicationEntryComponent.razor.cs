@@ -18,6 +18,12 @@ public class MedicationEntryComponent : ComponentBase
 	public Uid MedicationId { get; set; } = new();
 
 	/// <summary>
+	/// Marks the entry as just changed (medication/set answers the changed entry with it).
+	/// </summary>
+	[Parameter]
+	public bool AddChangeFlag { get; set; }
+
+	/// <summary>
 	/// Returns an empty map when editing is off, so the row gets no htmx attributes and clicks do
 	/// nothing.
 	/// </summary>
@@ -46,6 +52,8 @@ public class MedicationEntryComponent : ComponentBase
 			__builder.AddMultipleAttributes(3, GetEditAttributes());
 			__builder.OpenElement(4, "td");
 			__builder.AddContent(5, Entry.Name);
+			if (AddChangeFlag)
+				__builder.AddMarkupContent(38, " <span class=\"badge badge-secondary\">geändert</span>");
 			__builder.CloseElement();
 			__builder.AddMarkupContent(6, "\r\n        ");
 			__builder.OpenElement(7, "td");

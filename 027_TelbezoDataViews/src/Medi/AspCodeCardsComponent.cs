@@ -47,7 +47,7 @@ public class AspCodeCardsComponent : ComponentBase
             builder.AddAttribute(13, "class", "btn btn-xs btn-secondary");
             builder.AddAttribute(14, "hx-post", "medication/addaspcode");
             builder.AddAttribute(15, "hx-vals", System.Text.Json.JsonSerializer.Serialize(new { code }));
-            builder.AddAttribute(16, "hx-include", $"previous [name='medicationid'],{MedicationEntryComponent.Token}");
+            builder.AddAttribute(16, "hx-include", $"previous [name='medicationid'],{MedicationComponent.Token}");
             builder.AddAttribute(17, "hx-target", "closest .aspcodes");
             builder.AddAttribute(18, "hx-swap", "outerHTML");
             builder.AddContent(19, "hinzufügen");

@@ -6,7 +6,8 @@ namespace Telbezo.Data.Poco.RazorComponents.Medi;
 
 /// <summary>
 /// The form for one entry's dosage (mo, mi, ab, na, interval, instruction) and period (from, to);
-/// it posts to medication/set, which answers the changed entry in its place. A new entry has id -1.
+/// it posts to medication/set, which answers the changed entry in its place, and a stored entry can be
+/// removed (medication/delete). A new entry has id -1.
 /// </summary>
 public class EditMedicationEntryComponent : ComponentBase
 {
@@ -22,8 +23,8 @@ public class EditMedicationEntryComponent : ComponentBase
         builder.OpenElement(0, "form");
         builder.AddAttribute(1, "class", "card card-sm bg-base-100 border border-gray-600");
         builder.AddAttribute(2, "hx-post", "medication/set");
-        builder.AddAttribute(3, "hx-vals", MedicationEntryComponent.Vals(MedicationId, Entry.Id));
-        builder.AddAttribute(4, "hx-include", MedicationEntryComponent.Token);
+        builder.AddAttribute(3, "hx-vals", MedicationComponent.Vals(MedicationId, Entry.Id));
+        builder.AddAttribute(4, "hx-include", MedicationComponent.Token);
         builder.AddAttribute(5, "hx-swap", "outerHTML");
         builder.OpenElement(6, "div");
         builder.AddAttribute(7, "class", "card-body");
@@ -42,7 +43,23 @@ public class EditMedicationEntryComponent : ComponentBase
         Input(builder, "from", "von", Entry.From?.ToDateTimeEx()?.ToString("yyyy-MM-dd"), "date");
         Input(builder, "to", "bis", Entry.To?.ToDateTimeEx()?.ToString("yyyy-MM-dd"), "date");
         builder.CloseElement();
-        builder.AddMarkupContent(13, "<div class=\"card-actions justify-end\"><button class=\"btn btn-primary btn-sm\" type=\"submit\">speichern</button></div>");
+        builder.OpenElement(13, "div");
+        builder.AddAttribute(14, "class", "card-actions justify-end");
+        if (Entry.Id >= 0)
+        {
+            builder.OpenElement(15, "button");
+            builder.AddAttribute(16, "class", "btn btn-secondary btn-sm");
+            builder.AddAttribute(17, "type", "button");
+            builder.AddAttribute(18, "hx-post", "medication/delete");
+            builder.AddAttribute(19, "hx-vals", MedicationComponent.Vals(MedicationId, Entry.Id));
+            builder.AddAttribute(27, "hx-include", MedicationComponent.Token);
+            builder.AddAttribute(28, "hx-target", "closest form");
+            builder.AddAttribute(29, "hx-swap", "delete");
+            builder.AddContent(30, "entfernen");
+            builder.CloseElement();
+        }
+        builder.AddMarkupContent(31, "<button class=\"btn btn-primary btn-sm\" type=\"submit\">speichern</button>");
+        builder.CloseElement();
         builder.CloseElement();
         builder.CloseElement();
     }
