@@ -3,7 +3,6 @@ using Autofac;
 using Autofac.Core;
 using Caliburn.Micro;
 using Telbezo.Common;
-using Telbezo.Data.Settings;
 using Telbezo.Common.Configuration;
 using Telbezo.Common.Services;
 using Telbezo.Common.Session;

@@ -120,6 +120,9 @@ public static class QueryExtensions
     public static T[] UnpackMany<T>(this IQueryResult result) =>
         (result as MessageContainer)?.UnpackMany<T>() ?? [];
 
+    public static T? UnpackOne<T>(this IQueryResult result) =>
+        result is MessageContainer c ? c.UnpackOne<T>() : default;
+
     public static T? UnpackOne<T>(this IQuery<T> query, IQueryResult result) =>
         result is MessageContainer c ? c.UnpackOne<T>() : default;
 

@@ -2,8 +2,6 @@ namespace Telbezo.Data.Cqrs.Documents;
 
 // The documents queries and commands the desktop client sends, with what answers them.
 
-public sealed partial class GetImageQuery : IQuery<GetImageResult>;
-
 public sealed partial class GetDocumentQuery : IQuery<GetDocumentResult>;
 
 public sealed partial class GetDescriptionQuery : IQuery<GetDescriptionResult>;
