@@ -31,11 +31,9 @@ public class PushBinding : Freezable
     }
 
     /// <summary>
-    /// The name of the target's property (used when TargetDependencyProperty is not set).
+    /// The name of the target's property.
     /// </summary>
     public string TargetProperty { get; set; }
-
-    public DependencyProperty TargetDependencyProperty { get; set; }
 
     /// <summary>
     /// Listens to the target's property; a name the target does not have sets nothing up.
@@ -47,8 +45,7 @@ public class PushBinding : Freezable
             return;
         }
 
-        var property = TargetDependencyProperty
-                       ?? DependencyPropertyDescriptor.FromName(TargetProperty, targetObject.GetType(), targetObject.GetType())?.DependencyProperty;
+        var property = DependencyPropertyDescriptor.FromName(TargetProperty, targetObject.GetType(), targetObject.GetType())?.DependencyProperty;
         if (property != null)
         {
             BindingOperations.SetBinding(this, TargetListenerProperty,

@@ -18,8 +18,6 @@ public class AutoLogoutController
 
     public AutoLogoutController(Lazy<ILogoutStrategy> logoutStrategy) => _logoutStrategy = logoutStrategy;
 
-    public bool IsEnabled => _timer != null;
-
     public void Enable()
     {
         if (_timer != null)
