@@ -99,12 +99,12 @@ namespace Telbezo.Infrastructure.Dialog
             }
         }
 
+        public void TryClose() => TryClose(null);
+
         /// <summary>
         /// Only the first answer counts; later clicks during closing are ignored and the buttons
         /// are disabled through ActionsEnabled.
         /// </summary>
-        public void TryClose() => TryClose(null);
-
         public void TryClose(object dialogResult)
         {
             if (IsClosing)
