@@ -33,11 +33,8 @@ public class SoEngItem(Uid subjectId, DateTime date) : PropertyChangedBase
         {
             _notes = value;
             NotifyOfPropertyChange(() => Notes);
-            NotifyOfPropertyChange(() => HasNote);
         }
     }
-
-    public bool HasNote => Notes.Length > 0;
 
     /// <summary>
     /// Each note once, a repeated one moves to the end.

@@ -19,8 +19,7 @@ public class SubjectEngagementsViewTourStrategy(ICmdQryEngine cmdQryEngine, IAut
 {
     public async Task<GetSubjectEngagementPdfQuery> CreateQueryWithDbSettings()
     {
-        var s = await settingsProvider.GetSettings<EngagementsSettingsViewModelSettings>(EngagementsSettingsViewModelSettings.Key)
-                ?? new EngagementsSettingsViewModelSettings();
+        var s = await settingsProvider.GetSettings<EngagementsSettingsViewModelSettings>(EngagementsSettingsViewModelSettings.Key);
         return new GetSubjectEngagementPdfQuery
         {
             Query = new GetSubjectEngagementScopeQuery
