@@ -5,7 +5,7 @@ namespace Telbezo.Data.Cqrs.Documents;
 /// <summary>
 /// The hand-written half of GetImageQuery: the image of a referenced document.
 /// </summary>
-public sealed partial class GetImageQuery
+public sealed partial class GetImageQuery : IQuery<GetImageResult>
 {
     /// <summary>
     /// The query for the document of <paramref name="docRef"/> in its size and with its
