@@ -27,23 +27,20 @@ public class TextSegment : ISegment
     int ISegment.Offset => StartOffset;
 }
 
-/// <summary>One line: Offset and Length exclude the line break, DelimiterLength is its length.</summary>
+/// <summary>One line: Offset and Length exclude the line break.</summary>
 public sealed class DocumentLine : ISegment
 {
-    internal DocumentLine(int lineNumber, int offset, int length, int delimiterLength)
+    internal DocumentLine(int lineNumber, int offset, int length)
     {
         LineNumber = lineNumber;
         Offset = offset;
         Length = length;
-        DelimiterLength = delimiterLength;
     }
 
     public int LineNumber { get; }
     public int Offset { get; }
     public int Length { get; }
     public int EndOffset => Offset + Length;
-    public int DelimiterLength { get; }
-    public int TotalLength => Length + DelimiterLength;
 }
 
 public class DocumentChangeEventArgs(int offset, string removedText, string insertedText) : EventArgs
@@ -143,11 +140,11 @@ public sealed class TextDocument : ITextSource, INotifyPropertyChanged
         {
             if (text[i] != '\r' && text[i] != '\n') continue;
             var delimiter = text[i] == '\r' && i + 1 < text.Length && text[i + 1] == '\n' ? 2 : 1;
-            lines.Add(new DocumentLine(lines.Count + 1, start, i - start, delimiter));
+            lines.Add(new DocumentLine(lines.Count + 1, start, i - start));
             i += delimiter - 1;
             start = i + 1;
         }
-        lines.Add(new DocumentLine(lines.Count + 1, start, text.Length - start, 0));
+        lines.Add(new DocumentLine(lines.Count + 1, start, text.Length - start));
         return lines.AsReadOnly();
     }
 }

@@ -12,15 +12,11 @@ namespace ICSharpCode.AvalonEdit.Highlighting
         string Name { get; }
     }
 
-    public interface IHighlightingDefinitionReferenceResolver
-    {
-        IHighlightingDefinition? GetDefinition(string name);
-    }
+    public interface IHighlightingDefinitionReferenceResolver;
 
     public class HighlightingManager : IHighlightingDefinitionReferenceResolver
     {
         readonly List<IHighlightingDefinition> _definitions = [];
-        readonly Dictionary<string, IHighlightingDefinition> _byName = [];
 
         public static HighlightingManager Instance { get; } = new();
 
@@ -31,16 +27,7 @@ namespace ICSharpCode.AvalonEdit.Highlighting
 
         public void RegisterHighlighting(string name, string[]? extensions, IHighlightingDefinition highlighting)
         {
-            lock (_definitions)
-            {
-                _definitions.Add(highlighting);
-                if (name != null) _byName[name] = highlighting;
-            }
-        }
-
-        public IHighlightingDefinition? GetDefinition(string name)
-        {
-            lock (_definitions) return _byName.GetValueOrDefault(name);
+            lock (_definitions) _definitions.Add(highlighting);
         }
     }
 }

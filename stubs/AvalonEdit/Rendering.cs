@@ -3,7 +3,6 @@
 // text, so these colours and decorations are computed but not painted.
 using System.Collections.ObjectModel;
 using System.Windows;
-using System.Windows.Media;
 using ICSharpCode.AvalonEdit.Document;
 using ICSharpCode.AvalonEdit.Editing;
 using ICSharpCode.AvalonEdit.Utils;
@@ -103,9 +102,7 @@ namespace ICSharpCode.AvalonEdit.Rendering
     public class VisualLineElementTextRunProperties
     {
         public TextDecorationCollection? TextDecorations { get; private set; }
-        public Brush? ForegroundBrush { get; private set; }
         public void SetTextDecorations(TextDecorationCollection value) => TextDecorations = value;
-        public void SetForegroundBrush(Brush value) => ForegroundBrush = value;
     }
 
     public abstract class ColorizingTransformer : IVisualLineTransformer

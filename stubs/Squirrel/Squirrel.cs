@@ -1,7 +1,10 @@
-// Stand-in for Squirrel (Clowd.Squirrel): no update source is reached. CheckForUpdate reports no
-// release to apply, the installed version is the running program's, and RestartApp starts the
-// program anew. SquirrelAwareApp.HandleEvents runs the callback for a --squirrel-* argument.
+// Stand-in for Squirrel (Clowd.Squirrel): CheckForUpdate reads the update source's RELEASES file
+// (a folder or an http address) and lists the full packages newer than the running program;
+// UpdateApp unpacks the newest into app-VERSION beside the program's folder, as Squirrel lays
+// versions out. RestartApp starts the program anew. SquirrelAwareApp.HandleEvents runs the
+// callback for a --squirrel-* argument.
 using System.Diagnostics;
+using System.IO.Compression;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Reflection;
@@ -81,18 +84,57 @@ namespace Squirrel
         public SemanticVersion CurrentlyInstalledVersion(string? executable = null) =>
             new((Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).GetName().Version ?? new Version(0, 0, 0));
 
-        public Task<UpdateInfo> CheckForUpdate(bool ignoreDeltaUpdates = false, Action<int>? progress = null, UpdaterIntention intention = UpdaterIntention.Update)
+        UpdateInfo? _lastCheck;
+
+        /// <summary>RELEASES lines are "SHA1 FILENAME SIZE"; FILENAME is NAME-VERSION-full.nupkg.</summary>
+        public async Task<UpdateInfo> CheckForUpdate(bool ignoreDeltaUpdates = false, Action<int>? progress = null, UpdaterIntention intention = UpdaterIntention.Update)
         {
+            var current = CurrentlyInstalledVersion();
+            var releases = new List<ReleaseEntry>();
+            foreach (var line in (await ReadText("RELEASES")).Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+            {
+                var parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                var name = parts.Length >= 2 ? parts[1] : string.Empty;
+                if (!name.EndsWith("-full.nupkg", StringComparison.OrdinalIgnoreCase)) continue;
+                var stem = name[..^"-full.nupkg".Length];
+                if (SemanticVersion.TryParse(stem[(stem.LastIndexOf('-') + 1)..], out var version) && version > current)
+                    releases.Add(new ReleaseEntry(name, version));
+            }
             progress?.Invoke(100);
-            var current = new ReleaseEntry(ApplicationName, CurrentlyInstalledVersion());
-            return Task.FromResult(new UpdateInfo(current, []));
+            return _lastCheck = new UpdateInfo(new ReleaseEntry(ApplicationName, current), releases.OrderBy(x => x.Version).ToList());
         }
 
-        /// <summary>Nothing to apply: returns null, the release that would have been installed.</summary>
-        public Task<ReleaseEntry?> UpdateApp(Action<int>? progress = null)
+        /// <summary>Unpacks the newest release's lib folder into app-VERSION; null when there is none.</summary>
+        public async Task<ReleaseEntry?> UpdateApp(Action<int>? progress = null)
         {
+            var newest = (_lastCheck ?? await CheckForUpdate()).ReleasesToApply.LastOrDefault();
+            if (newest != null)
+            {
+                var target = Path.Combine(AppContext.BaseDirectory, "..", "app-" + newest.Version);
+                using var package = new ZipArchive(await ReadStream(newest.Filename));
+                foreach (var entry in package.Entries.Where(e => e.Name.Length > 0 && e.FullName.StartsWith("lib/", StringComparison.Ordinal)))
+                {
+                    var file = Path.Combine(target, string.Join('/', entry.FullName.Split('/').Skip(2)));
+                    Directory.CreateDirectory(Path.GetDirectoryName(file)!);
+                    entry.ExtractToFile(file, true);
+                }
+            }
             progress?.Invoke(100);
-            return Task.FromResult<ReleaseEntry?>(null);
+            return newest;
+        }
+
+        async Task<string> ReadText(string name) => await new StreamReader(await ReadStream(name)).ReadToEndAsync();
+
+        async Task<Stream> ReadStream(string name)
+        {
+            if (!Uri.TryCreate(UpdateUrlOrPath, UriKind.Absolute, out var uri) || uri.IsFile)
+                return File.OpenRead(Path.Combine(UpdateUrlOrPath, name));
+            var response = await Sources.HttpClientFileDownloader.Client.GetAsync(UpdateUrlOrPath.TrimEnd('/') + "/" + name);
+            response.EnsureSuccessStatusCode();
+            var buffer = new MemoryStream();
+            await response.Content.CopyToAsync(buffer);
+            buffer.Position = 0;
+            return buffer;
         }
 
         public Task FullInstall(bool silentInstall = false, Action<int>? progress = null)
@@ -165,7 +207,7 @@ namespace Squirrel.Sources
 
     public class HttpClientFileDownloader : IFileDownloader
     {
-        static readonly HttpClient Client = new();
+        internal static readonly HttpClient Client = new();
 
         public async Task<string> DownloadString(string url, string? authorization = null, string? accept = null)
         {

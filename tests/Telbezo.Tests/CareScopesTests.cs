@@ -1,4 +1,3 @@
-using System.Security.Claims;
 using Google.Protobuf;
 using Microsoft.Extensions.Logging.Abstractions;
 using Telbezo.Common;
@@ -34,14 +33,6 @@ public class CareScopesTests
         public DateTime LocalNow => new(2024, 3, 4, 9, 0, 0);
     }
 
-    sealed class Auth : IAuthenticationContext
-    {
-        public Task<ITelbezoPrincipal?> GetPrincipal() => Task.FromResult<ITelbezoPrincipal?>(new TelbezoClaimsPrincipalWrapper(
-            new ClaimsPrincipal(new ClaimsIdentity([new Claim(TelbezoClaimsPrincipalWrapper.SubjectIdClaim, Signer.ToGuidString())])), "http://localhost"));
-        public Task<string> GetAccessToken() => Task.FromResult("");
-        public Task<DateTimeOffset?> GetAccessTokenExpiresAt() => Task.FromResult<DateTimeOffset?>(null);
-    }
-
     sealed class Repo<T>(Dictionary<Uid, IDataObject> stored) : IDataObjectRepository<T>
     {
         public Task<T> GetDataObjectById(Uid id) => Task.FromResult(stored.TryGetValue(id, out var o) && o is T t ? t : default!);
@@ -58,7 +49,7 @@ public class CareScopesTests
         public IDataObjectAccess DoA => null!;
         public ICmdQryEngine CmdQryEngine => null!;
         public IUnitOfWork GetUoW() => this;
-        public IAuthenticationContext AuthContext { get; } = new Auth();
+        public IAuthenticationContext AuthContext { get; } = new SignedIn(Signer.ToGuidEx2());
         public IDataObjectEditContext DoE => this;
         public ISubjectFactory ClientFactory => null!;
         public ISubjectFactory EmployeeFactory => null!;

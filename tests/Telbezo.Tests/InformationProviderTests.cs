@@ -7,21 +7,21 @@ using Telbezo.Data.InformationProvider;
 
 namespace Telbezo.Tests;
 
+/// <summary>Answers each query type from a table and records the queries it got (also for OnDemandSummaryTests).</summary>
+internal sealed class FakeEngine(Func<IQuery, IQueryResult> answer) : ICmdQryEngine
+{
+    public List<IQuery> Queries { get; } = [];
+    public Task<ICmdResult> ExecuteAsync(ICmd cmd) => Task.FromResult<ICmdResult>(CommandResult.CreateSuccess());
+
+    public Task<IQueryResult> QueryAsync(IQuery query)
+    {
+        Queries.Add(query);
+        return Task.FromResult(answer(query));
+    }
+}
+
 public class InformationProviderTests
 {
-    /// <summary>Answers each query type from a table and records the queries it got.</summary>
-    private sealed class FakeEngine(Func<IQuery, IQueryResult> answer) : ICmdQryEngine
-    {
-        public List<IQuery> Queries { get; } = [];
-        public Task<ICmdResult> ExecuteAsync(ICmd cmd) => Task.FromResult<ICmdResult>(CommandResult.CreateSuccess());
-
-        public Task<IQueryResult> QueryAsync(IQuery query)
-        {
-            Queries.Add(query);
-            return Task.FromResult(answer(query));
-        }
-    }
-
     private static readonly Uid A = Uid.NewGuid(), B = Uid.NewGuid(), C = Uid.NewGuid();
 
     private static MessageContainer Texts(params (Uid Id, string Value)[] values) =>

@@ -12,18 +12,6 @@ namespace Telbezo.Tests;
 
 public class OnDemandSummaryTests
 {
-    private sealed class FakeEngine(Func<IQuery, IQueryResult> answer) : ICmdQryEngine
-    {
-        public List<IQuery> Queries { get; } = [];
-        public Task<ICmdResult> ExecuteAsync(ICmd cmd) => Task.FromResult<ICmdResult>(CommandResult.CreateSuccess());
-
-        public Task<IQueryResult> QueryAsync(IQuery query)
-        {
-            Queries.Add(query);
-            return Task.FromResult(answer(query));
-        }
-    }
-
     [Fact]
     public async Task Each_subject_and_task_is_named_once_and_the_task_rows_hold_the_subject_texts()
     {

@@ -16,6 +16,15 @@ namespace Telbezo.Tests;
 /// The settings store (DbSettingsProvider) through SettingService and the setting definitions,
 /// against an engine that keeps the settings per subject as the backend does.
 /// </summary>
+/// <summary>Signed in as the given subject (also for CareScopesTests and PolicyPermissionsTests).</summary>
+internal sealed class SignedIn(Guid subjectId) : IAuthenticationContext
+{
+    public Task<ITelbezoPrincipal?> GetPrincipal() => Task.FromResult<ITelbezoPrincipal?>(
+        new TelbezoClaimsPrincipalWrapper(new ClaimsPrincipal(new ClaimsIdentity([new Claim("subjectid", subjectId.ToString())], "test")), "http://127.0.0.1"));
+    public Task<string> GetAccessToken() => Task.FromResult(string.Empty);
+    public Task<DateTimeOffset?> GetAccessTokenExpiresAt() => Task.FromResult<DateTimeOffset?>(null);
+}
+
 public class SettingsStoreTests
 {
     private sealed class SettingsEngine : ICmdQryEngine
@@ -39,14 +48,6 @@ public class SettingsStoreTests
             var found = Stored.TryGetValue(get.SubjectId?.ToString() ?? "", out var r) ? r : new GetSettingsResult();
             return Task.FromResult<IQueryResult>(get.PackOne(found));
         }
-    }
-
-    private sealed class SignedIn(Guid subjectId) : IAuthenticationContext
-    {
-        public Task<ITelbezoPrincipal?> GetPrincipal() => Task.FromResult<ITelbezoPrincipal?>(
-            new TelbezoClaimsPrincipalWrapper(new ClaimsPrincipal(new ClaimsIdentity([new Claim("subjectid", subjectId.ToString())], "test")), "http://127.0.0.1"));
-        public Task<string> GetAccessToken() => Task.FromResult(string.Empty);
-        public Task<DateTimeOffset?> GetAccessTokenExpiresAt() => Task.FromResult<DateTimeOffset?>(null);
     }
 
     [Fact]
