@@ -27,6 +27,11 @@ namespace Telbezo.Infrastructure.Dialog
             string title = null,
             DialogResult defaultValue = DialogResult.Ok,
             DialogResult cancelValue = DialogResult.Abbruch);
+
+        /// <summary>
+        /// A message with Ok only.
+        /// </summary>
+        Task<DialogResult> ShowMessageAsync(string message) => ShowMessageAsync(message, DialogResults.Ok);
     }
 
     public enum DialogResult
