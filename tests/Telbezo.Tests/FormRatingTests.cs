@@ -14,7 +14,7 @@ public class FormRatingTests
     }
 
     [Fact]
-    public async Task Braden_sums_the_items_and_flags_a_low_total_as_risk()
+    public async Task Ratings_sum_their_scored_items_and_Braden_flags_a_low_total_as_risk()
     {
         Assert.Empty(QuestionSetValidator.Validate(BradenQuestions.QuestionSet));
         var vm = new BradenViewModel();
@@ -30,18 +30,11 @@ public class FormRatingTests
         var copy = BradenFactory.Create(vm.Data);
         Assert.Equal(vm.Data.Version + 1, copy.Version);
         Assert.Equal(15, entries.Skip(1).Sum(e => new QuestionEntry(copy, e.Key).GetSelectedScore()));
-    }
 
-    [Fact]
-    public async Task Besd_sums_the_scored_questions_only()
-    {
-        var vm = new BesdViewModel();
-        var entries = await Show(vm, ((IFormFactory)new QuestionFormFactory<Besd>()).Create());
-        foreach (var e in entries) e.ValueStr = "2";
-        Assert.Equal("10 Punkte von maximal 10 möglichen Punkten.", vm.SumDisplay);
-
-        entries.Single(e => e.Key == 1).ValueStr = "7"; // no such option: scores nothing
-        Assert.Equal(8, vm.Sum);
+        // BESD sums its scored questions only; an option it does not have scores nothing
+        var besd = new BesdViewModel();
+        foreach (var e in await Show(besd, ((IFormFactory)new QuestionFormFactory<Besd>()).Create())) e.ValueStr = e.Key == 1 ? "7" : "2";
+        Assert.Equal("8 Punkte von maximal 10 möglichen Punkten.", besd.SumDisplay);
     }
 
     [Fact]

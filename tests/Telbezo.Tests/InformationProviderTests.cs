@@ -94,9 +94,9 @@ public class InformationProviderTests
     }
 
     [Fact]
-    public async Task Client_groups_are_the_shared_groups_of_that_kind_loaded_once()
+    public async Task Client_groups_and_standard_reason_titles_are_loaded_once()
     {
-        var engine = new FakeEngine(_ => MessageContainer.Pack(new[]
+        var engine = new FakeEngine(q => q is FindAllStandardTitlesQuery ? Texts((A, "Mobilität"), (B, "Ernährung")) : MessageContainer.Pack(new[]
         {
             new IdWithGroupInfo(A, new GroupInfo { Id = A, Name = "Tour 1", SubjectAttribute = SubjectAttribute.ClientGroup }),
             new IdWithGroupInfo(B, new GroupInfo { Id = B, Name = "Team", SubjectAttribute = SubjectAttribute.EmployeeGroup }),
@@ -105,27 +105,15 @@ public class InformationProviderTests
 
         var clientGroups = await factory.OfClientGroups().GetAll();
         var all = await factory.OfGroups().GetAll();
+        var titles = factory.OfStandardReason();
+        await titles.GetAll();
 
         Assert.Equal("Tour 1", Assert.Single(clientGroups).Value.Name);
         Assert.Equal(2, all.Count());
-        Assert.Equal(SubjectAttribute.Group, Assert.Single(engine.Queries.Cast<GroupsQuery>()).SubjectAttribute);
-    }
-
-    [Fact]
-    public async Task Standard_reason_titles_load_the_whole_set_once()
-    {
-        var engine = new FakeEngine(q => q is FindAllStandardTitlesQuery
-            ? Texts((A, "Mobilität"), (B, "Ernährung"))
-            : MessageContainer.CreateError("unexpected"));
-        var titles = Factory(engine).OfStandardReason();
-
-        var first = await titles.GetAll();
-        var second = await titles.GetAll();
-
-        Assert.Equal(2, first.Count());
+        Assert.Equal(2, (await titles.GetAll()).Count());
         Assert.Equal("Ernährung", titles.GetSync(B));
-        Assert.Equal(2, second.Count());
-        Assert.Single(engine.Queries);
+        Assert.Equal(SubjectAttribute.Group, Assert.Single(engine.Queries.OfType<GroupsQuery>()).SubjectAttribute);
+        Assert.Single(engine.Queries.OfType<FindAllStandardTitlesQuery>());
     }
 
     [Fact]

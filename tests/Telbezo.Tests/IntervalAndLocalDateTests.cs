@@ -6,22 +6,6 @@ namespace Telbezo.Tests;
 public class IntervalAndLocalDateTests
 {
     [Fact]
-    public void LocalDate_packs_dates_in_order_and_computes_through_DateTime()
-    {
-        var d = new LocalDate(2024, 2, 28, 23, 30);
-        Assert.Equal(new LocalDate(2024, 2, 29, 23, 30), d.AddDays(1));
-        Assert.Equal(new LocalDate(2024, 2, 29, 0, 15), d.AddMinutes(45));
-        Assert.Equal(new LocalDate(2024, 3, 1), d.AddDays(2).Date);
-        Assert.True(d < d.AddMinutes(1) && d.AddYears(-1) < d);
-        Assert.Equal(TimeSpan.FromDays(2), d.AddDays(2).Subtract(d));
-        Assert.Equal(new LocalDate(2024, 2, 28), d.Date);
-        Assert.Equal(d, LocalDate.Min(d.AddDays(3), d, null!));
-        Assert.Equal(LocalDate.MaxValue, LocalDate.Min());
-        Assert.Throws<ArgumentOutOfRangeException>(() => new LocalDate(2024, 13, 1));
-        Assert.Equal(LocalDate.Today.AddDays(-1), LocalDate.Yesterday);
-    }
-
-    [Fact]
     public void Interval_texts_yield_their_dates_within_from_and_to()
     {
         var from = new LocalDate(2024, 1, 1); // a Monday

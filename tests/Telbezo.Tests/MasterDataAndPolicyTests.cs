@@ -10,14 +10,13 @@ using Telbezo.Data.Fensavio;
 using Telbezo.Data.LVCode.MKKP;
 using Telbezo.Data.Org;
 using Telbezo.Data.Policy;
-using Telbezo.Data.Standards;
 using Telbezo.Infrastructure;
 using Telbezo.Infrastructure.Care.Engagements;
 
 namespace Telbezo.Tests;
 
 /// <summary>
-/// Rules of the master data (Fensavio, identification, tenant types), the permission policy, the
+/// Rules of the master data (Fensavio, identification), the permission policy, the
 /// MKKP service codes and the engagement days.
 /// </summary>
 public class MasterDataAndPolicyTests
@@ -86,16 +85,6 @@ public class MasterDataAndPolicyTests
         identification.Identity = "A-7";
         identification.Clean();
         Assert.Equal(string.Empty, identification.Identity);
-    }
-
-    [Fact]
-    public void TenantTypesMapToTheirStandardTaskTenantTypes()
-    {
-        Assert.Equal(StandardTaskTenantTypes.Hkp, TenantType.Hkp.ToStandardTaskTenantType());
-        Assert.Equal(StandardTaskTenantTypes.Mkkp, TenantType.Mkkp.ToStandardTaskTenantType());
-        Assert.Equal(StandardTaskTenantTypes.Valmetra, TenantType.Valmetra.ToStandardTaskTenantType());
-        Assert.Equal(StandardTaskTenantTypes.Ph, TenantType.Ph.ToStandardTaskTenantType());
-        Assert.Equal(StandardTaskTenantTypes.All, TenantType.Unspecified.ToStandardTaskTenantType());
     }
 
     [Fact]

@@ -6,15 +6,15 @@ namespace Telbezo.Tests;
 
 public class PolicyPermissionsTests
 {
-    sealed class CareGiver : IPolicy
+    sealed class Grants(Permissions permissions) : IPolicy
     {
-        public Task<PolicyResult> Evaluate(ClaimsPrincipal user) => Task.FromResult(new PolicyResult(Permissions.Login | Permissions.Care));
+        public Task<PolicyResult> Evaluate(ClaimsPrincipal user) => Task.FromResult(new PolicyResult(permissions));
     }
 
     [Fact]
-    public async Task GetPermissions_keeps_only_what_the_policies_grant()
+    public async Task GetPermissions_keeps_only_what_the_policies_grant_together()
     {
-        var client = new ContextPolicyClient(new SignedIn(Guid.NewGuid()), [new CareGiver()]);
+        var client = new ContextPolicyClient(new SignedIn(Guid.NewGuid()), [new Grants(Permissions.Care), new Grants(Permissions.Login)]);
 
         var granted = await client.GetPermissions([Permissions.ViewCare, Permissions.ChangeEmployees, Permissions.SignCare, Permissions.CanLogout]);
 

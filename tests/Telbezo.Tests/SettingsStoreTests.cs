@@ -82,9 +82,10 @@ public class SettingsStoreTests
         await provider.SetSettings("view", "3tage");
         await provider.SetSettings("view", "3tage");
         await provider.SetSettings("other", "");
+        await provider.SetSettings("view", "woche");
 
-        Assert.Single(engine.Commands);
+        Assert.Equal(2, engine.Commands.Count);
         Assert.Equal("3tage", engine.Commands[0].Values["view"].ToStringUtf8());
-        Assert.Equal("3tage", await new DbSettingsProvider(engine).GetValue("view"));
+        Assert.Equal("woche", await new DbSettingsProvider(engine).GetValue("view"));
     }
 }

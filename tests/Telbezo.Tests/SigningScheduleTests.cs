@@ -49,31 +49,20 @@ public class SigningScheduleTests
     }
 
     [Fact]
-    public void DailyTaskGetsOneSlotPerDayAndTheTokenFillsItsSlot()
+    public void DailyTaskGetsItsSlotsEachDayAndTheTokenFillsItsSlot()
     {
         var ss = Subject3Days();
-        var task = Task("täglich", "08:00", Monday, Monday.AddDays(1));
+        var task = Task("mehrmals täglich", "08:00; abends", Monday, Monday.AddDays(1));
         ss.PTasks.Add(task);
         ss.Tokens.Add(Token(task, Monday.AddHours(8), SignCode.Done));
 
         var schedules = new SigningScheduleBuilder(TimingContext.Default).GetSchedules(ss);
 
-        Assert.Equal([Monday.AddHours(8), Monday.AddDays(1).AddHours(8)], schedules.Select(x => x.Date));
+        Assert.Equal([Monday.AddHours(8), Monday.AddHours(18), Monday.AddDays(1).AddHours(8), Monday.AddDays(1).AddHours(18)], schedules.Select(x => x.Date));
         Assert.Equal(SignCode.Done, schedules[0].SignCode);
         Assert.Equal("AB", schedules[0].TaskToken.Owner);
         Assert.Null(schedules[1].TaskToken);
         Assert.Equal(Cause.Planed, schedules[1].Cause);
-    }
-
-    [Fact]
-    public void SeveralTimesADayGiveSeveralSlots()
-    {
-        var ss = Subject3Days();
-        ss.PTasks.Add(Task("mehrmals täglich", "08:00; abends", Monday, Monday));
-
-        var schedules = new SigningScheduleBuilder(TimingContext.Default).GetSchedules(ss);
-
-        Assert.Equal([Monday.AddHours(8), Monday.AddHours(18)], schedules.Select(x => x.Date));
         Assert.Equal(TimeSpan.FromHours(4), schedules[1].Span);
     }
 

@@ -103,7 +103,7 @@ public class SigningScheduleGridTests
     public void DayViewHasAColumnPerPeriodAndJoinsASlotOverTwoPeriods()
     {
         var day = LocalDate.Today;
-        var def = new PlanTaskDefinition { Id = 1, Keyword = "Mobilisation", Interval = "täglich", Timing = "07:00-10:00" };
+        var def = new PlanTaskDefinition { Id = 1, Keyword = "Mobilisation", Interval = "täglich", Timing = "07:00-12:00" }; // ends where mittags starts
         var ss = new SigningSubject { Options = new SigningSubjectFillOptions { From = day, To = day.DayEndDate() } };
         ss.PTasks.Add(new PTask(Uid.NewGuid(), Uid.NewGuid(), def, day, day));
         var scope = new Scope { From = day, To = day.DayEndDate() };
