@@ -1,5 +1,5 @@
-// Stand-in for AvalonEdit: folding. The manager keeps the sections it is given; the TextBox
-// underneath cannot collapse them, so all text stays shown.
+// Stand-in for AvalonEdit: folding. The manager takes the sections it is given; the TextBox
+// underneath cannot collapse them, so all text stays shown and nothing is kept.
 using ICSharpCode.AvalonEdit.Editing;
 
 namespace ICSharpCode.AvalonEdit.Folding;
@@ -23,13 +23,10 @@ public class NewFolding
 
 public class FoldingManager
 {
-    List<NewFolding> _foldings = [];
-
     public static FoldingManager Install(TextArea textArea) => new();
 
-    public IReadOnlyList<NewFolding> AllFoldings => _foldings;
-
-    /// <summary>Replaces the sections; a firstErrorOffset of -1 means the list is valid throughout.</summary>
+    /// <summary>A firstErrorOffset of -1 means the list is valid throughout.</summary>
     public void UpdateFoldings(IEnumerable<NewFolding> newFoldings, int firstErrorOffset)
-        => _foldings = newFoldings.OrderBy(f => f.StartOffset).ToList();
+    {
+    }
 }

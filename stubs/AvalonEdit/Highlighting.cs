@@ -1,7 +1,6 @@
-// Stand-in for AvalonEdit: highlighting definitions. The loader reads an .xshd file's name, colours
-// and rules; the manager registers definitions by name. The TextBox underneath shows plain text.
+// Stand-in for AvalonEdit: highlighting definitions. The loader reads an .xshd file's name; the
+// manager registers definitions by name. The TextBox underneath shows plain text.
 using System.Collections.ObjectModel;
-using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Linq;
 
@@ -36,16 +35,9 @@ namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
 {
     public sealed class XshdHighlightingDefinition : IHighlightingDefinition
     {
-        internal XshdHighlightingDefinition(string name, IReadOnlyDictionary<string, XElement> colors, IReadOnlyList<(string? Color, Regex Pattern)> rules)
-        {
-            Name = name;
-            Colors = colors;
-            Rules = rules;
-        }
+        internal XshdHighlightingDefinition(string name) => Name = name;
 
         public string Name { get; }
-        public IReadOnlyDictionary<string, XElement> Colors { get; }
-        public IReadOnlyList<(string? Color, Regex Pattern)> Rules { get; }
     }
 
     public static class HighlightingLoader
@@ -57,12 +49,7 @@ namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
             var root = XDocument.Load(reader).Root;
             if (root?.Name != XName.Get("SyntaxDefinition", Namespace))
                 throw new XmlException("Not an .xshd syntax definition.");
-            var colors = root.Elements(XName.Get("Color", Namespace))
-                .ToDictionary(c => (string)c.Attribute("name")!, c => c);
-            var rules = root.Descendants(XName.Get("Rule", Namespace))
-                .Select(r => ((string?)r.Attribute("color"), new Regex(r.Value.Trim(), RegexOptions.Multiline)))
-                .ToList();
-            return new XshdHighlightingDefinition((string?)root.Attribute("name") ?? string.Empty, colors, rules);
+            return new XshdHighlightingDefinition((string?)root.Attribute("name") ?? string.Empty);
         }
     }
 }

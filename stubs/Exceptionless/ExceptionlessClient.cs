@@ -1,5 +1,5 @@
-// Stand-in for the Exceptionless client library: events are built, run through the plugins and
-// the SubmittingEvent handlers, then kept in memory, since no Exceptionless server can be reached.
+// Stand-in for the Exceptionless client library: events are built and run through the plugins and
+// the SubmittingEvent handlers; they go no further, since no Exceptionless server can be reached.
 using Exceptionless.Models;
 using Exceptionless.Plugins;
 
@@ -13,9 +13,6 @@ namespace Exceptionless
 
         public event EventHandler<EventSubmittingEventArgs>? SubmittingEvent;
 
-        /// <summary>Events that passed the plugins and handlers, newest last.</summary>
-        public List<Event> SubmittedEvents { get; } = new();
-
         public void Startup(string apiKey) => Configuration.ApiKey = apiKey;
 
         public void SubmitEvent(Event ev)
@@ -25,12 +22,7 @@ namespace Exceptionless
                 plugin.Run(context);
             if (context.Cancel)
                 return;
-            var args = new EventSubmittingEventArgs(this, ev);
-            SubmittingEvent?.Invoke(this, args);
-            if (args.Cancel)
-                return;
-            lock (SubmittedEvents)
-                SubmittedEvents.Add(ev);
+            SubmittingEvent?.Invoke(this, new EventSubmittingEventArgs(this, ev));
         }
     }
 

@@ -8,8 +8,6 @@ namespace ExifLib
     public enum ExifTags
     {
         DateTimeOriginal = ExifDirectoryBase.TagDateTimeOriginal,
-        DateTimeDigitized = ExifDirectoryBase.TagDateTimeDigitized,
-        Orientation = ExifDirectoryBase.TagOrientation,
     }
 
     public sealed class ExifReader : IDisposable

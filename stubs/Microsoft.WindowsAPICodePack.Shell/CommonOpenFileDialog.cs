@@ -12,40 +12,33 @@ public enum CommonFileDialogResult
 
 public class CommonOpenFileDialog : IDisposable
 {
-    public CommonOpenFileDialog() { }
+    string[] _fileNames = [];
 
-    public CommonOpenFileDialog(string title) => Title = title;
-
-    public string? Title { get; set; }
     public bool IsFolderPicker { get; set; }
     public bool Multiselect { get; set; }
     public string? DefaultFileName { get; set; }
-    public string? InitialDirectory { get; set; }
-    public IReadOnlyList<string> FileNames { get; private set; } = [];
 
-    public string FileName => FileNames.Count > 0 ? FileNames[0] : throw new InvalidOperationException("No file was chosen.");
+    public string FileName => _fileNames.Length > 0 ? _fileNames[0] : throw new InvalidOperationException("No file was chosen.");
 
     public CommonFileDialogResult ShowDialog()
     {
         bool? shown;
         if (IsFolderPicker)
         {
-            var dialog = new Microsoft.Win32.OpenFolderDialog { Multiselect = Multiselect, Title = Title ?? string.Empty, InitialDirectory = InitialDirectory ?? string.Empty };
+            var dialog = new Microsoft.Win32.OpenFolderDialog { Multiselect = Multiselect };
             shown = dialog.ShowDialog();
-            FileNames = dialog.FolderNames;
+            _fileNames = dialog.FolderNames;
         }
         else
         {
             var dialog = new Microsoft.Win32.OpenFileDialog
             {
                 Multiselect = Multiselect,
-                Title = Title ?? string.Empty,
-                InitialDirectory = InitialDirectory ?? string.Empty,
                 FileName = DefaultFileName ?? string.Empty,
                 CheckFileExists = false,
             };
             shown = dialog.ShowDialog();
-            FileNames = dialog.FileNames;
+            _fileNames = dialog.FileNames;
         }
         return shown == true ? CommonFileDialogResult.Ok : CommonFileDialogResult.Cancel;
     }

@@ -10,13 +10,13 @@ using SixLabors.ImageSharp.Processing;
 
 namespace PhotoSauce.MagicScaler
 {
-    public enum HybridScaleMode { FavorQuality, FavorSpeed, Off, Turbo }
+    public enum HybridScaleMode { FavorSpeed }
 
-    public enum OrientationMode { Normalize, Ignore, Preserve }
+    public enum OrientationMode { Normalize, Ignore }
 
-    public enum CropScaleMode { Crop, Max, Stretch, Pad, Contain }
+    public enum CropScaleMode { Crop, Max, Stretch, Contain }
 
-    public enum ChromaSubsampleMode { Default, Subsample420, Subsample422, Subsample444 }
+    public enum ChromaSubsampleMode { Default }
 
     /// <summary>EXIF orientation values.</summary>
     public enum Orientation { Normal = 1, FlipHorizontal = 2, Rotate180 = 3, FlipVertical = 4, Transpose = 5, Rotate90 = 6, Transverse = 7, Rotate270 = 8 }
@@ -100,7 +100,6 @@ namespace PhotoSauce.MagicScaler
                     {
                         CropScaleMode.Crop => ResizeMode.Crop,
                         CropScaleMode.Stretch => ResizeMode.Stretch,
-                        CropScaleMode.Pad => ResizeMode.Pad,
                         _ => ResizeMode.Max,
                     };
                     x.Resize(new ResizeOptions { Size = new Size(s.Width, s.Height), Mode = mode, PadColor = matte });
@@ -115,6 +114,8 @@ namespace PhotoSauce.MagicScaler
                         case Orientation.Rotate270: x.Rotate(RotateMode.Rotate270); break;
                         case Orientation.FlipHorizontal: x.Flip(FlipMode.Horizontal); break;
                         case Orientation.FlipVertical: x.Flip(FlipMode.Vertical); break;
+                        case Orientation.Transpose: x.RotateFlip(RotateMode.Rotate90, FlipMode.Horizontal); break;
+                        case Orientation.Transverse: x.RotateFlip(RotateMode.Rotate90, FlipMode.Vertical); break;
                     }
                 }
 

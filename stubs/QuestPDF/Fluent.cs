@@ -19,7 +19,7 @@ public class PageDescriptor
     public void Size(PageSize size) => PageSize = size;
 
     public void Margin(float value, Unit unit = Unit.Point) =>
-        MarginPoints = unit switch { Unit.Millimetre => value * 72 / 25.4f, Unit.Centimetre => value * 72 / 2.54f, _ => value };
+        MarginPoints = unit switch { Unit.Centimetre => value * 72 / 2.54f, _ => value };
 
     public IContainer Content() => Body;
 }

@@ -1,9 +1,9 @@
 // Stand-in for QuestPDF's QuestPDF.Infrastructure types (QuestPDF is not served).
 namespace QuestPDF.Infrastructure;
 
-public enum LicenseType { Community, Professional, Enterprise }
+public enum LicenseType { Professional }
 
-public enum Unit { Point, Millimetre, Centimetre }
+public enum Unit { Point, Centimetre }
 
 /// <summary>A document: describes its pages on the container.</summary>
 public interface IDocument

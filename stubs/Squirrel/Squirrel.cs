@@ -1,8 +1,10 @@
 // Stand-in for Squirrel (Clowd.Squirrel): CheckForUpdate reads the update source's RELEASES file
 // (a folder or an http address) and lists the full packages newer than the running program;
 // UpdateApp unpacks the newest into app-VERSION beside the program's folder, as Squirrel lays
-// versions out. RestartApp starts the program anew. SquirrelAwareApp.HandleEvents runs the
-// callback for a --squirrel-* argument.
+// versions out; FullInstall unpacks the newest full package listed, newer or not. RestartApp
+// starts the program anew. SquirrelAwareApp.HandleEvents runs the callback for a --squirrel-*
+// argument. No shortcuts are made here: the tools' Create/RemoveShortcutForThisExe do nothing
+// (shortcuts belong to the Squirrel installer, which is not here).
 using System.Diagnostics;
 using System.IO.Compression;
 using System.Net.Http;
@@ -19,8 +21,6 @@ namespace Squirrel
         {
             _version = new Version(version.Major, version.Minor, Math.Max(version.Build, 0));
         }
-
-        public SemanticVersion(string version) : this(Version.Parse(version.Split('-', '+')[0])) { }
 
         public static bool TryParse(string? text, out SemanticVersion version)
         {
@@ -52,16 +52,15 @@ namespace Squirrel
         public SemanticVersion Version { get; } = version;
     }
 
-    public class UpdateInfo(ReleaseEntry? currentlyInstalledVersion, List<ReleaseEntry> releasesToApply)
+    public class UpdateInfo(List<ReleaseEntry> releasesToApply)
     {
-        public ReleaseEntry? CurrentlyInstalledVersion { get; } = currentlyInstalledVersion;
         public List<ReleaseEntry> ReleasesToApply { get; } = releasesToApply;
     }
 
     public enum UpdaterIntention { Install, Update }
 
     [Flags]
-    public enum ShortcutLocation { None = 0, StartMenu = 1, Desktop = 2, Startup = 4, AppRoot = 8, StartMenuRoot = 16 }
+    public enum ShortcutLocation { StartMenu = 1, Desktop = 2 }
 
     public interface IAppTools
     {
@@ -71,22 +70,24 @@ namespace Squirrel
 
     public sealed class UpdateManager : IDisposable
     {
+        /// <summary>The application id names no folder here: versions go beside the program's folder.</summary>
         public UpdateManager(string urlOrPath, string? applicationIdOverride = null)
         {
             UpdateUrlOrPath = urlOrPath;
-            ApplicationName = applicationIdOverride ?? Assembly.GetEntryAssembly()?.GetName().Name ?? string.Empty;
         }
 
-        public string UpdateUrlOrPath { get; }
-        public string ApplicationName { get; }
+        string UpdateUrlOrPath { get; }
 
-        /// <summary>The running program's version (the stand-in installs nothing else).</summary>
+        /// <summary>The running program's version.</summary>
         public SemanticVersion CurrentlyInstalledVersion(string? executable = null) =>
             new((Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).GetName().Version ?? new Version(0, 0, 0));
 
         UpdateInfo? _lastCheck;
 
-        /// <summary>RELEASES lines are "SHA1 FILENAME SIZE"; FILENAME is NAME-VERSION-full.nupkg.</summary>
+        /// <summary>
+        /// RELEASES lines are "SHA1 FILENAME SIZE"; FILENAME is NAME-VERSION-full.nupkg. Install lists
+        /// every full package, Update only those newer than the running program.
+        /// </summary>
         public async Task<UpdateInfo> CheckForUpdate(bool ignoreDeltaUpdates = false, Action<int>? progress = null, UpdaterIntention intention = UpdaterIntention.Update)
         {
             var current = CurrentlyInstalledVersion();
@@ -97,17 +98,30 @@ namespace Squirrel
                 var name = parts.Length >= 2 ? parts[1] : string.Empty;
                 if (!name.EndsWith("-full.nupkg", StringComparison.OrdinalIgnoreCase)) continue;
                 var stem = name[..^"-full.nupkg".Length];
-                if (SemanticVersion.TryParse(stem[(stem.LastIndexOf('-') + 1)..], out var version) && version > current)
+                if (SemanticVersion.TryParse(stem[(stem.LastIndexOf('-') + 1)..], out var version) && (version > current || intention == UpdaterIntention.Install))
                     releases.Add(new ReleaseEntry(name, version));
             }
             progress?.Invoke(100);
-            return _lastCheck = new UpdateInfo(new ReleaseEntry(ApplicationName, current), releases.OrderBy(x => x.Version).ToList());
+            return _lastCheck = new UpdateInfo(releases.OrderBy(x => x.Version).ToList());
         }
 
         /// <summary>Unpacks the newest release's lib folder into app-VERSION; null when there is none.</summary>
         public async Task<ReleaseEntry?> UpdateApp(Action<int>? progress = null)
         {
-            var newest = (_lastCheck ?? await CheckForUpdate()).ReleasesToApply.LastOrDefault();
+            var newest = await Unpack((_lastCheck ?? await CheckForUpdate()).ReleasesToApply.LastOrDefault());
+            progress?.Invoke(100);
+            return newest;
+        }
+
+        /// <summary>Unpacks the newest full package the source lists, as an install does.</summary>
+        public async Task FullInstall(bool silentInstall = false, Action<int>? progress = null)
+        {
+            await Unpack((await CheckForUpdate(intention: UpdaterIntention.Install)).ReleasesToApply.LastOrDefault());
+            progress?.Invoke(100);
+        }
+
+        async Task<ReleaseEntry?> Unpack(ReleaseEntry? newest)
+        {
             if (newest != null)
             {
                 var target = Path.Combine(AppContext.BaseDirectory, "..", "app-" + newest.Version);
@@ -119,7 +133,6 @@ namespace Squirrel
                     entry.ExtractToFile(file, true);
                 }
             }
-            progress?.Invoke(100);
             return newest;
         }
 
@@ -137,12 +150,6 @@ namespace Squirrel
             return buffer;
         }
 
-        public Task FullInstall(bool silentInstall = false, Action<int>? progress = null)
-        {
-            progress?.Invoke(100);
-            return Task.CompletedTask;
-        }
-
         public static void RestartApp(string? exeToStart = null, string? arguments = null)
         {
             var exe = exeToStart ?? Environment.ProcessPath;
@@ -156,37 +163,28 @@ namespace Squirrel
     public static class SquirrelAwareApp
     {
         /// <summary>
-        /// Calls the callback for "--squirrel-install/updated/obsolete/uninstall VERSION" and then
-        /// ends the program, as Squirrel does; "--squirrel-firstrun" and plain runs go on to onEveryRun.
+        /// Calls the callback for "--squirrel-install/uninstall VERSION" and then ends the program,
+        /// as Squirrel does; other arguments go on with the program.
         /// </summary>
         public static void HandleEvents(
             Action<SemanticVersion, IAppTools>? onInitialInstall = null,
-            Action<SemanticVersion, IAppTools>? onAppUpdate = null,
-            Action<SemanticVersion, IAppTools>? onAppObsoleted = null,
-            Action<SemanticVersion, IAppTools>? onAppUninstall = null,
-            Action<SemanticVersion, IAppTools, bool>? onEveryRun = null,
-            string[]? arguments = null)
+            Action<SemanticVersion, IAppTools>? onAppUninstall = null)
         {
-            var args = arguments ?? Environment.GetCommandLineArgs().Skip(1).ToArray();
-            var tools = new AppTools();
+            var args = Environment.GetCommandLineArgs().Skip(1).ToArray();
             if (args.Length >= 2 && SemanticVersion.TryParse(args[1], out var version))
             {
                 var handler = args[0] switch
                 {
                     "--squirrel-install" => onInitialInstall,
-                    "--squirrel-updated" => onAppUpdate,
-                    "--squirrel-obsolete" => onAppObsoleted,
                     "--squirrel-uninstall" => onAppUninstall,
                     _ => null,
                 };
                 if (handler != null)
                 {
-                    handler(version, tools);
+                    handler(version, new AppTools());
                     Environment.Exit(0);
                 }
             }
-            var current = new UpdateManager(string.Empty).CurrentlyInstalledVersion();
-            onEveryRun?.Invoke(current, tools, args.Contains("--squirrel-firstrun"));
         }
 
         /// <summary>Shortcuts belong to the Squirrel installer, which is not here: they are left as they are.</summary>
@@ -200,12 +198,7 @@ namespace Squirrel
 
 namespace Squirrel.Sources
 {
-    public interface IFileDownloader
-    {
-        Task<string> DownloadString(string url, string? authorization = null, string? accept = null);
-    }
-
-    public class HttpClientFileDownloader : IFileDownloader
+    public class HttpClientFileDownloader
     {
         internal static readonly HttpClient Client = new();
 
