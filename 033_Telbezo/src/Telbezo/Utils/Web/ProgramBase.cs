@@ -58,6 +58,12 @@ public abstract class ProgramBase
     {
         if (builder is not WebApplicationBuilder wab) return;
 
+        // Run from the build output (dotnet run) outside Development, the static web assets of
+        // the framework (_framework/blazor.web.js), the Razor libraries (_content/...) and the
+        // scoped CSS bundle come only through their build manifest; without this they answer
+        // with empty bodies. A published app has no such manifest and is left as it is.
+        wab.WebHost.UseStaticWebAssets();
+
         var configuration = builder.Configuration;
         var url = configuration.GetSection("Hosting").GetValue<string>("Url");
         // Hosting:Url replaces the default listen addresses only when it is present and not empty.
