@@ -6,7 +6,7 @@ namespace Telbezo.Start.Components;
 
 /// <summary>
 /// Root document of the start portal. The base href "/start/" makes relative links resolve under
-/// the portal's path.
+/// the portal's path; its routes carry /start themselves, so its static files lie in wwwroot/start/.
 /// </summary>
 public class App : ComponentBase
 {
@@ -16,7 +16,7 @@ public class App : ComponentBase
 		builder.OpenElement(1, "html");
 		builder.AddAttribute(2, "lang", "de");
 		builder.OpenElement(3, "head");
-		builder.AddMarkupContent(4, "<meta charset=\"utf-8\">\n    <meta name=\"viewport\" content=\"width=device-width, initial-scale=1.0\">\n    <meta name=\"color-scheme\" content=\"light only\">\n    <base href=\"/start/\">\n    ");
+		builder.AddMarkupContent(4, "<meta charset=\"utf-8\">\n    <meta name=\"viewport\" content=\"width=device-width, initial-scale=1.0\">\n    <meta name=\"color-scheme\" content=\"light only\">\n    <base href=\"/start/\">\n    <link rel=\"stylesheet\" href=\"css/site.css\">\n    <link rel=\"icon\" type=\"image/svg+xml\" href=\"telbezo.svg\">\n    ");
 		builder.OpenComponent<HeadOutlet>(5);
 		builder.CloseComponent();
 		builder.CloseElement();
@@ -24,6 +24,8 @@ public class App : ComponentBase
 		builder.OpenElement(7, "body");
 		builder.OpenComponent<Routes>(8);
 		builder.CloseComponent();
+		// htmx runs the hx-on:click of the launch page
+		builder.AddMarkupContent(9, "\n    <script src=\"js/htmx.min.js\" defer></script>\n");
 		builder.CloseElement();
 		builder.CloseElement();
 	}

@@ -7,7 +7,8 @@ namespace Telbezo.Identity.IdSrv.Wellatia;
 
 /// <summary>
 /// Sign-in with a discoverable security key (no user name): the assertion options (base64 JSON)
-/// for the page script, whose answer is posted to wellatia/loginfido2 as FidoResponse.
+/// for the page script (wellatia/Sf.razor.js, as on the second-factor page), whose answer is
+/// posted to wellatia/loginfido2 as FidoResponse.
 /// </summary>
 public class UsernamelessComponent : ComponentBase
 {
@@ -33,6 +34,6 @@ public class UsernamelessComponent : ComponentBase
         builder.AddMarkupContent(6,
             "\n<form id=\"UsernamelessResponse\" method=\"post\" hx-post=\"wellatia/loginfido2\" hx-include=\"[name='__RequestVerificationToken'], [name='returnUrl'], [name='clientId']\" hidden>" +
             "<input name=\"FidoResponse\" id=\"UsernamelessFidoResponse\" type=\"hidden\" /></form>\n" +
-            "<script src=\"wellatia/UsernamelessComponent.razor.js\"></script>");
+            "<script src=\"wellatia/Sf.razor.js\"></script>");
     }
 }
