@@ -126,6 +126,20 @@ public class Program : ProgramBase
             }, contextLifetime: ServiceLifetime.Scoped, optionsLifetime: ServiceLifetime.Scoped);
         }
 
+        // IdentityDbProvider "PostgreSQL" puts the identity database and this session cache on
+        // PostgreSQL (the cache table is created at first use); SQL Server otherwise.
+        var postgres = TdIdentityDbContext.IsPostgres(configuration.GetValue<string>("IdentityDbProvider"));
+        if (postgres)
+        {
+            services.AddDistributedPostgresCache((o) =>
+            {
+                o.ConnectionString = configuration.GetConnectionString("td13identity");
+                o.SchemaName = "public";
+                o.TableName = "CacheEntries";
+                o.CreateIfNotExists = true;
+            });
+        }
+        else
         services.AddDistributedSqlServerCache((o) =>
         {
             o.ConnectionString = configuration.GetConnectionString("td13identity");
@@ -357,7 +371,7 @@ public class Program : ProgramBase
         services.AddHttpClient();
         services.AddDbContext<TdIdentityDbContext>(options =>
         {
-            options.UseSqlServer(configuration.GetConnectionString("td13identity"));
+            TdIdentityDbContext.Use(options, configuration.GetConnectionString("td13identity"), postgres);
         }, contextLifetime: ServiceLifetime.Scoped, optionsLifetime: ServiceLifetime.Scoped);
         services.AddTransient<Func<TdIdentityDbContext>>(sp => () => sp.GetRequiredService<TdIdentityDbContext>());
         // Stays null when Hosting:Domain is missing or not an absolute URI. Fido2 then gets
@@ -476,7 +490,7 @@ public class Program : ProgramBase
             throw new Exception("No ConnectionString provided.");
         }
 
-        using var dbContext = TdIdentityDbContext.Create(connectionString);
+        using var dbContext = TdIdentityDbContext.Create(connectionString, TdIdentityDbContext.IsPostgres(config.GetValue<string>("IdentityDbProvider")));
         var migrator = new DbMigrator(dbContext, loggerFactory.CreateLogger<DbMigrator>());
 
         logger?.LogDebug("ApplyMigrations");

@@ -32,11 +32,19 @@ public class TenantsOfUserProvider(TdIdentityDbContext dbContext)
         dbContext.UserTenants.Where(x => x.UserId == userId).Select(x => x.Tenant.Name ?? string.Empty).OrderBy(x => x).ToArrayAsync();
 }
 
-/// <summary>Brings the identity database to the newest schema ("migrate" argument).</summary>
+/// <summary>
+/// Brings the identity database to the newest schema ("migrate" argument). The tree holds no
+/// migrations: then the database and its tables are created from the model where missing.
+/// </summary>
 public class DbMigrator(TdIdentityDbContext dbContext, ILogger<DbMigrator> logger)
 {
     public void ApplyMigrations()
     {
+        if (!dbContext.Database.GetMigrations().Any())
+        {
+            logger.LogInformation("No migrations: creating the tables: {created}", dbContext.Database.EnsureCreated());
+            return;
+        }
         var pending = dbContext.Database.GetPendingMigrations().ToArray();
         logger.LogInformation("Applying {count} migrations: {names}", pending.Length, string.Join(", ", pending));
         dbContext.Database.Migrate();
