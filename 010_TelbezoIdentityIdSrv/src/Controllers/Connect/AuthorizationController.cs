@@ -119,7 +119,7 @@ public class AuthorizationController(IOpenIddictApplicationManager applicationMa
         }
 
         return SignIn(CreatePrincipal(user.Principal!.Claims, device.Principal.GetScopes()),
-            new AuthenticationProperties { RedirectUri = "/wellatia/devicecodeflowdone" },
+            new AuthenticationProperties { RedirectUri = Request.PathBase + "/wellatia/devicecodeflowdone" },
             OpenIddictServerAspNetCoreDefaults.AuthenticationScheme);
     }
 
