@@ -197,6 +197,7 @@ public class Program : ProgramBase {
         options.SaveTokens = true;
         options.GetClaimsFromUserInfoEndpoint = true;
         options.TokenValidationParameters.NameClaimType = "name";
+        options.ClaimActions.Add(new JsonKeyClaimAction("subjectid", "subjectid", "subjectid"));
         options.ClaimActions.Add(new JsonKeyClaimAction("feature", "feature", "feature"));
         options.ClaimActions.Add(new JsonKeyClaimAction("branchid", "branchid", "branchid"));
         options.ClaimActions.Add(new JsonKeyClaimAction("tenantid", "tenantid", "tenantid"));

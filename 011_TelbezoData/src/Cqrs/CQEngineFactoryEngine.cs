@@ -60,14 +60,18 @@ public class CQEngineFactoryEngine : ICmdQryEngine
         // A context given at construction always wins. The provider is consulted only when none
         // was given.
         var context = this._dbContext;
+        IDbContext? resolved = null;
         if (context == null)
         {
             // Without an authentication context the provider is asked with a null principal.
             var principal = this._authContext == null ? null : await this._authContext.GetPrincipal();
             // Requires a provider whenever no fixed context was passed in.
-            using var resolved = await this._dbContextProvider!.Resolve<IDbContext>(principal);
+            resolved = await this._dbContextProvider!.Resolve<IDbContext>(principal);
             context = resolved;
         }
+
+        // A resolved context lives until the engine has answered.
+        using var _ = resolved;
 
         var engine = this._factory.CreateForCommand<ICmd>(context, cmd);
         if (engine != null)
@@ -99,10 +103,11 @@ public class CQEngineFactoryEngine : ICmdQryEngine
     public async Task<IQueryResult> QueryAsync(IQuery query)
     {
         var context = this._dbContext;
+        IDbContext? resolved = null;
         if (context == null)
         {
             var principal = this._authContext == null ? null : await this._authContext.GetPrincipal();
-            using var resolved = await this._dbContextProvider!.Resolve<IDbContext>(principal);
+            resolved = await this._dbContextProvider!.Resolve<IDbContext>(principal);
             context = resolved;
             // A missing context is returned as an error result before any engine is created.
             if (context == null)
@@ -110,6 +115,8 @@ public class CQEngineFactoryEngine : ICmdQryEngine
                 return MessageContainer.CreateError("No IDbContext");
             }
         }
+
+        using var _ = resolved;
 
         var engine = this._factory.CreateForQuery<IQuery>(context, query);
         if (engine == null)
