@@ -2,6 +2,7 @@
 // (010 Wellatia/ProfileService).
 using System.Security.Claims;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using Microsoft.IdentityModel.JsonWebTokens;
 using Microsoft.IdentityModel.Tokens;
@@ -25,11 +26,12 @@ namespace Api2;
 /// </summary>
 public static class ClaimsEndpoint
 {
-    public static async Task<IResult> Post(HttpContext context, TenantDbContextProvider provider, IOptionsMonitor<OpenIddictValidationOptions> options)
+    public static async Task<IResult> Post(HttpContext context, TenantDbContextProvider provider, IOptionsMonitor<OpenIddictValidationOptions> options,
+        ILogger<Api2Settings> logger)
     {
         using var reader = new StreamReader(context.Request.Body);
         var token = (await reader.ReadToEndAsync()).Trim();
-        var identity = await Validate(token, options.CurrentValue);
+        var identity = await Validate(token, options.CurrentValue, logger);
         if (identity == null) return Results.Unauthorized();
 
         var principal = new TelbezoClaimsPrincipalWrapper(new ClaimsPrincipal(identity), string.Empty);
@@ -40,7 +42,7 @@ public static class ClaimsEndpoint
         return Results.Text(new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor { Subject = answer }));
     }
 
-    private static async Task<ClaimsIdentity?> Validate(string token, OpenIddictValidationOptions options)
+    private static async Task<ClaimsIdentity?> Validate(string token, OpenIddictValidationOptions options, ILogger logger)
     {
         var configuration = options.Configuration ?? await options.ConfigurationManager!.GetConfigurationAsync(CancellationToken.None);
         var issuer = (configuration.Issuer ?? options.Issuer)!.AbsoluteUri;
@@ -51,6 +53,7 @@ public static class ClaimsEndpoint
             IssuerSigningKeys = configuration.SigningKeys,
             ValidateAudience = false,
         });
+        if (!result.IsValid) logger.LogWarning(result.Exception, "claims: the posted token is not valid");
         return result.IsValid ? result.ClaimsIdentity : null;
     }
 

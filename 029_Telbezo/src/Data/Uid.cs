@@ -5,7 +5,7 @@ namespace Telbezo.Data;
 /// <summary>
 /// A Uid carries a Guid as its 16 bytes; an Id of any other length reads as Guid.Empty.
 /// </summary>
-public sealed partial class Uid
+public sealed partial class Uid : IComparable<Uid>, IComparable
 {
     /// <summary>
     /// A new instance on every get, so changing it never changes other callers' Empty.
@@ -31,6 +31,13 @@ public sealed partial class Uid
     public static bool operator ==(Uid? left, Uid? right) => Equals(left, right);
 
     public static bool operator !=(Uid? left, Uid? right) => !Equals(left, right);
+
+    /// <summary>
+    /// Uids order as their Guids (SigningSubjectExtensions.MergePTasks sorts tasks by id); null first.
+    /// </summary>
+    public int CompareTo(Uid? other) => other is null ? 1 : ToGuid().CompareTo(other.ToGuid());
+
+    public int CompareTo(object? obj) => CompareTo(obj as Uid);
 }
 
 public static class UidExtensions

@@ -15,8 +15,8 @@ namespace Api2.Engines;
 /// <summary>
 /// Stores data objects as subject texts and answers them back: a change is a new version of the
 /// subject text with the object's id, a delete removes it, a transaction stores all or nothing.
-/// A version is valid in the period the object carries (from/to, or its date; open when it has
-/// none), so the version valid on a date is the highest nr whose period holds it (SubjectText).
+/// A version is valid in the period the object carries (from/to, or its date; all time when it
+/// has none), so the version valid on a date is the highest nr whose period holds it (SubjectText).
 /// </summary>
 public sealed class DataObjectsEngine(TenantDbContext context) : Engine(context)
 {
@@ -131,11 +131,17 @@ public sealed class DataObjectsEngine(TenantDbContext context) : Engine(context)
             SubjectTextValues = { new SubjectTextValue { Value = value } },
         });
 
-    private static (LocalDate? from, LocalDate? to) PeriodOf(IDataObject dataObject)
+    /// <summary>
+    /// An open end is stored as LocalDate.MinDate/MaxDate: the clients compare the ends of the
+    /// subject texts they read (e.g. PTaskProvider: DateTo &gt;= date).
+    /// </summary>
+    private static (LocalDate from, LocalDate to) PeriodOf(IDataObject dataObject)
     {
-        if (dataObject is IWithPeriod p) return (p.From, p.To);
         var date = (dataObject as IWithDate)?.Date ?? Field<LocalDate>(dataObject, "date");
-        return (Field<LocalDate>(dataObject, "from") ?? date, Field<LocalDate>(dataObject, "to") ?? date);
+        var (from, to) = dataObject is IWithPeriod p
+            ? (p.From, p.To)
+            : (Field<LocalDate>(dataObject, "from") ?? date, Field<LocalDate>(dataObject, "to") ?? date);
+        return (from ?? LocalDate.MinDate, to ?? LocalDate.MaxDate);
     }
 
     private static IEnumerable<string> LabelsOf(IDataObject dataObject)

@@ -13,7 +13,7 @@ namespace Api2.Store;
 
 /// <summary>
 /// Reads a tenant's data file into its store when the store holds nothing yet. The file is a JSON
-/// object: "dataObjects", data objects in protobuf JSON as Any ("@type" names the message),
+/// object (comments allowed): "dataObjects", data objects in protobuf JSON as Any ("@type" names the message),
 /// stored through one DataObjectManipulationsTransactionCommand as a client stores them;
 /// "stdTasks" and "stdReasons", the standards catalogue (StdTask, StdReason in protobuf JSON).
 /// </summary>
@@ -35,7 +35,7 @@ public class TenantDataLoader(TenantDbContextProvider provider, EngineFactory fa
 
     private async Task Load(TenantDbContext store, string file)
     {
-        using var json = JsonDocument.Parse(await File.ReadAllTextAsync(file));
+        using var json = JsonDocument.Parse(await File.ReadAllTextAsync(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip });
         var command = new DataObjectManipulationsTransactionCommand(Elements(json, "dataObjects")
             .Select(x => MessageTypes.Unpack(Parser.Parse<Any>(x)) as IDataObject
                          ?? throw new InvalidDataException($"{file}: not a data object: {x}"))
