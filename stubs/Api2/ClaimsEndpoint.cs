@@ -39,7 +39,9 @@ public static class ClaimsEndpoint
         if (store == null) return Results.NotFound();
 
         var answer = new ClaimsIdentity(Claims(store, identity.FindFirst("sub")?.Value));
-        return Results.Text(new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor { Subject = answer }));
+        // Only these claims: ProfileService adds every claim of the answer to the userinfo, where a
+        // second exp/iat would make an array that the programs' OpenID Connect handler cannot read.
+        return Results.Text(new JsonWebTokenHandler { SetDefaultTimesOnTokenCreation = false }.CreateToken(new SecurityTokenDescriptor { Subject = answer }));
     }
 
     private static async Task<ClaimsIdentity?> Validate(string token, OpenIddictValidationOptions options, ILogger logger)
