@@ -1,6 +1,8 @@
 // Stand-in for api2: which engine answers which message (032 IServerEngineFactory).
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.DataObjects;
+using Telbezo.Data.Cqrs.Documents;
+using Telbezo.Data.Cqrs.References;
 using Telbezo.Data.Cqrs.Session;
 using Telbezo.Data.Cqrs.SubjectTexts;
 using Api2.Store;
@@ -21,6 +23,10 @@ public class EngineFactory : IServerEngineFactory
         Register(c => new DataObjectsEngine(c),
             typeof(DataObjectManipulationsTransactionCommand), typeof(DataObjectQuery), typeof(SubjectTextsQuery),
             typeof(DataObjectByIdsQuery), typeof(DataObjectPreviousDateQuery));
+        Register(c => new FormReferencesEngine(c),
+            typeof(GetFormReferencesOfObjectIdQuery), typeof(GetFormReferencesOfReasonsQuery), typeof(GetFormReferencesOfFormTypeQuery),
+            typeof(GetSubjectTextIdsOfFormReferenceQuery), typeof(GetSubjectTextIdsOfFormForManyReferenceQuery), typeof(GetDataObjectsOfFormReferenceQuery));
+        Register(c => new DocumentsEngine(c), typeof(UploadDocumentPartCommand), typeof(GetImageQuery), typeof(GetSubjectTextImageQuery));
     }
 
     private void Register(Func<TenantDbContext, IServerEngine> create, params Type[] messages)

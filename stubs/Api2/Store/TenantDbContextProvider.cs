@@ -26,6 +26,7 @@ public class TenantDbContextProvider(Api2Settings settings, string contentRoot) 
         var connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = Path.Combine(folder, key + ".db") }.ToString());
         connection.Open();
         SubjectTextStore.CreateTables(connection);
+        DocumentStore.CreateTables(connection);
         return new TenantDbContext(connection, key, tenantSettings, principal);
     }
 }
