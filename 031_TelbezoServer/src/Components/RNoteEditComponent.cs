@@ -1,24 +1,34 @@
 using System.Linq.Expressions;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Http;
 using Microsoft.FluentUI.AspNetCore.Components;
+using Microsoft.JSInterop;
 using Telbezo.Common.Services;
 using Telbezo.Data;
 using Telbezo.Data.Care;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.Documents;
+using Telbezo.Data.Documents;
 
 namespace Telbezo.Server.Components;
 
 /// <summary>
-/// Edits a report note (keyword and text) in place: the note is the unit of work's tracked entity,
-/// so the caller commits or rolls back. Shown as dialog content (EditRNoteCommand) and on the
-/// create page.
+/// Edits a report note (keyword, text and photos) in place: the note is the unit of work's tracked
+/// entity, so the caller commits or rolls back. Shown as dialog content (EditRNoteCommand) and on
+/// the create page. A photo chosen in its form is posted to RnoteEditUploadFile (UploadFile), and
+/// the document id answered is added to the note's documents (AddDocument).
 /// </summary>
-public class RNoteEditComponent : ComponentBase, IDialogContentComponent<RNote>
+public class RNoteEditComponent : ComponentBase, IDialogContentComponent<RNote>, IAsyncDisposable
 {
+    private ElementReference _form;
+    private IJSObjectReference? _module;
+    private DotNetObjectReference<RNoteEditComponent>? _dotNetHelper;
+
     [Parameter] public RNote Content { get; set; } = null!;
+
+    [Inject] private IJSRuntime JsRuntime { get; set; } = null!;
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
@@ -40,6 +50,74 @@ public class RNoteEditComponent : ComponentBase, IDialogContentComponent<RNote>
         builder.AddComponentParameter(13, "ValueChanged", EventCallback.Factory.Create<string>(this, v => Content.Text = v ?? string.Empty));
         builder.AddComponentParameter(14, "ValueExpression", (Expression<Func<string>>)(() => Content.Text));
         builder.CloseComponent();
+
+        builder.OpenElement(15, "form");
+        builder.AddAttribute(16, "action", "RnoteEditUploadFile");
+        builder.AddAttribute(17, "class", "flex gap-2 items-center");
+        builder.AddElementReferenceCapture(18, x => _form = x);
+        builder.OpenComponent<AntiforgeryToken>(19);
+        builder.CloseComponent();
+        builder.OpenElement(20, "input");
+        builder.AddAttribute(21, "type", "hidden");
+        builder.AddAttribute(22, "name", "subjectid");
+        builder.AddAttribute(23, "value", Content.SubjectId.ToGuidString());
+        builder.CloseElement();
+        builder.OpenElement(24, "label");
+        builder.AddContent(25, "Foto ");
+        builder.OpenElement(26, "input");
+        builder.AddAttribute(27, "type", "file");
+        builder.AddAttribute(28, "name", "file");
+        builder.AddAttribute(29, "accept", "image/*");
+        builder.CloseElement();
+        builder.CloseElement();
+        builder.OpenElement(30, "span");
+        builder.AddContent(31, Content.DocumentReferences.Count == 1 ? "1 Foto" : $"{Content.DocumentReferences.Count} Fotos");
+        builder.CloseElement();
+        builder.CloseElement();
+    }
+
+    protected override async Task OnAfterRenderAsync(bool firstRender)
+    {
+        if (firstRender)
+        {
+            _module = await JsRuntime.InvokeAsync<IJSObjectReference>("import", "./Components/RNoteEditComponent.razor.js");
+            _dotNetHelper = DotNetObjectReference.Create(this);
+            await _module.InvokeVoidAsync("addHandler", _dotNetHelper, _form);
+        }
+    }
+
+    /// <summary>
+    /// The uploaded document joins the note's documents under the next key (DocumentReferencesCount
+    /// counts up, keys are not reused), sorted after the others.
+    /// </summary>
+    [JSInvokable]
+    public void AddDocument(string documentId)
+    {
+        if (!Uid.TryParse(documentId, out var id))
+        {
+            return;
+        }
+
+        var key = (Content.DocumentReferencesCount += 1).ToString();
+        Content.DocumentReferences.Add(key, new DocumentRef { DocumentId = id, Sort = Content.DocumentReferencesCount * 100 });
+        StateHasChanged();
+    }
+
+    async ValueTask IAsyncDisposable.DisposeAsync()
+    {
+        // The circuit may already be gone at disposal, so JS interop failures are swallowed.
+        if (_module is not null)
+        {
+            try
+            {
+                await _module.DisposeAsync();
+            }
+            catch
+            {
+            }
+        }
+
+        _dotNetHelper?.Dispose();
     }
 
     /// <summary>
