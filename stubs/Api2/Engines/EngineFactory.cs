@@ -21,6 +21,16 @@ public class EngineFactory : IServerEngineFactory
         Register(c => new DataObjectsEngine(c),
             typeof(DataObjectManipulationsTransactionCommand), typeof(DataObjectQuery), typeof(SubjectTextsQuery),
             typeof(DataObjectByIdsQuery), typeof(DataObjectPreviousDateQuery));
+        Register(c => new SigningEngine(c), typeof(Telbezo.Data.Cqrs.Care.GetSigningSubjectQuery), typeof(Telbezo.Data.Cqrs.Care.GetSigningSubjectCrashTestQuery),
+            typeof(Telbezo.Data.Cqrs.Care.ClearSigningSubjectCacheCommand), typeof(Telbezo.Data.Cqrs.Care.GetAspEntryQuery),
+            typeof(Telbezo.Data.Cqrs.Summaries.OnDemandLastSignedQuery));
+        Register(c => new ReportsEngine(c), typeof(Telbezo.Data.Cqrs.RNotes.RNotesBySubjectIdQuery), typeof(Telbezo.Data.Cqrs.LvReports.LvReportQuery));
+        Register(c => new StandardsEngine(c), typeof(Telbezo.Data.Cqrs.Standards.FindStdTasks), typeof(Telbezo.Data.Cqrs.Standards.FindStandardTasksForKeywordQuery),
+            typeof(Telbezo.Data.Cqrs.Standards.FindAllStandardTitlesQuery), typeof(Telbezo.Data.Cqrs.Standards.FindStandardTaskTitlesQuery),
+            typeof(Telbezo.Data.Cqrs.Standards.FindStandardTitlesQuery), typeof(Telbezo.Data.Cqrs.Standards.StdReasonLabelsQuery),
+            typeof(Telbezo.Data.Cqrs.Labels.FindEntriesQuery));
+        Register(c => new SettingsEngine(c), typeof(GetSettingsQuery), typeof(SetSettingsCommand));
+        Register(c => new ServerEngine(c), typeof(Telbezo.Data.Cqrs.Server.ServerInfoQuery), typeof(Telbezo.Data.Cqrs.Server.RaiseExceptionCommand));
     }
 
     private void Register(Func<TenantDbContext, IServerEngine> create, params Type[] messages)
