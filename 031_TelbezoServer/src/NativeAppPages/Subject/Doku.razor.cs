@@ -40,7 +40,13 @@ public class Doku : ComponentBase
         // Ten days back through the end of the day after Date are loaded, so the three-day view
         // from Date-1 to Date+1 is always inside the fetched range.
         var dr = new DateRange(Date.AddDays(-10), DateTimeHelper.DayEndDate(Date.AddDays(1)));
-        signingSubject = await SigningSubjectRepository.GetAsync(SubjectId.ToUidEx(), dr, conf => { });
+        signingSubject = await SigningSubjectRepository.GetAsync(SubjectId.ToUidEx(), dr, conf =>
+        {
+            conf.PTasks = true;
+            conf.Tokens = true;
+            conf.RNotes = true;
+            conf.Absences = true;
+        });
     }
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
@@ -57,12 +63,11 @@ public class Doku : ComponentBase
         builder.AddComponentParameter(4, "SigningSubject", signingSubject);
         // The signing grid starts one day before Date and spans three days, centring the selected
         // day.
-        builder.AddComponentParameter(5, "From", Date.AddDays(-1));
-        builder.AddComponentParameter(6, "Days", "3");
+        builder.AddComponentParameter(5, "Ranges", Enumerable.Range(-1, 3).Select(x => DateRange.WholeDay(Date.AddDays(x).ToLocalDateEx())).ToArray());
         builder.CloseComponent();
 
         builder.OpenComponent<SigningCommandComponent>(7);
-        builder.AddComponentParameter(8, "Date", Date);
+        builder.AddComponentParameter(8, "Diff", Diff ?? 0);
         // This is null when no signing subject was found, and the command component then gets no
         // subject.
         builder.AddComponentParameter(9, "SubjectId", signingSubject?.Options.SubjectId?.ToGuid());
