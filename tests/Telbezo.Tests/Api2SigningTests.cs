@@ -1,0 +1,94 @@
+using System.Net.Http.Headers;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using Microsoft.Extensions.Logging.Abstractions;
+using Microsoft.IdentityModel.JsonWebTokens;
+using Microsoft.IdentityModel.Tokens;
+using Telbezo.Common.Interval;
+using Telbezo.Data;
+using Telbezo.Data.Care;
+using Telbezo.Data.Care.SSR;
+using Telbezo.Data.Cqrs;
+using Telbezo.Data.InformationProvider;
+using Telbezo.Data.Settings;
+using Telbezo.Module.Data.CmdQueryEngine;
+
+namespace Telbezo.Tests;
+
+/// <summary>
+/// Signing, settings and standards through the programs' own scopes (025) against the api2
+/// stand-in in process with the demo tenant (hosted as in Api2Tests).
+/// </summary>
+public class Api2SigningTests
+{
+    private const string Issuer = "https://127.0.0.1:5010/idsrv2";
+    private static readonly Uid Client = Uid.Parse("7e1a0000-0000-4000-8000-0000000000c1");
+    private static readonly Uid Employee = Uid.Parse("7e1a0000-0000-4000-8000-0000000000e1");
+
+    private static async Task<(Microsoft.AspNetCore.Builder.WebApplication App, CmdQryHttpClient Client)> Start()
+    {
+        var dir = Directory.CreateTempSubdirectory("api2test").FullName;
+        using var rsa = RSA.Create(2048);
+        using var cert = new CertificateRequest("CN=idsrv", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
+            .CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddDays(1));
+        File.WriteAllText(Path.Combine(dir, "idsrv.cer"), cert.ExportCertificatePem());
+        var app = await Api2.Program.Build([
+            "--Hosting:Url=http://127.0.0.1:0", $"--IdSrv:Issuer={Issuer}", $"--IdSrv:SigningCertFile={Path.Combine(dir, "idsrv.cer")}",
+            $"--Api2:DataFolder={dir}", "--Api2:Tenants:demo:DataFile=data/demo.json"]);
+        await app.StartAsync();
+        var token = new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor
+        {
+            Issuer = Issuer,
+            TokenType = "at+jwt",
+            Expires = DateTime.UtcNow.AddMinutes(5),
+            Claims = new Dictionary<string, object> { ["sub"] = "1", ["ltenant"] = "demo" },
+            SigningCredentials = new SigningCredentials(new X509SecurityKey(cert), SecurityAlgorithms.RsaSha256),
+        });
+        var http = new HttpClient { BaseAddress = new Uri(app.Urls.First() + "/api2/") };
+        http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
+        return (app, new CmdQryHttpClient(http, NullLogger.Instance));
+    }
+
+    [Fact]
+    public async Task A_signed_plan_task_comes_back_as_the_days_token_of_the_signing_subject()
+    {
+        var (app, client) = await Start();
+        await using var _ = app;
+        var repository = new SigningSubjectRepository(client);
+        var today = LocalDate.Today;
+
+        var day = await repository.GetAsync(Client, DateRange.WholeDay(today), o => { o.PTasks = true; o.Tokens = true; });
+        Assert.Equal(["Blutdruck messen", "Ganzkörperwäsche", "Hilfe beim Ankleiden"], day!.PTasks.Select(x => x.Definition.Keyword));
+        Assert.Empty(day.Tokens);
+
+        // Signed as the signing page's commit stores it (025 DocumentationUoW): a journal entry of the day.
+        var task = day.PTasks.First(x => x.Definition.Keyword == "Ganzkörperwäsche");
+        var je = new JournalEntry { Id = Data.Care.Signing.TToken.ToBaseId(Uid.NewGuid()), SubjectId = Client, Date = today.AddHours(8), OwnerId = Employee };
+        je.CreateEntry(task, SignCode.Done, Cause.Planed, today.AddHours(8));
+        Assert.True((await client.UpdateData(je)).IsSuccess);
+
+        day = await repository.GetAsync(Client, DateRange.WholeDay(today), o => { o.PTasks = true; o.Tokens = true; });
+        var token = Assert.Single(day!.Tokens);
+        Assert.Equal((task.Id, SignCode.Done), (token.PTaskId, token.SignCode));
+        Assert.Empty((await repository.GetAsync(Client, DateRange.WholeDay(today.AddDays(-1)), o => o.Tokens = true))!.Tokens);
+    }
+
+    /// <summary>
+    /// DbSettingsProvider reads under the user's subject id but writes text values without one:
+    /// both are the signed-in user's.
+    /// </summary>
+    [Fact]
+    public async Task A_text_setting_is_kept_for_the_user_and_the_standards_are_named()
+    {
+        var (app, client) = await Start();
+        await using var _ = app;
+
+        await new DbSettingsProvider(client, Employee).SetSettings("tvr", TimingContext.Week);
+        Assert.Equal(TimingContext.Week, await new DbSettingsProvider(client, Employee).GetValue("tvr"));
+        Assert.Equal(string.Empty, await new DbSettingsProvider(client, Client).GetValue("tvr"));
+
+        var titles = new StandardTaskTitleProvider(client);
+        Assert.Equal(["Blutdruck messen", "Ganzkörperwäsche", "Hilfe beim Ankleiden", "Selbstversorgung eingeschränkt"],
+            (await titles.GetAll()).Select(x => x.Value).Order());
+    }
+}
