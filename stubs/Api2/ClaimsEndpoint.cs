@@ -39,7 +39,10 @@ public static class ClaimsEndpoint
         if (store == null) return Results.NotFound();
 
         var answer = new ClaimsIdentity(Claims(store, identity.FindFirst("sub")?.Value));
-        return Results.Text(new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor { Subject = answer }));
+        // No exp/iat/nbf: the identity server adds every claim of the answer to the userinfo, where
+        // a second exp makes the programs' userinfo parsing fail.
+        return Results.Text(new JsonWebTokenHandler { SetDefaultTimesOnTokenCreation = false }
+            .CreateToken(new SecurityTokenDescriptor { Subject = answer }));
     }
 
     private static async Task<ClaimsIdentity?> Validate(string token, OpenIddictValidationOptions options, ILogger logger)
