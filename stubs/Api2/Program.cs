@@ -59,6 +59,8 @@ public class Program
         });
         builder.Services.AddAuthentication(OpenIddictValidationAspNetCoreDefaults.AuthenticationScheme);
         builder.Services.AddAuthorization();
+        // the identity engine reads the request it answers (its bearer token)
+        builder.Services.AddHttpContextAccessor();
 
         var app = builder.Build();
         app.UseAuthentication();

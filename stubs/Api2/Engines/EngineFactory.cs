@@ -3,6 +3,16 @@ using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.DataObjects;
 using Telbezo.Data.Cqrs.Session;
 using Telbezo.Data.Cqrs.SubjectTexts;
+using Telbezo.Data.Cqrs.Care;
+using Telbezo.Data.Cqrs.Engagements;
+using Telbezo.Data.Cqrs.Flags;
+using Telbezo.Data.Cqrs.Identity;
+using Telbezo.Data.Cqrs.Notes;
+using Telbezo.Data.Cqrs.ReadConfirmation;
+using Telbezo.Data.Cqrs.SubjectDatas;
+using Telbezo.Data.Cqrs.SubjectGroups;
+using Telbezo.Data.Cqrs.Subjects;
+using Telbezo.Data.Cqrs.Vmgr;
 using Api2.Store;
 
 namespace Api2.Engines;
@@ -21,6 +31,18 @@ public class EngineFactory : IServerEngineFactory
         Register(c => new DataObjectsEngine(c),
             typeof(DataObjectManipulationsTransactionCommand), typeof(DataObjectQuery), typeof(SubjectTextsQuery),
             typeof(DataObjectByIdsQuery), typeof(DataObjectPreviousDateQuery));
+        Register(c => new SubjectsEngine(c),
+            typeof(SubjectNameQuery), typeof(SubjectInitialQuery), typeof(SubjectTextInitialsQuery), typeof(SubjectBadgeQuery),
+            typeof(SubjectLabelsQuery), typeof(SubjectAttributeQuery), typeof(SubjectDataUniquesQuery), typeof(TenantTypeQuery),
+            typeof(BranchNameQuery), typeof(GroupsQuery), typeof(MySubjectSearchQuery), typeof(AccountQuery), typeof(FindSubjectGroupsOfSubjectsQuery));
+        Register(c => new EngagementsEngine(c),
+            typeof(SetSubjectEngagementCommand), typeof(MoveSubjectEngagementCommand), typeof(GetSubjectEngagementsOfSourceQuery),
+            typeof(GetSubjectEngagementsQuery), typeof(GetEngagementsSubjectIdsQuery), typeof(GetSubjectDateInfoQuery), typeof(GetSubjectToursQuery));
+        Register(c => new NotesEngine(c),
+            typeof(GetMyNotesQuery), typeof(GetTagedNotesQuery), typeof(GetAtNotesQuery), typeof(GetNoteCommentsQuery),
+            typeof(GetReadConfirmationsQuery), typeof(SetReadConfirmationsCommand), typeof(SetSubjectFlagCommand), typeof(IsFlagSetForSubject),
+            typeof(SetSubjectTextFlagCommand), typeof(FindSubjectTextsWithFlag2), typeof(FindSubjectTextsWithFlag3));
+        Register(c => new IdentityEngine(c), typeof(CheckPasswordQuery), typeof(KickIdentity));
     }
 
     private void Register(Func<TenantDbContext, IServerEngine> create, params Type[] messages)

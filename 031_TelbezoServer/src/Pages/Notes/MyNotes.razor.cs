@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 
 using Telbezo.Common;
@@ -18,6 +19,7 @@ namespace Telbezo.Server.Pages.Notes;
 
 [Authorize]
 [Route("/Notes")]
+[InteractiveServerWithoutPrerender]
 public class MyNotes : ComponentBase
 {
 
@@ -87,6 +89,7 @@ public class MyNotes : ComponentBase
 /// </summary>
 [Authorize]
 [Route("/Notes/Tagged/{subjectId:guid}/{diff:int?}")]
+[InteractiveServerWithoutPrerender]
 public class Tagged : ComponentBase
 {
     [Parameter]
@@ -134,4 +137,13 @@ public class Tagged : ComponentBase
             }
         }
     }
+}
+
+/// <summary>
+/// The note pages render in the circuit (no prerendering): their notes stay on the page, so the
+/// visibility strategy can mark the new ones read after they were shown for a while.
+/// </summary>
+file sealed class InteractiveServerWithoutPrerenderAttribute : RenderModeAttribute
+{
+    public override IComponentRenderMode Mode => new InteractiveServerRenderMode(false);
 }
