@@ -29,19 +29,20 @@ public class EngagementStore
     }
 
     /// <summary>
-    /// Adds the engagement, or removes the ones of the same subject, client, day, context, timing
-    /// and span. An engagement that is there already stays as it is.
+    /// Adds the engagement, or removes the ones of the same subject, client, day, timing and span
+    /// in any context (the day pages release in their context what the search engaged without
+    /// one). An engagement that is there already in the context stays as it is.
     /// </summary>
     public void Set(SetSubjectEngagementCommand command, Uid? entryBy)
     {
         using var cmd = _connection.CreateCommand();
-        const string same = "subject_id = $subject AND engaged_at_subject_id = $at AND date = $date AND context_id = $context AND timing = $timing AND span = $span";
+        const string same = "subject_id = $subject AND engaged_at_subject_id = $at AND date = $date AND timing = $timing AND span = $span";
         cmd.CommandText = command.Remove
             ? $"DELETE FROM subject_engagement WHERE {same}"
             : $"""
                INSERT INTO subject_engagement (subject_id, engaged_at_subject_id, entry_by_id, date, context_id, sort, note, timing, span, entry_at)
                SELECT $subject, $at, $entryBy, $date, $context, $sort, $note, $timing, $span, $entryAt
-               WHERE NOT EXISTS (SELECT 1 FROM subject_engagement WHERE {same})
+               WHERE NOT EXISTS (SELECT 1 FROM subject_engagement WHERE {same} AND context_id = $context)
                """;
         cmd.Parameters.AddWithValue("$subject", Key(command.SubjectId));
         cmd.Parameters.AddWithValue("$at", Key(command.EngagedAtSubjectId));
