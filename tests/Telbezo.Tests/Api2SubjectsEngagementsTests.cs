@@ -16,7 +16,6 @@ using Telbezo.Data.Cqrs.Notes;
 using Telbezo.Data.Cqrs.ReadConfirmation;
 using Telbezo.Data.Cqrs.Subjects;
 using Telbezo.Data.InformationProvider;
-using Telbezo.Data.Notes;
 using Telbezo.Data.Scopes;
 using Telbezo.Infrastructure.Notes;
 using Telbezo.Module.Data.CmdQueryEngine;
@@ -83,15 +82,15 @@ public class Api2SubjectsEngagementsTests
     {
         var (app, client) = await Start();
         await using var _ = app;
-        var note = new Note { Id = Uid.NewGuid(), SubjectId = Anna, From = new LocalDate(DateTime.Now), Text = "Blutdruck", SubjectAtFeed = { Anna }, SubjectTaggedFeed = { Maria } };
-        Assert.True((await client.UpdateData(note)).IsSuccess);
-        Assert.Equal(note.Id, (await client.QueryOneEx(new GetMyNotesQuery { From = LocalDate.Today, To = LocalDate.Today.AddDays(1) }))!.Notes[0].Id);
+        // the demo note, valid from its day on: to Anna (@), tagging Maria (#)
+        var noteId = Uid.Parse("7e1a0000-0000-4000-8000-0000000000f1");
+        Assert.Equal(noteId, (await client.QueryOneEx(new GetMyNotesQuery { From = LocalDate.Today, To = LocalDate.Today.AddDays(1) }))!.Notes[0].Id);
 
-        var first = new NoteViewModelBase(note.Id);
+        var first = new NoteViewModelBase(noteId);
         await Filler(client).Fill([first]);
         Assert.Equal((true, "AH", "#Gruber Maria"), (first.Data.IsNew, first.Data.Author, first.Data.Tagged));
-        Assert.True((await client.ExecuteAsync(new SetReadConfirmationsCommand { SubjectTextIds = { note.Id } })).IsSuccess);
-        var again = new NoteViewModelBase(note.Id);
+        Assert.True((await client.ExecuteAsync(new SetReadConfirmationsCommand { SubjectTextIds = { noteId } })).IsSuccess);
+        var again = new NoteViewModelBase(noteId);
         await Filler(client).Fill([again]);
         Assert.Equal((false, "AH"), (again.Data.IsNew, again.Data.ReadBy));
 

@@ -61,11 +61,11 @@ public sealed class NotesEngine(TenantDbContext context) : Engine(context)
     });
 
     /// <summary>
-    /// The notes whose date lies in the period (each end when given).
+    /// The notes valid in the period (from..to of the note; no end: from its date on).
     /// </summary>
     private Note[] Notes(LocalDate? from, LocalDate? to) =>
         Context.Current<Note>(null).Select(x => x.Value)
-            .Where(x => x.From != null && (from == null || x.From >= from) && (to == null || x.From <= to))
+            .Where(x => x.From != null && (to == null || x.From <= to) && (from == null || x.To == null || x.To >= from))
             .ToArray();
 
     private static GetNotesQueryResult Row(Note note, Uid subjectId, SubjectAttribute attribute) => new()
