@@ -1,12 +1,6 @@
-using System.Net.Http.Headers;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
-using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging.Abstractions;
-using Microsoft.IdentityModel.JsonWebTokens;
-using Microsoft.IdentityModel.Tokens;
 using SixLabors.ImageSharp;
 using SixLabors.ImageSharp.PixelFormats;
 using Telbezo.Common.Services;
@@ -16,7 +10,6 @@ using Telbezo.Data.Cqrs;
 using Telbezo.Data.Documents;
 using Telbezo.Data.Forms.Wunde;
 using Telbezo.Data.Scopes;
-using Telbezo.Module.Data.CmdQueryEngine;
 using Telbezo.Server.Components;
 using Telbezo.Server.Controllers;
 
@@ -27,7 +20,6 @@ namespace Telbezo.Tests;
 /// </summary>
 public class Api2FormsDocumentsTests
 {
-    private const string Issuer = "https://127.0.0.1:5010/idsrv2/";
     private static readonly Uid Client = Uid.Parse("7e1a0000-0000-4000-8000-0000000000c1");
     private static readonly Uid Reason = Uid.Parse("7e1a0000-0000-4000-8ab1-00000000a001");
     private static readonly Uid WoundNote = Uid.Parse("7e1a0000-0000-4000-8000-0000000000d1");
@@ -39,7 +31,7 @@ public class Api2FormsDocumentsTests
     [Fact]
     public async Task The_forms_of_the_stored_notes_are_found_by_reason_and_by_form_type()
     {
-        var (app, client) = await Start();
+        var (app, client, _, _) = await Api2Host.Start();
         await using var _ = app;
 
         var container = await new PlanReasonsFormStrategy(client).Resolve(Reason);
@@ -59,7 +51,7 @@ public class Api2FormsDocumentsTests
     [Fact]
     public async Task A_photo_of_a_report_note_is_uploaded_in_parts_and_shown_scaled()
     {
-        var (app, client) = await Start();
+        var (app, client, _, _) = await Api2Host.Start();
         await using var _ = app;
         using var photo = new MemoryStream();
         using (var image = new Image<Rgb24>(1200, 900))
@@ -92,27 +84,4 @@ public class Api2FormsDocumentsTests
         Assert.Equal((400, 300), (info.Width, info.Height));
     }
 
-    private static async Task<(WebApplication, ICmdQryEngine)> Start()
-    {
-        var dir = Directory.CreateTempSubdirectory("api2test").FullName;
-        using var rsa = RSA.Create(2048);
-        using var cert = new CertificateRequest("CN=idsrv", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
-            .CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddDays(1));
-        File.WriteAllText(Path.Combine(dir, "idsrv.cer"), cert.ExportCertificatePem());
-        var app = await Api2.Program.Build([
-            "--Hosting:Url=http://127.0.0.1:0", $"--IdSrv:Issuer={Issuer}", $"--IdSrv:SigningCertFile={Path.Combine(dir, "idsrv.cer")}",
-            $"--Api2:DataFolder={dir}", "--Api2:Tenants:demo:DataFile=data/demo.json"]);
-        await app.StartAsync();
-        var http = new HttpClient { BaseAddress = new Uri(app.Urls.First() + "/api2/") };
-        var token = new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor
-        {
-            Issuer = Issuer,
-            TokenType = "at+jwt",
-            Expires = DateTime.UtcNow.AddMinutes(5),
-            Claims = new Dictionary<string, object> { ["sub"] = "1", ["ltenant"] = "demo" },
-            SigningCredentials = new SigningCredentials(new X509SecurityKey(cert), SecurityAlgorithms.RsaSha256),
-        });
-        http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
-        return (app, new CmdQryHttpClient(http, NullLogger.Instance));
-    }
 }

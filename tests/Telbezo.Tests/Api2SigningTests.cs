@@ -1,9 +1,3 @@
-using System.Net.Http.Headers;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
-using Microsoft.Extensions.Logging.Abstractions;
-using Microsoft.IdentityModel.JsonWebTokens;
-using Microsoft.IdentityModel.Tokens;
 using Telbezo.Common.Interval;
 using Telbezo.Data;
 using Telbezo.Data.Care;
@@ -11,7 +5,6 @@ using Telbezo.Data.Care.SSR;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Settings;
-using Telbezo.Module.Data.CmdQueryEngine;
 
 namespace Telbezo.Tests;
 
@@ -21,38 +14,13 @@ namespace Telbezo.Tests;
 /// </summary>
 public class Api2SigningTests
 {
-    private const string Issuer = "https://127.0.0.1:5010/idsrv2";
     private static readonly Uid Client = Uid.Parse("7e1a0000-0000-4000-8000-0000000000c1");
     private static readonly Uid Employee = Uid.Parse("7e1a0000-0000-4000-8000-0000000000e1");
-
-    private static async Task<(Microsoft.AspNetCore.Builder.WebApplication App, CmdQryHttpClient Client)> Start()
-    {
-        var dir = Directory.CreateTempSubdirectory("api2test").FullName;
-        using var rsa = RSA.Create(2048);
-        using var cert = new CertificateRequest("CN=idsrv", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
-            .CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddDays(1));
-        File.WriteAllText(Path.Combine(dir, "idsrv.cer"), cert.ExportCertificatePem());
-        var app = await Api2.Program.Build([
-            "--Hosting:Url=http://127.0.0.1:0", $"--IdSrv:Issuer={Issuer}", $"--IdSrv:SigningCertFile={Path.Combine(dir, "idsrv.cer")}",
-            $"--Api2:DataFolder={dir}", "--Api2:Tenants:demo:DataFile=data/demo.json"]);
-        await app.StartAsync();
-        var token = new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor
-        {
-            Issuer = Issuer,
-            TokenType = "at+jwt",
-            Expires = DateTime.UtcNow.AddMinutes(5),
-            Claims = new Dictionary<string, object> { ["sub"] = "1", ["ltenant"] = "demo" },
-            SigningCredentials = new SigningCredentials(new X509SecurityKey(cert), SecurityAlgorithms.RsaSha256),
-        });
-        var http = new HttpClient { BaseAddress = new Uri(app.Urls.First() + "/api2/") };
-        http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
-        return (app, new CmdQryHttpClient(http, NullLogger.Instance));
-    }
 
     [Fact]
     public async Task A_signed_plan_task_comes_back_as_the_days_token_of_the_signing_subject()
     {
-        var (app, client) = await Start();
+        var (app, client, _, _) = await Api2Host.Start();
         await using var _ = app;
         var repository = new SigningSubjectRepository(client);
         var today = LocalDate.Today;
@@ -80,7 +48,7 @@ public class Api2SigningTests
     [Fact]
     public async Task A_text_setting_is_kept_for_the_user_and_the_standards_are_named()
     {
-        var (app, client) = await Start();
+        var (app, client, _, _) = await Api2Host.Start();
         await using var _ = app;
 
         await new DbSettingsProvider(client, Employee).SetSettings("tvr", TimingContext.Week);

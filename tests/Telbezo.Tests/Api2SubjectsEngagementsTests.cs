@@ -1,12 +1,5 @@
-using System.Net.Http.Headers;
 using System.Security.Claims;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using Autofac;
-using Microsoft.AspNetCore.Builder;
-using Microsoft.Extensions.Logging.Abstractions;
-using Microsoft.IdentityModel.JsonWebTokens;
-using Microsoft.IdentityModel.Tokens;
 using Telbezo.Common;
 using Telbezo.Common.Session;
 using Telbezo.Data;
@@ -18,7 +11,6 @@ using Telbezo.Data.Cqrs.Subjects;
 using Telbezo.Data.InformationProvider;
 using Telbezo.Data.Scopes;
 using Telbezo.Infrastructure.Notes;
-using Telbezo.Module.Data.CmdQueryEngine;
 
 namespace Telbezo.Tests;
 
@@ -28,7 +20,6 @@ namespace Telbezo.Tests;
 /// </summary>
 public class Api2SubjectsEngagementsTests
 {
-    private const string Issuer = "https://127.0.0.1:5010/idsrv2/";
     private static readonly Uid Anna = Uid.Parse("7e1a0000-0000-4000-8000-0000000000e1");
     private static readonly Uid Maria = Uid.Parse("7e1a0000-0000-4000-8000-0000000000c1");
     private static readonly Guid Branch = Guid.Parse("7e1a0000-0000-4000-8000-00000000b000");
@@ -42,7 +33,7 @@ public class Api2SubjectsEngagementsTests
     [Fact]
     public async Task A_client_found_by_name_is_engaged_and_moved_to_another_day()
     {
-        var (app, client) = await Start();
+        var (app, client, _, _) = await Api2Host.Start();
         await using var _ = app;
         var found = Assert.Single(await client.QueryEx(new MySubjectSearchQuery { Name = "grub", SearchAll = true }));
         Assert.Equal((Maria, "Gruber Maria"), (found.Id, found.Value));
@@ -80,7 +71,7 @@ public class Api2SubjectsEngagementsTests
     [Fact]
     public async Task A_note_read_stays_read_and_the_client_has_name_initials_and_birth_date()
     {
-        var (app, client) = await Start();
+        var (app, client, _, _) = await Api2Host.Start();
         await using var _ = app;
         // the demo note, valid from its day on: to Anna (@), tagging Maria (#)
         var noteId = Uid.Parse("7e1a0000-0000-4000-8000-0000000000f1");
@@ -127,27 +118,4 @@ public class Api2SubjectsEngagementsTests
             n => c.ResolveNamed<IInformationProvider<LocalDate, Uid>>(n));
     }
 
-    private static async Task<(WebApplication, ICmdQryEngine)> Start()
-    {
-        var dir = Directory.CreateTempSubdirectory("api2test").FullName;
-        using var rsa = RSA.Create(2048);
-        using var cert = new CertificateRequest("CN=idsrv", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
-            .CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddDays(1));
-        File.WriteAllText(Path.Combine(dir, "idsrv.cer"), cert.ExportCertificatePem());
-        var app = await Api2.Program.Build([
-            "--Hosting:Url=http://127.0.0.1:0", $"--IdSrv:Issuer={Issuer}", $"--IdSrv:SigningCertFile={Path.Combine(dir, "idsrv.cer")}",
-            $"--Api2:DataFolder={dir}", "--Api2:Tenants:demo:DataFile=data/demo.json"]);
-        await app.StartAsync();
-        var http = new HttpClient { BaseAddress = new Uri(app.Urls.First() + "/api2/") };
-        var token = new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor
-        {
-            Issuer = Issuer,
-            TokenType = "at+jwt",
-            Expires = DateTime.UtcNow.AddMinutes(5),
-            Claims = new Dictionary<string, object> { ["sub"] = "1", ["ltenant"] = "demo" },
-            SigningCredentials = new SigningCredentials(new X509SecurityKey(cert), SecurityAlgorithms.RsaSha256),
-        });
-        http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
-        return (app, new CmdQryHttpClient(http, NullLogger.Instance));
-    }
 }
