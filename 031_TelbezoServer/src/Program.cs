@@ -292,7 +292,7 @@ public class Program : ProgramBase
                     ? dateOnly
                     : DateTime.Today;
 
-        return new Microsoft.AspNetCore.Http.HttpResults.RazorComponentResult<SubjectDossierPartial>(new { subjectid = subjectid, dateD = parsedDate, includeJournals, includeRNotes, CanExecuteContainer = Telbezo.Server.Components.XReportCommandComponent.GetCanExecuteContainer() });
+        return new Microsoft.AspNetCore.Http.HttpResults.RazorComponentResult<SubjectDossierPartial>(new { subjectid = subjectid, Date = parsedDate, includeJournals, includeRNotes, CanExecute = Telbezo.Server.Components.XReportCommandComponent.GetCanExecuteContainer() });
     }
 
     [ValidateAntiForgeryToken]
