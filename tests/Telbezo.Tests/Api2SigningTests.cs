@@ -9,7 +9,9 @@ using Telbezo.Data;
 using Telbezo.Data.Care;
 using Telbezo.Data.Care.SSR;
 using Telbezo.Data.Cqrs;
+using Telbezo.Data.Cqrs.DataObjects;
 using Telbezo.Data.InformationProvider;
+using Telbezo.Data.Scopes.Care;
 using Telbezo.Data.Settings;
 using Telbezo.Module.Data.CmdQueryEngine;
 
@@ -90,5 +92,37 @@ public class Api2SigningTests
         var titles = new StandardTaskTitleProvider(client);
         Assert.Equal(["Blutdruck messen", "Ganzkörperwäsche", "Hilfe beim Ankleiden", "Selbstversorgung eingeschränkt"],
             (await titles.GetAll()).Select(x => x.Value).Order());
+    }
+
+    /// <summary>
+    /// The dossier as it stood at a time (027 /diff kind=dok: DocumentationListPackageProvider with a
+    /// version date): what was written by then, a report note in the version entered last by then.
+    /// </summary>
+    [Fact]
+    public async Task The_dossier_at_a_time_shows_the_documentation_written_by_then()
+    {
+        var (app, client) = await Start();
+        await using var _ = app;
+        var today = LocalDate.Today;
+        var task = (await new SigningSubjectRepository(client).GetAsync(Client, DateRange.WholeDay(today), o => o.PTasks = true))!
+            .PTasks.First(x => x.Definition.Keyword == "Ganzkörperwäsche");
+        var je = new JournalEntry { Id = Data.Care.Signing.TToken.ToBaseId(Uid.NewGuid()), SubjectId = Client, Date = today, OwnerId = Employee };
+        je.CreateEntry(task, SignCode.Done, Cause.Planed, today.AddHours(8));
+        var note = new RNote { Id = Uid.NewGuid(), SubjectId = Client, OwnerId = Employee, From = today, To = today, Keyword = "Sturz", Text = "leicht verletzt" };
+        Assert.True((await Store(9, note)).IsSuccess);
+        note.Text = "Arzt verständigt";
+        Assert.True((await Store(10, note, je)).IsSuccess);
+
+        IInformationProvider<string, Uid> initials = new SubjectInitialProvider(client), textInitials = new SubjectTextInitialsProvider(client);
+        var provider = new DocumentationListPackageProvider(client,
+            new InformationProviderFactory(n => n == "initial" ? initials : textInitials, null!, null!, null!, null!), NullLogger<DocumentationListPackageProvider>.Instance);
+        async Task<string[]> At(int hour) => (await provider.GetPackages(Client, DateRange.WholeDay(today), true, true, [], today.AddHours(hour)))
+            .SelectMany(p => p.GetRNotes().Select(x => x.RNote.Text).Concat(p.GetTokens().SelectMany(x => x.Value).Select(x => x.Keyword.Trim()))).ToArray();
+        Assert.Empty(await At(8));
+        Assert.Equal(["leicht verletzt"], await At(9));
+        Assert.Equal(["Arzt verständigt", "Ganzkörperwäsche"], await At(10));
+
+        Task<ICmdResult> Store(int hour, params Telbezo.Data.DataObject.IDataObject[] objects) => client.ExecuteAsync(new DataObjectManipulationsTransactionCommand(
+            objects.Select(x => DataObjectChangeCommand.Create(x)).Select(x => { x.Change.EntryAt = today.AddHours(hour); return x; }).ToArray()));
     }
 }

@@ -2,6 +2,7 @@
 using System.Collections;
 using Google.Protobuf;
 using Telbezo.Data;
+using Telbezo.Data.Care;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.DataObjects;
 using Telbezo.Data.Cqrs.SubjectTexts;
@@ -17,6 +18,9 @@ namespace Api2.Engines;
 /// subject text with the object's id, a delete removes it, a transaction stores all or nothing.
 /// A version is valid in the period the object carries (from/to, or its date; all time when it
 /// has none), so the version valid on a date is the highest nr whose period holds it (SubjectText).
+/// The documentation (journal entries, report notes) is kept as it was written: a version of it
+/// holds from its entry on, so the one valid at a time is the one entered last by then (the dossier
+/// as it stood, 027 /diff kind=dok and rnote); the subject text keeps the documented period.
 /// </summary>
 public sealed class DataObjectsEngine(TenantDbContext context) : Engine(context)
 {
@@ -98,12 +102,14 @@ public sealed class DataObjectsEngine(TenantDbContext context) : Engine(context)
         if (stored?.SubjectTextValues.FirstOrDefault(x => x.Nr == stored.CurrentNr)?.Value.Equals(change.Value) == true) return;
 
         var (from, to) = PeriodOf(dataObject);
+        var entryAt = change.EntryAt ?? new LocalDate(DateTime.Now);
+        var documentation = dataObject is JournalEntry or RNote;
         var version = new SubjectTextValue
         {
             Nr = stored == null ? SubjectTextHelper.FirstCurrentNr : stored.CurrentNr + 1,
-            DateFrom = from,
-            DateTo = to,
-            EntryAt = change.EntryAt ?? new LocalDate(DateTime.Now),
+            DateFrom = documentation ? entryAt : from,
+            DateTo = documentation ? LocalDate.MaxDate : to,
+            EntryAt = entryAt,
             EntryById = change.EntryById.IsNullOrEmpty() ? user : change.EntryById,
             Value = change.Value,
         };
@@ -115,6 +121,8 @@ public sealed class DataObjectsEngine(TenantDbContext context) : Engine(context)
             Created = version.EntryAt,
         };
         subjectText.SubjectId = dataObject.SubjectId;
+        subjectText.DateFrom = from;
+        subjectText.DateTo = to;
         subjectText.OwnerId = (dataObject as IWithOwnerId)?.OwnerId ?? Field<Uid>(dataObject, "owner_id");
         Context.SubjectTexts.Save(subjectText, version, LabelsOf(dataObject), tx);
     }

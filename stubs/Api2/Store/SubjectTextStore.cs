@@ -126,8 +126,9 @@ public class SubjectTextStore(SqliteConnection connection)
     }
 
     /// <summary>
-    /// Writes the subject text's row and its version <paramref name="version"/> (a new one), and
-    /// puts the labels of that version in place of the former ones.
+    /// Writes the subject text's row (with its period) and its version <paramref name="version"/> (a
+    /// new one, with the period it holds in), and puts the labels of that version in place of the
+    /// former ones.
     /// </summary>
     public void Save(SubjectText subjectText, SubjectTextValue version, IEnumerable<string> labels, SqliteTransaction tx)
     {
@@ -138,7 +139,7 @@ public class SubjectTextStore(SqliteConnection connection)
             ON CONFLICT (id) DO UPDATE SET subject_id = $subject, owner_id = $owner, current_nr = $nr,
                 last_changed = $changed, date_from = $from, date_to = $to;
             INSERT INTO subject_text_value (subject_text_id, nr, date_from, date_to, entry_at, entry_by_id, value)
-                VALUES ($id, $nr, $from, $to, $changed, $entryBy, $value);
+                VALUES ($id, $nr, $vfrom, $vto, $changed, $entryBy, $value);
             DELETE FROM subject_text_label WHERE subject_text_id = $id;
             """;
         var id = DateKey.Of(subjectText.Id);
@@ -150,8 +151,10 @@ public class SubjectTextStore(SqliteConnection connection)
         cmd.Parameters.AddWithValue("$nr", version.Nr);
         cmd.Parameters.AddWithValue("$created", DateKey.Of(subjectText.Created));
         cmd.Parameters.AddWithValue("$changed", DateKey.Of(version.EntryAt));
-        cmd.Parameters.AddWithValue("$from", DateKey.Of(version.DateFrom));
-        cmd.Parameters.AddWithValue("$to", DateKey.Of(version.DateTo));
+        cmd.Parameters.AddWithValue("$from", DateKey.Of(subjectText.DateFrom));
+        cmd.Parameters.AddWithValue("$to", DateKey.Of(subjectText.DateTo));
+        cmd.Parameters.AddWithValue("$vfrom", DateKey.Of(version.DateFrom));
+        cmd.Parameters.AddWithValue("$vto", DateKey.Of(version.DateTo));
         cmd.Parameters.AddWithValue("$entryBy", DateKey.Of(version.EntryById));
         cmd.Parameters.AddWithValue("$value", version.Value.ToByteArray());
         cmd.ExecuteNonQuery();
@@ -181,15 +184,15 @@ public class SubjectTextStore(SqliteConnection connection)
     }
 
     /// <summary>
-    /// The latest start of a version of the subject's data objects of the kind that lies before
+    /// The latest start of the period of the subject's data objects of the kind that lies before
     /// the day of <paramref name="date"/>; null when there is none.
     /// </summary>
     public LocalDate? PreviousDate(Uid subjectId, DataObjectInfo doInfo, LocalDate date)
     {
         using var cmd = connection.CreateCommand();
         cmd.CommandText = """
-            SELECT MAX(v.date_from) FROM subject_text_value v JOIN subject_text st ON st.id = v.subject_text_id
-            WHERE st.subject_id = $subject AND st.data_object_type = $type AND st.type_id = $typeId AND v.date_from < $date
+            SELECT MAX(st.date_from) FROM subject_text st
+            WHERE st.subject_id = $subject AND st.data_object_type = $type AND st.type_id = $typeId AND st.date_from < $date
             """;
         cmd.Parameters.AddWithValue("$subject", DateKey.Of(subjectId));
         cmd.Parameters.AddWithValue("$type", (int)doInfo.Type);

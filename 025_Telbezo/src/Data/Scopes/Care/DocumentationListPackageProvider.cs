@@ -194,8 +194,9 @@ namespace Telbezo.Data.Scopes.Care
 #pragma warning restore IDE0028
 
             List<RNote> rNotes = new();
-            // Notes with no keyword, no text and no forms are skipped.
-            rNotes.AddRange(rnTask.Select(x => x.GetReadOnlyDataObject<RNote>(versionFrom)).Where(x => !string.IsNullOrEmpty(x.Keyword) || !string.IsNullOrEmpty(x.Text) || x.FormsCount > 0));
+            // Notes with no keyword, no text and no forms are skipped, as are notes with no version
+            // at versionFrom (not written yet then; journal entries: GetTokens).
+            rNotes.AddRange(rnTask.Select(x => x.GetReadOnlyDataObject<RNote>(versionFrom)).Where(x => x != null).Where(x => !string.IsNullOrEmpty(x.Keyword) || !string.IsNullOrEmpty(x.Text) || x.FormsCount > 0));
 #pragma warning disable IDE0028
             IList<RNote> rnts = rNotes;
 #pragma warning restore IDE0028
