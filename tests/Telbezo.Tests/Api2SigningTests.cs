@@ -6,6 +6,7 @@ using Telbezo.Data.Care.SSR;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.Cqrs.DataObjects;
 using Telbezo.Data.InformationProvider;
+using Telbezo.Data.Scopes;
 using Telbezo.Data.Scopes.Care;
 using Telbezo.Data.Settings;
 
@@ -93,5 +94,24 @@ public class Api2SigningTests
 
         Task<ICmdResult> Store(int hour, params Telbezo.Data.DataObject.IDataObject[] objects) => client.ExecuteAsync(new DataObjectManipulationsTransactionCommand(
             objects.Select(x => DataObjectChangeCommand.Create(x)).Select(x => { x.Change.EntryAt = today.AddHours(hour); return x; }).ToArray()));
+    }
+
+    /// <summary>
+    /// The plan as it stood at a date (027 /diff kind=pp: SubjectPlanComponent's TasksDataScope reads
+    /// PTaskProvider): before the demo plan began (7 January 2025) there is none, so against today all
+    /// of it is added; after it began it is today's, so only changes would show.
+    /// </summary>
+    [Fact]
+    public async Task The_plan_before_it_began_is_empty_and_after_it_began_as_today()
+    {
+        var (app, client, _, _) = await Api2Host.Start();
+        await using var _ = app;
+        var provider = new PTaskProvider(client);
+        async Task<string[]> At(LocalDate date) => (await provider.GetEntriesAsync(Client, date))
+            .SelectMany(x => x.Tasks.Select(t => $"{x.Title}: {t.Definition.Keyword}")).Order().ToArray();
+
+        Assert.Empty(await At(new LocalDate(2025, 1, 1)));
+        Assert.Equal(3, (await At(LocalDate.Today)).Length);
+        Assert.Equal(await At(LocalDate.Today), await At(new LocalDate(2025, 2, 1)));
     }
 }

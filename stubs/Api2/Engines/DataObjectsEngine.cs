@@ -35,7 +35,7 @@ public sealed class DataObjectsEngine(TenantDbContext context) : Engine(context)
     public override Task<IQueryResult> QueryAsync(IQuery query) => query switch
     {
         DataObjectQuery q => Task.FromResult<IQueryResult>(Query(q)),
-        SubjectTextsQuery q => Task.FromResult<IQueryResult>(Answer(Context.SubjectTexts.Find(q.Where), SubjectText.Descriptor)),
+        SubjectTextsQuery q => Task.FromResult<IQueryResult>(Answer(AsAt(Context.SubjectTexts.Find(q.Where), q.Where), SubjectText.Descriptor)),
         DataObjectByIdsQuery q => Task.FromResult<IQueryResult>(Answer(q.Ids.Count == 0
             ? []
             : Context.SubjectTexts.Find(new DataObjectQueryPredicateParameterBuilder().SetIds(q.Ids).Build()), SubjectText.Descriptor)),
@@ -65,6 +65,14 @@ public sealed class DataObjectsEngine(TenantDbContext context) : Engine(context)
         var dataObjects = subjectTexts.Select(x => (from == null ? null : Registry.Create(x, from)) ?? Registry.Create(x)).Where(x => x != null);
         return Answer(dataObjects.ToArray(), q.Where?.DoInfo is { } info ? EmptyOf(info, ByteString.Empty)?.Descriptor : null);
     }
+
+    /// <summary>
+    /// Subject texts asked with only a from date are asked as at that date: those with no version
+    /// valid then (a plan that begins later) are left out, as the callers read that version (025
+    /// PTaskProvider, 027 /diff kind=pp).
+    /// </summary>
+    private static SubjectText[] AsAt(SubjectText[] subjectTexts, DataObjectQueryPredicateParameter? where) =>
+        where?.From == null || where.To != null ? subjectTexts : subjectTexts.Where(x => x.GetValue(where.From) != null).ToArray();
 
     private CommandResult Store(DataObjectManipulationsTransactionCommand command)
     {
