@@ -34,4 +34,13 @@ public class HistoryAndMarkdownTests
         Assert.Contains("<ul class=\"list-disc list-outside ml-6\">", html);
         Assert.Contains("src=\"../images/wunde.png\"", html);
     }
+
+    [Fact]
+    public void Address_field_is_a_link_with_its_attribute_taken()
+    {
+        var html = new Telbezo.Data.Adm.Address { Street = "Lindengasse 12", Postcode = "1070", City = "Wien" }.GetFields().First().GetHtml();
+
+        Assert.Contains("href=\"https://www.openstreetmap.org/search?query=", html);
+        Assert.DoesNotContain("{:target", html);
+    }
 }

@@ -49,7 +49,7 @@ public class FieldMD : Field2
     public FieldMD(int fieldId, string name, string value, string unit, bool isImportant, bool isSecondary, FormFieldDiffOperation[] diffs)
         : base(fieldId, name, value, unit, isImportant, isSecondary, diffs) { }
 
-    public override string GetHtml() => Diffs.Length > 0 ? base.GetHtml() : Markdig.Markdown.ToHtml(Value);
+    public override string GetHtml() => Diffs.Length > 0 ? base.GetHtml() : Markdig.Markdown.ToHtml(Value, Telbezo.Infrastructure.Markdown.MarkdownToHtmlTransformer.GetPipeline());
 }
 
 public class GroupOfFields : IGroupOfFields
