@@ -112,7 +112,7 @@ public class SigningScheduleGridTests
         var grid = new Telbezo.Data.Scopes.SigningScheduleGrid(TimingContext.Default);
         grid.Initialize(scope, TimingContext.Default.GetRanges(0, TimingContext.Day).ToArray());
 
-        Assert.Equal(["früh", "vormittags", "mittags", "nachmittags", "abends", "nachts"], grid.Columns.Select(x => x.Keyword));
+        Assert.Equal(["morgens", "vormittags", "mittags", "nachmittags", "abends", "nachts"], grid.Columns.Select(x => x.Keyword));
         Assert.Single(grid.Days);
         var row = Assert.Single(grid.Rows);
         var cells = row.Split(grid.Columns).ToArray();
@@ -120,5 +120,31 @@ public class SigningScheduleGridTests
         Assert.Single(cells[0].Schedules);
         Assert.Equal(5, cells.Length);
         Assert.All(cells.Skip(1), x => Assert.Empty(x.Schedules));
+    }
+
+    /// <summary>
+    /// The demo's plan task "morgens", asked from the day view's first period (027 Doku) and signed
+    /// as DocumentationUoW stores it (the journal entry of the day, the slot's start and span).
+    /// </summary>
+    [Fact]
+    public void DayViewShowsAMorgensTaskSignedInItsPeriodColumn()
+    {
+        var ranges = TimingContext.Default.GetRanges(0, TimingContext.Day).ToArray();
+        var day = LocalDate.Today;
+        var task = new PTask(Uid.NewGuid(), Uid.NewGuid(), new PlanTaskDefinition { Id = 1, Keyword = "Ganzkörperwäsche", Interval = "täglich", Timing = "morgens" }, day, day);
+        var je = new JournalEntry { Id = TToken.ToBaseId(Uid.NewGuid()), SubjectId = task.SubjectId, Date = day };
+        je.CreateEntry(task, SignCode.Done, Cause.Planed, day.AddHours(7), ranges[0].From, ranges[0].Span);
+        var ss = new SigningSubject { Options = new SigningSubjectFillOptions { From = ranges[0].Date, To = ranges[^1].To } };
+        ss.PTasks.Add(task);
+        ss.Tokens.AddRange(new TTokenBuilder(je).GetTaskToken());
+        var scope = new Scope { From = ranges[0].Date, To = ranges[^1].To };
+        scope.Schedules.AddRange(new SigningScheduleBuilder(TimingContext.Default).GetSchedules(ss));
+
+        var grid = new Telbezo.Data.Scopes.SigningScheduleGrid(TimingContext.Default);
+        grid.Initialize(scope, ranges);
+
+        var cell = Assert.Single(Assert.Single(grid.Rows).Split(grid.Columns), x => x.Schedules.Length > 0);
+        Assert.Equal("morgens", grid.Columns[cell.ColStart].Keyword);
+        Assert.Equal(SignCode.Done, Assert.Single(cell.Schedules).SignCode);
     }
 }

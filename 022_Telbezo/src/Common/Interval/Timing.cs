@@ -31,7 +31,7 @@ public class TimingInfo(IReadOnlyList<TimingPeriodDef> periods, string defaultVi
 {
     public static TimingInfo Default { get; } = new(
     [
-        new("früh", "06:00 - 09:00", TimeSpan.FromHours(6), TimeSpan.FromHours(3)),
+        new("morgens", "06:00 - 09:00", TimeSpan.FromHours(6), TimeSpan.FromHours(3)),
         new("vormittags", "09:00 - 12:00", TimeSpan.FromHours(9), TimeSpan.FromHours(3)),
         new("mittags", "12:00 - 14:00", TimeSpan.FromHours(12), TimeSpan.FromHours(2)),
         new("nachmittags", "14:00 - 18:00", TimeSpan.FromHours(14), TimeSpan.FromHours(4)),

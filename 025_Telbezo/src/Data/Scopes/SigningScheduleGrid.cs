@@ -38,7 +38,7 @@ public class SigningScheduleGrid(TimingContext timingContext)
 
         /// <summary>
         /// One cell per column, except that a schedule reaching into following columns joins
-        /// them into one cell, e.g. 07:00 to 10:00 over the columns früh and vormittags.
+        /// them into one cell, e.g. 07:00 to 10:00 over the columns morgens and vormittags.
         /// </summary>
         public IEnumerable<Cell> Split(IReadOnlyList<Column> columns)
         {
