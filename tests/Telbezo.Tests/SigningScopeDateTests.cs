@@ -3,6 +3,7 @@ using Telbezo.Data;
 using Telbezo.Data.Care;
 using Telbezo.Data.Care.Signing;
 using Telbezo.Data.Care.SSR;
+using Telbezo.Data.Cqrs;
 
 namespace Telbezo.Tests;
 
@@ -123,27 +124,32 @@ public class SigningScheduleGridTests
     }
 
     /// <summary>
-    /// The demo's plan task "morgens", asked from the day view's first period (027 Doku) and signed
-    /// as DocumentationUoW stores it (the journal entry of the day, the slot's start and span).
+    /// The day view (tvr=tag) asks the api2 stand-in from its first period to its last, as 027 Doku
+    /// does; the demo's "morgens" task, signed as DocumentationUoW stores it (the journal entry of
+    /// the day), shows signed in the grid's "morgens" column.
     /// </summary>
     [Fact]
-    public void DayViewShowsAMorgensTaskSignedInItsPeriodColumn()
+    public async Task DayViewShowsAMorgensTaskSignedInItsPeriodColumn()
     {
+        var (app, client, _, _) = await Api2Host.Start();
+        await using var _ = app;
         var ranges = TimingContext.Default.GetRanges(0, TimingContext.Day).ToArray();
         var day = LocalDate.Today;
-        var task = new PTask(Uid.NewGuid(), Uid.NewGuid(), new PlanTaskDefinition { Id = 1, Keyword = "Ganzkörperwäsche", Interval = "täglich", Timing = "morgens" }, day, day);
-        var je = new JournalEntry { Id = TToken.ToBaseId(Uid.NewGuid()), SubjectId = task.SubjectId, Date = day };
+        var maria = Uid.Parse("7e1a0000-0000-4000-8000-0000000000c1");
+        var repository = new Telbezo.Data.Care.SSR.SigningSubjectRepository(client);
+        var task = (await repository.GetAsync(maria, DateRange.WholeDay(day), o => o.PTasks = true))!.PTasks.First(x => x.Definition.Keyword == "Ganzkörperwäsche");
+        var je = new JournalEntry { Id = TToken.ToBaseId(Uid.NewGuid()), SubjectId = maria, Date = day, OwnerId = Uid.Parse("7e1a0000-0000-4000-8000-0000000000e1") };
         je.CreateEntry(task, SignCode.Done, Cause.Planed, day.AddHours(7), ranges[0].From, ranges[0].Span);
-        var ss = new SigningSubject { Options = new SigningSubjectFillOptions { From = ranges[0].Date, To = ranges[^1].To } };
-        ss.PTasks.Add(task);
-        ss.Tokens.AddRange(new TTokenBuilder(je).GetTaskToken());
-        var scope = new Scope { From = ranges[0].Date, To = ranges[^1].To };
-        scope.Schedules.AddRange(new SigningScheduleBuilder(TimingContext.Default).GetSchedules(ss));
+        Assert.True((await client.UpdateData(je)).IsSuccess);
 
+        var ss = await repository.GetAsync(maria, new DateRange(ranges[0].Date, ranges[^1].To), o => { o.PTasks = true; o.Tokens = true; });
+        var scope = new Scope { From = ranges[0].Date, To = ranges[^1].To };
+        scope.Schedules.AddRange(new SigningScheduleBuilder(TimingContext.Default).GetSchedules(ss!));
         var grid = new Telbezo.Data.Scopes.SigningScheduleGrid(TimingContext.Default);
         grid.Initialize(scope, ranges);
 
-        var cell = Assert.Single(Assert.Single(grid.Rows).Split(grid.Columns), x => x.Schedules.Length > 0);
+        var row = Assert.Single(grid.Rows, x => x.Split(grid.Columns).Any(c => c.Schedules.Any(s => s.PlanedTask?.Definition.Keyword == "Ganzkörperwäsche")));
+        var cell = Assert.Single(row.Split(grid.Columns), x => x.Schedules.Length > 0);
         Assert.Equal("morgens", grid.Columns[cell.ColStart].Keyword);
         Assert.Equal(SignCode.Done, Assert.Single(cell.Schedules).SignCode);
     }

@@ -55,6 +55,10 @@ public sealed class SigningEngine(TenantDbContext context) : Engine(context)
         {
             var forSubject = options.Clone();
             forSubject.SubjectId = id;
+            // Whole days, as 025 SigningSubject.Trim cuts them: the day view asks from its first
+            // period on, and a token of the day's journal entry is dated at its midnight.
+            forSubject.From = options.From?.Date;
+            forSubject.To = options.To?.DayEndDate();
             response.SigningSubjects.Add(await fill.FillSigningSchedules(forSubject));
         }
 

@@ -81,11 +81,9 @@ namespace Telbezo.Data.Care.SSR
             if (entries != null && entries.Any())
             {
                 // --> Einträge mit Token
-                foreach (var tentry in entries.Where(token => token.Date >= signingSubject.Options.From?.Date && token.Date <= signingSubject.Options.To))
+                foreach (var tentry in entries.Where(token => token.Date >= signingSubject.Options.From && token.Date <= signingSubject.Options.To))
                 {
-                    // Tokens outside the requested days are skipped, from the start of the first
-                    // day (the plan tasks are cropped to whole days too): the day view asks from
-                    // its first period, a token dated at the day's midnight still counts.
+                    // Tokens outside the requested range are skipped. Both ends are inclusive.
                     SetTokenToSigningSchedule(signingSubject, schedules, tentry);
                 }
 
