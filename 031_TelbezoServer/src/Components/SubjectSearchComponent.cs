@@ -69,8 +69,10 @@ public partial class SubjectSearchComponent : ComponentBase {
         // Old results are cleared first, so an empty term leaves the list empty with no message.
         Result = Array.Empty<IdWithText>();
 
-        if(string.IsNullOrEmpty(SearchTerm))
+        if(string.IsNullOrEmpty(SearchTerm)) {
+            await InvokeAsync(() => StateHasChanged());
             return;
+        }
 
         Message = "...";
         IsBusy = true;
