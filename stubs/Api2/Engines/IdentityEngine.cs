@@ -67,7 +67,8 @@ public sealed class IdentityEngine(TenantDbContext context) : Engine(context)
     }
 
     /// <summary>
-    /// A user id as the identity server names its users outside its database (1 = "a", 27 = "aa").
+    /// A user id as the identity server names its users outside its database (1 = "a", 27 = "aa"),
+    /// as 018 DeviceIdStrategy.IntToLetters, which only the identity server builds.
     /// </summary>
     private static string Letters(int id)
     {
