@@ -69,7 +69,7 @@ public class SetNameStrategy
             // The app shuts down on a mismatch unless the stored name is actually corrected below.
             exit = true;
             var answer = await _dialogManager.ShowMessageAsync($"Ist Ihr Name '{nameFromIdentity}'?", DialogResults.YesNo);
-            if (answer == DialogResult.No)
+            if (answer == DialogResult.Yes)
             {
                 // The name is only updated when the identity name matches Name12Pattern. If it
                 // does not match, exit stays true and the application closes.
