@@ -148,12 +148,21 @@ public class SetPasswordViewModel : ScreenTD
         this.CanSetPassword = false;
         CanCancel = false;
 
-        await this._cmdQueryEngine.ExecuteAsync(new SetPasswordCommand(this.Identity, pwd1));
-        // The password is set first; the username command is sent only when the username changed,
-        // and it also runs after the password command.
-        if (this._oldUserName != Username)
+        try
         {
-            await this._cmdQueryEngine.ExecuteAsync(new SetUsernameCommand(this.Identity, Username));
+            await this._cmdQueryEngine.ExecuteAsync(new SetPasswordCommand(this.Identity, pwd1));
+            // The password is set first; the username command is sent only when the username changed,
+            // and it also runs after the password command.
+            if (this._oldUserName != Username)
+            {
+                await this._cmdQueryEngine.ExecuteAsync(new SetUsernameCommand(this.Identity, Username));
+            }
+        }
+        catch
+        {
+            this.CanSetPassword = true;
+            CanCancel = true;
+            throw;
         }
         DialogHostViewModel.GetCurrent(this).TryClose(DialogResult.OK);
     }
