@@ -121,7 +121,7 @@ public class PasswordValidator : FrameworkElement
             {
                 // The original brush is saved before marking, so a later valid check can restore
                 // it.
-                _oldBrushUser = User.BorderBrush;
+                _oldBrushUser ??= User.BorderBrush;
                 User.BorderBrush = (Brush)TelbezoColors.ControlsValidationBrush;
                 flag = false;
             }
@@ -132,7 +132,7 @@ public class PasswordValidator : FrameworkElement
             }
             if (Pwd.SecurePassword.Length == 0)
             {
-                _oldBrushPwd = Pwd.BorderBrush;
+                _oldBrushPwd ??= Pwd.BorderBrush;
                 Pwd.BorderBrush = (Brush)TelbezoColors.ControlsValidationBrush;
                 flag = false;
             }
@@ -145,7 +145,7 @@ public class PasswordValidator : FrameworkElement
             // check above still fails it.
             if (Pwd.Password != Confirm.Password)
             {
-                _oldBrushConfirm = Confirm.BorderBrush;
+                _oldBrushConfirm ??= Confirm.BorderBrush;
                 Confirm.BorderBrush = (Brush)TelbezoColors.ControlsValidationBrush;
                 flag = false;
             }
