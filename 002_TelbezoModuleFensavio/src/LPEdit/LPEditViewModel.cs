@@ -43,6 +43,7 @@ namespace Telbezo.Module.Fensavio.LPEdit
         private readonly ObservableCollection<Entry> _entries = new ObservableCollection<Entry>();
         private readonly ICurrent<Uid> _currentEmployee;
         private LocalDate _date = LocalDate.Today;
+        private int _loadVersion;
         private readonly IUnitOfWork _uow;
         private readonly IDataCollectorFactory _dataCollectorFactory;
         private readonly IInformationProvider<string, Uid> _subjectNameProvider;
@@ -147,6 +148,7 @@ namespace Telbezo.Module.Fensavio.LPEdit
         /// </summary>
         private void SetCurrentEmployee(object id)
         {
+            _loadVersion++;
             _entries.Clear();
             if (_currentEmployee?.Current != null)
                 FillList(_currentEmployee.Current);
@@ -158,6 +160,7 @@ namespace Telbezo.Module.Fensavio.LPEdit
         /// </summary>
         private async Task FillList(Uid employeeId)
         {
+            var version = _loadVersion;
             using (StatusWatch.SetBusy("FillList"))
             {
                 var from = Date.Date;
@@ -196,6 +199,8 @@ namespace Telbezo.Module.Fensavio.LPEdit
                     });
 
                 // The entries query is enumerated once here, so every Entry is built in this loop.
+                if (version != _loadVersion)
+                    return;
                 var analyser = new LVCodeAnalyser();
                 foreach (Entry entry in entries)
                 {
@@ -206,7 +211,7 @@ namespace Telbezo.Module.Fensavio.LPEdit
                         // points as of the entry's date.
                         case VodamepReportType.Lp:
                             entry.Codes =
-                                entry.JournalEntryText.Tokens.Where(x => !x.Deleted && x.DataCollection.ContainsKey("LP"))
+                                entry.JournalEntryText.Tokens.Where(x => !x.Deleted && x.DataCollection != null && x.DataCollection.ContainsKey("LP"))
                                     .Select(x => x.DataCollection["LP"])
                                     .Select(x => 
                                         new Tuple<string, int>(
@@ -218,7 +223,7 @@ namespace Telbezo.Module.Fensavio.LPEdit
                         // not parse gives 0, e.g. "45" gives 45.
                         case VodamepReportType.Mk:
                             entry.Codes =
-                                entry.JournalEntryText.Tokens.Where(x => !x.Deleted && x.DataCollection.ContainsKey("MK"))
+                                entry.JournalEntryText.Tokens.Where(x => !x.Deleted && x.DataCollection != null && x.DataCollection.ContainsKey("MK"))
                                     .Select(x => new { mkkp = x.DataCollection["MK"], span = x.DataCollection["Span"] })
                                     .Select(
                                         x =>
@@ -231,7 +236,7 @@ namespace Telbezo.Module.Fensavio.LPEdit
                         case VodamepReportType.Ag:
                             entry.Codes =
                                 entry.JournalEntryText.Tokens.Where(x =>
-                                        !x.Deleted && (x.DataCollection.ContainsKey("PD") || x.DataCollection.ContainsKey("AG")))
+                                        !x.Deleted && x.DataCollection != null && (x.DataCollection.ContainsKey("PD") || x.DataCollection.ContainsKey("AG")))
                                     .Select(x => new
                                     {
                                         valmetra = x.DataCollection.TryGetValue("AG", out var value) ? value : x.DataCollection["PD"],
