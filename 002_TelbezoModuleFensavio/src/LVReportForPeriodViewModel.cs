@@ -85,7 +85,7 @@ namespace Telbezo.Module.Fensavio
 			    "SelectEmployee", "FilterLvs", "FilterLvAnd", "FilterThisLvs", "FilterPalliative", "FilterLabel",
 			    "SelectedLabel"));
 		    AddDependent(new NotifyPropertyChangedObserver(delegate { _process.Trigger(); }, QuerySettings, "From", "To",
-			    "ClientID", "EmployeeID"));
+			    "ClientID", "EmployeeID", "FilterOncological"));
 		    AddDependent(new NotifyPropertyChangedObserver(delegate { _process.Trigger(); }, LVReportSettings));
 		    if (initializeAction != null)
 		        initializeAction(this);
