@@ -172,6 +172,8 @@ public class EditLogBookViewModel: ScreenTD
                 
                 var vm = new LogBookViewModel(timesNames, distanceNames);
                 vm.SetData(_selectedEntry.LogBook);
+                // _logBook is set together with VM, so a Commit made while spans load saves this month.
+                _logBook = _selectedEntry.LogBook;
                 VM = vm;
                 VM.PropertyChanged += VM_PropertyChanged;
                 
@@ -214,12 +216,10 @@ public class EditLogBookViewModel: ScreenTD
             }
             else
             {
+                _logBook = null;
                 VM = null;
             }
         
-            // This is set only after the new month is fully loaded, so the Commit at the top of
-            // the next switch saves the right month.
-            _logBook = _selectedEntry?.LogBook;
         }
         finally
         {
@@ -323,10 +323,17 @@ public class EditLogBookViewModel: ScreenTD
 
     protected override async Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)
     {
-        // Sums are refreshed before the final save when the screen is left.
+        // Sums are refreshed before the final save when the screen is left. A failed save is
+        // passed on, but the screen is still deactivated.
         _vm?.SetSums();
-        await Commit();
-        await base.OnDeactivateAsync(close, cancellationToken);
+        try
+        {
+            await Commit();
+        }
+        finally
+        {
+            await base.OnDeactivateAsync(close, cancellationToken);
+        }
     }
 
     public async Task Commit()
@@ -360,7 +367,7 @@ public class EditLogBookViewModel: ScreenTD
                 {
                     // The new id and subject are copied back onto the edited book so that later
                     // saves of the same month refer to the inserted record.
-                    dbLogBook = new LogBook { Id = Uid.NewGuid(), SubjectId = _subjectId, Month = entry.Month, Year = Year };                        
+                    dbLogBook = new LogBook { Id = Uid.NewGuid(), SubjectId = _subjectId, Month = entry.Month, Year = _logBook.Year };                        
                     _logBook.Id = dbLogBook.Id;
                     _logBook.SubjectId = dbLogBook.SubjectId;
                     uow.DoE.AddEntity(dbLogBook);
@@ -380,14 +387,17 @@ public class EditLogBookViewModel: ScreenTD
                 }
                 catch(Exception ex)
                 {
-                    // A failed save is only logged; the month is still reloaded from storage
-                    // afterwards, which restores the last stored state and hash.
+                    // A failed save is logged and passed on to the caller; the month is not reloaded,
+                    // so the edits stay pending and CanCommit stays true.
                     this.Log().Error(ex);
+                    throw;
                 }
         
                 // Reloading resets each month's totals and hash, so CanCommit becomes false until
-                // the next edit.
-                await RefreshEntries();
+                // the next edit. A month saved after the year was switched is not reloaded, as the
+                // list then belongs to the new year.
+                if (_logBook.Year == Year)
+                    await RefreshEntries();
             }
         }
     }
