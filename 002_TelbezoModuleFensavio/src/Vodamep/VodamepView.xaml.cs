@@ -5,10 +5,11 @@ namespace Telbezo.Module.Fensavio.Vodamep
     public partial class VodamepView : UserControl
     {
         /// <summary>
-        /// The constructor does not call InitializeComponent.
+        /// The constructor calls InitializeComponent.
         /// </summary>
         public VodamepView()
         {
+            InitializeComponent();
         }
     }
 }
