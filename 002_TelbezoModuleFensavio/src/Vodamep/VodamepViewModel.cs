@@ -338,7 +338,7 @@ public partial class VodamepViewModel : Screen
         var result = await _engine.QueryOneEx(query);
 
         // Wenn der Datensstz nicht übereinstimmt, dann muss er erneut gesendet werden
-        if (result.HashDb != result.HashSent)
+        if (result == null || result.HashDb != result.HashSent)
         {
             this.Message = $"Hinweis:\r\n\r\nDie Daten vom Monat ***{month:M yyyy}*** haben sich geändert.\r\n\r\n- Wählen Sie den Monat ***{month:M yyyy}***. \r\n- Klicken Sie auf ***erneut validieren***.\r\n- ***Senden*** Sie dann die Daten.";
             
