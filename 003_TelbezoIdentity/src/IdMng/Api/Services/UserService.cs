@@ -37,7 +37,7 @@ public class UserService : Users.UsersBase
             return true;
         }
 
-        return false;
+        throw new RpcException(new Status(StatusCode.Unauthenticated, "Nicht authentifiziert"));
     }
 
     private List<Protos.User> DbUsersToProtobufUsers(List<User> users)
@@ -189,6 +189,8 @@ public class UserService : Users.UsersBase
 
     public override async Task<UserReply> GetUser(IdRequest request, ServerCallContext context)
     {
+        CheckRights(context);
+
         if (request.Id < 0)
         {
             return new UserReply()
@@ -1118,6 +1120,8 @@ public class UserService : Users.UsersBase
 
     public override async Task<SimpleReply> UpdateTenant(UpdateTenantRequest request, ServerCallContext context)
     {
+        CheckRights(context);
+
         var tenant = await _dbContext.Tenants.FirstOrDefaultAsync(x => x.Id == request.Id);
         if (tenant == null)
         {
@@ -1157,6 +1161,8 @@ public class UserService : Users.UsersBase
 
     public override async Task<SimpleReply> DeleteTenant(IdRequest request, ServerCallContext context)
     {
+        CheckRights(context);
+
         var tenant = _dbContext.Tenants.FirstOrDefault(x => x.Id == request.Id);
         if (tenant == null)
         {
