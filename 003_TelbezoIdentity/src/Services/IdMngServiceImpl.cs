@@ -491,13 +491,13 @@ namespace Telbezo.Identity.Services
                 names.SelectMany(x => x.names).OrderBy(x => x).GroupBy(x => x).Where(x => x.Count() > 1)
                     .Select(x => x.Key));
 
-            // Names already taken are moved from unique to shared. Intersect compares
+            // Names already taken are removed from both unique and shared. Intersect compares
             // case-sensitively, so the existing names only match if they are lowercase.
             foreach (var n in uniques.Intersect(existing).ToArray())
             {
                 uniques.Remove(n);
-                others.Add(n);
             }
+            others.ExceptWith(existing);
 
             // Entries with fewer candidates choose first. OrderBy is stable, so entries with the
             // same count keep their list order.
