@@ -34,7 +34,8 @@ namespace Telbezo.Module.Forms.Wpf.A
         typeof(IEnumerable<E>),
         typeof(KeyedDescriptionListControl<T, E>),
         new PropertyMetadata(
-          null)
+          null,
+          OnKeysChanged)
       );
 
     private static readonly DependencyPropertyKey CurrentKeyPropertyKey =
@@ -159,7 +160,7 @@ namespace Telbezo.Module.Forms.Wpf.A
                                              AddEntry(e);
                                            }
                                          },
-                                         p => false);
+                                         p => true);
       AddDescriptionCommand = new RelayCommand(
         p =>
         {
@@ -274,7 +275,8 @@ namespace Telbezo.Module.Forms.Wpf.A
           {
             // ReferenceEquals finds the wrapper built around this exact entity. Items without a
             // wrapper are left in Items.
-            if (Entries[remove.Key]
+            if (Entries.TryGetValue(remove.Key, out var list) &&
+              list
               .Where(x => ReferenceEquals(x.Entity, remove))
               .FirstOrDefault() is { } entry)
             {
