@@ -237,7 +237,7 @@ namespace Telbezo.Module.Forms.Wpf.Controls
                     {
                         DocumentId = docId,
                         Size = DefaultDocumentSize,
-                        ImageDescription = r.ImageDescription,
+                        ImageDescription = r?.ImageDescription,
                         DescriptionVersion = version
                     };
                 }
@@ -298,7 +298,7 @@ namespace Telbezo.Module.Forms.Wpf.Controls
             }
 
             var qr = await Engine.QueryAsync(query);
-            var r = qr.UnpackOne<GetImageResult>();
+            var r = qr?.UnpackOne<GetImageResult>();
             Image = r?.GetBitmap();
         }
 
@@ -309,12 +309,14 @@ namespace Telbezo.Module.Forms.Wpf.Controls
         }
 
         /// <summary>
-        /// Only the select command is notified here, because its can-execute depends on DocumentRef
-        /// being empty.
+        /// All three commands are notified here, because their can-execute checks depend on
+        /// DocumentRef.
         /// </summary>
         private void OnDocumentRefChanged()
         {
             _selectImageCommand.OnCanExecuteChanged();
+            _deleteImageCommand.OnCanExecuteChanged();
+            _toolboxImageCommand.OnCanExecuteChanged();
             IsEmpty = DocumentRef?.DocumentId == null;
             SetBitmapImage();
         }
