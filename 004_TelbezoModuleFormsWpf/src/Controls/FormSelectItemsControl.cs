@@ -681,9 +681,9 @@ namespace Telbezo.Module.Forms.Wpf.Controls {
                             using(_protector.Protect(Protector.Proteced.Selection)) {
                                 // Single-select: the other selected entries are cleared under the
                                 // Selection guard, so those changes are not handled again as user
-                                // picks. Matching is by display text, so entries that share a text
-                                // stay selected together.
-                                foreach(var v in GetAllEntries().Where(x => x.IsSelected && x.Value != ent.Value)
+                                // picks. Matching is by entry instance, so only the entry just
+                                // picked stays selected.
+                                foreach(var v in GetAllEntries().Where(x => x.IsSelected && !ReferenceEquals(x, ent))
                                                                     .ToArray())
                                     v.IsSelected = false;
                             }
