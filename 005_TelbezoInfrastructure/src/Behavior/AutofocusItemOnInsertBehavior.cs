@@ -46,6 +46,10 @@ namespace Telbezo.Infrastructure.Behavior
 
 		protected override void OnDetaching()
 		{
+			if (AssociatedObject.Items is INotifyCollectionChanged cc)
+			{
+				cc.CollectionChanged -= Cc_CollectionChanged;
+			}
 		}
 	}
 }
