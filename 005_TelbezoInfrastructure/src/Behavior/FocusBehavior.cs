@@ -40,15 +40,30 @@ namespace Telbezo.Infrastructure.Behavior
 			set => SetValue(HasInitialFocusProperty, value);
 		}
 
+		System.EventHandler? visibilityChangedHandler;
+
 		protected override void OnAttached()
 		{
 			AssociatedObject.GotFocus += AssociatedObject_GotFocus;
 			AssociatedObject.LostFocus += AssociatedObject_LostFocus;
-			DependencyPropertyDescriptor.FromProperty(UIElement.VisibilityProperty, typeof(UIElement)).AddValueChanged(AssociatedObject, (s, e) => {
+			visibilityChangedHandler = (s, e) => {
 				if(AssociatedObject.Visibility == Visibility.Visible) TriggerFocus();
-			});
+			};
+			DependencyPropertyDescriptor.FromProperty(UIElement.VisibilityProperty, typeof(UIElement)).AddValueChanged(AssociatedObject, visibilityChangedHandler);
 			AssociatedObject.Loaded += AssociatedObject_Loaded;
 			base.OnAttached();
+		}
+
+		protected override void OnDetaching()
+		{
+			AssociatedObject.GotFocus -= AssociatedObject_GotFocus;
+			AssociatedObject.LostFocus -= AssociatedObject_LostFocus;
+			if(visibilityChangedHandler != null) {
+				DependencyPropertyDescriptor.FromProperty(UIElement.VisibilityProperty, typeof(UIElement)).RemoveValueChanged(AssociatedObject, visibilityChangedHandler);
+				visibilityChangedHandler = null;
+			}
+			AssociatedObject.Loaded -= AssociatedObject_Loaded;
+			base.OnDetaching();
 		}
 
 		void TriggerFocus()
