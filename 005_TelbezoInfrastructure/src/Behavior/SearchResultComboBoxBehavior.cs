@@ -69,6 +69,18 @@ namespace Telbezo.Infrastructure.Behavior
 			AssociatedObject.Loaded += AssociatedObject_Loaded;
 		}
 
+		protected override void OnDetaching()
+		{
+			_delayTimer?.Stop();
+			AssociatedObject.Loaded -= AssociatedObject_Loaded;
+			var textBox = AssociatedObject.GetVisualChildren<TextBox>().FirstOrDefault();
+			if(textBox != null) {
+				textBox.PreviewTextInput -= textbox_PreviewTextInput;
+				textBox.TextChanged -= textbox_TextChanged;
+			}
+			base.OnDetaching();
+		}
+
 		void AssociatedObject_Loaded(object sender, RoutedEventArgs e)
 		{
 			// A bound collection is reused and filled in place; otherwise the behavior installs
@@ -136,16 +148,18 @@ namespace Telbezo.Infrastructure.Behavior
 		{
 			if (!String.IsNullOrEmpty(_queryText))
 			{
-				// While a search is running, new queries are dropped rather than queued.
+				// While a search is running, new queries are not started; the latest text is
+				// searched once the running search finishes.
 				if (!IsSearching)
 				{
 					IsSearching = true;
 
 					if (!String.IsNullOrEmpty(_queryText) && SearchResultStrategy != null)
 					{
+						var query = _queryText;
 						try
 						{
-							var results = await SearchResultStrategy(_queryText);
+							var results = await SearchResultStrategy(query);
 
 							// Assimilate is given the new results for the shared collection, so
 							// the bound view updates without a new ItemsSource.
@@ -159,6 +173,10 @@ namespace Telbezo.Infrastructure.Behavior
 							// Cleared in finally so a failed strategy does not block all later
 							// searches.
 							IsSearching = false;
+							if (_queryText != query)
+							{
+								_ = StartSearch();
+							}
 						}
 					}
 				}
