@@ -39,6 +39,7 @@ namespace Telbezo.Infrastructure.Controls
         private TextBox _txtDay;
         private TextBox _txtMonth;
         private TextBox _txtYear;
+        private bool _isSettingParts;
 
         static AustrianInsuranceNumberControl()
         {
@@ -115,10 +116,18 @@ namespace Telbezo.Infrastructure.Controls
                 // Text with another length leaves the parts as they were.
                 if (insuranceNumber.Length == 10)
                 {
-                    ctrl.Number = insuranceNumber.Substring(0, 4);
-                    ctrl.Day = insuranceNumber.Substring(4, 2);
-                    ctrl.Month = insuranceNumber.Substring(6, 2);
-                    ctrl.Year = insuranceNumber.Substring(8, 2);
+                    ctrl._isSettingParts = true;
+                    try
+                    {
+                        ctrl.Number = insuranceNumber.Substring(0, 4);
+                        ctrl.Day = insuranceNumber.Substring(4, 2);
+                        ctrl.Month = insuranceNumber.Substring(6, 2);
+                        ctrl.Year = insuranceNumber.Substring(8, 2);
+                    }
+                    finally
+                    {
+                        ctrl._isSettingParts = false;
+                    }
                 }
             }
             else
@@ -136,7 +145,7 @@ namespace Telbezo.Infrastructure.Controls
             ctrl.CheckNumber();
 
             // When Number reaches four characters and Day is empty, focus moves on to the day box.
-            if (ctrl._txtDay != null && ctrl.Number.Length == 4 && string.IsNullOrEmpty(ctrl.Day))
+            if (ctrl._txtDay != null && !ctrl._isSettingParts && ctrl.Number?.Length == 4 && string.IsNullOrEmpty(ctrl.Day))
                 ctrl._txtDay.Focus();
         }
 
@@ -201,7 +210,7 @@ namespace Telbezo.Infrastructure.Controls
             AustrianInsuranceNumberControl ctrl = d as AustrianInsuranceNumberControl;
             ctrl.CheckNumber();
 
-            if (ctrl._txtMonth != null)
+            if (ctrl._txtMonth != null && !ctrl._isSettingParts)
             {
                 if (ctrl.Day?.Length == 2 && string.IsNullOrEmpty(ctrl.Month))
                     ctrl._txtMonth.Focus();
@@ -213,7 +222,7 @@ namespace Telbezo.Infrastructure.Controls
             AustrianInsuranceNumberControl ctrl = d as AustrianInsuranceNumberControl;
             ctrl.CheckNumber();
 
-            if (ctrl._txtYear != null)
+            if (ctrl._txtYear != null && !ctrl._isSettingParts)
             {
                 if (ctrl.Month?.Length == 2 && string.IsNullOrEmpty(ctrl.Year))
                     ctrl._txtYear.Focus();
