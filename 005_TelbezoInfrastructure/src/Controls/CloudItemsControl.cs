@@ -123,8 +123,14 @@ namespace Telbezo.Infrastructure.Controls
 			if( CloudItemsProvider != null && !IsBusy )
 			{
 				IsBusy = true;
-				CloudItems = Normalize( await CloudItemsProvider.GetItemsAsync( SelectedIds , BranchId ) ).ToList();
-				IsBusy = false;
+				try
+				{
+					CloudItems = Normalize( await CloudItemsProvider.GetItemsAsync( SelectedIds , BranchId ) ).ToList();
+				}
+				finally
+				{
+					IsBusy = false;
+				}
 			}
 		}
 
