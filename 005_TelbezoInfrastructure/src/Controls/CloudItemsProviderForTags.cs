@@ -37,13 +37,13 @@ namespace Telbezo.Infrastructure.Controls
 				q.From = From.ToLocalDateEx();
 			var ls = await _labelEngine.QueryEx(q);
 			// Each LabelId is split at its first LabelHelper.Assign into Group and Name. An id
-			// without it gives index -1, and the slice throws.
+			// without it gives index -1, an empty Group and the whole id as Name.
 			_result = ls.Select( x => new { Label = x , Index = x.LabelId.IndexOf( LabelHelper.Assign ) } )
 			            .Select( x => new CloudItem
 			                          {
 				                          ID = x.Label.LabelId,
 				                          Count = x.Label.Weight,
-				                          Group = x.Label.LabelId[ ..x.Index ],
+				                          Group = x.Index < 0 ? string.Empty : x.Label.LabelId[ ..x.Index ],
 				                          Name = x.Label.LabelId[ ( x.Index + 1 ).. ]
 			                          } )
 			            .ToArray();
