@@ -22,6 +22,7 @@ namespace Telbezo.Infrastructure.Controls
         private readonly CookieStrategy _cookieStrategy;
         private XReportUri _uriCache;
         private Action _onDoneCache;
+        private bool _cookiePending;
         private Timer _timer;
         private WebBrowserRegistration _browserRegistration;
         private readonly Dictionary<string, WebBrowserJSExtensionHandlerDelegate> _handler =
@@ -63,12 +64,12 @@ namespace Telbezo.Infrastructure.Controls
         }
 
         /// <summary>
-        /// Until a browser registers, only the latest uri and callback are kept. SetBrowser replays
-        /// them once.
+        /// Until a browser registers and its sign-in cookie is set, only the latest uri and callback
+        /// are kept. SetBrowser replays them once.
         /// </summary>
         public void Load(XReportUri uri, Action? onDone = null)
         {
-            if (_browserRegistration == null)
+            if (_browserRegistration == null || _cookiePending)
             {
                 _uriCache = uri;
                 _onDoneCache = onDone;
@@ -96,8 +97,10 @@ namespace Telbezo.Infrastructure.Controls
 
             if (registration.Browser is Microsoft.Web.WebView2.Wpf.WebView2 wv2)
             {
-                // Not awaited, so the cached load below may start before the cookie is set.
-                _ = SetCookie(wv2);
+                // Loads stay cached until the cookie work has finished; the latest is replayed then.
+                _cookiePending = true;
+                _ = SetCookieThenLoad(wv2);
+                return;
             }
 
             if (_uriCache == null || _browserRegistration == null)
@@ -112,13 +115,33 @@ namespace Telbezo.Infrastructure.Controls
             _onDoneCache = null;
         }
 
+        private async Task SetCookieThenLoad(Microsoft.Web.WebView2.Wpf.WebView2 wv2)
+        {
+            try
+            {
+                await SetCookie(wv2);
+            }
+            finally
+            {
+                _cookiePending = false;
+                var uri = _uriCache;
+                var onDone = _onDoneCache;
+                _uriCache = null;
+                _onDoneCache = null;
+                if (uri != null)
+                {
+                    Load(uri, onDone);
+                }
+            }
+        }
+
         private async Task SetCookie(Microsoft.Web.WebView2.Wpf.WebView2 wv2)
         {
             var url = _cookieStrategy.Url;
 
             if (!string.IsNullOrEmpty(url))
             {
-                await _dispatcher.BeginInvoke(new Func<Task>(async () =>
+                await await _dispatcher.InvokeAsync(new Func<Task>(async () =>
                   {
                       await wv2.EnsureCore();
 
