@@ -65,7 +65,7 @@ namespace Telbezo.Infrastructure.Controls {
 
     public static readonly DependencyProperty LabelsProperty
       = DependencyProperty.Register("Labels", typeof(IEnumerable<string>), typeof(LabelsControl),
-        new PropertyMetadata(new List<string>(), OnLabelsChanged));
+        new PropertyMetadata(Array.Empty<string>(), OnLabelsChanged));
 
     public static readonly DependencyProperty ValueProperty
       = DependencyProperty.Register("Value", typeof(string), typeof(LabelsControl),
@@ -267,10 +267,10 @@ namespace Telbezo.Infrastructure.Controls {
     private void AddLabel(string? label) {
       if (string.IsNullOrEmpty(label))
         return;
-      // Arrays cannot grow, so a new sorted array is assigned; Union drops exact duplicates only,
-      // since its comparison is case-sensitive.
+      // Arrays cannot grow, so a new sorted array is assigned; Union drops duplicates ignoring
+      // case.
       if (Labels is string[])
-        Labels = Labels.Union(new[] { label }).OrderBy(x => x).ToArray();
+        SetCurrentValue(LabelsProperty, Labels.Union(new[] { label }, StringComparer.OrdinalIgnoreCase).OrderBy(x => x).ToArray());
       else {
         var list = Labels as IList<string>;
         if (list != null && !list.Where(x => string.Equals(x, label, StringComparison.OrdinalIgnoreCase)).Any()) {
@@ -278,8 +278,8 @@ namespace Telbezo.Infrastructure.Controls {
           // A plain list raises no change event, so Labels is set to null and back to force
           // OnLabelsChanged.
           if (list is not INotifyCollectionChanged) {
-            Labels = null;
-            Labels = list;
+            SetCurrentValue(LabelsProperty, null);
+            SetCurrentValue(LabelsProperty, list);
           }
         }
       }
@@ -294,19 +294,18 @@ namespace Telbezo.Infrastructure.Controls {
 
     private void RemoveLabel(string label) {
       if (Labels is string[])
-        Labels = Labels.Where(x => !string.Equals(x, label, StringComparison.OrdinalIgnoreCase)).ToArray();
+        SetCurrentValue(LabelsProperty, Labels.Where(x => !string.Equals(x, label, StringComparison.OrdinalIgnoreCase)).ToArray());
       else {
         var list = Labels as IList<string>;
-        // Contains is case-sensitive, so a label differing only in case passes this check only if
-        // an exact match is also present.
-        if (list != null && list.Contains(label)) {
+        // The check ignores case, so a label differing only in case is also found.
+        if (list != null && list.Any(x => string.Equals(x, label, StringComparison.OrdinalIgnoreCase))) {
           var l2 = list.Where(x => string.Equals(x, label, StringComparison.OrdinalIgnoreCase))
             .FirstOrDefault();
           if (l2 != null) {
             list.Remove(l2);
             if (list is not INotifyCollectionChanged) {
-              Labels = null;
-              Labels = list;
+              SetCurrentValue(LabelsProperty, null);
+              SetCurrentValue(LabelsProperty, list);
             }
           }
         }
