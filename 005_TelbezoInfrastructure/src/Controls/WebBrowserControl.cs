@@ -395,7 +395,7 @@ public class WebBrowserControl : Control
 
     private string GetUri()
     {
-        return _webView2.Source.ToString();
+        return HasWebView2 ? _webView2?.Source?.ToString() : _webBrowser?.Source?.ToString();
     }
 
     private void ZoomWebView(int level)
