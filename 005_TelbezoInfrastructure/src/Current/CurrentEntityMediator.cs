@@ -180,7 +180,7 @@ namespace Telbezo.Infrastructure.Current
                     {
                         // The new instance is stored on its entry, so later resolves return it
                         // rather than creating another.
-                        this.RegisterCurrent(entry.TypeOfCurrent, current, entry.Region, key);
+                        this.RegisterCurrent(entry.TypeOfCurrent, current, entry.Region, entry.Key);
                         resolved.Add(current);
                     }
                 }
@@ -209,20 +209,22 @@ namespace Telbezo.Infrastructure.Current
                 {
                     if (existing.Any())
                     {
-                        result = existing.Single();
+                        result = existing.First();
                     }
                     else
                     {
                         result = newones.Single();
                         // Only a newly created current is hooked here; an existing one was hooked
-                        // when it was first resolved, and hooking again would notify subscribers
-                        // twice per change.
+                        // when it was first resolved or is hooked below when an aggregator is
+                        // dropped, and hooking again would notify subscribers twice per change.
                         result.CurrentChanged2 += Current_CurrentChanged2;
                     }
 
                     if (null != aggregatorEntry)
                     {
                         aggregatorEntry.Aggregator.CurrentChanged2 -= Current_CurrentChanged2;
+                        result.CurrentChanged2 -= Current_CurrentChanged2;
+                        result.CurrentChanged2 += Current_CurrentChanged2;
                     }
 
                     this.RemoveAggregator(typeOfCurrent, key);
