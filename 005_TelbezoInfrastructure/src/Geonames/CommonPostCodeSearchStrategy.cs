@@ -54,6 +54,9 @@ namespace Telbezo.Infrastructure.Geonames
 			string name = "";
 			// Leading digits select a code-prefix match, for example "40" matching "4020 Linz";
 			// otherwise a case-insensitive place-name prefix match.
+			if(search == null) {
+				return Task.FromResult<IEnumerable<string>>(Array.Empty<string>());
+			}
 			Match match = Regex.Match(search, @"^\d+");
 			if(match.Success) {
 				code = match.Value;
