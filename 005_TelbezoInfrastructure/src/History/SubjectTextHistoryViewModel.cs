@@ -24,6 +24,7 @@ public class SubjectTextHistoryViewModel : ScreenTD
     private readonly   SubjectTextHistoryViewModelIOCContainer _container;
     private readonly   IAuthenticationContext                  _authenticationContext;
     private IdModes _idMode;
+    private Uid _currentId;
     private string              _info;
 
     public SubjectTextHistoryViewModel(SubjectTextHistoryViewModelIOCContainer container,
@@ -113,6 +114,7 @@ public class SubjectTextHistoryViewModel : ScreenTD
     {
         if (_currentSubject is not null)
             _currentSubject.Current = id;
+        _currentId = id;
 
         return Initialize(string.Empty);
     }
@@ -159,19 +161,21 @@ public class SubjectTextHistoryViewModel : ScreenTD
             _currentHistoryDataProvider = _historyDataProviders[0];
 
 
-        await SetCurrentId(_currentSubject?.Current);
+        await SetCurrentId(_currentSubject is not null ? _currentSubject.Current : _currentId);
     }
 
     private void SetCurrentSubject(object id)
     {
-        // The mediator's value is ignored; the id is read back from the current subject instead.
-        StatusWatch.SetBusy(SetCurrentId(_currentSubject?.Current), "SetCurrentSubject");
+        // The mediator's value is ignored; the id is read back from the current subject, or the
+        // stored id when none is subscribed.
+        StatusWatch.SetBusy(SetCurrentId(_currentSubject is not null ? _currentSubject.Current : _currentId), "SetCurrentSubject");
     }
 
     public async Task SetCurrentId(Uid id)
     {
         using (StatusWatch.SetBusy("SetCurrentSubject"))
         {
+            _currentId = id;
             if (_currentSubject is not null && _currentSubject.Current != id)
                 _currentSubject.Current = id;
 
