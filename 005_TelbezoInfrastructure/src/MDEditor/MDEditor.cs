@@ -128,11 +128,14 @@ namespace Telbezo.Infrastructure.MDEditor
                 RegisterHighligthing();
             }
 
-            // These lines run even when no editor was found and then throw.
-            _editor.AllowDrop = false;
-            _editor.Options.EnableEmailHyperlinks = false;
-            _editor.Options.EnableHyperlinks = false;
-            _editor.Options.EnableTextDragDrop = true;
+            // These lines run only when an editor was found.
+            if (_editor != null)
+            {
+                _editor.AllowDrop = false;
+                _editor.Options.EnableEmailHyperlinks = false;
+                _editor.Options.EnableHyperlinks = false;
+                _editor.Options.EnableTextDragDrop = true;
+            }
         }
 
         protected override void OnGotKeyboardFocus(KeyboardFocusChangedEventArgs e)
