@@ -80,6 +80,9 @@ public class TextEditor : Control
 
     public void Select(int start, int length) => TextArea.Select(start, length);
 
+    /// <summary>Line and column at a point of the editor, or null off the text.</summary>
+    public TextViewPosition? GetPositionFromPoint(Point point) => TextArea.TextView.GetPosition(TranslatePoint(point, TextArea));
+
     void Document_TextChanged(object? sender, EventArgs e) => TextChanged?.Invoke(this, e);
 
     protected override void OnGotKeyboardFocus(KeyboardFocusChangedEventArgs e)

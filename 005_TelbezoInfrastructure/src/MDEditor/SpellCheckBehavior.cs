@@ -118,7 +118,7 @@ namespace Telbezo.Infrastructure.MDEditor
 		private void textEditor_ContextMenuOpening(object sender, ContextMenuEventArgs e)
 		{
 			// Get the mouse click position:
-			TextViewPosition? mousePosition = textEditor.TextArea.TextView.GetPosition(new Point(e.CursorLeft, e.CursorTop));
+			TextViewPosition? mousePosition = textEditor.GetPositionFromPoint(new Point(e.CursorLeft, e.CursorTop));
 			if (mousePosition != null)
 			{
 				// Remove the default AvalonEdit context menu:
