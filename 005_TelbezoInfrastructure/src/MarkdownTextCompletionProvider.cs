@@ -36,16 +36,15 @@ namespace Telbezo.Infrastructure
 
                 // Zeilen einzeln in XML aufnehmen
                 int cursorPos = 0;
-                // The Multiline "^.+$" pattern skips empty lines, so cursorPos only counts matched
-                // characters plus one newline between matches. With blank lines present, it can
-                // lag behind the real offset.
+                // The Multiline "^.+$" pattern skips empty lines, so cursorPos is taken from each
+                // match's index, plus one newline between matches.
                 var matches = Regex.Matches(markdown, "^.+$", RegexOptions.Multiline);
                 for (int i = 0; i < matches.Count; i++)
                 {
                     var match = matches[i];
 
                     // Zeilen aufnehmen
-                    cursorPos += match.Length;
+                    cursorPos = match.Index + match.Length;
                     if (i < matches.Count - 1)
                     {
                         // Newline auch verrechnen
