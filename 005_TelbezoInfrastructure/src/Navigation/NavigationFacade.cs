@@ -217,7 +217,7 @@ public class NavigationFacade(ISessionController sessionController,
             _highlighted.Add(navUri);
         }
 
-        foreach (var x in _nodes.Where(x => x.Uri.Equals(navUri)))
+        foreach (var x in _nodes.Where(x => x.Uri.Equals(navUri) || (navUri != null && navUri.Anyfy().Contains(x.Uri))))
         {
             x.IsHighlighted = IsHighlighted(x.Uri);
         }
