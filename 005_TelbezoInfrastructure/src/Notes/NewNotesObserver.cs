@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Timers;
@@ -50,12 +51,20 @@ namespace Telbezo.Infrastructure.Notes
             _timer.Start();
         }
 
-        private void _timer_Elapsed(object sender, ElapsedEventArgs e)
+        private async void _timer_Elapsed(object sender, ElapsedEventArgs e)
         {
             // Stopped before querying so a slow query cannot overlap the next tick; Query restarts
             // it when done.
             _timer.Stop();
-            Query();
+            try
+            {
+                await Query();
+            }
+            catch (Exception)
+            {
+                _timer.Interval = slowInterval;
+                _timer.Start();
+            }
         }
 
         private async Task Query()
@@ -88,13 +97,22 @@ namespace Telbezo.Infrastructure.Notes
             // Prevents a poll from re-highlighting the tab between sending the command and reading
             // back the flag.
             _timer.Stop();
-            var cmd = new SetSubjectFlagCommand(
-                (await _authenticationContext.GetPrincipal()).GetSubjectId(),
-                SubjectFlagNames.NewNote);
-            await _cmdQryEngine.ExecuteAsync(cmd);
-            // Re-reads the flag at once so the highlight reflects the new state and polling
-            // resumes.
-            await Query();
+            try
+            {
+                var cmd = new SetSubjectFlagCommand(
+                    (await _authenticationContext.GetPrincipal()).GetSubjectId(),
+                    SubjectFlagNames.NewNote);
+                await _cmdQryEngine.ExecuteAsync(cmd);
+                // Re-reads the flag at once so the highlight reflects the new state and polling
+                // resumes.
+                await Query();
+            }
+            catch (Exception)
+            {
+                _timer.Interval = slowInterval;
+                _timer.Start();
+                throw;
+            }
         }
     }
 }
