@@ -127,9 +127,11 @@ public class NoteEditViewModel : IDataObjectEditVM, INotifyPropertyChanged, IChi
 
             // The displayed list is rebuilt from the note's ids rather than taken from the value,
             // so a typed label with no matching initials, or a group label, does not stay in the
-            // list. This indexer throws if a mentioned id is not among the selectable staff of the
-            // user's branch.
-            _subjectAtFeed = _note.SubjectAtFeed.Select(x => _allInitials[x]).ToArray();
+            // list. A mentioned id that is not among the selectable staff of the user's branch is
+            // looked up in the initials provider.
+            _subjectAtFeed = _note.SubjectAtFeed
+                .Select(x => _allInitials.TryGetValue(x, out var initials) ? initials : _initialsProvider.GetSync(x))
+                .ToArray();
 
             OnPropertyChanged();
         }
