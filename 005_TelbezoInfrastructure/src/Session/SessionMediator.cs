@@ -27,7 +27,7 @@ public class SessionMediator<TEnum> : INotifyPropertyChanged, ISessionMediator<T
    /// Null when _state matches no enum member, for example int.MinValue before the first move or -1
    /// after FinalizeAndReset.
    /// </summary>
-   public TEnum? State => Enum.GetValues(typeof(TEnum)).Cast<TEnum>().Where(x => x.ToInt32(CultureInfo.InvariantCulture) == _state).FirstOrDefault();
+   public TEnum? State => Enum.GetValues(typeof(TEnum)).Cast<TEnum>().Where(x => x.ToInt32(CultureInfo.InvariantCulture) == _state).Select(x => (TEnum?)x).FirstOrDefault();
 
    public TEnum? MovingToState
    {
@@ -38,7 +38,8 @@ public class SessionMediator<TEnum> : INotifyPropertyChanged, ISessionMediator<T
    private TEnum? _movingToState;
 
    /// <summary>
-   /// Highest level requested so far. It only grows, and Kick runs every level up to it.
+   /// Highest level requested so far. It only grows until FinalizeAndReset lowers it, and Kick runs
+   /// every level up to it.
    /// </summary>
    private int _movingToState2;
 
@@ -98,6 +99,7 @@ public class SessionMediator<TEnum> : INotifyPropertyChanged, ISessionMediator<T
       MoveTo(last);
       await WaitFor(last);
       _state = -1;
+      _movingToState2 = -1;
    }
 
    public void MoveTo(TEnum newState)
@@ -132,19 +134,22 @@ public class SessionMediator<TEnum> : INotifyPropertyChanged, ISessionMediator<T
 
       // Levels already reached complete at once. Later levels share one pending task per level,
       // which SetState completes.
-      if (val > _state)
+      lock (_moveToCompletionNotification)
       {
-         // Wait for current request to finish
-         if (!_moveToCompletionNotification.ContainsKey(val))
+         if (val > _state)
          {
-            var _tcs = new TaskCompletionSource<object>();
-            _moveToCompletionNotification.Add(val, _tcs);
-         }
+            // Wait for current request to finish
+            if (!_moveToCompletionNotification.ContainsKey(val))
+            {
+               var _tcs = new TaskCompletionSource<object>();
+               _moveToCompletionNotification.Add(val, _tcs);
+            }
 
-         return _moveToCompletionNotification[val].Task;
+            return _moveToCompletionNotification[val].Task;
+         }
+         else
+            return Task.CompletedTask;
       }
-      else
-         return Task.CompletedTask;
    }
 
    /// <summary>
@@ -230,12 +235,15 @@ public class SessionMediator<TEnum> : INotifyPropertyChanged, ISessionMediator<T
 
       _stateChanged?.Invoke(this, new EventArgs());
 
-      if (_moveToCompletionNotification.ContainsKey(newState))
+      lock (_moveToCompletionNotification)
       {
-         // Only an exact level match completes a waiter. A waiter for a level passed over by the
-         // jump to 33 is not released here.
-         _moveToCompletionNotification[newState].SetResult(null);
-         _moveToCompletionNotification.Remove(newState);
+         // Every waiter at or below the new level is completed, including levels passed over by
+         // the jump to 33 or without registered actions.
+         foreach (var key in _moveToCompletionNotification.Keys.Where(k => k <= newState).ToList())
+         {
+            _moveToCompletionNotification[key].SetResult(null);
+            _moveToCompletionNotification.Remove(key);
+         }
       }
    }
 
