@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Telbezo.Infrastructure
@@ -86,7 +87,8 @@ namespace Telbezo.Infrastructure
                 t = task.ContinueWith(x =>
                 {
                     RemoveStatus(c);
-                });
+                }, CancellationToken.None, TaskContinuationOptions.None,
+                    SynchronizationContext.Current != null ? TaskScheduler.FromCurrentSynchronizationContext() : TaskScheduler.Current);
             }
             return t;
         }
