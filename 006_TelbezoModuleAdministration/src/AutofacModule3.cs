@@ -107,9 +107,8 @@ namespace Telbezo.Module.Administration
                     .Named<IInformationProvider<string, Uid>>("initial")
                     .SingleInstance();
                 builder.RegisterType<SubjectTextInitialProvider>();
-                // "allinitials" is registered again further down. ResolveNamed returns the last
-                // registration, so this decorated one is reachable only by enumerating all
-                // registrations for the name.
+                // "allinitials" is registered again further down. That later registration keeps
+                // the existing default, so ResolveNamed returns this decorated one for the name.
                 builder.Register(ctx =>
                 {
                     var provider = ctx.Resolve<SubjectTextInitialProvider>();
@@ -163,15 +162,16 @@ namespace Telbezo.Module.Administration
                 .Named<IInformationProvider<string, Uid>>("name")
                 .SingleInstance();
 
-                // Registered last for "allinitials", so this unwrapped provider is the one
-                // ResolveNamed returns for that name, and it is not refreshed by change messages.
+                // Registered last for "allinitials" but keeps the existing default, so ResolveNamed
+                // returns the decorated provider above. This unwrapped one is not refreshed by change messages.
                 builder.Register(ctx =>
                 {
                     var provider = new SubjectTextInitialsProvider(ctx.Resolve<ICmdQryEngine>());
                     return provider;
                 })
                 .Named<IInformationProvider<string, Uid>>("allinitials")
-                .SingleInstance();
+                .SingleInstance()
+                .PreserveExistingDefaults();
 
                 builder.Register(ctx =>
                 {
