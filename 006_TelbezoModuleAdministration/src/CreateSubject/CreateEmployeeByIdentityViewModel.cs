@@ -177,14 +177,28 @@ public class CreateEmployeeByIdentityViewModel(
         IsValid = false;
         var subject = Identity;
 
-        IdentityName = await cmdQryEngine.QueryOneEx(new GetClaimQuery(subject, "name")) ?? string.Empty;
+        var name = await cmdQryEngine.QueryOneEx(new GetClaimQuery(subject, "name")) ?? string.Empty;
+        if (subject != Identity)
+        {
+            return;
+        }
+
+        IdentityName = name;
         // Only an identity with a name claim fills the remaining fields and becomes valid;
         // otherwise Username, Birthdate and Qualification keep their earlier values.
         if (!string.IsNullOrEmpty(IdentityName))
         {
-            Username = await cmdQryEngine.QueryOneEx(new GetClaimQuery(subject, "username")) ?? string.Empty;
-            Birthdate = await cmdQryEngine.QueryOneEx(new GetClaimQuery(subject, "birthdate")) ?? string.Empty;
-            Qualification = await cmdQryEngine.QueryOneEx(new GetClaimQuery(subject, "q")) ?? string.Empty;
+            var username = await cmdQryEngine.QueryOneEx(new GetClaimQuery(subject, "username")) ?? string.Empty;
+            var birthdate = await cmdQryEngine.QueryOneEx(new GetClaimQuery(subject, "birthdate")) ?? string.Empty;
+            var qualification = await cmdQryEngine.QueryOneEx(new GetClaimQuery(subject, "q")) ?? string.Empty;
+            if (subject != Identity)
+            {
+                return;
+            }
+
+            Username = username;
+            Birthdate = birthdate;
+            Qualification = qualification;
             IsValid = true;
         }
     }
