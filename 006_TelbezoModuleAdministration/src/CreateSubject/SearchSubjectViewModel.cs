@@ -206,7 +206,7 @@ public class SearchSubjectViewModel : Screen, IHideDialogTitle
         }
     }
 
-    private void _delayTimer_Tick(object sender, EventArgs e)
+    private async void _delayTimer_Tick(object sender, EventArgs e)
     {
         // A tick while a search still holds the lock is dropped, and the timer keeps running, so
         // the search is retried on the next tick.
@@ -215,9 +215,17 @@ public class SearchSubjectViewModel : Screen, IHideDialogTitle
             return;
         }
 
-        // Not awaited: the tick handler fires the search and returns, and Search stops the timer
+        // Awaited only so that a failed search is logged and clears IsBusy; Search stops the timer
         // itself.
-        Search();
+        try
+        {
+            await Search();
+        }
+        catch (Exception ex)
+        {
+            IsBusy = false;
+            LogManager.GetLog(typeof(SearchSubjectViewModel)).Error(ex);
+        }
     }
 
     /// <summary>
