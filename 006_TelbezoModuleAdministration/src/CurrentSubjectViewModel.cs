@@ -163,8 +163,16 @@ namespace Telbezo.Module.Administration
                 return;
             }
 
-            // The pattern is taken as a regular expression; invalid syntax throws here.
-            Regex regEx = new(pattern, RegexOptions.IgnoreCase);
+            // The pattern is taken as a regular expression; invalid syntax is matched literally.
+            Regex regEx;
+            try
+            {
+                regEx = new(pattern, RegexOptions.IgnoreCase);
+            }
+            catch (ArgumentException)
+            {
+                regEx = new(Regex.Escape(pattern), RegexOptions.IgnoreCase);
+            }
             FillList_interal(x => regEx.IsMatch(x.Name));
         }
 
