@@ -26,6 +26,7 @@ namespace Telbezo.Module.Administration
     public class IdentificationDOEdit2ViewModel : ScreenTD, IDataObjectEditVM, IDataObjectEditBySubjectIdVM
     {
         private Identification _identificationDO;
+        private int _setPropertiesCount;
 
         #region Constructor
         public ObservableCollection<string> Infos { get; } = new ObservableCollection<string>();
@@ -115,6 +116,10 @@ namespace Telbezo.Module.Administration
         #region SetProperties
         private async Task SetProperties(string subject)
         {
+            string requested = subject;
+            // Each call takes a number; a call that a later one has overtaken stops after its
+            // lookups, so an earlier entry cannot overwrite the fields of a later one.
+            int call = ++_setPropertiesCount;
             // Fields are reset first, so a rejected or empty ID leaves no claims from an earlier
             // lookup on screen.
             IdentityName = string.Empty;
@@ -140,6 +145,8 @@ namespace Telbezo.Module.Administration
 
                 GetClaimQuery nameQuery = new GetClaimQuery(subject, "name");
                 string identityName = await _cmdQueryEngine.QueryOneEx(nameQuery);
+                if (call != _setPropertiesCount)
+                    return;
                 IdentityName = identityName;
 
                 // An empty name on either side never matches, so the ID is rejected and IsValid
@@ -148,10 +155,12 @@ namespace Telbezo.Module.Administration
                 {
                     GetClaimQuery usernameQuery = new GetClaimQuery(subject, "username");
                     string username = await _cmdQueryEngine.QueryOneEx(usernameQuery);
-                    Username = username;
 
                     GetClaimQuery birthdateQuery = new GetClaimQuery(subject, "birthdate");
                     string birthdate = await _cmdQueryEngine.QueryOneEx(birthdateQuery);
+                    if (call != _setPropertiesCount)
+                        return;
+                    Username = username;
                     Birthdate = birthdate;
 
                     // The identity is written only after a name match, so a rejected ID never
@@ -169,8 +178,9 @@ namespace Telbezo.Module.Administration
             }
 
             // When the entered value was rejected or reformatted, claims are reloaded for the
-            // identity still stored, so the displayed fields describe that one.
-            if (_identificationDO.Identity != subject)
+            // identity still stored, so the displayed fields describe that one; a stored identity
+            // that is the entered value itself was just looked up and is not reloaded.
+            if (_identificationDO.Identity != subject && _identificationDO.Identity != requested)
             {
                 await SetProperties(_identificationDO.Identity);
             }
@@ -184,6 +194,8 @@ namespace Telbezo.Module.Administration
 
         public async Task SetPassword()
         {
+            if (string.IsNullOrEmpty(Identity))
+                return;
             await _cmdQueryEngine.ExecuteAsync(new ClearPasswordCommand(Identity));
 
             // The password shown is the identity without leading zeros, so "000042" is shown as
