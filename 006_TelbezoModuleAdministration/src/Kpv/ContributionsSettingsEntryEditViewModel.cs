@@ -180,8 +180,7 @@ namespace Telbezo.Module.Administration.Kpv
             }
         }
         /// <summary>
-        /// Loads a keyword row into the input fields for editing; the label is not copied, so
-        /// saving again without resetting it stores the label left in the field.
+        /// Loads a keyword row into the input fields for editing, including its label.
         /// </summary>
         public void SetKeywordPrice2(object context)
         {
@@ -191,6 +190,7 @@ namespace Telbezo.Module.Administration.Kpv
                 KeywordPriceAccount = entry.Value.Account;
                 KeywordPrice = entry.Value.Price;
                 KeywordPriceName = entry.Value.Name;
+                KeywordPriceLabel = entry.Value.Label;
             }
         }
         public void SetDiscount()
