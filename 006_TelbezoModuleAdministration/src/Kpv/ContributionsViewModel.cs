@@ -145,7 +145,7 @@ namespace Telbezo.Module.Administration.Kpv
 				{
 					CanRelease = false;
 
-					SetXReportDocumentAsync();
+					StatusWatch.SetBusy(SetXReportDocumentAsync(), "set report");
 
 					// Recalculation needs a month that already has a stored sum; months filled in
 					// as gaps have none.
@@ -320,10 +320,11 @@ namespace Telbezo.Module.Administration.Kpv
 			}
 
 			var month = SelectedMonth.Value;
+			var year = Year;
 
 			using (_isBusyController.Start())
 			{
-				var qry = GetCalcQuery(new DateTime(Year, month, 1));
+				var qry = GetCalcQuery(new DateTime(year, month, 1));
 
 				var reportPrepareQuery = new ReportPrepareQuery
 				{
@@ -336,6 +337,11 @@ namespace Telbezo.Module.Administration.Kpv
 				var queryResult = await _cmdQryEngine.QueryOneEx(reportPrepareQuery);
 				var principal = await _authenticationContext.GetPrincipal();
 				var uri = principal.Endpoint + "/api2/pdfreports/" + queryResult.PdfId;
+
+				if (SelectedMonth != month || Year != year)
+				{
+					return;
+				}
 
 				SetXReport(new XReportUri(new Uri(uri)));
 
