@@ -34,6 +34,7 @@ namespace Telbezo.Module.Administration
             _currentSubject = _currentMediator.ResolveCurrent<Uid>("current_client");
 
             _currentMediator.Subscribe<Uid>(SetCurrentSubject, this, "current_client");
+            SetCurrentSubject();
         }
 
 
