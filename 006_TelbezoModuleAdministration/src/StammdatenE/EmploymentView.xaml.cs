@@ -240,9 +240,9 @@ namespace Telbezo.Module.Administration.StammdatenE
 
             foreach (var entry in list.Where(x => !(x.To < f) && !(x.From > t)))
             {
-                // An overlapping period keeps only its part before the new start, or else its part
-                // after the new end. A period that lies entirely inside the new range is dropped.
-                // When a period covers both sides, only its leading part survives.
+                // An overlapping period keeps its part before the new start and its part after
+                // the new end. A period that lies entirely inside the new range is dropped.
+                // When a period covers both sides, both its leading and trailing parts survive.
                 if (entry.From < f)
                     newList.Add
                     (
@@ -254,7 +254,7 @@ namespace Telbezo.Module.Administration.StammdatenE
                             Qualification = entry.Qualification
                         }
                     );
-                else if (entry.To > t)
+                if (entry.To > t)
                     newList.Add
                     (
                         new Employment
