@@ -59,6 +59,7 @@ namespace Telbezo.Module.Administration
 			var tenant = await uow.GetDataObjectOrNew<Tenant>(principal.TenantId.ToUidEx());
             _tenant = tenant;
             NotifyOfPropertyChange(nameof(TenantType));
+            NotifyOfPropertyChange(nameof(Name));
             // Both the address and the tenant are returned as edited data objects.
             return new IDataObject[] { setAddress, _tenant };
         }
