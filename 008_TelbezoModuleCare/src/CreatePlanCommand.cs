@@ -37,9 +37,9 @@ public class CreatePlanCommand(IUnitOfWorkManager uowManager, PlanEditStrategy p
         // The plan is only staged in the unit of work; it is saved or discarded by the edit step.
         uow.DoE.AddEntity(plan);
         var prs = await uowManager.DoA.GetDataObjectRepository<PlanReason>().GetDataObjects(subjectId);
-        // Without existing plans the sort starts at SortDistance; otherwise it takes the highest
-        // existing sort value.
-        plan.Sort = prs is null || prs.Length == 0 ? PlanReason.SortDistance : prs.Max(x => x.Sort);
+        // Without existing plans the sort starts at SortDistance; otherwise it is placed SortDistance
+        // above the highest existing sort value.
+        plan.Sort = prs is null || prs.Length == 0 ? PlanReason.SortDistance : prs.Max(x => x.Sort) + PlanReason.SortDistance;
 
         await planEditStrategy.Edit(uow, planId);
     }
