@@ -158,6 +158,8 @@ public abstract class CurrentStandardViewModelBase : ScreenOfCurrent<Uid>,
         if (_commands != null && _commands.ContainsKey(id))
             {
             _commands.Remove(id);
+            // Rebuild so later entries do not reuse the freed slot and enumeration keeps insertion order.
+            _commands = _commands.ToDictionary(x => x.Key, x => x.Value);
             this.OnPropertyChanged("Command");
             }
         }
