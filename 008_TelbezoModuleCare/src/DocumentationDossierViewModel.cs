@@ -502,9 +502,9 @@ namespace Telbezo.Module.Care
                     break;
                 case IntervalValues.Quarteryear:
                     // Steps back to the first month of the quarter (Jan, Apr, Jul or Oct).
-                    // Starting two months earlier and then stepping back further puts, for
-                    // example, 15 Aug at 1 Jun, then 1 May, then 1 Apr.
-                    adjustedFrom = from.FirstDateInMonth().AddMonths(-2);
+                    // Starting at the first of the month and then stepping back puts, for
+                    // example, 15 Aug at 1 Aug, then 1 Jul.
+                    adjustedFrom = from.FirstDateInMonth();
                     var month = new[] { 1, 4, 7, 10 };
                     while (!month.Contains(adjustedFrom.Month))
                     {
