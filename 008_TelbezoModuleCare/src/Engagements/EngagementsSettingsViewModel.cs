@@ -105,6 +105,7 @@ namespace Telbezo.Module.Care.Engagements
 
                     RaisePropertyChanged(nameof(Days));
                     RaisePropertyChanged(nameof(SelectedDate));
+                    RaisePropertyChanged(nameof(SelectedGroupId));
                     RaisePropertyChanged(nameof(IsAddNotesVisible));
                     RaisePropertyChanged(nameof(ShowBadges));
                     RaisePropertyChanged(nameof(ShowSpans));
