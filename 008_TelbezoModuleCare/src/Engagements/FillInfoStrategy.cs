@@ -57,15 +57,15 @@ public class FillInfoStrategy
 
 		foreach (var address in addresses)
 		{
-			// Only the first entry for each client is updated. Any other rows for the same client
-			// keep their old values.
-			var entry = _subjectsOfEngagementsViewModel.Engagements.Entries
+			// Every entry for each client is updated, so rows for the same client stay consistent.
+			var entries = _subjectsOfEngagementsViewModel.Engagements.Entries
 				.Where(x => x.SubjectId == address.SubjectId)
-				.FirstOrDefault();
+				.ToArray();
 
-			// The entry can be null when an address is returned for a client with no entry. The
-			// action then gets null.
-			action(entry, address);
+			// No entry matches when an address is returned for a client with no entry. Nothing is
+			// updated then.
+			foreach (var entry in entries)
+				action(entry, address);
 		}
 	}
 }
