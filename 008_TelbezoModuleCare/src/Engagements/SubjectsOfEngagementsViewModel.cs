@@ -421,6 +421,10 @@ namespace Telbezo.Module.Care.Engagements
             using var _ = StatusWatch.SetBusy();
 
             var dateFrom = Engagements.Settings.DateFrom;
+            if (refreshSubjects && JustMe)
+            {
+                _selectedSubjectId = _principal.GetSubjectId();
+            }
             // The engagement load starts here and runs while the subject list is built. It is
             // awaited only where its result is needed.
             var taskFillE = FillEngagements();
@@ -636,7 +640,7 @@ namespace Telbezo.Module.Care.Engagements
                 // Notes are loaded in the background after a short delay and are not awaited, so
                 // the grid shows before the notes arrive.
                 if(Engagements.AreNotesEnabled)
-                    Task.Delay(350).ContinueWith(x => FillNotes());
+                    FillNotesDelayed();
             }
         }
 
@@ -655,18 +659,30 @@ namespace Telbezo.Module.Care.Engagements
             var from = Engagements.Settings.DateFrom.ToLocalDateEx();
             var to = from.AddDays(Engagements.Settings.Days - 1).DayEndDate();
 
+            var subjects = Subjects;
+            if (subjects == null)
+            {
+                return;
+            }
+
             var notesQuery = new GetAtNotesQuery {From = from, To = to};
-            notesQuery.SubjectIds.AddRange(Subjects!.Select(x => x.Entity.SubjectId));
+            notesQuery.SubjectIds.AddRange(subjects.Select(x => x.Entity.SubjectId));
             var notes = await _cmdQryEngine.QueryEx(notesQuery);
             foreach (var note in notes)
             {
                 var date = note.Date.ToDateTime();
-                var item = Subjects!.Where(x => x.Entity.SubjectId == note.SubjectId).FirstOrDefault()?.Entity?.Items
+                var item = subjects.Where(x => x.Entity.SubjectId == note.SubjectId).FirstOrDefault()?.Entity?.Items
                     .Where(x => x.Date == date.Date).FirstOrDefault();
                 item?.AddNote(note.Id);
             }
 
             HasNotes = Engagements.HasNotes || notes.Length > 0;
+        }
+
+        private async Task FillNotesDelayed()
+        {
+            await Task.Delay(350);
+            await FillNotes();
         }
 
         /// <summary>
@@ -690,7 +706,7 @@ namespace Telbezo.Module.Care.Engagements
             var eng = e.Value.Item1 ?? e.Value.Item2;
             var subjectId = eng?.SubjectId;
             var date = e.Value.Item1?.Date.ToDateTime() ?? e.Value.Item2?.Date.ToDateTime();
-            var subject = Subjects.Where(x => x.Entity.SubjectId == subjectId).FirstOrDefault();
+            var subject = Subjects?.Where(x => x.Entity.SubjectId == subjectId).FirstOrDefault();
             if (subject != null)
             {
                 var item = subject.Entity.Items.Where(x => x.Date == date).FirstOrDefault();
@@ -750,12 +766,13 @@ namespace Telbezo.Module.Care.Engagements
         }
         
         /// <summary>
-        /// Stops following the engagements model when the screen is deactivated. The handlers
+        /// Stops following the engagements model when the screen is closed. The handlers
         /// subscribed in Wireup stay attached.
         /// </summary>
         protected override Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)
         {
-            Engagements.PropertyChanged -= Engagements_PropertyChanged;
+            if (close)
+                Engagements.PropertyChanged -= Engagements_PropertyChanged;
             return base.OnDeactivateAsync(close, cancellationToken);
         }
     }
