@@ -137,7 +137,7 @@ public class PlanEditReasonViewModel : ScreenTD
 	public async Task SetContext(PlanReason context)
 	{
 		// A To date in year 1 is treated as unset and cleared before the context is stored.
-		if (context.To?.Year == 1)
+		if (context?.To?.Year == 1)
 		{
 			context.To = null;
 		}
