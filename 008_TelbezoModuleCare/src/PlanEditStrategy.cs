@@ -103,6 +103,7 @@ namespace Telbezo.Module.Care
                 // Errors are logged and not rethrown, so the caller never sees a failure from this
                 // dialog.
                 this.Log().Error(e);
+                result = DialogResult.Unknown;
             }
 
             // Commit or rollback runs after the try block so the unit of work is always settled,
