@@ -75,8 +75,8 @@ public class PlanRemoveStrategy
 
             LocalDate to1 = new LocalDate(LocalDate.Max(date ?? LocalDate.MaxDate, plan.From?.Dec() ?? LocalDate.MinDate));
 
-            // The plan end only moves earlier; an already earlier end is kept.
-            if (plan.To == null || plan.To > to1)
+            // When ending, the plan end only moves earlier; an already earlier end is kept.
+            if (date == null || plan.To == null || plan.To > to1)
                 plan.To = to1;
 
             result = true;
