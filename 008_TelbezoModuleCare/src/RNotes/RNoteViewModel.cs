@@ -503,12 +503,11 @@ public class RNoteViewModel : PropertyChangedBase, IFormsCollection
         FormVMs.Clear();
         _forms.Clear();
         var initializeEditTasks = new List<Task>();
-        // ctx is reassigned on each pass, so every form context builds on the previous one before
-        // adding its own form index.
+        // Each form context is built from the given ctx, adding the note and that form's own index.
         foreach (var form in _rnote.Forms)
         {
-            ctx = ctx.AddRNote(_rnote).AddFormIndex(form.Key);
-            var (formvm, model) = await _formVMFactory.Create(ctx, form.Value);
+            var formCtx = ctx.AddRNote(_rnote).AddFormIndex(form.Key);
+            var (formvm, model) = await _formVMFactory.Create(formCtx, form.Value);
             initializeEditTasks.Add(formvm.InitializeEdit());
             _forms.Add(form.Key, model);
             FormVMs.Add(formvm);
