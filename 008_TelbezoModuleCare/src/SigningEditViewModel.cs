@@ -123,7 +123,7 @@ namespace Telbezo.Module.Care
                 // dispatcher.
                 list.Insert(index, new DocumentationEntry(entry.Container, null, entry.PresentToUser));
                 _ = Task.Delay(25).ContinueWith(_ =>
-                        _dispatcher.Invoke(() => list[0] = entry)
+                        _dispatcher.Invoke(() => list[index] = entry)
                 );
                 return;
             }
