@@ -175,9 +175,9 @@ namespace Telbezo.Module.Care
                 }
             }
 
-            // With no type selected there is nothing to query. Callers receive null despite the
-            // non-nullable task, so they must handle null.
-            if (pattern.Count == 0) { return null!; }
+            // With no type selected there is nothing to query. Callers receive a task whose
+            // result is null, so they must handle null.
+            if (pattern.Count == 0) { return Task.FromResult<Telbezo.Data.Cqrs.IPdfQuery?>(null); }
 
             LocalDate tageVon;
             // Preset periods always end today. Only the custom range uses the user's end date,
