@@ -74,12 +74,12 @@ namespace Telbezo.Module.Care
                 var lookahead = DateTimeHelper.LastDateInMonth(_date);
                 var days = (int)lookahead.Subtract(lookbehind).TotalDays;
 
-                // The date sent is the picked date itself, not the month start, so a mid-month
-                // pick shifts the window past the month end.
+                // The date sent is the month start of the picked date, so a mid-month
+                // pick still covers the whole month.
                 string url =
                     $"{principal.Endpoint}/views/doku?"
                     + $"subjectid={subjectId.ToGuidString()}"
-                    + $"&date={_date:yyyyMMdd}"
+                    + $"&date={lookbehind:yyyyMMdd}"
                     + $"&lookahead={days}"
                     + $"&lookbehind=0"
                     ;
