@@ -50,10 +50,9 @@ namespace Telbezo.Identity.IdSrv.Bravizo
                                    .Select(x => x.Name)
                                    .ToArray() ?? [];
 
-            // With more than one tenant, a cookie value not in the configured list is dropped; the
-            // match ignores case. With exactly one tenant the cookie value is kept even if it
-            // differs.
-            if (Tenants.Length > 1 && !string.IsNullOrEmpty(SelectedTenant) && !Tenants.Where(x => SelectedTenant.Equals(x, StringComparison.OrdinalIgnoreCase)).Any())
+            // With at least one tenant, a cookie value not in the configured list is dropped; the
+            // match ignores case.
+            if (Tenants.Length > 0 && !string.IsNullOrEmpty(SelectedTenant) && !Tenants.Where(x => SelectedTenant.Equals(x, StringComparison.OrdinalIgnoreCase)).Any())
                 SelectedTenant = string.Empty;
 
             // Falls back to the first configured tenant, so a single-tenant setup needs no choice.
