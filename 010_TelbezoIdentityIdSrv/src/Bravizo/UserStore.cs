@@ -437,9 +437,9 @@ where p.PflegerID={userId}";
                     if (!dbUserTenant.Tenants.Where(x => x.TenantId == tenantDB.Id).Any())
                         return CredentialValidateResult.NoAccess;
 
-                    // While no hash exists (first login), the old password is not checked before
-                    // the new one is set.
-                    if (dbUserTenant.PasswordHash != null && !PasswordHash.ValidatePassword(oldPassword, dbUserTenant.PasswordHash))
+                    // While no hash exists (first login), the old password must be the identity
+                    // id, as at sign-in, before the new one is set.
+                    if (dbUserTenant.PasswordHash == null ? oldPassword != dbUserTenant.Id.ToString() : !PasswordHash.ValidatePassword(oldPassword, dbUserTenant.PasswordHash))
                         return CredentialValidateResult.WrongPassword;
 
                     var newPasswword = PasswordHash.CreateHash(newPassword);
