@@ -59,7 +59,7 @@ public class ProfileService : IProfileService {
             return;
         }
 
-        string cacheKey = $"profileservice{subjectId}";
+        string cacheKey = $"profileservice{subjectId}:{string.Join(",", context.RequestedClaimTypes.Union(context.RequestedResources.Resources.IdentityResources.SelectMany(x => x.UserClaims)).Distinct().OrderBy(x => x))}";
         
         
         if (_memoryCache.TryGetValue(cacheKey, out Claim[] cachedClaims))
