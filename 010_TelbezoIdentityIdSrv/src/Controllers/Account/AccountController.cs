@@ -288,6 +288,9 @@ namespace Telbezo.Identity.IdSrv.Controllers.Account
 				if (data.SignatureData == "cancelled")
 					return await Error("Abbruch", returnUrl);
 
+				if (!subjectId.HasValue)
+					return await Error("SubjectId is not defined.", returnUrl);
+
 				_logger.LogInformation("U2FAuthenticateUser");
 
 				var result = await _loginManager.U2FAuthenticateUser(HttpContext,
