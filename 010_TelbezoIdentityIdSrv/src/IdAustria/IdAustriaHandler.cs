@@ -35,7 +35,8 @@ namespace Telbezo.Identity.IdSrv.IdAustria
                 var surName = principal.Claims.Where(x => x.Type == ClaimTypes.Surname).Select(x => x.Value).FirstOrDefault();
                 if (DateTime.TryParseExact(birthdateStr, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var birthdate))
                 {
-                    id = await _dbContext.Users.Where(x => x.BirthDate == birthdate).Where(x => x.GivenName == givenName && x.FamilyName == surName).Select(x => x.Id).FirstOrDefaultAsync();
+                    var ids = await _dbContext.Users.Where(x => x.BirthDate == birthdate).Where(x => x.GivenName == givenName && x.FamilyName == surName).Select(x => x.Id).Take(2).ToListAsync();
+                    id = ids.Count == 1 ? ids[0] : 0;
                 }
             }
 
