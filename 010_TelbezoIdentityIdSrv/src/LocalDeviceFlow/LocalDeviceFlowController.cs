@@ -230,6 +230,8 @@ namespace Telbezo.Identity.IdSrv.LocalDeviceFlow
                 ValidateAudience = false,
                 ValidateIssuer = false,
                 ValidateLifetime = true,
+                NameClaimType = validationParameters?.NameClaimType ?? ClaimsIdentity.DefaultNameClaimType,
+                RoleClaimType = validationParameters?.RoleClaimType ?? ClaimsIdentity.DefaultRoleClaimType,
             };
 
             var validationHandler = new JwtSecurityTokenHandler();
