@@ -69,7 +69,7 @@ public class Program : ProgramBase
                 var url = context.Response.Headers.Location + "";
                 if (string.IsNullOrEmpty(url))
                 {
-                    url = $"{context.Request.Protocol}://{context.Request.Host}";
+                    url = $"{context.Request.Scheme}://{context.Request.Host}";
                 }
                 context.Response.Headers.Location = string.Empty;
                 context.Response.StatusCode = StatusCodes.Status200OK;
@@ -494,7 +494,7 @@ public class Program : ProgramBase
         var migrator = new DbMigrator(dbContext, loggerFactory.CreateLogger<DbMigrator>());
 
         logger?.LogDebug("ApplyMigrations");
-        // A failed migration is logged and not rethrown, so Main returns normally.
+        // A failed migration is logged and rethrown, so the process ends with an error.
         try
         {
             migrator.ApplyMigrations();
@@ -502,6 +502,7 @@ public class Program : ProgramBase
         catch (Exception ex)
         {
             logger?.LogError(ex, "migrate");
+            throw;
         }
     }
 }
