@@ -49,6 +49,7 @@ namespace Telbezo.Data.Cqrs.ExpressionSerialization
             {
                 TypeNameHandling = TypeNameHandling.Auto,
                 TypeNameAssemblyFormatHandling = TypeNameAssemblyFormatHandling.Simple,
+                SerializationBinder = new NodeTypeBinder(),
                 Formatting = Formatting.None
             };
 
@@ -57,6 +58,19 @@ namespace Telbezo.Data.Cqrs.ExpressionSerialization
             jsonSerializer.Converters.Add(new UidConverter());
             jsonSerializer.Converters.Add(new ReadUidAndLocalDate());
             return jsonSerializer;
+        }
+
+        private sealed class NodeTypeBinder : Newtonsoft.Json.Serialization.DefaultSerializationBinder
+        {
+            public override Type BindToType(string? assemblyName, string typeName)
+            {
+                var type = base.BindToType(assemblyName, typeName);
+                if (type.Assembly != typeof(ExpressionNode).Assembly)
+                {
+                    throw new JsonSerializationException("Type not allowed: " + typeName);
+                }
+                return type;
+            }
         }
     }
 
