@@ -65,9 +65,9 @@ public class SetupAppUpdateStrategy : NotifyPropertyChangedBase, IAppUpdateStrat
         }
         catch (Exception ex)
         {
-            // A network or read failure returns while the status is still Checking, so the manager
-            // keeps this strategy and never disposes it.
+            // A network or read failure sets the status to Error, as a failed response does.
             this.Log().Error(ex);
+            Status = AppUpdateStatus.Error;
             return;
         }
 
@@ -86,6 +86,7 @@ public class SetupAppUpdateStrategy : NotifyPropertyChangedBase, IAppUpdateStrat
         catch (Exception ex)
         {
             this.Log().Error(ex);
+            Status = AppUpdateStatus.Error;
             return;
         }
 
@@ -157,9 +158,15 @@ public class SetupAppUpdateStrategy : NotifyPropertyChangedBase, IAppUpdateStrat
                 fi.Delete();
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            // ignored
+            // A failed Update.exe removal is ignored; without a launcher at the destination the
+            // launch stops.
+            this.Log().Error(ex);
+            if (!System.IO.File.Exists(launcherDestination))
+            {
+                return;
+            }
         }
         this.Log().Info("Launch Telbezo.Launcher");
         // Runs through cmd.exe so that the launcher does not depend on this process, which shuts
