@@ -248,8 +248,10 @@ public class SquirrelAppUpdateManager : NotifyPropertyChangedBase, IAppUpdateStr
             this.Log().Warn($"FullInstall: {updateManager.CurrentlyInstalledVersion()} vs. {currentVersion}");
             //bei Notfällen
             Status = AppUpdateStatus.Prepare;
+            var fullInstallFailed = false;
             await updateManager.FullInstall(true, SetProgress).HandleErrors(e =>
                {
+                   fullInstallFailed = true;
                    if (!_wasWarningSend)
                    {
                        _wasWarningSend = true;
@@ -258,9 +260,11 @@ public class SquirrelAppUpdateManager : NotifyPropertyChangedBase, IAppUpdateStr
                    }
                    return true;
                });
-                // Installed is set even when FullInstall failed and the error handler had set
-                // NoUpdateFound.
-                Status = AppUpdateStatus.Installed;
+                // Installed is set only when FullInstall did not fail.
+                if (!fullInstallFailed)
+                {
+                    Status = AppUpdateStatus.Installed;
+                }
         }
         else
         {
