@@ -12,6 +12,7 @@ namespace Telbezo.Module.Navigation
     {
         private List<KeyValuePair<int, object>> _dictionary;
         private INavigationFacade _navFacade;
+        private ISessionController _sessionController;
 
         /// <summary>
         /// Runs one match at once, so displays for the current URI exist before the first change
@@ -22,6 +23,7 @@ namespace Telbezo.Module.Navigation
             _dictionary = new List<KeyValuePair<int, object>>();
             _navFacade = navFacade;
             _navFacade.PropertyChanged += _navFacade_PropertyChanged;
+            _sessionController = sessionController;
             if(sessionController!=null)
                 sessionController.OnStateChanged += SessionController_OnStateChanged;
             MatchShouldDisplayWithDisplayed();
@@ -100,6 +102,11 @@ namespace Telbezo.Module.Navigation
             {
                 _navFacade.PropertyChanged -= _navFacade_PropertyChanged;
                 _navFacade = null;
+            }
+            if (_sessionController != null)
+            {
+                _sessionController.OnStateChanged -= SessionController_OnStateChanged;
+                _sessionController = null;
             }
             // Runs after _navFacade is cleared, so the factory list is empty and every display is
             // removed.
