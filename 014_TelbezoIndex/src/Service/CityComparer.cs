@@ -69,12 +69,13 @@ namespace Telbezo.Index.Service
             var cityLikeness = CityLikeness(cityA, cityB);
             var postCodeLikeness = PostCodeLikeness(postCodeA, postCodeB);
 
-            // The weaker of the two likenesses wins. This relies on the Likeness enum ordering,
+            // The weaker of the two likenesses wins, unless the postcode likeness is Undefined, in
+            // which case the city likeness is used. This relies on the Likeness enum ordering,
             // where a lower value means less alike.
             return
                 new IndexAttributesCompareResult
                 {
-                    Likeness = cityLikeness < postCodeLikeness ? cityLikeness : postCodeLikeness,
+                    Likeness = postCodeLikeness == Likeness.Undefined || cityLikeness < postCodeLikeness ? cityLikeness : postCodeLikeness,
                 };
         }
 
