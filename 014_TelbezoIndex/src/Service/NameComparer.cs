@@ -86,8 +86,16 @@ namespace Telbezo.Index.Service
         {
             // The best part decides, but the result is capped at MaybeEqual, since matching one of
             // several names is weaker evidence.
-            var likeness = givenMultiple.Split(' ')
+            var parts = givenMultiple.Split(' ')
                 .Where(x => x != string.Empty)
+                .ToArray();
+
+            if (parts.Length == 0)
+            {
+                return CompareFamiliynameOnly(nameA, nameB);
+            }
+
+            var likeness = parts
                 .Select(x => Compare(nameA, nameB, x, given))
                 .ToArray()
                 .Select(x => x.Likeness)
@@ -103,8 +111,17 @@ namespace Telbezo.Index.Service
 
         private IndexAttributesCompareResult CompareMultipleFamily(string nameMultiple, string name, string givenA, string givenB)
         {
-            var likeness = nameMultiple.Split('-')
+            var parts = nameMultiple.Split('-')
                 .Where(x => x != string.Empty)
+                .ToArray();
+
+            // A family name of hyphens only counts as no family name.
+            if (parts.Length == 0)
+            {
+                return IndexAttributesCompareResult.Undefined;
+            }
+
+            var likeness = parts
                 .Select(x => Compare(x, name, givenA, givenB))
                 .ToArray()
                 .Select(x => x.Likeness)
