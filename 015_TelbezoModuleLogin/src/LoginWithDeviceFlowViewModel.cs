@@ -32,6 +32,7 @@ namespace Telbezo.Module.Login
             // the "www" form.
             _endpoint = _endpoint.Replace("canarya", "www");
             _endpoint = _endpoint.Replace("canaryb", "www");
+            NotifyOfPropertyChange(nameof(Url));
             Message = string.Empty;
         }
 
