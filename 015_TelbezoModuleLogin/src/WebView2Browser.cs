@@ -41,6 +41,8 @@ namespace Telbezo.Module.Login
             // Subscribed before navigating so the redirect cannot slip past; removed again after
             // the wait.
             _webView.NavigationStarting += _webView_NavigationStarting;
+            try
+            {
 
             if (_webView.CoreWebView2 == null)
             {
@@ -82,8 +84,11 @@ namespace Telbezo.Module.Login
             Keyboard.Focus(_webView);
             // Cancellation throws here instead of returning UserCancel.
             await _semaphoreSlim.WaitAsync(cancellationToken);
-
+            }
+            finally
+            {
             _webView.NavigationStarting -= _webView_NavigationStarting;
+            }
 
             return _browserResult;
         }
