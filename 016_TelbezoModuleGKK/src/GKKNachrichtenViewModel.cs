@@ -106,13 +106,18 @@ public class GKKNachrichtenViewModel : INotifyPropertyChanged
     {
         CanInvokeGnvClient = false;
 
-        await _cmdQryEngine.ExecuteAsync(new InvokeGnvClientCommand());
+        try
+        {
+            await _cmdQryEngine.ExecuteAsync(new InvokeGnvClientCommand());
 
-        await Fill();
+            await Fill();
 
-        await Task.Delay(1000); // disable button for 1 seconds because file has to be processed server side and may take a time
-
-        CanInvokeGnvClient = true;
+            await Task.Delay(1000); // disable button for 1 seconds because file has to be processed server side and may take a time
+        }
+        finally
+        {
+            CanInvokeGnvClient = true;
+        }
     }
 
     public async Task ShowNote(GkkNachricht note)
