@@ -30,7 +30,7 @@ public class ImageGallery : ContentControl
 		nameof(Engine),
 		typeof(ICmdQryEngine),
 		typeof(ImageGallery),
-		new PropertyMetadata(defaultValue: null)
+		new PropertyMetadata(defaultValue: null, (d, _) => (d as ImageGallery)?.SetEntries())
 	);
 
 	public static readonly DependencyProperty DocumentRefsProperty = DependencyProperty.Register(
@@ -374,7 +374,8 @@ public class ImageGallery : ContentControl
 			.ToArray();
 
 		foreach (var docRef in docRefs)
-			Entries.Add(new ImageGalleryEntry { Id = docRef.DocumentId });
+			Entries.Insert(Math.Min(GetIndexOf(docRef.DocumentId), Entries.Count),
+				new ImageGalleryEntry { Id = docRef.DocumentId });
 
 		await SetImages(docRefs);
 	}
@@ -410,9 +411,18 @@ public class ImageGallery : ContentControl
 			{
 				_ = tasks.Remove(task);
 
-				// Result rethrows when a query failed, which ends this loop and leaves the
-				// remaining entries without images.
-				var imageResult = task.Result.UnpackOne<GetImageResult>();
+				// A failed query is logged and skipped, so the remaining entries still get
+				// their images.
+				GetImageResult imageResult;
+				try
+				{
+					imageResult = task.Result.UnpackOne<GetImageResult>();
+				}
+				catch (Exception ex)
+				{
+					this.Log().Warn($"image query failed: {ex.Message}");
+					continue;
+				}
 				var entry = Entries
 					.Where(x => x.Id == imageResult.Id)
 					.FirstOrDefault();
@@ -553,8 +563,8 @@ public class ImageGallery : ContentControl
 	}
 
 	/// <summary>
-	/// Swaps the Sort values of the two refs and the matching entries, assuming Entries follows the
-	/// same order as DocumentRefs.
+	/// Swaps the two refs (when the source is a writable list), their Sort values and the matching
+	/// entries, assuming Entries follows the same order as DocumentRefs.
 	/// </summary>
 	private void SwapEntries(int i1, int i2)
 	{
@@ -564,6 +574,11 @@ public class ImageGallery : ContentControl
 		if (ref1 is not null && ref2 is not null)
 		{
 			(ref1.Sort, ref2.Sort) = (ref2.Sort, ref1.Sort);
+
+			if (DocumentRefs is ObservableCollection<DocumentRef> observable)
+				observable.Move(i1, i2);
+			else if (DocumentRefs is IList<DocumentRef> { IsReadOnly: false } list)
+				(list[i1], list[i2]) = (ref2, ref1);
 
 			(Entries[i2], Entries[i1]) = (Entries[i1], Entries[i2]);
 		}
