@@ -47,11 +47,12 @@ namespace Telbezo.Infrastructure.Images
                             // The buffer is sized from the stream length, so a file that grows
                             // while being read makes the copy fail on the fixed-size memory
                             // stream.
-                            _data = new byte[sourceStream.Length];
-                            using (var destStream = new MemoryStream(_data))
+                            var data = new byte[sourceStream.Length];
+                            using (var destStream = new MemoryStream(data))
                             {
                                 sourceStream.CopyTo(destStream);
                             }
+                            _data = data;
                         }
                     }
                 }
