@@ -327,13 +327,21 @@ public class ImageSelector : ContentControl
             Entries.Insert(Entries.Count - 1, e);
             this.Log().Debug("UploadNewImage 6");
             int i = 0;
-            foreach (var cmd in cmds)
+            try
             {
-                // i is post-incremented, so the title shows progress before each chunk is sent.
-                // With 4 chunks it reads 0, 25, 50, 75 %, never 100, and is cleared after the
-                // loop.
-                e.Title = $"{100.0 * (i++) / cmds.Length:0} %";
-                await Engine.ExecuteAsync(cmd);
+                foreach (var cmd in cmds)
+                {
+                    // i is post-incremented, so the title shows progress before each chunk is sent.
+                    // With 4 chunks it reads 0, 25, 50, 75 %, never 100, and is cleared after the
+                    // loop.
+                    e.Title = $"{100.0 * (i++) / cmds.Length:0} %";
+                    await Engine.ExecuteAsync(cmd);
+                }
+            }
+            catch
+            {
+                IsBusy = false;
+                throw;
             }
             this.Log().Debug("UploadNewImage 7");
             e.Title = "";
@@ -422,8 +430,13 @@ public class ImageSelector : ContentControl
                 foreach (var task in queryTasks.Where(x => x.IsCompleted).ToArray())
                 {
                     queryTasks.Remove(task);
+                    if (task.IsFaulted)
+                    {
+                        this.Log().Debug(task.Exception.ToString());
+                        continue;
+                    }
                     // A null result leaves its placeholder without image or date.
-                    if (task.Result != null)
+                    if (task.Status == TaskStatus.RanToCompletion && task.Result != null)
                     {
                         var imageResult = task.Result.UnpackOne<GetImageResult>();
 
