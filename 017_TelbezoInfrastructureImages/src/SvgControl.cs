@@ -577,7 +577,7 @@ public class SvgControl : Control
         // values, so any edit to the description (shapes, note, orientation, view box) gives a new
         // hash and forces a rebuild. An unchanged document reuses the last DrawingGroup, for
         // example on a size change.
-        if (_currentDocumentHash == DocumentRef.GetHashCode())
+        if (_currentDrawingGroup != null && _currentDocumentHash == DocumentRef.GetHashCode())
             return _currentDrawingGroup;
 
         _currentDocumentHash = DocumentRef.GetHashCode();
