@@ -46,6 +46,7 @@ public partial class SvgControlForFileNameWindow
         // Setting an empty name triggers OnFileNameChanged, which clears ImageHrefProvider and
         // returns before reading any file.
         FileName = string.Empty;
+        DocumentRef = null;
         Close();
     }
 
@@ -107,7 +108,11 @@ public partial class SvgControlForFileNameWindow
     {
         // A direct cast is used because this callback is registered only on this window type.
         var window = (SvgControlForFileNameWindow)d;
-        window.OnFileNameChanged();
+        window.OnFileNameChanged().ContinueWith(
+            t => window.Log().Error(t.Exception!),
+            CancellationToken.None,
+            TaskContinuationOptions.OnlyOnFaulted,
+            TaskScheduler.Default);
     }
 
     public static readonly DependencyProperty FileNameProperty = DependencyProperty.Register(
