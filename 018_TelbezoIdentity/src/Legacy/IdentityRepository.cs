@@ -35,7 +35,7 @@ namespace Telbezo.Identity.Legacy
       var passwordHash = await _dbContext.Users.Where(x => x.Id == GetUserId(subjectId)).Select(x => x.PasswordHash).FirstOrDefaultAsync();
       if (string.IsNullOrEmpty(passwordHash))
       {
-        return password == subjectId;
+        return password == subjectId && await CheckUser(subjectId);
       }
       return PasswordHash.ValidatePassword(password, passwordHash);
     }
@@ -121,10 +121,10 @@ namespace Telbezo.Identity.Legacy
           if (filter.Contains(" "))
           {
             var initials = filter.Split( new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).ToArray();
-            query = query.Where(x => x.FamilyName.StartsWith(initials[0], StringComparison.CurrentCultureIgnoreCase) 
-              && x.GivenName.StartsWith(initials[1], StringComparison.CurrentCultureIgnoreCase)
-              || x.GivenName.StartsWith(initials[0], StringComparison.CurrentCultureIgnoreCase)
-              && x.FamilyName.StartsWith(initials[1], StringComparison.CurrentCultureIgnoreCase));
+            query = query.Where(x => x.FamilyName.ToLower().StartsWith(initials[0].ToLower()) 
+              && x.GivenName.ToLower().StartsWith(initials[1].ToLower())
+              || x.GivenName.ToLower().StartsWith(initials[0].ToLower())
+              && x.FamilyName.ToLower().StartsWith(initials[1].ToLower()));
           }
           else
           {
@@ -136,7 +136,7 @@ namespace Telbezo.Identity.Legacy
 
       var ids = await query.OrderBy(x => x.FamilyName).Skip(start).Take(count).Select(x => x.Id).ToArrayAsync();
 
-      var usersQuery = _dbContext.Users.Where(x => ids.Contains(x.Id));
+      var usersQuery = _dbContext.Users.Where(x => ids.Contains(x.Id)).OrderBy(x => x.FamilyName);
       var items = await usersQuery.Select(x => new { 
         x.Id,
         x.UserName,
