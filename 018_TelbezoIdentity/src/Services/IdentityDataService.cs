@@ -47,7 +47,7 @@ public class IdentityDataService : DataServiceBase, IIdentityDataService
                 tenant = tenantMatch.Groups["tenant"].Value;
         }
         string filter = TenantFilterPattern.Replace(request.Filter, string.Empty);
-        var dbQuery = dbContext.Users.AsQueryable();
+        var dbQuery = dbContext.Users.Include(x => x.Roles).ThenInclude(x => x.Role).Include(x => x.Tenants).ThenInclude(x => x.Tenant).AsQueryable();
         if (string.IsNullOrEmpty(request.Filter) == false)
             dbQuery = dbQuery.Where(x => x.Id == Db.User.LetterToInt(filter) || (EF.Functions.Like(x.UserName ?? string.Empty, $"%{filter}%") || EF.Functions.Like(x.FamilyName ?? string.Empty, $"%{filter}%") || EF.Functions.Like(x.GivenName ?? string.Empty, $"%{filter}%") || EF.Functions.Like(x.ExternalReference ?? string.Empty, $"%{filter}%")));
         if (string.IsNullOrEmpty(tenant) == false)
@@ -570,7 +570,7 @@ public class IdentityDataService : DataServiceBase, IIdentityDataService
                 }
                 if (dbUser.Roles != null && dbUser.Roles.Count > 0)
                 {
-                    var roles = dbUser.Roles.Select(x => x.Role.Name).ToList();
+                    var roles = dbUser.Roles.Select(x => x.Role.Name).Where(x => !user.Roles.Contains(x)).ToList();
                     user.Roles.AddRange(roles);
                 }
             }
