@@ -43,8 +43,8 @@ namespace Telbezo.AppComponents
             builder.AddAttribute(10, "href", Assets["Telbezo.Server.styles.css"]);
             builder.CloseElement();
 
-            // GetClientInfo returns null without a User-Agent header, and clientInfo.OS below
-            // would then throw.
+            // GetClientInfo returns null without a User-Agent header; such a request gets the
+            // generic tags below.
             var clientInfo = contextAccessor.HttpContext.Request.GetClientInfo();
 
             builder.AddMarkupContent(11, """
@@ -55,7 +55,7 @@ namespace Telbezo.AppComponents
             // The OS family is compared ignoring case, so "iOS" matches. iOS gets the
             // apple-mobile-web-app tags and touch icons it needs for the home screen prompt. Every
             // other OS gets only the generic manifest.
-            if(string.Equals("ios", clientInfo.OS, StringComparison.OrdinalIgnoreCase))
+            if(string.Equals("ios", clientInfo?.OS, StringComparison.OrdinalIgnoreCase))
             {
                 builder.AddMarkupContent(12, """
                     <link rel="manifest" href="manifest.json">
