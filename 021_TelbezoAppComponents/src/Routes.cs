@@ -33,13 +33,16 @@ namespace Telbezo.AppComponents
         public string Warning { get; set; }
         protected override Task OnInitializedAsync()
         {
-            // GetClientInfo returns null without a User-Agent header, and the calls below do not
-            // check for it. HttpContext is only there while rendering inside an HTTP request.
+            // GetClientInfo returns null without a User-Agent header; the client details are then
+            // left unset. HttpContext is only there while rendering inside an HTTP request.
             var clientInfo = HttpContextAccessor.HttpContext.Request.GetClientInfo();
-            CanLogin = clientInfo.CanLogin();
-            IsEarlyAndroid = clientInfo.IsEarlyAndroid();
-            OS = $"{clientInfo.OS} {clientInfo.OS_Major}";
-            UAFamily = clientInfo.UserAgentFamily;
+            if(clientInfo != null)
+            {
+                CanLogin = clientInfo.CanLogin();
+                IsEarlyAndroid = clientInfo.IsEarlyAndroid();
+                OS = $"{clientInfo.OS} {clientInfo.OS_Major}";
+                UAFamily = clientInfo.UserAgentFamily;
+            }
             Warning = string.Empty;
             // A warning comes from the query string. For example, "?warning=Sitzung%20abgelaufen"
             // sets Warning to "Sitzung abgelaufen" after URL decoding and then HTML entity
