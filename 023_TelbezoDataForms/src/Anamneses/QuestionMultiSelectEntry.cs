@@ -36,6 +36,11 @@ public class QuestionMultiSelectEntry : IQuestionEntry
         // choice, not a given index.
         var values = _v.ReadString(0).Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
 
+        if (e.Action == NotifyCollectionChangedAction.Reset)
+        {
+            values.Clear();
+        }
+
         if (e.OldItems != null)
         {
             foreach (string s in e.OldItems)
