@@ -21,6 +21,17 @@ public record QuestionSet
         _groupsById = new(() => QuestionGroups.ToDictionary(g => g.Id));
     }
 
+    protected QuestionSet(QuestionSet original)
+    {
+        _byFieldId = new(() => Questions.ToDictionary(q => q.FieldId));
+        _groupsById = new(() => QuestionGroups.ToDictionary(g => g.Id));
+        Id = original.Id;
+        Text = original.Text;
+        IsScoringForm = original.IsScoringForm;
+        Questions = original.Questions;
+        QuestionGroups = original.QuestionGroups;
+    }
+
     public Question? ByFieldId(int fieldId) => _byFieldId.Value.TryGetValue(fieldId, out var q) ? q : null;
 
     /// <summary>
