@@ -142,19 +142,22 @@ namespace Telbezo.Data.Care
             _meChangeProperties = true;
             try
             {
-                // Keeps the end from falling before a start that moved forward, since the To
-                // setter only checks its own new value.
-                if (From > To)
-                {
-                    To = From;
-                }
-
                 if (From.NotNull())
                 {
                     var incrementor = IntervalIncrementorHelper.Create(Interval, From, LocalDate.MaxDate);
                     // Assigning From here re-clamps it to today and fires From's change notice,
                     // but the guard stops this method from running again.
-                    From = incrementor.GetDates().FirstOrDefault();
+                    if (incrementor.NotNull())
+                    {
+                        From = incrementor.GetDates().FirstOrDefault();
+                    }
+                }
+
+                // Keeps the end from falling before a start that moved forward, since the To
+                // setter only checks its own new value.
+                if (From > To)
+                {
+                    To = From;
                 }
             }
             finally
@@ -213,6 +216,7 @@ namespace Telbezo.Data.Care
                                 // Reassigning the current start sends it through the From setter,
                                 // so it is clamped to today and snapped to the new interval's
                                 // first occurrence.
+                                _meChangeProperties = false;
                                 From = Definition.From;
                             }
                         }
