@@ -116,7 +116,8 @@ namespace Telbezo.Data.Care.SSR
 
                             if (entry != null)
                             {
-                                schedules.Replace(item, SigningSchedule.SetToken(item, token));
+                                schedules.Replace(entry, SigningSchedule.SetToken(entry, token));
+                                schedules.Remove(item);
                             }
                         }
                     }
