@@ -23,8 +23,8 @@ namespace Telbezo.Data.Care.SSR
         }
         /// <summary>
         /// Plan tasks and tokens load first because the postponation steps work on their results.
-        /// Absences, notes, pinned notes and initials are started without waiting and are awaited
-        /// together.
+        /// Absences, notes and pinned notes are started without waiting and are awaited
+        /// together. Initials are loaded last, once all tokens and notes are present.
         /// </summary>
         public async Task<SigningSubject> FillSigningSchedules(SigningSubjectFillOptions options)
         {
@@ -55,7 +55,6 @@ namespace Telbezo.Data.Care.SSR
             }
             if (options.Tokens)
             {
-                taks.Add(LoadInitals(result));
                 if (options.PTasks)
                 {
                     bool changed;
@@ -96,6 +95,10 @@ namespace Telbezo.Data.Care.SSR
                     var temp = await myReadStrategy.ReadRNoteById(result.Options.SubjectId, unresolved, null);
                     result.RNotes.AddRange(temp.Select(x => x.Latest));
                 }
+            }
+            if (options.Tokens)
+            {
+                await LoadInitals(result);
             }
             return result;
         }
