@@ -82,8 +82,11 @@ namespace Telbezo.Data.Scopes.Care
                 RNote[] rNotes = await _cmdQryEngine.QueryEx<RNote>(doq);
                 if (rNotes.Length != 0)
                 {
-                    await _subjectTextInitialsProvider.Catch(rNotes.Select(x => x.Id));
-                    await _subjectInitialProvider.Catch(rNotes.Select(x => x.OwnerId));
+                    if (_subjectInitialProvider != null)
+                    {
+                        await _subjectTextInitialsProvider.Catch(rNotes.Select(x => x.Id));
+                        await _subjectInitialProvider.Catch(rNotes.Select(x => x.OwnerId));
+                    }
                     // The range spans the earliest to the latest start date of the pinned notes,
                     // and each package is then split by day.
                     DateRange range = new DateRange(rNotes.Select(x => x.From).Min(), rNotes.Select(x => x.From).Max());
@@ -106,8 +109,15 @@ namespace Telbezo.Data.Scopes.Care
                 FindSubjectTextsWithFlag2 fswf = FindSubjectTextsWithFlag2.Create(SubjectTextFlagNames.PinnedRNote, subjectId);
                 var pinned = await _cmdQryEngine.QueryEx(fswf);
                 Uid[] pinnedResult = pinned.Select(x => x.Id).ToArray();
-                await _subjectTextInitialsProvider.Catch(rNotes.Select(x=>x.Id));
+                if (_subjectTextInitialsProvider != null)
+                {
+                    await _subjectTextInitialsProvider.Catch(rNotes.Select(x=>x.Id));
+                }
 
+                if (rNotes.Length == 0)
+                {
+                    return result;
+                }
                 DateRange range = new DateRange(rNotes.Select(x => x.From).Min(), rNotes.Select(x => x.From).Max());
                 DocumentationListScopeEntriesPackage[] epArr = GetEntries(range, null, rNotes.Where(x => x.IsDeleted == false).Select(x => RNoteScope.Create(x, pinnedResult.Contains(x.Id),GetInitial(x, false))));
                 result.AddRange(epArr.SelectMany(x => x.SplitDates()));
@@ -336,7 +346,7 @@ namespace Telbezo.Data.Scopes.Care
         }
         private string GetInitial(Uid subjectId)
         {
-            return _subjectInitialProvider.GetSync(subjectId);
+            return _subjectInitialProvider?.GetSync(subjectId) ?? string.Empty;
         }
     }
 }
