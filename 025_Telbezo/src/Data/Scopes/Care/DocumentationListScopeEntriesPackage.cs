@@ -72,13 +72,13 @@ public sealed partial class DocumentationListScopeEntriesPackage {
 			: RNotes.Count != 0;
 	
 	/// <summary>
-	/// Unlike SplitDates, entries with a null Date are not guarded here when a date is given.
+	/// As in SplitDates, entries with a null Date are skipped here when a date is given.
 	/// </summary>
 	public IEnumerable<KeyValuePair<TokenPackageKey, TokenEntry[]>> GetTokens( LocalDate? date = null ) => TokenEntries
-		.Where( x => date == null || x.Key.Date.Date == date!.Date )
+		.Where( x => date == null || x.Key.Date?.Date == date!.Date )
 		.Select( x => new KeyValuePair<TokenPackageKey, TokenEntry[]>( x.Key, x.Tokens.ToArray() ) );
 	
 	public IEnumerable<RNoteScope> GetRNotes( LocalDate? date = null ) => date != null
-		? RNotes.Where( x => x.RNote.From.Date == date.Date )
+		? RNotes.Where( x => x.RNote.From?.Date == date.Date )
 		: RNotes;
 }
