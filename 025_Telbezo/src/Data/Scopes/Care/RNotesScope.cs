@@ -204,7 +204,7 @@ public class RNotesScope
 		}
 		else
 		{
-			Name = string.Join(", ", Names);
+			Name = string.Join(", ", Names.Keys);
 		}
 
 		return this;
