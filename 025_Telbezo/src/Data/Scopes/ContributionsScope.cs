@@ -88,8 +88,8 @@ public class ContributionsScope
             accounts.Add((tenant.Key, queryTask.Result));
         }
 
-        // Contributions with the same tenant, debtor and subject are merged into one Entry. This
-        // only happens when the tenant already has a group.
+        // Contributions with the same tenant, debtor and subject are merged into one Entry. In the
+        // empty-tenant group, entries that compare equal are merged as well.
         foreach (var entry in contributions.Entries)
         {
             var tenantEntry = list.Where(x => x.Tenant == entry.Tenant).FirstOrDefault();
@@ -157,7 +157,8 @@ public class ContributionsScope
                 }
             }
 
-            tenantEntry?.Entries.Add(itemsEntry);
+            if (tenantEntry != null && !tenantEntry.Entries.Add(itemsEntry) && tenantEntry.Entries.TryGetValue(itemsEntry, out var sameEntry))
+                sameEntry.C.Add(entry);
         }
 
         Entries = list;
@@ -206,7 +207,8 @@ public class ContributionsScope
         #region IComparable<Entry>
         /// <summary>
         /// Sort order puts entries without a debtor first, then ignored debtors, then unknown
-        /// debtors. After that, entries sort by subject name and finally by subject id.
+        /// debtors. After that, entries sort by subject name, then by subject id and finally by
+        /// debtor id.
         /// </summary>
         public int CompareTo(Entry? other)
         {
@@ -229,7 +231,12 @@ public class ContributionsScope
             if (o3 != 0)
                 return o3;
 
-            return SubjectId.ToGuid().CompareTo(other.SubjectId.ToGuid());
+            var o4 = SubjectId.ToGuid().CompareTo(other.SubjectId.ToGuid());
+
+            if (o4 != 0)
+                return o4;
+
+            return string.CompareOrdinal(DebitorId, other.DebitorId);
         }
         #endregion
     }
