@@ -287,9 +287,9 @@ namespace Telbezo.Data.Scopes
                     .ToDictionary(x => x.Ca, x => x.List);
 
                 // This runs after the city mapping and overrides it when both Just modes are set.
-                // Care allowance is taken per entry date. The lookup uses client id only and takes
-                // the first group listing that client.
-                groupByFunc = e => ca.Where(x => x.Value.Contains(e.ClientId)).First().Value[0];
+                // Care allowance is taken per entry date, and each entry maps to the first client
+                // listed for its own care allowance level.
+                groupByFunc = e => ca[GetCa(e.ClientId, e.Date)][0];
             }
 
             // ToArray evaluates groupByFunc once per entry before sorting. A row is highlighted
@@ -301,17 +301,18 @@ namespace Telbezo.Data.Scopes
                 .Select(x => new
                              {
                                  Group = groupByFunc(x),
+                                 Ca = Settings.ShowClientCa && Settings.JustClientCa ? GetCa(x.ClientId, x.Date) : CareAllowance.None,
                                  Entry = x
                              })
                 .ToArray()
                 .OrderBy(x => x.Group)
-                .GroupBy(x => x.Group)
+                .GroupBy(x => new { x.Group, x.Ca })
                 .Select(aa => new Entry1()
                               {
                                   IsHiglighted = !Settings.EmployeeFirst && aa.First().Entry.IsSelfReferenced,
                                   Group = group,
-                                  Id = aa.Key,
-                                  Name = getName(aa.Key, Settings.EmployeeFirst ? SubjectAttribute.Employee : SubjectAttribute.Client, aa.First().Entry.Date),
+                                  Id = aa.Key.Group,
+                                  Name = getName(aa.Key.Group, Settings.EmployeeFirst ? SubjectAttribute.Employee : SubjectAttribute.Client, aa.First().Entry.Date),
                                   Span = aa.Sum(aaa => aaa.Entry.Span),
                                   Children = aa
                                       .GroupBy(a => new
