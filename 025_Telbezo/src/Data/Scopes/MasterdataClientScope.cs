@@ -44,6 +44,8 @@ public class MasterdataClientScope
         Name      = null;
         NameDO    = null;
         Address   = null;
+        FensavioStammdaten = null;
+        Personen  = null;
         SubjectId = id;
         Date      = date;
         if (!id.IsNullOrEmpty())
