@@ -84,9 +84,11 @@ public class PlanReasonScope
         PlanTasks[] thisTasks =
             allTasks.Where(x => Data.Care.PlanTasks.ToBaseID(this.PlanReasonId) == x.Id && (x.To >= date || x.To == null))
                 .ToArray();
-        // With no matching set, TasksNotes and PlanTasks keep their earlier values.
+        // With no matching set, TasksNotes and PlanTasks are cleared.
         if (thisTasks.Length == 0)
         {
+            this.TasksNotes = null;
+            this.PlanTasks = null;
             return;
         }
         // Empty notes are dropped and the rest joined one per line.
