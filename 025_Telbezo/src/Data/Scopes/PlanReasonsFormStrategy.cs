@@ -60,11 +60,11 @@ public class PlanReasonsFormStrategy
 
                 var (id, reference, container) = formEnumerable.FirstOrDefault();
 
-                // When the newest version belongs to another reason, the loop over this reason's
-                // remaining objects ends.
+                // When the newest version belongs to another reason, this object is skipped for
+                // this reason.
                 if (id != reasonId)
                 {
-                    break;
+                    continue;
                 }
 
                 var formContext0 = FormContext.Start
