@@ -299,7 +299,7 @@ public class SubjectEngagementScopeFactory
           .Where(x => x.Note.SubjectAtFeed.Contains(subjectId))
           .Select(CreateNoteData)
           .ToArray()
-          .GroupBy(x => x.From);
+          .GroupBy(x => x.From.Date);
 
         foreach (var date in notes)
         {
