@@ -89,7 +89,7 @@ public class TasksDataScope(PTaskProvider pTaskProvider, ICmdQryEngine cmdQryEng
                 PlanReasonId = x.PlanReasonId,
                 PlanTaskID = y.Id,
             }))
-            .OrderBy(x => reasons.IndexOf(reasons.Where(r => r.ID == x.ID).FirstOrDefault()))
+            .OrderBy(x => reasons.IndexOf(reasons.Where(r => r.PlanReasonId == x.PlanReasonId).FirstOrDefault()))
             .ThenBy(x => x.Sort)
             .ThenBy(x => x.Keyword)
             .ToList();
