@@ -136,9 +136,8 @@ public class DbSettingsProvider : IDbSettingsProvider
 
     if (changed)
     {
-      // Unlike the typed overload, this sends every non-empty value in key order and sets no
-      // subject id.
-      var cmd = new SetSettingsCommand();
+      // Unlike the typed overload, this sends every non-empty value in key order.
+      var cmd = new SetSettingsCommand { SubjectId = subjectId };
       foreach (var pair in _data.Values.Where(x => x.Value.Length > 0).OrderBy(x => x.Key))
       {
         cmd.Values.Add(pair.Key, pair.Value);
