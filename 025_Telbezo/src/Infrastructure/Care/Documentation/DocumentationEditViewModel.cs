@@ -441,7 +441,7 @@ namespace Telbezo.Infrastructure.Care.Documentation
         {
             // Only planned, non-on-demand schedules that already have a token can be documented
             // again as an additional entry.
-            return container?.SigningSchedule.PlanedTask != null &&
+            return container?.SigningSchedule?.PlanedTask != null &&
                    !container.SigningSchedule.IsOnDemandPlan()
                    && container.SigningSchedule.TaskToken != null;
         }
@@ -477,7 +477,7 @@ namespace Telbezo.Infrastructure.Care.Documentation
         {
             // Postpone and not-done share this rule: the schedule is not an on-demand plan, has no
             // pending message, and its token is missing or unsigned.
-            return container != null && !container.SigningSchedule.IsOnDemandPlan() && CanSetDone(container);
+            return container != null && CanSetDone(container) && !container.SigningSchedule.IsOnDemandPlan();
         }
 
         public async Task Edit(SigningScheduleMessageContainer container)
@@ -638,7 +638,7 @@ namespace Telbezo.Infrastructure.Care.Documentation
             {
                  msg.DoneAt = Date.Date.Add(SelectedTiming.SpanToStart);
 
-                if (msg.DataCollection.ContainsKey("T"))
+                if (msg.DataCollection != null && msg.DataCollection.ContainsKey("T"))
                 {
                     msg.DataCollection.Add("_T", msg.DoneAt.ToString("HH:mm"));
                     msg.DataCollection.Remove("T");
@@ -652,8 +652,8 @@ namespace Telbezo.Infrastructure.Care.Documentation
             {
                 // Copies the data collection into a dictionary sorted by DataCollectionKey before
                 // the initializers see it, so the message no longer shares the dictionary it was
-                // given.
-                docMsg.DataCollection = new SortedDictionary<string, string>(docMsg.DataCollection, new DataCollectionKey.Comparer());
+                // given. A message without one gets an empty dictionary.
+                docMsg.DataCollection = new SortedDictionary<string, string>(docMsg.DataCollection ?? new Dictionary<string, string>(), new DataCollectionKey.Comparer());
             }
             // All initializers run concurrently, each with the full container list.
             await Task.WhenAll(_signingMessageInitializer
