@@ -102,13 +102,14 @@ namespace Telbezo.Infrastructure.Care.Documentation
 
             }
 
-                // Additional, unsigned items come after any other item that is not the same kind.
+                // Additional, unsigned items come after any other item that is not the same kind,
+                // except on-demand items.
                 if (x.Cause == Cause.Additional)
                     if (x.SignCode == SignCode.None)
-                        if (y.Cause != Cause.Additional || y.SignCode != SignCode.None)
+                        if (y.Cause != Cause.OnDemand && (y.Cause != Cause.Additional || y.SignCode != SignCode.None))
                             return x_after_y;
 
-                if (x.Cause != Cause.Additional || x.SignCode != SignCode.None)
+                if (x.Cause != Cause.OnDemand && (x.Cause != Cause.Additional || x.SignCode != SignCode.None))
                     if (y.Cause == Cause.Additional && y.SignCode == SignCode.None)
                         return x_priorTo_y;
             // On-demand items come after all remaining ones.
@@ -161,10 +162,11 @@ namespace Telbezo.Infrastructure.Care.Documentation
             if (!string.IsNullOrEmpty(y.Keyword) && y.Keyword.StartsWith("MKKP-Einsatz"))
                 return x_priorTo_y;
 
-            // Unsigned comes first, but only this direction is tested, so signed against unsigned
-            // falls through to the keyword.
+            // Unsigned comes first.
             if (x.SignCode == SignCode.None && y.SignCode != SignCode.None)
                 return x_priorTo_y;
+            if (x.SignCode != SignCode.None && y.SignCode == SignCode.None)
+                return x_after_y;
 
             // Ordinal-by-culture keyword compare; null keywords sort first.
             return string.Compare(x.Keyword, y.Keyword);
