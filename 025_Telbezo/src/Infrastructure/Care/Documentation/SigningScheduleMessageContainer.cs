@@ -75,7 +75,7 @@ public class SigningScheduleMessageContainer : DocumentationMessageContainer, IS
     /// <summary>
     /// Ist das eine ToDo-Aufgabe. Also nur auf Plan noch auf dem Zettel, aber noch nicht erbracht.
     /// </summary>
-    public bool IsToDo => Message == null && SigningSchedule.TaskToken == null;
+    public bool IsToDo => Message == null && SigningSchedule != null && SigningSchedule.TaskToken == null;
 
     public override LocalDate Date => GetDate();
 
@@ -140,7 +140,7 @@ public class SigningScheduleMessageContainer : DocumentationMessageContainer, IS
 
         // A schedule already backed by a task token takes its duration from that token's data
         // collection, not from the planned span.
-        if (SigningSchedule.TaskToken != null)
+        if (SigningSchedule?.TaskToken != null)
         {
             if (TryGetSpanFromDataCollection(SigningSchedule.TaskToken.DataCollection, out span)) return span;
             return TimeSpan.Zero;
