@@ -201,8 +201,8 @@ namespace Telbezo.Infrastructure.Care.Engagements
             var voE = absences.Where(x => { return (x.From == null || x.From <= voT) && (x.To == null || x.To >= voF); }).ToArray();
             if (voE.Length > 0)
             {
-                // Absences is set only when at least one absence overlaps. Otherwise the text from
-                // an earlier call stays as it was.
+                // Absences lists the keywords of the overlapping absences. When none overlaps, it
+                // is cleared below.
                 Absences = string.Join(", ", voE.Select(x => x.Keyword));
 
                 foreach (var item in wo)
@@ -213,6 +213,7 @@ namespace Telbezo.Infrastructure.Care.Engagements
                         && (x.To == null || item.Date <= x.To.ToDateTime())).Any();
                 }
             }
+            else Absences = string.Empty;
             // Items is always a new array here, so the setter raises a change, and the next line
             // raises it a second time.
             Items = wo;
