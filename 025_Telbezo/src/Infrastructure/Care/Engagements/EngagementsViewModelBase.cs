@@ -272,7 +272,7 @@ public class EngagementsViewModelBase : INotifyPropertyChanged {
 	private EngagementEngaged? GetEngagement(SubjectEngagement se) {
 		var ee = Entries.Where(x => x.SubjectId == se.EngagedAtSubjectId)
 			.SelectMany(x => x.Items.Where(xx => xx.Date == se.Date.ToDateTime()))
-			.SelectMany(x => x.Engaged.Where(xx => xx.Timing == se.Timing && xx.Span == se.Span))
+			.SelectMany(x => x.Engaged.Where(xx => xx.SubjectId == se.SubjectId && xx.Timing == se.Timing && xx.Span == se.Span))
 			.FirstOrDefault();
 		if (ee != null) {
 			return ee;
@@ -280,7 +280,7 @@ public class EngagementsViewModelBase : INotifyPropertyChanged {
 
 		ee = Entries.Where(x => x.SubjectId == se.EngagedAtSubjectId)
 			.SelectMany(x => x.Items.Where(xx => xx.Date == se.Date.ToDateTime()))
-			.SelectMany(x => x.Engaged)
+			.SelectMany(x => x.Engaged.Where(xx => xx.SubjectId == se.SubjectId))
 			.FirstOrDefault();
 
 		if (ee != null) {
@@ -347,13 +347,15 @@ public class EngagementsViewModelBase : INotifyPropertyChanged {
 		// at 100 and 101 give 100. In that case the whole day is renumbered instead of persisting
 		// the one item.
 		if (move.SubjectId == to.SubjectId) {
-			if (move.Sort !=
+			if (to.Sort !=
 				newSort) {
 				move.Sort = newSort;
 				await PersistSort(move);
 			}
 			else {
 				move.Sort = newSort + dir;
+				engagements.Remove(move);
+				engagements.Insert(engagements.IndexOf(to) + (dir > 0 ? 1 : 0), move);
 				await ResetSort(engagements);
 			}
 		}
