@@ -299,6 +299,8 @@ public abstract class GKKBestellungViewModelBase : INotifyPropertyChanged, IDisp
             {
                 message = "Dieser Service wurde nicht richtig konfiguriert. Kontaktieren Sie ihren Systembetreuer.";
                 await _dialogManager.ShowMessageAsync(message);
+                // Reloading discards the marks set before sending.
+                await SetSubject();
                 return;
             }
 
@@ -389,6 +391,10 @@ public abstract class GKKBestellungViewModelBase : INotifyPropertyChanged, IDisp
             {
                 _sv = fensavioStammdaten.Versicherung;
                 SVName = VersicherungenProvider.GetName(fensavioStammdaten.Versicherung);
+            }
+            else
+            {
+                SVName = string.Empty;
             }
 
             if (string.IsNullOrEmpty(SVName))
