@@ -50,7 +50,8 @@ public class SubjectTextHistoryChangeInfo
             for (var i = 0; i < count - 1; i++)
             {
                 var toDate = list[i + 1].Range.To.Inc();
-                list[i].Range = new DateRange(toDate, list[i].Range.To);
+                if (toDate.ToDateTime() <= list[i].Range.To.ToDateTime())
+                    list[i].Range = new DateRange(toDate, list[i].Range.To);
             }
         }
 
