@@ -114,10 +114,28 @@ namespace Telbezo.Infrastructure.Notes
 			await Work();
 		}
 
-		private void _timer_Elapsed(object sender, ElapsedEventArgs e)
+		private async void _timer_Elapsed(object sender, ElapsedEventArgs e)
 		{
 			_timer.Stop();
-			Work();
+			var queuedIds = _uids.Keys.ToArray();
+			try
+			{
+				await Work();
+			}
+			catch (Exception ex)
+			{
+				foreach (var id in queuedIds)
+				{
+					_uids.TryRemove(id, out _);
+					if (_tasks.TryRemove(id, out var tcs))
+					{
+						foreach (var tc in tcs)
+						{
+							tc.TrySetException(ex);
+						}
+					}
+				}
+			}
 		}
 
 		private async Task Work()
