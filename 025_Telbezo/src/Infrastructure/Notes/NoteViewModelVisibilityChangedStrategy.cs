@@ -31,7 +31,7 @@ namespace Telbezo.Infrastructure.Notes
         public void OnIsVisibleChanged(NoteViewModelBase vm, bool isVisible)
         {
             if (vm.Data != null
-                && (vm.Data.IsNew == true || vm.Data.Comments.Where(x => x.IsNew == true).Any()))
+                && (vm.Data.IsNew == true || (vm.Data.Comments != null && vm.Data.Comments.Where(x => x.IsNew == true).Any())))
             {
                 if (isVisible)
                 {
