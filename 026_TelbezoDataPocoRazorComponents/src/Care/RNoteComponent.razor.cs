@@ -55,14 +55,15 @@ public class RNoteComponent : ComponentBase
 
     private IInformationProvider<string, Uid>? _initialProvider;
     private bool _catched;
+    private RNote? _catchedFor;
     private bool CanEdit { get; set; }
     private bool CanDelete { get; set; }
 
     protected override async Task OnParametersSetAsync()
     {
-        // After the first run that reached the provider, later parameter updates return here, so
-        // CanEdit, CanDelete and Name keep the values computed for the first note.
-        if (_catched)
+        // After a run that reached the provider, later parameter updates with the same note return
+        // here, so CanEdit, CanDelete and Name keep the values computed for that note.
+        if (_catched && ReferenceEquals(_catchedFor, RNote))
             return;
 
         if (RNote == null)
@@ -81,6 +82,7 @@ public class RNoteComponent : ComponentBase
             // rendering.
             await _initialProvider.Catch([ownerId]);
             _catched = true;
+            _catchedFor = RNote;
         }
 
         // Without both services CanEdit and CanDelete stay false and no edit or delete button is
