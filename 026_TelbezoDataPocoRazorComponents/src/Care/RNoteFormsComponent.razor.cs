@@ -60,8 +60,16 @@ namespace Telbezo.Data.Poco.RazorComponents.Care
             };
         }
 
-        protected override async Task OnInitializedAsync()
+        private RNote? _formsFor;
+
+        protected override async Task OnParametersSetAsync()
         {
+            // The forms are built again only when a different note is passed to this instance.
+            if (ReferenceEquals(_formsFor, RNote))
+                return;
+            _formsFor = RNote;
+            _forms.Clear();
+
             // The context is built once and each form gets its own copy with its index added.
             if (RNote != null) {
                 var ctx = FormContext.Start
@@ -76,9 +84,9 @@ namespace Telbezo.Data.Poco.RazorComponents.Care
                     if (vm.Item1 != null) {
                         var type = vm.Item1.GetType();
                         // The view model's namespace picks the component folder: the prefix is cut
-                        // and dots become slashes, so only nested namespaces give a non-empty
-                        // domain.
-                        var domain = type.Namespace?.Replace("Telbezo.Data.Forms.", "").Replace(".", "/");
+                        // and the rest stays a dotted sub-namespace, so only nested namespaces give
+                        // a non-empty domain.
+                        var domain = type.Namespace?.Replace("Telbezo.Data.Forms.", "");
                         // A view model named FooViewModel maps to FooComponent; the resolved type
                         // is looked up by name in the components assembly, so renaming either side
                         // silently drops the form.
@@ -103,7 +111,7 @@ namespace Telbezo.Data.Poco.RazorComponents.Care
                 }
             }
 
-            await base.OnInitializedAsync();
+            await base.OnParametersSetAsync();
         }
 
 
