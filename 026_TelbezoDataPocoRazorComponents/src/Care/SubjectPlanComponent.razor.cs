@@ -78,6 +78,31 @@ public class SubjectPlanComponent : ComponentBase
     /// </summary>
     protected override async Task OnInitializedAsync()
     {
+        loadedSubjectId = SubjectId;
+        loadedDate = Date;
+        await LoadScopesAsync();
+        await base.OnInitializedAsync();
+    }
+
+    private Guid? loadedSubjectId;
+    private DateTime? loadedDate;
+
+    /// <summary>
+    /// Reloads the scopes when the parent passes a different SubjectId or Date to this instance.
+    /// </summary>
+    protected override async Task OnParametersSetAsync()
+    {
+        if (SubjectId != loadedSubjectId || Date != loadedDate)
+        {
+            loadedSubjectId = SubjectId;
+            loadedDate = Date;
+            await LoadScopesAsync();
+        }
+        await base.OnParametersSetAsync();
+    }
+
+    private async Task LoadScopesAsync()
+    {
         if (SubjectId != null)
         {
             var subjectId = SubjectId.ToUidEx();
@@ -90,7 +115,6 @@ public class SubjectPlanComponent : ComponentBase
                 await TasksDataScope.SetSubjectId(subjectId, PlansDataScope);
             }
         }
-        await base.OnInitializedAsync();
     }
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
