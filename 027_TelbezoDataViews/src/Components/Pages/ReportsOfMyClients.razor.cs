@@ -58,11 +58,12 @@ public class ReportsOfMyClients : ComponentBase
             To = systemClock.LdToday().AddDays(7),
         };
         var ownSubjectId = authenticationState.GetSubjectId();
-        // Without a subject id for the user, the query is sent with no subject filter.
-        if (ownSubjectId != null)
+        // Without a subject id for the user, no query is sent and no clients are shown.
+        if (ownSubjectId == null)
         {
-            toursQuery.SubjectIds.Add(ownSubjectId);
+            return;
         }
+        toursQuery.SubjectIds.Add(ownSubjectId);
 
         var myClients = (await cmdQryEngine.QueryEx(toursQuery)).ToArray();
 
