@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Security.Claims;
 
 namespace Telbezo.Medi;
@@ -18,9 +19,11 @@ public class AccountEventService()
 
     public Task RaiseEventAsync(LoginEventArgs args)
     {
-        // Handlers are started but not awaited, so their tasks and exceptions are not observed
-        // here.
-        LoginSuceeded?.Invoke(this, args);
-        return Task.CompletedTask;
+        // Each handler is started and the returned task completes when all of them finish,
+        // carrying any exceptions they raise.
+        var handlers = LoginSuceeded;
+        if (handlers == null)
+            return Task.CompletedTask;
+        return Task.WhenAll(handlers.GetInvocationList().Cast<LoginEventHandler>().Select(h => h(this, args)));
     }
 }
