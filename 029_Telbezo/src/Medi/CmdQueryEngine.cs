@@ -497,9 +497,9 @@ where sb.Beziehung like '%arzt%' and s.SeniorGUID in @ids";
             var path = principal.Claims.Where(x => x.Type == "db").Select(x => x.Value).First();
             string key = $"pflegernames_{path}";
 
-            // The cached dictionary is changed in place and shared with other requests using the
-            // same key, so concurrent calls can write to it at the same time.
-            Dictionary<int, string>? pflegerNames = memoryCache.Get<Dictionary<int, string>>(key) ?? new Dictionary<int, string>();
+            // The cached dictionary is shared with other requests using the same key, so each
+            // call works on its own copy and stores that copy back.
+            Dictionary<int, string>? pflegerNames = new Dictionary<int, string>(memoryCache.Get<Dictionary<int, string>>(key) ?? new Dictionary<int, string>());
             var missingPflegerIds = ids.Distinct().Where(x => !pflegerNames.ContainsKey(x)).ToArray();
             if (missingPflegerIds.Length > 0)
             {
@@ -528,6 +528,8 @@ where sb.Beziehung like '%arzt%' and s.SeniorGUID in @ids";
 
         record MediInfo(string MediName, int SeniorId, string SeniorName, string SeniorSsn, string Vorname = "", string Nachname = "", DateTime? Geburtsdatum = default, string AspCode = "");
 
+        record MediInfoRow(int SeniorMedikamentId, string? Medikament, int SeniorId, string? Name, string? Ssn, string? Vorname, string? Nachname, DateTime? Geburtsdatum, string? AspCode);
+
         /// <summary>
         /// Same caching as GetPflegerNames, keyed per database, for medication, resident and pack
         /// code data by SeniorMedikamentID.
@@ -537,7 +539,7 @@ where sb.Beziehung like '%arzt%' and s.SeniorGUID in @ids";
             var path = principal.Claims.Where(x => x.Type == "db").Select(x => x.Value).First();
             string key = $"mediInfos{path}";
 
-            Dictionary<int, MediInfo>? mediInfos = memoryCache.Get<Dictionary<int, MediInfo>>(key) ?? new Dictionary<int, MediInfo>();
+            Dictionary<int, MediInfo>? mediInfos = new Dictionary<int, MediInfo>(memoryCache.Get<Dictionary<int, MediInfo>>(key) ?? new Dictionary<int, MediInfo>());
             var missingMediInfoIds = ids.Distinct().Where(x => !mediInfos.ContainsKey(x)).ToArray();
             if (missingMediInfoIds.Length > 0)
             {
@@ -555,12 +557,11 @@ where sm.SeniorMedikamentID in @ids";
                     {
                         ids = missingMediInfoIds,
                     };
-                    // A value tuple holds at most seven items plus a nested rest, so the last two
-                    // columns are read into a nested tuple.
-                    var results = await connection.QueryAsync<(int, string?, int, string?, string?, string?, string?, (DateTime?, string?))>(sql, parameter);
-                    foreach ((var processId, var medikament, var seniorId, var seniorName, var ssn, var vorname, var nachname, var rest) in results)
+                    // The columns are read into a row record matched by column name.
+                    var results = await connection.QueryAsync<MediInfoRow>(sql, parameter);
+                    foreach (var row in results)
                     {
-                        mediInfos.Add(processId, new(medikament ?? string.Empty, seniorId, seniorName ?? string.Empty, ssn ?? string.Empty, vorname ?? string.Empty, nachname ?? string.Empty, rest.Item1, rest.Item2 ?? string.Empty));
+                        mediInfos.Add(row.SeniorMedikamentId, new(row.Medikament ?? string.Empty, row.SeniorId, row.Name ?? string.Empty, row.Ssn ?? string.Empty, row.Vorname ?? string.Empty, row.Nachname ?? string.Empty, row.Geburtsdatum, row.AspCode ?? string.Empty));
                     }
 
                     memoryCache.Set(key, mediInfos, TimeSpan.FromMinutes(5));
@@ -670,8 +671,8 @@ where sm.SeniorMedikamentID in @ids";
             {
                 OrderId = x.Id,
                 Date = x.Date.ToUniversalTime().ToTimestamp(),
-                MediInfo = string.Join(", ", x.Medications.Select(x => mediinfo[x.SeniorMedikamentId].MediName).Distinct()),
-                PflegerInfo = pflegerIndo[x.PflegerId],
+                MediInfo = string.Join(", ", x.Medications.Select(x => mediinfo.TryGetValue(x.SeniorMedikamentId, out var mi) ? mi.MediName : string.Empty).Distinct()),
+                PflegerInfo = pflegerIndo.TryGetValue(x.PflegerId, out var pflegerName) ? pflegerName : string.Empty,
                 SentAt = x.SentAt?.ToUniversalTime().ToTimestamp(),
                 CheckedAt = lastChecks.TryGetValue(x.Id, out var c) ? c.Date.ToUniversalTime().ToTimestamp() : null,
                 MissingCount = c?.Missing.Count ?? 0,
