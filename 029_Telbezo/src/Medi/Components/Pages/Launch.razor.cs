@@ -8,7 +8,7 @@ using Telbezo.Medi.Components.Layout;
 
 namespace Telbezo.Medi.Components.Pages
 {
-    [AllowAnonymous]
+    [Authorize]
     [Route("/launch")]
     [Layout(typeof(MediLayout))]
     public class Launch : ComponentBase
