@@ -29,12 +29,14 @@ public sealed class TenantDbContextFactory : IDbContextFactory<AppDbContext>
         if (string.IsNullOrEmpty(database)) {
             throw new InvalidOperationException("Kein Mandant am Request: Claim 'db' fehlt.");
         }
-        // Tenant must be configured; match ignores case, but the file path below uses the claim's
-        // own casing.
-        if (!_settings.Tenants.Any(x => x.Database.Equals(database, StringComparison.OrdinalIgnoreCase))) {
+        // Tenant must be configured; match ignores case, and the file path below uses the configured
+        // casing.
+        string? configured = _settings.Tenants.Select(x => x.Database)
+            .FirstOrDefault(x => x.Equals(database, StringComparison.OrdinalIgnoreCase));
+        if (configured == null) {
             throw new InvalidOperationException($"Unbekannter Mandant '{database}'.");
         }
-        return new AppDbContext(OptionsFor(PathFor(_dbFolder, database)));
+        return new AppDbContext(OptionsFor(PathFor(_dbFolder, configured)));
     }
 
     public static string PathFor(string dbFolder, string database) {
