@@ -76,7 +76,7 @@ public class DumpController
             DumpQuery.WhereOneofCase.SubjectId => $"{_tenant}_{qry.SubjectId.ToGuidString()}_{DateTime.Now:yyyyMMddHHmm}",
             DumpQuery.WhereOneofCase.TenantId => $"{_tenant}_{DateTime.Now:yyyyMMddHHmm}",
             DumpQuery.WhereOneofCase.Id => $"{_tenant}_{qry.Id.ToGuidString()}_{DateTime.Now:yyyyMMddHHmm}",
-            _ => string.Empty,
+            _ => $"{_tenant}_{DateTime.Now:yyyyMMddHHmm}",
         };
         using var file = File.CreateText(fileName + ".dmp");
         while (true)
@@ -170,7 +170,7 @@ public class DumpController
         Uid dumpedTenantId = null;
         // Import merges only when this process already has a tenant. Otherwise the rows are
         // imported as they are.
-        bool isMerge = _tenantId != Uid.Empty;
+        bool isMerge = _tenantId != null && _tenantId != Uid.Empty;
         SortedDictionary<string, Uid> identity = new();
         if (isMerge)
         {
