@@ -33,7 +33,16 @@ public class CmdQryHttpClient(HttpClient httpClient, ILogger logger) : ICmdQryEn
                 .HandleResult<HttpResponseMessage>(HandleResult)
                 .WaitAndRetryAsync(3, i => TimeSpan.FromMilliseconds(i > 1 ? 1000 : 100)); 
 
-            var response = await policy.ExecuteAsync(() =>  _httpClient.PostAsync("cmdqry/execute", content));
+            HttpResponseMessage response;
+            try
+            {
+                response = await policy.ExecuteAsync(() =>  _httpClient.PostAsync("cmdqry/execute", content));
+            }
+            catch (HttpRequestException e)
+            {
+                _logger.LogWarning("failed ExecuteAsync: {reason}", e.Message);
+                return CommandResult.CreateError($"{FailedConnectionError} {e.Message}".TrimEnd());
+            }
             
             if (response.IsSuccessStatusCode)
             {
@@ -69,7 +78,16 @@ public class CmdQryHttpClient(HttpClient httpClient, ILogger logger) : ICmdQryEn
                 .HandleResult<HttpResponseMessage>(HandleResult)
                 .WaitAndRetryAsync(3, i => TimeSpan.FromMilliseconds(i > 1 ? 1000 : 100)); 
 
-            var response = await policy.ExecuteAsync(() =>  _httpClient.PostAsync("cmdqry/query", content));
+            HttpResponseMessage response;
+            try
+            {
+                response = await policy.ExecuteAsync(() =>  _httpClient.PostAsync("cmdqry/query", content));
+            }
+            catch (HttpRequestException e)
+            {
+                _logger.LogWarning("failed QueryAsync: {reason}", e.Message);
+                return MessageContainer.CreateError($"{FailedConnectionError} {e.Message}".TrimEnd());
+            }
             if (response.IsSuccessStatusCode)
             {
                 var data = await response.Content.ReadAsByteArrayAsync();
