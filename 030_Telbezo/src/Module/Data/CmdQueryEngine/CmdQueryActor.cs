@@ -131,14 +131,15 @@ public class CmdQueryActor : IActor
                 _logger.LogDebug("CheckConnection, {c} messages to dequeue", _stashedCommands.Count);
                 while (_stashedCommands.Count > 0)
                 {
-                    // Peek before execute, dequeue only on success, so a failing command stays at
-                    // the head and order is kept for the next check.
+                    // Peek before execute, dequeue unless the connection failed, so a command failing
+                    // on connection stays at the head and order is kept for the next check.
                     var cmd = _stashedCommands.Peek();
                     var result = await engine.ExecuteAsync(cmd);
                     if (!result.IsSuccess)
                     {
                         _logger.LogDebug("CheckConnection failed: {msg}", result.ErrorMessage);
-                        return;
+                        if (result.ErrorMessage.StartsWith(CmdQryHttpClient.FailedConnectionError))
+                            return;
                     }
                     _stashedCommands.Dequeue();
                 }
