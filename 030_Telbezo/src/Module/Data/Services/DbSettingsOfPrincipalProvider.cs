@@ -44,18 +44,21 @@ public class DbSettingsOfPrincipalProvider : IDbSettingsProvider
 
     /// <summary>
     /// The principal is read on every call, so a change of subject takes effect on the next access.
-    /// The dictionary has no locking, so concurrent first access for a subject can race.
+    /// Access to the dictionary is locked, so concurrent first access for a subject is safe.
     /// </summary>
     async Task<IDbSettingsProvider> GetSettingsProvider()
     {
         var principal = await _authenticationContext.GetPrincipal();
         var openSubjectUid = principal.GetSubjectId();
         
-        if (!_dbSettingsProviders.ContainsKey(openSubjectUid))
+        lock (_dbSettingsProviders)
         {
-            _dbSettingsProviders.Add(openSubjectUid, new DbSettingsProvider(_cmdQryEngine, openSubjectUid));
-        }
+            if (!_dbSettingsProviders.ContainsKey(openSubjectUid))
+            {
+                _dbSettingsProviders.Add(openSubjectUid, new DbSettingsProvider(_cmdQryEngine, openSubjectUid));
+            }
 
-        return _dbSettingsProviders[openSubjectUid];
+            return _dbSettingsProviders[openSubjectUid];
+        }
     }
 }
