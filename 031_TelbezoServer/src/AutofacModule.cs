@@ -107,11 +107,11 @@ namespace Telbezo.Server
             })
                  .As<IXReportCommandProvider>();
 
-            // Both of these providers are single instances, so any state they keep is shared by
+            // The timing context provider is a single instance, so any state it keeps is shared by
             // every request and user.
             _ = builder.RegisterType<TimingContextProvider>().As<ITimingContextProvider>().SingleInstance();
 
-            _ = builder.RegisterType<DbSettingsOfPrincipalProvider>().As<IDbSettingsProvider>().SingleInstance();
+            _ = builder.RegisterType<DbSettingsOfPrincipalProvider>().As<IDbSettingsProvider>().InstancePerLifetimeScope();
 
             base.Load(builder);
         }
