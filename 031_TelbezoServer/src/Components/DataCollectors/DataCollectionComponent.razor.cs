@@ -71,6 +71,7 @@ public class DataCollectionComponent : ComponentBase
         {
             // Without a collection or a resolver, nothing is rendered.
             DataCollectors = null;
+            _setDataCollectorKeys = string.Empty;
         }
     }
 
