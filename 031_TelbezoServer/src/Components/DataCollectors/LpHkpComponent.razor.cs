@@ -239,6 +239,7 @@ public class LpHkpComponent : ComponentBase, IHKPLeistungsvereinbarungen
 
     private bool _medLpEnabled = true;
     private string _currentCode = string.Empty;
+    private int? _currentSpan;
     private int? _h01;
     private bool _h02;
     private bool _h03;
@@ -276,8 +277,10 @@ public class LpHkpComponent : ComponentBase, IHKPLeistungsvereinbarungen
 
     protected override void OnParametersSet()
     {
-        if (Code != _currentCode)
+        if (Code != _currentCode || Span != _currentSpan)
         {
+            _currentCode = Code;
+            _currentSpan = Span;
             // _meChangesCode is true only while OnValueChanged assigns Code. The fields then
             // already match the code, so applying it again is skipped.
             if (_meChangesCode == false)
