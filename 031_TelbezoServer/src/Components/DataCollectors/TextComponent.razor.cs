@@ -20,7 +20,7 @@ namespace Telbezo.Server.Components.DataCollectors
             string? val = GetValue();
             bool isGram = false;
 
-            // The unit is taken from the earlier entry: an explicit "kg" wins, then "g", otherwise
+            // A unit typed with the new value wins; otherwise the unit is taken from the earlier entry: an explicit "kg" wins, then "g", otherwise
             // a bare number above 400 counts as grams (e.g. 3500 becomes grams, 72 stays kg).
             if (string.IsNullOrEmpty(val) == false)
             {
@@ -48,6 +48,16 @@ namespace Telbezo.Server.Components.DataCollectors
 
             if (string.IsNullOrEmpty(newValue) == false)
             {
+                // Checked before "g" because "kg" also contains "g".
+                if (_isKg.IsMatch(value))
+                {
+                    isGram = false;
+                }
+                else if (_isg.IsMatch(value))
+                {
+                    isGram = true;
+                }
+
                 // Text that is not a number is stored as typed, without a unit.
                 if (DoubleToStringConverterHelper.TryString2Double(value.Replace("kg", "").Replace("g", ""), out double d))
                 {
