@@ -54,7 +54,9 @@ namespace Telbezo.Server.Components
             // constructor throws.
             var band = new Dictionary<string, string?>(d, StringComparer.OrdinalIgnoreCase);
 
-            if (band.TryGetValue("commandid", out var commandid))
+            // Document thumbnails (RNoteDocumentRefsComponents) send ViewDocs without asking
+            // CanExecute, so ViewDocs runs as well.
+            if (band.TryGetValue("commandid", out var commandid) && (IsAllowedCommand(commandid) || commandid == nameof(ViewDocs)))
             {
                 var command = XReportCommandProvider.Resolve(commandid);
 
@@ -92,7 +94,12 @@ namespace Telbezo.Server.Components
         /// </summary>
         public static CanExecuteContainer GetCanExecuteContainer()
         {
-            return CanExecuteContainer.Delegate(commandid => commandid switch
+            return CanExecuteContainer.Delegate(commandid => IsAllowedCommand(commandid));
+        }
+
+        private static bool IsAllowedCommand(string? commandid)
+        {
+            return commandid switch
             {
                 "ChangePinRNote" => true,
                 nameof(Sign) => true,
@@ -101,7 +108,7 @@ namespace Telbezo.Server.Components
                 nameof(EditRNote) => true,
                 nameof(ChangeSigningView) => true,
                 _ => false,
-            });
+            };
         }
 
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
