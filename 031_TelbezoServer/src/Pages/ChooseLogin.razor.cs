@@ -43,8 +43,8 @@ public class ChooseLogin : ComponentBase
 
         var clientinfo = request.GetClientInfo();
         
-        OS = clientinfo.OS + " " + clientinfo.OS_Major; 
-        UAFamily = clientinfo.UserAgentFamily; 
+        OS = clientinfo?.OS + " " + clientinfo?.OS_Major; 
+        UAFamily = clientinfo?.UserAgentFamily; 
 
         Warning = string.Empty;
 
