@@ -71,8 +71,8 @@ public class MyEngagements : ComponentBase
     }
     private void NavigateToDate(DateTime date)
     {
-        // The date is appended to the current URI as yyyyMMdd.
-        string r = $"{NavigationManager.Uri}{date:yyyyMMdd}";
+        // The date is appended to the current URI as a yyyyMMdd path segment.
+        string r = $"{NavigationManager.Uri.TrimEnd('/')}/{date:yyyyMMdd}";
         NavigationManager.NavigateTo(r);
     }
     private Task Down(SubjectEngagement engagement)
