@@ -66,13 +66,16 @@ public class HasNewNotesStrategy
 
     /// <summary>
     /// Clears the flag for subjects already cached and refreshes their timestamp; unknown subjects
-    /// are not added. This runs without the lock.
+    /// are not added. This takes the same lock as HasNewNotes.
     /// </summary>
-    public void Set(Uid subjectId)
+    public async Task Set(Uid subjectId)
     {
-        if (_cache.ContainsKey(subjectId))
+        using (await _lock.LockAsync())
         {
-            _cache[subjectId] = (DateTime.Now, false);
+            if (_cache.ContainsKey(subjectId))
+            {
+                _cache[subjectId] = (DateTime.Now, false);
+            }
         }
     }
 }
