@@ -38,17 +38,20 @@ namespace Telbezo.Utils
             // The endpoint is normalised through Uri, so spellings with the same absolute URI
             // share one cache entry.
             var key = $"{clientId}-{scope}-{new Uri(endpoint).AbsoluteUri}";
-            // This read happens outside the lock while other callers may be writing the
-            // dictionaries.
-            if (_tokens.TryGetValue(key, out var token))
+            // This read takes a short lock on the dictionaries, separate from the fetch lock.
+            string token;
+            lock (_tokens)
             {
-                var until = _validuntils[key];
-                Log.Debug("got token from cache: {until}, it's {now}", until.ToLongTimeString(), DateTime.Now.ToLongTimeString());
-
-                if (_validuntils[key] < DateTime.Now)
+                if (_tokens.TryGetValue(key, out token))
                 {
-                    Log.Debug("token in cache is no longer valid");
-                    token = null;
+                    var until = _validuntils[key];
+                    Log.Debug("got token from cache: {until}, it's {now}", until.ToLongTimeString(), DateTime.Now.ToLongTimeString());
+
+                    if (_validuntils[key] < DateTime.Now)
+                    {
+                        Log.Debug("token in cache is no longer valid");
+                        token = null;
+                    }
                 }
             }
 
@@ -58,10 +61,13 @@ namespace Telbezo.Utils
                 using (await _lock.LockAsync())
                 {
                     // remove old cache items
-                    foreach (var k in _validuntils.Where(x => x.Value < DateTime.Now).Select(x => x.Key).ToArray())
+                    lock (_tokens)
                     {
-                        _tokens.Remove(k);
-                        _validuntils.Remove(k);
+                        foreach (var k in _validuntils.Where(x => x.Value < DateTime.Now).Select(x => x.Key).ToArray())
+                        {
+                            _tokens.Remove(k);
+                            _validuntils.Remove(k);
+                        }
                     }
 
                     // Checked again under the lock so callers that queued behind a fetch reuse its
@@ -73,9 +79,12 @@ namespace Telbezo.Utils
                         if (!string.IsNullOrEmpty(accessToken))
                         {
                             token = accessToken;
-                            _tokens.Add(key, token);
-                            // Example: ExpiresIn 3600 gives reuse for 58 minutes from now.
-                            _validuntils.Add(key, DateTime.Now.AddSeconds(expire).AddMinutes(-2)); // 2 minutes safety margin
+                            lock (_tokens)
+                            {
+                                _tokens.Add(key, token);
+                                // Example: ExpiresIn 3600 gives reuse for 58 minutes from now.
+                                _validuntils.Add(key, DateTime.Now.AddSeconds(expire).AddMinutes(-2)); // 2 minutes safety margin
+                            }
                         }
                     }
                 }
