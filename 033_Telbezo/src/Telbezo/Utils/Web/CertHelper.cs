@@ -39,8 +39,8 @@ namespace Telbezo.Utils.Web
                         {
                             // Only other certificates with the same subject but a different serial
                             // count as extra signing certificates, so the main one is not added
-                            // twice.
-                            if (other.Subject == cert1.Subject && other.SerialNumber != cert1.SerialNumber)
+                            // twice; one whose private key was not loaded cannot sign and is left out.
+                            if (other.Subject == cert1.Subject && other.SerialNumber != cert1.SerialNumber && other.HasPrivateKey)
                             {
                                 signing.Add(other);
                             }
@@ -85,7 +85,7 @@ namespace Telbezo.Utils.Web
                 }
 
                 var cert2 = LoadCert(encryptFile, true, logger);
-                return ([cert1], cert2);
+                return (signing.ToArray(), cert2);
             }
 
             return (null, null);
