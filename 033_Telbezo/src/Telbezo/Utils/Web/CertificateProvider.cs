@@ -44,7 +44,7 @@ namespace Telbezo.Utils.Web
                 {
                     // Every certificate except the current one is returned, including expired
                     // ones, so tokens signed earlier can still be checked.
-                    if (_certInfo.thumb != c.Thumbprint)
+                    if (!string.Equals(_certInfo.thumb, c.Thumbprint, StringComparison.OrdinalIgnoreCase))
                     {
                         yield return c;
                     }
@@ -184,9 +184,9 @@ namespace Telbezo.Utils.Web
                     {
                         // A file whose thumbprint matches wins at once; otherwise the certificate
                         // with the latest expiry is used.
-                        if (cert.Thumbprint == certThumb)
+                        if (string.Equals(cert.Thumbprint, certThumb, StringComparison.OrdinalIgnoreCase))
                         {
-                            return (certThumb, file);
+                            return (cert.Thumbprint, file);
                         }
 
                         if (cert.NotAfter > maxCertInfo.NotAfter)
