@@ -62,7 +62,8 @@ public class RefreshTokenStrategy
 
             // A one-second marker blocks repeat checks while this one runs; it is replaced at the
             // end unless an early return leaves it.
-            _cache.Set(GetKey(context), true, TimeSpan.FromSeconds(1));
+            var key = GetKey(context);
+            _cache.Set(key, true, TimeSpan.FromSeconds(1));
 
             var expiresAt = context.Properties.GetTokenValue("expires_at");
             if (string.IsNullOrEmpty(expiresAt))
@@ -161,6 +162,7 @@ public class RefreshTokenStrategy
 
             // The next check is held off for half the remaining seconds, or 60 seconds when
             // already expired. Example: 1200 s left gives 600 s.
+            _cache.Set(key, true, TimeSpan.FromSeconds(seconds > 0 ? seconds / 2 : 60));
             _cache.Set(GetKey(context), true, TimeSpan.FromSeconds(seconds > 0 ? seconds / 2 : 60));
         }
     }
