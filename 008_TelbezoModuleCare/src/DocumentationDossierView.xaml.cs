@@ -7,4 +7,8 @@ namespace Telbezo.Module.Care;
 /// </summary>
 public partial class DocumentationDossierView : UserControl
 {
+    public DocumentationDossierView()
+    {
+        InitializeComponent();
+    }
 }

@@ -7,5 +7,9 @@ namespace Telbezo.Module.Care
     /// </summary>
     public partial class PlanEditView : UserControl
     {
+        public PlanEditView()
+        {
+            InitializeComponent();
+        }
     }
 }

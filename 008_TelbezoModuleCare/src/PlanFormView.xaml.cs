@@ -7,5 +7,9 @@ namespace Telbezo.Module.Care
     /// </summary>
     public partial class PlanFormView : UserControl
     {
+        public PlanFormView()
+        {
+            InitializeComponent();
+        }
     }
 }
