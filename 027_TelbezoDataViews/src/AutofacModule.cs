@@ -20,7 +20,7 @@ public class AutofacModule : Autofac.Module
             .As<ITimingContextProvider>().SingleInstance();
 
         builder.RegisterType<DbSettingsOfPrincipalProvider>()
-            .As<IDbSettingsProvider>().SingleInstance();
+            .As<IDbSettingsProvider>().InstancePerLifetimeScope();
 
         base.Load(builder);
 	}
