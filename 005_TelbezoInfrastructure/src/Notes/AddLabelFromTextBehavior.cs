@@ -60,7 +60,7 @@ namespace Telbezo.Infrastructure.Notes
                 return;
             }
 
-            var add = labels.Except(LabelsControl.Labels).ToArray();
+            var add = labels.Except(LabelsControl.Labels, StringComparer.OrdinalIgnoreCase).ToArray();
             if (!LabelsControl.CanAddLabels)
             {
                 // When new labels cannot be created, only existing labels matching
@@ -73,10 +73,11 @@ namespace Telbezo.Infrastructure.Notes
                 return;
             } 
             
-            // Union keeps existing labels first and drops duplicates; assigning a new array rather
-            // than mutating lets the control notice the change.
-            var set = LabelsControl.Labels.Union(add).ToArray();
-            LabelsControl.Labels = set;
+            // Union keeps existing labels first and drops duplicates ignoring case; setting a new
+            // array as the current value rather than mutating lets the control notice the change
+            // and keeps its binding.
+            var set = LabelsControl.Labels.Union(add, StringComparer.OrdinalIgnoreCase).ToArray();
+            LabelsControl.SetCurrentValue(LabelsControl.LabelsProperty, set);
         }
 
         internal string[] GetLabels(string input)
