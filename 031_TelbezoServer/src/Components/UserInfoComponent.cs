@@ -79,7 +79,7 @@ public partial class UserInfoComponent : ComponentBase
         HighlightRegister = authType == "OpenIdConnect.ldf";
         var info = contextAccessor.HttpContext.Request.GetClientInfo();
         IsEarlyAndroid = info.IsEarlyAndroid();
-        OS = info.OS + " " + info.OS_Major;
+        OS = info?.OS + " " + info?.OS_Major;
             
         // Not awaited, so initialization does not wait for it and its errors are not observed
         // here.
