@@ -72,6 +72,8 @@ public class GKKBestellungViewModel : ScreenTD
 
         mediator.Subscribe<Uid>(new Action<object>(SetSubject), this,
             "current_client");
+        // Loads the orders of the client already selected, not only after the next change.
+        SetSubject();
 
         AddDependent(new ExecuteOnDeactivateWrapper(_ =>
         {
