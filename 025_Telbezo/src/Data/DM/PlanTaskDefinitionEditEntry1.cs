@@ -90,15 +90,16 @@ public class PlanTaskDefinitionEditEntry1<T> : INotifyPropertyChanged where T : 
         _meChangeProperties = true;
 
         try {
-            if (From > To)
-                To = From;
-
             if (From != null) {
                 // Moves From onto the first date the interval actually produces, counted from the
                 // chosen start.
                 var it = IntervalIncrementorHelper.Create(Interval, From, LocalDate.MaxDate);
-                From = it.GetDates().FirstOrDefault();
+                if (it != null)
+                    From = it.GetDates().FirstOrDefault();
             }
+
+            if (From > To)
+                To = From;
         } finally {
             _meChangeProperties = false;
         }
@@ -141,6 +142,7 @@ public class PlanTaskDefinitionEditEntry1<T> : INotifyPropertyChanged where T : 
                     } else {
                         // Re-assigns the stored start so the From setter clamps it to the check
                         // day and realigns it.
+                        _meChangeProperties = false;
                         From = Definition.From;
                     }
                 }
