@@ -169,22 +169,21 @@ public class LVReportScope
 		if (Settings.ShowClientCa && Settings.JustClientCa)
 		{
 			var ca = entries.Select(x => new { x.ClientId, Ca = GetCa(x.ClientId, x.Date) }).GroupBy(x => x.Ca).ToDictionary(x => x.Key, x => x.Select(y => y.ClientId).ToArray());
-			// Same scheme as the city grouping: a client maps to the first client id of its
-			// care-allowance level. A client whose level changes between entries falls under
-			// whichever level the grouping dictionary finds first.
-			groupByFunc = e => ca.Where(x => x.Value.Contains(e.ClientId)).First().Value[0];
+			// Same scheme as the city grouping, with the level taken per entry date: each entry
+			// maps to the first client id listed for its own care-allowance level.
+			groupByFunc = e => ca[GetCa(e.ClientId, e.Date)][0];
 		}
 
 		var e1 = entries
-			.Select(x => new { Entry = x, Id = groupByFunc(x) })
+			.Select(x => new { Entry = x, Id = groupByFunc(x), Ca = Settings.ShowClientCa && Settings.JustClientCa ? GetCa(x.ClientId, x.Date) : CareAllowance.None })
 			.ToArray()
 			.OrderBy(x => x.Id)
-			.GroupBy(x => x.Id)
+			.GroupBy(x => new { x.Id, x.Ca })
 			.Select(aa => new Entry1
 			{
 				Group = group,
-				Id = aa.Key,
-				Name = getName(aa.Key, Settings.EmployeeFirst ? SubjectAttribute.Employee : SubjectAttribute.Subject, aa.First().Entry.Date),
+				Id = aa.Key.Id,
+				Name = getName(aa.Key.Id, Settings.EmployeeFirst ? SubjectAttribute.Employee : SubjectAttribute.Subject, aa.First().Entry.Date),
 				LP = aa.Sum(aaa => aaa.Entry.Lp),
 				Count = aa.Count(),
 				Children = aa.GroupBy(a => new { a.Entry.Date.Year, Week = cal.GetWeekOfYear(a.Entry.Date.ToDateTime(), dfi.CalendarWeekRule, dfi.FirstDayOfWeek) }).Select(e => new Entry2
