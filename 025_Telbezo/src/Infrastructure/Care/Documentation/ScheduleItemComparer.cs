@@ -68,11 +68,11 @@ namespace Telbezo.Infrastructure.Care.Documentation
 
             // Additional ohne Unterschrift ans Ende verlegen
             if (x.Cause == Cause.Additional && x.SignCode == SignCode.None)
-                if (y.Cause != Cause.Additional || y.SignCode != SignCode.None)
+                if (y.Cause != Cause.OnDemand && (y.Cause != Cause.Additional || y.SignCode != SignCode.None))
                     return x_after_y;
             // Mirror of the check above, so an unsigned additional item always sorts after one
-            // that is not.
-            if (x.Cause != Cause.Additional || x.SignCode != SignCode.None)
+            // that is not, except an on-demand item.
+            if (x.Cause != Cause.OnDemand && (x.Cause != Cause.Additional || x.SignCode != SignCode.None))
                 if (y.Cause == Cause.Additional && y.SignCode == SignCode.None)
                     return x_priorTo_y;
 
@@ -100,10 +100,11 @@ namespace Telbezo.Infrastructure.Care.Documentation
             if (!string.IsNullOrEmpty(y.Keyword) && y.Keyword.StartsWith("MKKP-Einsatz"))
                 return x_priorTo_y;
 
-            // Only an unsigned x moves forward; the reverse case falls through to the keyword
-            // comparison.
+            // Unsigned comes first.
             if (x.SignCode == SignCode.None && y.SignCode != SignCode.None)
                 return x_priorTo_y;
+            if (x.SignCode != SignCode.None && y.SignCode == SignCode.None)
+                return x_after_y;
 
             // Culture-sensitive comparison; a null keyword sorts before any text.
             return string.Compare(x.Keyword, y.Keyword);
