@@ -348,6 +348,8 @@ public class GKKBestellungViewModel : ScreenTD
             {
                 message = "Dieser Service wurde nicht richtig konfiguriert. Kontaktieren Sie ihren Systembetreuer.";
                 await _dialogManager.ShowMessageAsync(message, DialogResults.Ok);
+                // Reloading discards the marks set before sending.
+                await SetSubject();
                 return;
             }
 
