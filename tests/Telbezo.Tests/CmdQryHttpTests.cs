@@ -82,6 +82,12 @@ public class CmdQryHttpTests
         Assert.StartsWith(CmdQryHttpClient.FailedConnectionError, error.ErrorMessage);
         Assert.Equal(1, down.Requests);
         Assert.StartsWith(CmdQryHttpClient.FailedConnectionError, (await failing.QueryAsync(new SetDisconnectedQuery())).ErrorMessage);
+
+        // nothing listens on the port any more: the refused connection is a failed answer, not a throw
+        int closedPort;
+        using (var gone = new FakeApi2([], HttpStatusCode.OK)) closedPort = gone.Port;
+        var refused = new CmdQryHttpClient(new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{closedPort}/") }, NullLogger.Instance);
+        Assert.StartsWith(CmdQryHttpClient.FailedConnectionError, (await refused.QueryAsync(query)).ErrorMessage);
     }
 
     private sealed class Auth(ITelbezoPrincipal? principal, string token) : IAuthenticationContext

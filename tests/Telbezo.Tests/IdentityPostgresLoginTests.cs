@@ -1,3 +1,4 @@
+using Grpc.Core;
 using Microsoft.AspNetCore.Authentication.Cookies;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -7,6 +8,8 @@ using Microsoft.Extensions.Logging.Abstractions;
 using Microsoft.Extensions.Options;
 using Telbezo.Identity;
 using Telbezo.Identity.Db;
+using Telbezo.Identity.IdMng.Api.Services;
+using IdRequest = Telbezo.Identity.IdMng.Models.Protos.IdRequest;
 using DbMigrator = Telbezo.Identity.IdSrv.DbMigrator;
 using Program = Telbezo.Identity.IdSrv.Program;
 using Telbezo.Identity.Login;
@@ -56,10 +59,35 @@ public class IdentityPostgresLoginTests
             var principal = options.TicketDataFormat.Unprotect(cookie)!.Principal;
             Assert.Equal(("demo", "http://127.0.0.1:5040", "pwd"),
                 (principal.FindFirst("ltenant")?.Value, principal.FindFirst("endpoint")?.Value, principal.FindFirst("amr")?.Value));
+
+            // the Users service (users and tenants) answers a signed-in caller only
+            var users = ActivatorUtilities.CreateInstance<UserService>(scope.ServiceProvider);
+            var anonymous = new GrpcCall(new DefaultHttpContext());
+            Assert.Equal(StatusCode.Unauthenticated, (await Assert.ThrowsAsync<RpcException>(() => users.GetUser(new IdRequest { Id = user.Id }, anonymous))).StatusCode);
+            Assert.Equal(StatusCode.Unauthenticated, (await Assert.ThrowsAsync<RpcException>(() => users.DeleteTenant(new IdRequest { Id = user.Tenants.Single().TenantId }, anonymous))).StatusCode);
+            Assert.Equal("anna", (await users.GetUser(new IdRequest { Id = user.Id }, new GrpcCall(new DefaultHttpContext { User = principal }))).User.UserName);
         }
         finally
         {
             db.Database.EnsureDeleted();
         }
+    }
+
+    /// <summary>A gRPC call as Grpc.AspNetCore hands it to a service: GetHttpContext() reads it from UserState.</summary>
+    private sealed class GrpcCall : ServerCallContext
+    {
+        public GrpcCall(HttpContext http) => UserState["__HttpContext"] = http;
+        protected override string MethodCore => string.Empty;
+        protected override string HostCore => string.Empty;
+        protected override string PeerCore => string.Empty;
+        protected override DateTime DeadlineCore => DateTime.MaxValue;
+        protected override Metadata RequestHeadersCore => [];
+        protected override CancellationToken CancellationTokenCore => CancellationToken.None;
+        protected override Metadata ResponseTrailersCore => [];
+        protected override Status StatusCore { get; set; }
+        protected override WriteOptions? WriteOptionsCore { get; set; }
+        protected override AuthContext AuthContextCore => new(null, []);
+        protected override ContextPropagationToken CreatePropagationTokenCore(ContextPropagationOptions? options) => throw new NotSupportedException();
+        protected override Task WriteResponseHeadersAsyncCore(Metadata responseHeaders) => Task.CompletedTask;
     }
 }

@@ -36,5 +36,10 @@ public class IndexDuplicateClientTests
         Assert.Equal(Likeness.MaybeEqual, Compare(kari, Client("Johannessen", "", "", "Storgt. 12", "", "")));
         // another person at the same address
         Assert.Equal(Likeness.NotEqual, Compare(kari, Client("Olsen", "Per", "10987654321", "Storgata 12", "5003", "Bergen")));
+        // postcodes that are not numbers: the city still tells two places apart
+        Assert.Equal(Likeness.NotEqual, Compare(Client("Johannessen", "Kari", "", "Storgata 12", "N-5003", "Bergen"),
+            Client("Johannessen", "Kari", "", "Storgata 12", "N-5003", "Oslo")));
+        // a given name of spaces only counts as none
+        Assert.Equal(Likeness.MaybeEqual, Compare(Client("Johannessen", "   ", "", "", "", ""), Client("Johannessen", "Kari", "", "", "", "")));
     }
 }

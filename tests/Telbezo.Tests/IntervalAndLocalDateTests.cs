@@ -25,4 +25,21 @@ public class IntervalAndLocalDateTests
         Assert.True(IntervalIncrementorHelper.IsLikeGroupInterval(group.ToString()));
         Assert.Null(IntervalIncrementorHelper.Create("irgendwann"));
     }
+
+    [Fact]
+    public void Plan_task_start_snaps_to_the_interval_and_keeps_the_end_after_it()
+    {
+        var monday = new LocalDate(2024, 3, 4);
+        var weekly = new Telbezo.Data.DM.PlanTaskDefinitionEditEntry1<Telbezo.Data.Care.PlanTaskDefinition>(
+            new Telbezo.Data.Care.PlanTaskDefinition { Id = 1, Keyword = "Waschen", Interval = "wöchentlich Mo", To = new LocalDate(2024, 3, 6) }, monday);
+        weekly.From = new LocalDate(2024, 3, 5);
+        Assert.Equal(new LocalDate(2024, 3, 11), weekly.From);
+        Assert.Equal(new LocalDate(2024, 3, 11), weekly.To);
+
+        // no interval ("kein Intervall" is stored as "")
+        var none = new Telbezo.Data.DM.PlanTaskDefinitionEditEntry1<Telbezo.Data.Care.PlanTaskDefinition>(
+            new Telbezo.Data.Care.PlanTaskDefinition { Id = 2, Keyword = "Waschen", Interval = "" }, monday);
+        none.From = new LocalDate(2024, 3, 5);
+        Assert.Equal(new LocalDate(2024, 3, 5), none.From);
+    }
 }

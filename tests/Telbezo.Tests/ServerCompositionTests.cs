@@ -52,5 +52,11 @@ public class ServerCompositionTests
         }
 
         Assert.True(failures.Count == 0, string.Join(Environment.NewLine, failures));
+
+        // the settings of the signed-in user: one provider per circuit, not one for every user
+        using var circuit1 = app.Services.CreateScope();
+        using var circuit2 = app.Services.CreateScope();
+        Assert.NotSame(circuit1.ServiceProvider.GetRequiredService<Telbezo.Data.Settings.IDbSettingsProvider>(),
+            circuit2.ServiceProvider.GetRequiredService<Telbezo.Data.Settings.IDbSettingsProvider>());
     }
 }

@@ -87,5 +87,11 @@ public class SettingsStoreTests
         Assert.Equal(2, engine.Commands.Count);
         Assert.Equal("3tage", engine.Commands[0].Values["view"].ToStringUtf8());
         Assert.Equal("woche", await new DbSettingsProvider(engine).GetValue("view"));
+
+        // a subject's provider writes under that subject
+        var subject = Uid.NewGuid();
+        await new DbSettingsProvider(engine, subject).SetSettings("view", "tag");
+        Assert.Equal(subject, engine.Commands[^1].SubjectId);
+        Assert.Equal("tag", await new DbSettingsProvider(engine, subject).GetValue("view"));
     }
 }

@@ -67,6 +67,21 @@ public class SigningScheduleTests
     }
 
     [Fact]
+    public void TokenInsideASlotWindowFillsThatSlot()
+    {
+        var ss = Subject3Days();
+        var task = Task("mehrmals täglich", "08:00; abends", Monday, Monday.AddDays(1));
+        ss.PTasks.Add(task);
+        ss.Tokens.Add(Token(task, Monday.AddHours(19), SignCode.Done));
+
+        var schedules = new SigningScheduleBuilder(TimingContext.Default).GetSchedules(ss);
+
+        Assert.Equal(4, schedules.Count);
+        Assert.Equal(SignCode.Done, schedules[1].SignCode);
+        Assert.Equal("AB", schedules[1].TaskToken.Owner);
+    }
+
+    [Fact]
     public void TokenWithoutPlanTaskGetsARowOfItsOwn()
     {
         var ss = Subject3Days();
