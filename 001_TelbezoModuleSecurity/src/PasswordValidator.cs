@@ -112,18 +112,18 @@ public class PasswordValidator : FrameworkElement
 
     private void EvalStatus()
     {
-        bool flag = false;
+        bool isValid = false;
         // IsValid stays false until all three boxes are set.
         if (User != null && Pwd != null && Confirm != null)
         {
-            flag = true;
+            isValid = true;
             if (User.SecurePassword.Length == 0)
             {
                 // The original brush is saved before marking, so a later valid check can restore
                 // it.
                 _oldBrushUser ??= User.BorderBrush;
                 User.BorderBrush = (Brush)TelbezoColors.ControlsValidationBrush;
-                flag = false;
+                isValid = false;
             }
             else if (_oldBrushUser != null)
             {
@@ -134,7 +134,7 @@ public class PasswordValidator : FrameworkElement
             {
                 _oldBrushPwd ??= Pwd.BorderBrush;
                 Pwd.BorderBrush = (Brush)TelbezoColors.ControlsValidationBrush;
-                flag = false;
+                isValid = false;
             }
             else if (_oldBrushPwd != null)
             {
@@ -147,7 +147,7 @@ public class PasswordValidator : FrameworkElement
             {
                 _oldBrushConfirm ??= Confirm.BorderBrush;
                 Confirm.BorderBrush = (Brush)TelbezoColors.ControlsValidationBrush;
-                flag = false;
+                isValid = false;
             }
             else if (_oldBrushConfirm != null)
             {
@@ -155,6 +155,6 @@ public class PasswordValidator : FrameworkElement
                 _oldBrushConfirm = null;
             }
         }
-        IsValid = flag;
+        IsValid = isValid;
     }
 }

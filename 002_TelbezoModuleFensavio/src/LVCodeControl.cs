@@ -168,15 +168,15 @@ namespace Telbezo.Module.Fensavio
 					_lp[text] += num;
 				}
 			}
-			int num2 = _lp.Select((KeyValuePair<string, int> x) => x.Value).Sum();
-			int num3 = _lp.Where((KeyValuePair<string, int> x) => LVCodeAnalyser.LP1Keys.Contains(x.Key)).Select((KeyValuePair<string, int> x) => x.Value)
+			int total = _lp.Select((KeyValuePair<string, int> x) => x.Value).Sum();
+			int lp1Total = _lp.Where((KeyValuePair<string, int> x) => LVCodeAnalyser.LP1Keys.Contains(x.Key)).Select((KeyValuePair<string, int> x) => x.Value)
 				.Sum();
 			// LP2 is everything outside LP1Keys: a total of 30 with 12 in LP1Keys gives LP1 = 12
 			// and LP2 = 18.
-			int num4 = num2 - num3;
+			int lp2Total = total - lp1Total;
 			// Zero or negative totals become null so the panel shows nothing instead of 0.
-			LP1 = ((num3 <= 0) ? new int?() : num3);
-			LP2 = ((num4 <= 0) ? new int?() : num4);
+			LP1 = ((lp1Total <= 0) ? new int?() : lp1Total);
+			LP2 = ((lp2Total <= 0) ? new int?() : lp2Total);
 		}
 	}
 }

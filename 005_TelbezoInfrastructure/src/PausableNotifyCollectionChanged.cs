@@ -144,20 +144,20 @@ public class PausableNotifyCollectionChanged<T>
 					// The item's current index in Source is preferred, then the queued index,
 					// clamped to the mirror's size. For example, a queued index of 5 with 3
 					// mirrored items inserts at 3.
-					int num = -1;
+					int index = -1;
 					if (Source is IList)
 					{
-						num = (Source as IList).IndexOf(changedItem.Item);
+						index = (Source as IList).IndexOf(changedItem.Item);
 					}
-					if (num < 0)
+					if (index < 0)
 					{
-						num = changedItem.Index;
+						index = changedItem.Index;
 					}
-					if (num > _collection.Count)
+					if (index > _collection.Count)
 					{
-						num = _collection.Count;
+						index = _collection.Count;
 					}
-					_collection.Insert(num, changedItem.Item);
+					_collection.Insert(index, changedItem.Item);
 					break;
 				case NotifyCollectionChangedAction.Remove:
 					// This removes only the first equal item in the mirror.

@@ -105,7 +105,7 @@ namespace Telbezo.Infrastructure
           T newValue,
           [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
-            bool flag = false;
+            bool changed = false;
             // An equal value raises no notification, runs no hooks and returns false.
             // OnBeforePropertySet can veto the change or alter newValue.
             if (!CompareHelper.Equals2(value, newValue))
@@ -117,10 +117,10 @@ namespace Telbezo.Infrastructure
                     // new value before the hook runs.
                     NotifyOfPropertyChange(propertyName);
                     OnAfterPropertySet<T>(value, propertyName);
-                    flag = true;
+                    changed = true;
                 }
             }
-            return flag;
+            return changed;
         }
 
         protected bool SetProperty<T>(

@@ -191,14 +191,14 @@ namespace Telbezo.Module.Administration
             // served from what it has loaded.
             await _subjectBadgeProvider.Catch(subjectIds);
 
-            foreach (var xx in result)
+            foreach (var group in result)
             {
                 // Assumes every entry is a CurrentSubjectItem; an entry of another CurrentItem
                 // type makes Cast throw.
-                foreach (var xxx in xx.Cast<CurrentSubjectItem>())
+                foreach (var item in group.Cast<CurrentSubjectItem>())
                 {
-                    var t = xxx;
-                    var v = await _subjectBadgeProvider.GetAsync(xxx.SubjectId);
+                    var t = item;
+                    var v = await _subjectBadgeProvider.GetAsync(item.SubjectId);
                     t.BadgeText = v;
                 }
             }
@@ -303,9 +303,9 @@ namespace Telbezo.Module.Administration
             {
                 // ToArray copies the matches first so removing from the group does not disturb the
                 // enumeration.
-                foreach (var xx in other.Where(x => todayOrTomorrow.Contains(x.SubjectId)).ToArray())
+                foreach (var item in other.Where(x => todayOrTomorrow.Contains(x.SubjectId)).ToArray())
                 {
-                    other.Remove(xx);
+                    other.Remove(item);
                 }
 
                 // An emptied other group is dropped so no empty heading is shown.
@@ -422,10 +422,10 @@ namespace Telbezo.Module.Administration
 
             // A null subjectId refreshes badges for every listed client, otherwise only for that
             // client.
-            foreach (var xx in List.OfType<CurrentSubjectItem>().Where(x => subjectId == null || subjectId == x.SubjectId))
+            foreach (var item in List.OfType<CurrentSubjectItem>().Where(x => subjectId == null || subjectId == x.SubjectId))
             {
-                var t = xx;
-                var v = await _subjectBadgeProvider.GetAsync(xx.SubjectId);
+                var t = item;
+                var v = await _subjectBadgeProvider.GetAsync(item.SubjectId);
                 t.BadgeText = v;
             }
         }

@@ -63,9 +63,9 @@ namespace Telbezo.Module.Administration
                 SetAdressDO(uow, subjectId)
             };
             // Config is awaited with the loads but its result is not part of the returned objects.
-            var t1 = ConfigViewModels(uow, subjectId);
+            var configTask = ConfigViewModels(uow, subjectId);
 
-            await Task.WhenAll(tasks.Union(new[] { t1 }));
+            await Task.WhenAll(tasks.Union(new[] { configTask }));
             // Only the name and address objects are returned; either may be null when nothing was
             // loaded.
             var list = tasks.Select(x => x.Result);

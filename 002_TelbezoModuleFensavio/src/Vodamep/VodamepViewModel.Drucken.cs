@@ -21,9 +21,9 @@ public partial class VodamepViewModel
         pd.PageRangeSelection = PageRangeSelection.AllPages;
         pd.UserPageRangeEnabled = true;
 
-        var cansend = pd.ShowDialog();
+        var printConfirmed = pd.ShowDialog();
 
-        if (cansend == true)
+        if (printConfirmed == true)
         {
             // The page and column width are the printable width minus the 50-unit margin on both
             // sides, on top of the padding.

@@ -299,10 +299,10 @@ namespace Telbezo.Infrastructure.Controls {
         var list = Labels as IList<string>;
         // The check ignores case, so a label differing only in case is also found.
         if (list != null && list.Any(x => string.Equals(x, label, StringComparison.OrdinalIgnoreCase))) {
-          var l2 = list.Where(x => string.Equals(x, label, StringComparison.OrdinalIgnoreCase))
+          var match = list.Where(x => string.Equals(x, label, StringComparison.OrdinalIgnoreCase))
             .FirstOrDefault();
-          if (l2 != null) {
-            list.Remove(l2);
+          if (match != null) {
+            list.Remove(match);
             if (list is not INotifyCollectionChanged) {
               SetCurrentValue(LabelsProperty, null);
               SetCurrentValue(LabelsProperty, list);

@@ -26,28 +26,27 @@ namespace Telbezo.Infrastructure.Converter
         {
             if (values.Length > 1)
             {
-                // The names are swapped: v2 is the first binding value and v1 is the second.
-                object v2 = values[0];
-                object v1 = values[1];
+                object first = values[0];
+                object second = values[1];
 
-                TimingPeriodDef d1 = v2 as TimingPeriodDef;
+                TimingPeriodDef d1 = first as TimingPeriodDef;
                 if (d1 != null)
                 {
-                    TimingPeriodDef d2 = v1 as TimingPeriodDef;
+                    TimingPeriodDef d2 = second as TimingPeriodDef;
                     if (d2 != null)
                     {
                         return IsWithin(d1, d2);
                     }
-                    if (v1 is TimeSpan t1)
+                    if (second is TimeSpan t1)
                         return IsWithin(d1, t1);
                 }
                 else
                 {
-                    if (v2 is TimeSpan t2)
+                    if (first is TimeSpan t2)
                     {
-                        if (v1 is TimeSpan timeSpan)
+                        if (second is TimeSpan timeSpan)
                             return IsWithin(t2, timeSpan);
-                        TimingPeriodDef d2 = v1 as TimingPeriodDef;
+                        TimingPeriodDef d2 = second as TimingPeriodDef;
                         if (d2 != null)
                         {
                             // With a TimeSpan first and a period second, the arguments are turned

@@ -440,9 +440,9 @@ namespace Telbezo.Infrastructure.Current
             }
             else
             {
-                foreach (var e2 in this._instances.Where(x => x.Instance == currentSender).ToList())
+                foreach (var instance in this._instances.Where(x => x.Instance == currentSender).ToList())
                 {
-                    var entry = this.GetSubscriberEntry(e2.TypeOfCurrent, e2.Key);
+                    var entry = this.GetSubscriberEntry(instance.TypeOfCurrent, instance.Key);
 
                     if (null != entry)
                     {
@@ -534,8 +534,8 @@ namespace Telbezo.Infrastructure.Current
         {
             foreach(var entry in this.GetRegistryEntries(type, key))
             {
-                var tmp = this.GetSubscribedCurrents2(entry.Region);
-                var found = tmp.SingleOrDefault(x => x == entry.Instance);
+                var subscribedCurrents = this.GetSubscribedCurrents2(entry.Region);
+                var found = subscribedCurrents.SingleOrDefault(x => x == entry.Instance);
 
                 int nr = GetNrSubscribers(type, key);
 
@@ -546,7 +546,7 @@ namespace Telbezo.Infrastructure.Current
 
                 if (nr == 0 && null != found)
                 {
-                    tmp.Remove(found);
+                    subscribedCurrents.Remove(found);
 
                     // Removing the aggregator here makes the next ResolveCurrent rebuild it from
                     // the currents that are still active.
@@ -554,7 +554,7 @@ namespace Telbezo.Infrastructure.Current
                 }
                 else if (nr > 0 && found == null && null != entry.Instance)
                 {
-                    tmp.Add(entry.Instance);
+                    subscribedCurrents.Add(entry.Instance);
                 }
             }
         }

@@ -293,14 +293,14 @@ public class SearchSubjectViewModel : Screen, IHideDialogTitle
                     .Select(x => x.Key)
                     .ToList())
                 {
-                    var tmp = result
+                    var sameEntityHits = result
                         .Where(x => x.EntityId == entityId)
                         .OrderBy(x => x.Origin != "telbezo" ? 1 : 0)
                         .ToList();
 
-                    tmp[0].Origin = string.Join(",", tmp.Select(x => x.Origin));
+                    sameEntityHits[0].Origin = string.Join(",", sameEntityHits.Select(x => x.Origin));
 
-                    foreach (var subtractive in tmp.Skip(1))
+                    foreach (var subtractive in sameEntityHits.Skip(1))
                     {
                         result.Remove(subtractive);
                     }
