@@ -142,8 +142,7 @@ public abstract class BranchGroupDOEditViewModelBase : ScreenTD, IDataObjectEdit
         // 3 persons and the entry stays.
         if (array.Any())
         {
-            int num = array.Length;
-            Message = $"Es sind noch {num} Personen dieser Gruppe zugeordent.{Environment.NewLine}Die Gruppe kann erst gelöscht werden, wenn niemand zogeordent ist!";
+            Message = $"Es sind noch {array.Length} Personen dieser Gruppe zugeordent.{Environment.NewLine}Die Gruppe kann erst gelöscht werden, wenn niemand zogeordent ist!";
         }
         else
         {

@@ -166,8 +166,7 @@ namespace Telbezo.Module.Administration
                 // returns the decorated provider above. This unwrapped one is not refreshed by change messages.
                 builder.Register(ctx =>
                 {
-                    var provider = new SubjectTextInitialsProvider(ctx.Resolve<ICmdQryEngine>());
-                    return provider;
+                    return new SubjectTextInitialsProvider(ctx.Resolve<ICmdQryEngine>());
                 })
                 .Named<IInformationProvider<string, Uid>>("allinitials")
                 .SingleInstance()

@@ -197,9 +197,8 @@ namespace Telbezo.Module.Administration
                 // type makes Cast throw.
                 foreach (var item in group.Cast<CurrentSubjectItem>())
                 {
-                    var t = item;
                     var v = await _subjectBadgeProvider.GetAsync(item.SubjectId);
-                    t.BadgeText = v;
+                    item.BadgeText = v;
                 }
             }
 
@@ -424,9 +423,8 @@ namespace Telbezo.Module.Administration
             // client.
             foreach (var item in List.OfType<CurrentSubjectItem>().Where(x => subjectId == null || subjectId == x.SubjectId))
             {
-                var t = item;
                 var v = await _subjectBadgeProvider.GetAsync(item.SubjectId);
-                t.BadgeText = v;
+                item.BadgeText = v;
             }
         }
 

@@ -68,8 +68,7 @@ namespace Telbezo.Module.Administration
             await Task.WhenAll(tasks.Union(new[] { configTask }));
             // Only the name and address objects are returned; either may be null when nothing was
             // loaded.
-            var list = tasks.Select(x => x.Result);
-            return list;
+            return tasks.Select(x => x.Result);
         }
 
         private async Task<IDataObject> SetNameDO(IUnitOfWork uow, Uid subjectId)

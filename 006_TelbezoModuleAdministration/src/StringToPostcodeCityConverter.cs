@@ -76,8 +76,7 @@ namespace Telbezo.Module.Administration
 				}
 			}
 
-			var w = new[] { plz, ort };
-			return w;
+			return new[] { plz, ort };
 		}
 
 		#endregion

@@ -129,9 +129,7 @@ namespace Telbezo.Infrastructure.Behavior
 					_notifyCollectionChangeds.Add(cc);
 				}
 			}
-			var ret = AssociatedObject.GetVisualChildren<FrameworkElement>(GetIsAutoSize);
-			
-			return ret;
+			return AssociatedObject.GetVisualChildren<FrameworkElement>(GetIsAutoSize);
 		}
 
 		private void Cc_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

@@ -221,8 +221,7 @@ public class ConnectEditViewModel : ScreenTD, IDataObjectEditBySubjectIdVM
   private async Task<string> GetCity()
   {
     Address address = (await _uowManager.DoA.GetDataObjectRepository<Address>().GetDataObject(_subjectId));
-    string res = address?.City ?? string.Empty;
-    return res;
+    return address?.City ?? string.Empty;
   }
 
   public void SetAccount(Account account)
