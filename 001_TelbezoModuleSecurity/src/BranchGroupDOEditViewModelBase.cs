@@ -93,7 +93,7 @@ public abstract class BranchGroupDOEditViewModelBase : ScreenTD, IDataObjectEdit
     {
         // Assumes the caller passes a BranchGroup; any other IDataObject throws an invalid cast
         // here.
-        BranchGroupDO = (BranchGroup)(object)d;
+        BranchGroupDO = (BranchGroup)d;
         return Task.CompletedTask;
     }
 

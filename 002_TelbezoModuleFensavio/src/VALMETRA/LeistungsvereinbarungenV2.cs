@@ -19,35 +19,35 @@ namespace Telbezo.Module.Fensavio.VALMETRA
 
     public static readonly DependencyProperty A8Property =
       DependencyProperty.Register("A8", typeof(bool), typeof(LeistungsvereinbarungenV2),
-       new FrameworkPropertyMetadata((bool)false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
+       new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
 
     public static readonly DependencyProperty A7Property =
       DependencyProperty.Register("A7", typeof(bool), typeof(LeistungsvereinbarungenV2),
-       new FrameworkPropertyMetadata((bool)false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
+       new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
 
     public static readonly DependencyProperty A5Property =
       DependencyProperty.Register("A5", typeof(bool), typeof(LeistungsvereinbarungenV2),
-       new FrameworkPropertyMetadata((bool)false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
+       new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
 
     public static readonly DependencyProperty A4Property =
       DependencyProperty.Register("A4", typeof(bool), typeof(LeistungsvereinbarungenV2),
-       new FrameworkPropertyMetadata((bool)false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
+       new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
 
     public static readonly DependencyProperty A3Property =
       DependencyProperty.Register("A3", typeof(bool), typeof(LeistungsvereinbarungenV2),
-       new FrameworkPropertyMetadata((bool)false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
+       new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
 
     public static readonly DependencyProperty A14Property =
       DependencyProperty.Register("A14", typeof(bool), typeof(LeistungsvereinbarungenV2),
-       new FrameworkPropertyMetadata((bool)false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
+       new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
 
     public static readonly DependencyProperty A15Property =
       DependencyProperty.Register("A15", typeof(bool), typeof(LeistungsvereinbarungenV2),
-       new FrameworkPropertyMetadata((bool)false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
+       new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
 
     public static readonly DependencyProperty A1Property =
       DependencyProperty.Register("A1", typeof(bool), typeof(LeistungsvereinbarungenV2),
-       new FrameworkPropertyMetadata((bool)false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
+       new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged));
 
     /// <summary>
     /// A fresh control starts with Clinic as the place of service and no service type ticked.
