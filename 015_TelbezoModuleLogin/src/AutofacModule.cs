@@ -28,7 +28,7 @@ public class AutofacModule : Autofac.Module
 
             builder.RegisterType<AuthenticationSessionControllerBridge>();
             // Single instance: the event aggregator holds its subscribers weakly, so the container keeps it alive.
-            builder.RegisterType<TokenResolvedToAuthenticationServiceBridge2>().SingleInstance();
+            builder.RegisterType<TokenResolvedToAuthenticationServiceBridge>().SingleInstance();
             builder.RegisterType<AuthModule>().WithMetadata<ModuleMetadata>(m => m.For(x => x.Level, SessionLevel.Server)).As<IModule>();
             builder.RegisterType<LoginModule>().WithMetadata<ModuleMetadata>(m => m.For(x => x.Level, SessionLevel.Server)).As<IModule>();
 

@@ -9,13 +9,13 @@ namespace Telbezo.Module.Login.Authentication;
 /// </summary>
 public class AuthModule : IModule
 {
-    private readonly Func<TokenResolvedToAuthenticationServiceBridge2> _tokenResolvedToAuthenticationServiceBridge2Factory;
+    private readonly Func<TokenResolvedToAuthenticationServiceBridge> _tokenResolvedToAuthenticationServiceBridgeFactory;
     private readonly Func<AuthenticationSessionControllerBridge> _authenticationSessionControllerBridge;
 
     public AuthModule(Func<AuthenticationSessionControllerBridge> authenticationSessionControllerBridge,
-        Func<TokenResolvedToAuthenticationServiceBridge2> tokenResolvedToAuthenticationServiceBridge2Factory)
+        Func<TokenResolvedToAuthenticationServiceBridge> tokenResolvedToAuthenticationServiceBridgeFactory)
     {
-        _tokenResolvedToAuthenticationServiceBridge2Factory = tokenResolvedToAuthenticationServiceBridge2Factory;
+        _tokenResolvedToAuthenticationServiceBridgeFactory = tokenResolvedToAuthenticationServiceBridgeFactory;
         _authenticationSessionControllerBridge = authenticationSessionControllerBridge;
     }
 
@@ -28,7 +28,7 @@ public class AuthModule : IModule
         //we need it instantiated
         this.Log().Debug($"{b1} created");
 
-        var b2 = _tokenResolvedToAuthenticationServiceBridge2Factory?.Invoke();
+        var b2 = _tokenResolvedToAuthenticationServiceBridgeFactory?.Invoke();
 
         //we need it instantiated
         this.Log().Debug($"{b2} created");

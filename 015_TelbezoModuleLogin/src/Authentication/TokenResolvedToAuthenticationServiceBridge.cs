@@ -10,7 +10,7 @@ namespace Telbezo.Module.Login.Authentication
     /// Listens for <see cref="TokenResolved"/> (which should be the last event while logging in) and then calls
     /// the <see cref="IAuthenticationService.LoginAsync"/>.
     /// </summary>
-    public class TokenResolvedToAuthenticationServiceBridge2 : IHandle<TokenResolved>
+    public class TokenResolvedToAuthenticationServiceBridge : IHandle<TokenResolved>
     {
         private readonly IAuthenticationService _authenticationService;
         /// <summary>
@@ -18,7 +18,7 @@ namespace Telbezo.Module.Login.Authentication
         /// </summary>
         private AsyncLock _lock = new AsyncLock();
 
-        public TokenResolvedToAuthenticationServiceBridge2(IAuthenticationService authenticationService,
+        public TokenResolvedToAuthenticationServiceBridge(IAuthenticationService authenticationService,
             IEventAggregator? eventAggregator)
         {
             // Without an aggregator the bridge never receives tokens and login never fires from
