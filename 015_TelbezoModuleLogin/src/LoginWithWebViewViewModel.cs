@@ -73,13 +73,13 @@ public class LoginWithWebViewViewModel : Screen, IDisposable
 
     private async Task Login()
     {
-        await _dispatcher.InvokeAsync(Login_internalxx);
+        await _dispatcher.InvokeAsync(Login_internal);
     }
 
     /// <summary>
     /// Runs on the UI dispatcher because it drives the embedded WebView2 control.
     /// </summary>
-    private async Task Login_internalxx()
+    private async Task Login_internal()
     {
         // After more than ten attempts without a completed login the application is shut down.
         if (_retryCount > 10)
