@@ -14,8 +14,8 @@ public class AutofacModule : Autofac.Module
   {
     // Registrations below apply only when the container is built for the WPF client; without the
     // AppMetadata property nothing extra is registered here.
-    if (builder.Properties.TryGetValue("AppMetadata", out var foo) &&
-        ((Common.Configuration.AppMetadata)foo).IsWpf)
+    if (builder.Properties.TryGetValue("AppMetadata", out var appMetadata) &&
+        ((Common.Configuration.AppMetadata)appMetadata).IsWpf)
     {
       var memCache = new MemoryCache(new MemoryCacheOptions());
       builder.RegisterInstance(memCache).As<IMemoryCache>();

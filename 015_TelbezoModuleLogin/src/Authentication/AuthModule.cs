@@ -23,15 +23,15 @@ public class AuthModule : IModule
     {
         // The instances are not kept: the first stays alive through its LoggedIn subscription, the
         // second is a single instance of the container (the event aggregator holds it weakly).
-        var b1 = _authenticationSessionControllerBridge?.Invoke();
+        var sessionControllerBridge = _authenticationSessionControllerBridge?.Invoke();
 
         //we need it instantiated
-        this.Log().Debug($"{b1} created");
+        this.Log().Debug($"{sessionControllerBridge} created");
 
-        var b2 = _tokenResolvedToAuthenticationServiceBridgeFactory?.Invoke();
+        var tokenResolvedBridge = _tokenResolvedToAuthenticationServiceBridgeFactory?.Invoke();
 
         //we need it instantiated
-        this.Log().Debug($"{b2} created");
+        this.Log().Debug($"{tokenResolvedBridge} created");
 
         return Task.CompletedTask;
     }
