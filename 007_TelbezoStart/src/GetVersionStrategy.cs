@@ -10,8 +10,7 @@ public static class GetVersionStrategy
 		using var client = clientFactory.CreateClient();
 		try
 		{
-			var version = await client.GetStringAsync($"https://{host}/worker/vpk/version");
-			return version;
+			return await client.GetStringAsync($"https://{host}/worker/vpk/version");
 		}
 		catch (Exception e)
 		{

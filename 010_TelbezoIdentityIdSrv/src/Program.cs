@@ -161,8 +161,7 @@ public class Program : ProgramBase
                                     }
                                     // BuildAbsolute with no path ends in "/", which is stripped
                                     // below because a CORS origin never carries a trailing slash.
-                                    var output = Microsoft.AspNetCore.Http.Extensions.UriHelper.BuildAbsolute(xx.Scheme, xx.IsDefaultPort ? new Microsoft.AspNetCore.Http.HostString(xx.Host) : new Microsoft.AspNetCore.Http.HostString($"{xx.Host}:{xx.Port}"));
-                                    return output;
+                                    return Microsoft.AspNetCore.Http.Extensions.UriHelper.BuildAbsolute(xx.Scheme, xx.IsDefaultPort ? new Microsoft.AspNetCore.Http.HostString(xx.Host) : new Microsoft.AspNetCore.Http.HostString($"{xx.Host}:{xx.Port}"));
                                 })
                                 .Where(x => string.IsNullOrEmpty(x) is false)
                                 .Select(x => endingSlash.Replace(x, ""))

@@ -102,20 +102,17 @@ namespace Telbezo.Identity.IdSrv.Bravizo
         {
             using var cs = new SqlConnection(GetConnectionStringForDb(db));
             await cs.OpenAsync();
-            var claims = await GetClaims(userId, cs);
-            return claims;
+            return await GetClaims(userId, cs);
         }
 
         private string GetConnectionStringForDb(string db)
         {
-            var cs = csProvider.ForDB(db);
-            return cs;
+            return csProvider.ForDB(db);
         }
 
         private string GetConnectionStringForTenant(string tenant)
         {
-            var cs = csProvider.ForTenant(tenant);
-            return cs;
+            return csProvider.ForTenant(tenant);
         }
 
         /// <summary>
@@ -395,14 +392,12 @@ where p.PflegerID={userId}";
 
         public async Task<Telbezo.Identity.Db.User?> GetTdIdentityUserWithFido2(int TdIdentityId)
         {
-            var result = await tdIdentityDb.Users.Where(x => x.Id == TdIdentityId).Include(x => x.Fido2Devices).FirstOrDefaultAsync();
-            return result;
+            return await tdIdentityDb.Users.Where(x => x.Id == TdIdentityId).Include(x => x.Fido2Devices).FirstOrDefaultAsync();
         }
 
         public async Task<Fido2Device?> GetFido2DeviceById(byte[] fido2Id)
         {
-            var result = await tdIdentityDb.Fido2Devices.Where(x => x.CredentialId == fido2Id).FirstOrDefaultAsync();
-            return result;
+            return await tdIdentityDb.Fido2Devices.Where(x => x.CredentialId == fido2Id).FirstOrDefaultAsync();
         }
         
         /// <summary>
