@@ -21,8 +21,8 @@ namespace Telbezo.Data.Forms.Questions {
       /// Each answer set gets one notifier, created on first request and dropped together with the
       /// set.
       /// </summary>
-      private static readonly ConditionalWeakTable<IQuestionAnswerSet, QuestionAnswerNotifier> _t = new ConditionalWeakTable<IQuestionAnswerSet, QuestionAnswerNotifier>();
+      private static readonly ConditionalWeakTable<IQuestionAnswerSet, QuestionAnswerNotifier> _notifiers = new ConditionalWeakTable<IQuestionAnswerSet, QuestionAnswerNotifier>();
 
-      public static QuestionAnswerNotifier For(IQuestionAnswerSet set) => _t.GetOrCreateValue(set);
+      public static QuestionAnswerNotifier For(IQuestionAnswerSet set) => _notifiers.GetOrCreateValue(set);
    }
 }
