@@ -8,6 +8,7 @@ using Telbezo.Identity.Db;
 using Telbezo.Identity.Db.Changelog;
 using Telbezo.Identity.Interfaces;
 using Telbezo.Identity.Models;
+using Telbezo.Identity.SecondFactor;
 using Telbezo.Identity.Validators;
 using Fido2Device = Telbezo.Identity.Db.Fido2Device;
 
@@ -90,10 +91,10 @@ public class IdentityDataService : DataServiceBase, IIdentityDataService
     private string GetYubiKeyDbString(string yubikey)
     {
         List<string> result = new();
-        var keys = yubikey.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).Where(x => x.Length >= 12);
+        var keys = yubikey.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).Where(x => x.Length >= SecondFactorCapabilityAnalyser.YubiKeyPublicIdLength);
         foreach (string key in keys)
         {
-            string pubId = key[..12];
+            string pubId = key[..SecondFactorCapabilityAnalyser.YubiKeyPublicIdLength];
             result.Add(pubId);
         }
         return string.Join(',', result.Distinct());
