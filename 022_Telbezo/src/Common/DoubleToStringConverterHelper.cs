@@ -22,8 +22,6 @@ namespace Telbezo.Common
                 bool b;
                 double d;
 
-                string s1 = value;
-
                 // Thousands separators are not allowed in this first pass, so "1.234" parses per
                 // current culture's decimal point only.
                 var ns = NumberStyles.AllowLeadingWhite |
@@ -32,7 +30,7 @@ namespace Telbezo.Common
                          NumberStyles.AllowTrailingSign |
                          NumberStyles.AllowDecimalPoint;
 
-                b = double.TryParse(s1, ns, CultureInfo.CurrentCulture, out d);
+                b = double.TryParse(value, ns, CultureInfo.CurrentCulture, out d);
 
                 if (b)
                 {
