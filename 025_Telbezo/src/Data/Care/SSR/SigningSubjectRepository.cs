@@ -12,7 +12,7 @@ public class SigningSubjectRepository : ISigningSubjectRepository {
   public SigningSubjectRepository(
     ICmdQryEngine cmdQryEngine
   ) {
-    gir = cmdQryEngine;
+    _cmdQryEngine = cmdQryEngine;
   }
 
   public async Task<SigningSubject> GetAsync(Uid subjectId, DateRange range,
@@ -32,7 +32,7 @@ public class SigningSubjectRepository : ISigningSubjectRepository {
     };
     query.SubjectIds.Add(subjectId);
 
-    var resp = await gir.QueryOneEx(query);
+    var resp = await _cmdQryEngine.QueryOneEx(query);
 
     // No response and an empty SigningSubjects list both give null.
     if (resp == null) {
@@ -42,5 +42,5 @@ public class SigningSubjectRepository : ISigningSubjectRepository {
       .FirstOrDefault();
   }
 
-  private ICmdQryEngine gir;
+  private ICmdQryEngine _cmdQryEngine;
 }
