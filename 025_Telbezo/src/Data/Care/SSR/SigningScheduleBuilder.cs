@@ -6,11 +6,11 @@ namespace Telbezo.Data.Care.SSR
 {
     public class SigningScheduleBuilder
     {
-        private TimingContext fvp;
+        private TimingContext timingContext;
 
         public SigningScheduleBuilder(TimingContext timingContext)
         {
-            this.fvp = timingContext;
+            this.timingContext = timingContext;
         }
         
         /// <summary>
@@ -50,7 +50,7 @@ namespace Telbezo.Data.Care.SSR
             // position.
             foreach (var j in signingSubject.PTasks.OrderBy(x => x.Definition.ReasonSort).ThenBy(x => x.Definition.Sort))
             {
-                var scheds = new ScheduleForPlanTask(j, this.fvp);
+                var scheds = new ScheduleForPlanTask(j, this.timingContext);
 
                 // Open task bounds fall back to the requested range. The bounds are then clamped
                 // into it. Example: a task from the 1st in a range from the 5th starts on the 5th.
