@@ -11,11 +11,11 @@ namespace Telbezo.Data.UnitOfWork;
 
 public class JournalEntryQueryFromCacheMiddleware : ICmdQryMiddleware
 {
-    private readonly ISubjectTextCache btj;
+    private readonly ISubjectTextCache _cache;
 
     public JournalEntryQueryFromCacheMiddleware(ISubjectTextCache cache)
     {
-        btj = cache;
+        _cache = cache;
     }
 
     public async Task Invoke(ICmdQryContext context, CmdQryRequestDelegate next)
@@ -32,7 +32,7 @@ public class JournalEntryQueryFromCacheMiddleware : ICmdQryMiddleware
             // Only intercept simple subjectText queries, no queries with search criteria
             if (IsInterceptable(parameter) && parameter.GetSubjectIdUids().Count() == 1)
             {
-                var stl = btj.Get(parameter);
+                var stl = _cache.Get(parameter);
 
                 // On a cache miss the Where is left as it was, so the query runs against the store
                 // normally.
