@@ -29,11 +29,11 @@ public record GroupedSigningSchedules
 
 public class SigningSchedulesGroupingStrategy
 {
-    private readonly TimingContext _ti;
+    private readonly TimingContext _timingContext;
 
     public SigningSchedulesGroupingStrategy(TimingContext timingContext)
     {
-        _ti = timingContext;
+        _timingContext = timingContext;
     }
     /// <summary>
     /// Groups schedules by keyword and yields only keywords with exactly one schedule, where at
@@ -87,7 +87,7 @@ public class SigningSchedulesGroupingStrategy
 
             var task = group.First();
 
-            var timing = _ti.Info.GetKeyword(task.Date, task.Span);
+            var timing = _timingContext.Info.GetKeyword(task.Date, task.Span);
 
             yield return new GroupedSigningSchedules(group.Key, group.ToArray())
             {
