@@ -10,12 +10,12 @@ namespace Telbezo.Infrastructure.Care.Engagements
 	public class FillEngagementsInfoStrategy
 	{
 		private EngagementsViewModelBase _viewModelBase;
-		private Telbezo.Data.Cqrs.ICmdQryEngine _cmdQryEngino;
+		private Telbezo.Data.Cqrs.ICmdQryEngine _cmdQryEngine;
 
 		public FillEngagementsInfoStrategy(EngagementsViewModelBase engagementsViewModelBase, Telbezo.Data.Cqrs.ICmdQryEngine cmdQryEngine)
 		{
 			_viewModelBase = engagementsViewModelBase;
-			_cmdQryEngino = cmdQryEngine;
+			_cmdQryEngine = cmdQryEngine;
 		}
 
 		public async Task FillLp()
@@ -42,7 +42,7 @@ namespace Telbezo.Infrastructure.Care.Engagements
 				// always in flight while results are applied; the loop ends when a batch has no
 				// ids.
 				var queryTask = qryTask;
-				qryTask = query.SubjectIds.Any() ? _cmdQryEngino.QueryEx(query) : null;
+				qryTask = query.SubjectIds.Any() ? _cmdQryEngine.QueryEx(query) : null;
 				if (queryTask != null)
 				{
 					await queryTask;
