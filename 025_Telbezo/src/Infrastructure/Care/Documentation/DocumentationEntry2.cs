@@ -8,18 +8,18 @@ namespace Telbezo.Infrastructure.Care.Documentation
     /// </summary>
     public record DocumentationEntry2 : DocumentationEntry
     {
-        private readonly DocumentationMessageContainer[] boo;
+        private readonly DocumentationMessageContainer[] others;
 
         public DocumentationEntry2(DocumentationMessageContainer Container, string Group, DocumentationMessageContainer[] Others, bool PresentToUser = false)
             : base(Container, Group, PresentToUser)
         {
-            this.boo = Others;
+            this.others = Others;
         }
 
         public DocumentationMessageContainer[] Others
         {
-            get { return this.boo; }
-            init { boo = value; }
+            get { return this.others; }
+            init { others = value; }
         }
         /// <summary>
         /// Counts the primary container too, so two Others give "3x". Throws if Others was set to
