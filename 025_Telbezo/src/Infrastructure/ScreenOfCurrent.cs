@@ -13,7 +13,7 @@ namespace Telbezo.Infrastructure
     {
         private T _current;
         private EventHandler<CurrentChanged2EventArgs<T>> _currentChanged3;
-        private EventHandler<EventArgs> _currentChanged20;
+        private EventHandler<EventArgs> _currentChanged2;
 
         public T Current
         {
@@ -60,8 +60,8 @@ namespace Telbezo.Infrastructure
         }
         event EventHandler<EventArgs> ICurrent.CurrentChanged2
         {
-            add => _currentChanged20 += value;
-            remove => _currentChanged20 -= value;
+            add => _currentChanged2 += value;
+            remove => _currentChanged2 -= value;
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace Telbezo.Infrastructure
         protected virtual void RaiseCurrentChanged()
         {
             _currentChanged3?.Invoke(this, new CurrentChanged2EventArgs<T>(Current));
-            _currentChanged20?.Invoke(this, new EventArgs());
+            _currentChanged2?.Invoke(this, new EventArgs());
         }
 
         /// <inheritdoc />
