@@ -78,8 +78,8 @@ public class RNotesScope
 
 	public async Task<object?> Fill(RNotesBySubjectIdQuery rnoteQuery)
 	{
-		var foo = await dqs.QueryEx(rnoteQuery);
-		var rnotes = foo
+		var results = await dqs.QueryEx(rnoteQuery);
+		var rnotes = results
 			.SelectMany(x => x.UnpackMany<RNote>())
 			.Where(x => !x.IsDeleted)
 			.OrderByDescending(x => x.From)
