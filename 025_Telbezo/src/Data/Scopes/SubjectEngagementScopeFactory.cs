@@ -108,7 +108,7 @@ public class SubjectEngagementScopeFactory
     // fill name dictionary
     await _subjectNameProvider.Catch(subjectIds);
 
-    var tmp = subjectIds.Select(x => new
+    var subjectsWithNames = subjectIds.Select(x => new
     {
       Id = x,
       Name = _subjectNameProvider.GetSync(x)
@@ -117,7 +117,7 @@ public class SubjectEngagementScopeFactory
     var restultList = new List<SubjectEngagementEntriesPerDay>();
 
     // get every subject's engagements
-    foreach (var subject in tmp.OrderBy(x => x.Name))
+    foreach (var subject in subjectsWithNames.OrderBy(x => x.Name))
     {
       scope.Names.Add(new IdWithText(subject.Id, subject.Name));
       var query = new GetSubjectEngagementsOfSourceQuery()
@@ -274,11 +274,11 @@ public class SubjectEngagementScopeFactory
       // People tagged in any attached note are marked by appending " *" to their name; running
       // this twice for the same scope would append it again.
       var subjectTagged = entry.Notes.SelectMany(x => x.SubjectTaggedFeed).ToArray();
-      foreach (var xx in entry.Entries)
+      foreach (var subjectEntry in entry.Entries)
       {
-        if (subjectTagged.Contains(xx.SubjectId))
+        if (subjectTagged.Contains(subjectEntry.SubjectId))
         {
-          xx.Name = xx.Name + " *";
+          subjectEntry.Name = subjectEntry.Name + " *";
         }
       }
     }
