@@ -126,12 +126,12 @@ namespace Telbezo.Data.Scopes
 
             var rnoteIds = rnotes.Select(x => x.Id).ToArray();
             // Nachlade-RNotes, falls nötig.
-            var abc = PinnedRNotes.Where(x => rnoteIds.Contains(x) == false).ToArray();
-            if (abc.Length > 0)
+            var missingPinnedIds = PinnedRNotes.Where(x => rnoteIds.Contains(x) == false).ToArray();
+            if (missingPinnedIds.Length > 0)
             {
                 var dop = new DataObjectQueryPredicateParameterBuilder()
                     .SetDataObjectInfo<RNote>()
-                    .SetIds(abc).Build();
+                    .SetIds(missingPinnedIds).Build();
 
 #pragma warning disable CS0618 // Typ oder Element ist veraltet.
                 var q = new DataObjectQuery(dop);
