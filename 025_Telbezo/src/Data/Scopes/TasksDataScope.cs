@@ -48,13 +48,13 @@ public class TasksDataScope(PTaskProvider pTaskProvider, ICmdQryEngine cmdQryEng
             return this;
         
         var da = new DataObjectAccess(cmdQryEngine);
-        var dogo = isToday
+        var planTasksGroups = isToday
             ? await da.GetDataObjectRepository<PlanTasksGroups>().GetDataObject(subjectId)
             : (await da.GetDataObjectHistoryRepository<PlanTasksGroups>(date).GetDataObject(subjectId)).GetReadOnlyDataObject<PlanTasksGroups>(date);
         // Grouping is kept only when there is at least one group, so Apply below runs only then.
-        if (dogo?.Groups.Count > 0)
+        if (planTasksGroups?.Groups.Count > 0)
         {
-            PlanTasksGroupDO = dogo;
+            PlanTasksGroupDO = planTasksGroups;
         }
 
         var entries = await pTaskProvider.GetEntriesAsync(SubjectId, date);
