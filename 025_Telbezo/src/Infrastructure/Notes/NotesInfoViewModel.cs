@@ -121,13 +121,13 @@ public class NotesInfoViewModel : INotifyPropertyChanged {
                 entries.Add(new("todo", ids));
         }
 
-        var mymy = _result.Notes.Where(x => x.EntryById == _subjectId).Select(x => x.Id).ToArray();
-        if (mymy.Length != 0)
-            entries.Add(new("Meine", mymy));
+        var myNotes = _result.Notes.Where(x => x.EntryById == _subjectId).Select(x => x.Id).ToArray();
+        if (myNotes.Length != 0)
+            entries.Add(new("Meine", myNotes));
 
-        var mec = _result.Notes.Where(x => x.SubjectAttribute == SubjectAttribute.Client).Select(x => x.Id).ToArray();
-        if (mec.Length != 0)
-            entries.Add(new("Meine Klienten", mec));
+        var clientNotes = _result.Notes.Where(x => x.SubjectAttribute == SubjectAttribute.Client).Select(x => x.Id).ToArray();
+        if (clientNotes.Length != 0)
+            entries.Add(new("Meine Klienten", clientNotes));
 
         var tome = _result.Notes.Where(x => x.SubjectId == _subjectId && x.SubjectAttribute == SubjectAttribute.Employee).Select(x => x.Id).ToArray();
         if (tome.Length != 0)
