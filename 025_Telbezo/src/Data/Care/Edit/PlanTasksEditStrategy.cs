@@ -17,10 +17,10 @@ namespace Telbezo.Data.Care.Edit;
         private readonly PlanTasks _origin;
         private readonly ISystemClock _systemClock;
         /// <summary>
-        /// Despite its name this holds 1/1/1, the placeholder date that marks a plan whose From and
+        /// Holds 1/1/1, the placeholder date that marks a plan whose From and
         /// To were lost.
         /// </summary>
-        private static readonly LocalDate Date20170814 = new LocalDate(1, 1, 1);
+        private static readonly LocalDate PlaceholderDate = new LocalDate(1, 1, 1);
 
         private readonly LocalDate _rootFrom;
         private readonly LocalDate _rootTo;
@@ -47,7 +47,7 @@ namespace Telbezo.Data.Care.Edit;
             #region 20170814-PTaskProblem
             // When both ends hold the placeholder, the range captured when the strategy was built
             // is put back.
-            if (pt.From == Date20170814 && pt.To.Date == Date20170814)
+            if (pt.From == PlaceholderDate && pt.To.Date == PlaceholderDate)
             {
                 pt.From = _rootFrom;
                 pt.To = _rootTo;
