@@ -103,7 +103,7 @@ namespace Telbezo.Data.Scopes.Care
             return _list
                 .Where(x => x.Id == id)
                 .SelectMany(x => x.Tokens ?? Enumerable.Empty<TToken>())// can be null.
-                .ToArray(); // issue#1332
+                .ToArray();
         }
 
         #endregion
