@@ -47,8 +47,7 @@ public class SigningSubjectDaoReadStragegy : SigningSubjectReadStrategy
         if (d is null)
             return Array.Empty<IVersionable<T>>();
 
-        var dods = d.Select(x => new DataObjectVersionable<T>(x)).ToArray();
-        return dods;
+        return d.Select(x => new DataObjectVersionable<T>(x)).ToArray();
     }
 
     private async Task<IVersionable<T>[]> Read<T>(Uid subjectId, LocalDate from, LocalDate to) where T : IDataObject
@@ -59,10 +58,9 @@ public class SigningSubjectDaoReadStragegy : SigningSubjectReadStrategy
 
         // Sorts by Created newest first, because callers get entries in descending creation order;
         // rows from the repository come in no promised order.
-        var dods = d.OrderByDescending(x => x.Created)
+        return d.OrderByDescending(x => x.Created)
             .Select(x => new DataObjectVersionable<T>(x))
             .ToArray();
-        return dods;
     }
 
     private async Task<IVersionable<T>?> ReadSingle<T>(Uid subjectId, LocalDate lowerLimit) where T : IDataObject
