@@ -19,7 +19,6 @@ public class StandardTasksSearchStrategy
     public async Task<IEnumerable<IdWithText>> Search(string text)
     {
         var query = new FindStandardTasksForKeywordQuery(text);
-        var qrsp = await _qryEngine.QueryEx(query);
-        return qrsp;
+        return await _qryEngine.QueryEx(query);
     }
 }
