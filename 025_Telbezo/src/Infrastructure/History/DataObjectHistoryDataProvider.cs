@@ -32,8 +32,7 @@ public class DataObjectHistoryDataProvider<T> : HistoryDataProviderBase where T 
         var pap = new DataObjectQueryPredicateParameterBuilder();
         pap.SetId(id);
         var predp = pap.Build();
-        var items = await repo.GetHistoryPoints(predp);
-        return items;
+        return await repo.GetHistoryPoints(predp);
     }
 }
 
@@ -70,7 +69,6 @@ public class DataObjectHistoryDataProvider2<T> : HistoryDataProviderBase where T
             .SetDataObjectInfo<T>()
             .SetPeriod(LocalDate.Today.AddMonths(-2), LocalDate.Today.DayEndDate())
             .Build();
-        var items = await repo.GetHistoryPoints(predp, new DateRange (From));
-        return items;
+        return await repo.GetHistoryPoints(predp, new DateRange (From));
     }
 }
