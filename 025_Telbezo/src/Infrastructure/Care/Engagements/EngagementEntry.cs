@@ -192,31 +192,31 @@ namespace Telbezo.Infrastructure.Care.Engagements
 
         public void SetItems(IEnumerable<IPlanTaskDefinition> references, LocalDate from, LocalDate to, bool setSpan, IEnumerable<AbsencesEntry> absences, TimingContext timingCtx)
         {
-            var wo = GetItems(references, from, to, setSpan, timingCtx);
+            var items = GetItems(references, from, to, setSpan, timingCtx);
             
             var voF = from;
             var voT = to;
             // Keeps absences that overlap the requested range. A missing From or To is treated as
             // open-ended on that side.
-            var voE = absences.Where(x => { return (x.From == null || x.From <= voT) && (x.To == null || x.To >= voF); }).ToArray();
-            if (voE.Length > 0)
+            var overlappingAbsences = absences.Where(x => { return (x.From == null || x.From <= voT) && (x.To == null || x.To >= voF); }).ToArray();
+            if (overlappingAbsences.Length > 0)
             {
                 // Absences lists the keywords of the overlapping absences. When none overlaps, it
                 // is cleared below.
-                Absences = string.Join(", ", voE.Select(x => x.Keyword));
+                Absences = string.Join(", ", overlappingAbsences.Select(x => x.Keyword));
 
-                foreach (var item in wo)
+                foreach (var item in items)
                 {
                     // An item is absent when its date falls within any overlapping absence, with
                     // both ends inclusive.
-                    item.IsAbsent = voE.Where(x => (x.From == null || item.Date >= x.From.ToDateTime())
+                    item.IsAbsent = overlappingAbsences.Where(x => (x.From == null || item.Date >= x.From.ToDateTime())
                         && (x.To == null || item.Date <= x.To.ToDateTime())).Any();
                 }
             }
             else Absences = string.Empty;
             // Items is always a new array here, so the setter raises a change, and the next line
             // raises it a second time.
-            Items = wo;
+            Items = items;
             
             RaisePropertyChanged(nameof(Items));
         }
@@ -224,7 +224,7 @@ namespace Telbezo.Infrastructure.Care.Engagements
         private EngagementItem[] GetItems(IEnumerable<IPlanTaskDefinition> references, LocalDate from, LocalDate to, bool setSpan, TimingContext timingCtx)
         {
             // One item per day from from to to, in date order, built before any tasks are added.
-            var ew = new DateRange(from, to).GetEnum().Select(x => new EngagementItem(this, x.ToDateTime())).ToArray();
+            var items = new DateRange(from, to).GetEnum().Select(x => new EngagementItem(this, x.ToDateTime())).ToArray();
             foreach (var @ref in references)
             {
                 var dates = @ref.Interval.Create(@ref.From,@ref.To)
@@ -234,7 +234,7 @@ namespace Telbezo.Infrastructure.Care.Engagements
                 {
                     // This assumes the interval dates lie inside the range. A date outside it
                     // gives a null item, and AddTask then throws.
-                    var item = ew.Where(x => x.Date == date.Date.ToDateTime()).FirstOrDefault();
+                    var item = items.Where(x => x.Date == date.Date.ToDateTime()).FirstOrDefault();
                     
                     if (!string.IsNullOrEmpty(@ref.Timing))
                     {
@@ -254,7 +254,7 @@ namespace Telbezo.Infrastructure.Care.Engagements
                     else item.AddTask(string.Empty, setSpan ? @ref.GetSpan() : 0, timingCtx);
                 }
             }
-            return ew;
+            return items;
         }
         #endregion
     }
