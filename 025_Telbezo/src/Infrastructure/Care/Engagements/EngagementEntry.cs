@@ -194,11 +194,9 @@ namespace Telbezo.Infrastructure.Care.Engagements
         {
             var items = GetItems(references, from, to, setSpan, timingCtx);
             
-            var voF = from;
-            var voT = to;
             // Keeps absences that overlap the requested range. A missing From or To is treated as
             // open-ended on that side.
-            var overlappingAbsences = absences.Where(x => { return (x.From == null || x.From <= voT) && (x.To == null || x.To >= voF); }).ToArray();
+            var overlappingAbsences = absences.Where(x => { return (x.From == null || x.From <= to) && (x.To == null || x.To >= from); }).ToArray();
             if (overlappingAbsences.Length > 0)
             {
                 // Absences lists the keywords of the overlapping absences. When none overlaps, it
