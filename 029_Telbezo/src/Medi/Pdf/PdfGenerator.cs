@@ -74,7 +74,7 @@ internal class PdfGenerator(TdSettings settings, ClaimsPrincipal? user, ICmdQryE
                 // MediName.
                 order.Entries.AddRange(requests.SelectMany(r => r.Order.Entries));
                 
-                var tmp = await AttachJson(order, (file) => 
+                var bytesPdf = await AttachJson(order, (file) => 
                     Document.Merge(requests.Select(r => (IDocument)new MedicationOrderDocument(_settings, _user, r.Order)))
                         .UseOriginalPageNumbers()
                         .GeneratePdf(file), ct);
@@ -82,7 +82,7 @@ internal class PdfGenerator(TdSettings settings, ClaimsPrincipal? user, ICmdQryE
                 // The combined document uses the plain order id as control reference and passes no
                 // patient, since it spans several Klienten; the receiver and sender come from the
                 // first request and are shared by all.
-                return EdifactPdfBuilder.PrependHeader(EdifactOptions(requests[0], $"{orderId}"), tmp, null);
+                return EdifactPdfBuilder.PrependHeader(EdifactOptions(requests[0], $"{orderId}"), bytesPdf, null);
 
             }, ct);
 
