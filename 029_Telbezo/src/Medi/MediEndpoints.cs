@@ -345,8 +345,7 @@ internal static class MediEndpoints
         var cmdResult = await engine.ExecuteAsync(new AddRequisitionCommand { SeniorMedikamentId = seniorMedikamentId });
         if (!cmdResult.IsSuccess)
             return Fail(context, $"AddRequisitionCommand: {cmdResult.ErrorMessage}");
-        var partial = await RequisitionPartialResult(engine, seniorMedikamentId, context);
-        return partial;
+        return await RequisitionPartialResult(engine, seniorMedikamentId, context);
     }
 
     // Nimmt die Markierung als vorgemerkt ganz zurück (löscht die MedicationRequisitions-Zeile).
@@ -359,8 +358,7 @@ internal static class MediEndpoints
             return Fail(context, $"RemoveRequisitionEntry {seniorMedikamentId}");
         var factory = new HttpContextCmdQryEngineFactory(tdSettings, context, memoryCache, dbContextFactory);
         var engine = await factory.Create();
-        var partial = await RequisitionPartialResult(engine, seniorMedikamentId, context);
-        return partial;
+        return await RequisitionPartialResult(engine, seniorMedikamentId, context);
     }
 
     private static async Task<bool> RemoveRequisitionEntry(int seniorMedikamentId, IDbContextFactory<AppDbContext> dbContextFactory)
