@@ -45,8 +45,7 @@ public class DocumentFileReader
       case DocumentType.Png:
       case DocumentType.Webp:
       case DocumentType.Avif:
-        var result = await ReadImage(data);
-        return (result.data, result.description);
+        return await ReadImage(data);
       default:
         // Content the analyser can name but that has no reader here is dropped silently. Only
         // unnamed content is logged, along with its first eight bytes.
