@@ -7,11 +7,11 @@ namespace Telbezo.Data.Poco.RazorComponents.Medi;
 /// <summary>
 /// A card per Asp code (name, display, holder) with a button that takes it as a new entry
 /// (medication/addaspcode, with the medicationid of the search before it). Codes not in the list
-/// get no card; an empty list says so unless NoOpenowen is set.
+/// get no card; an empty list says so unless HideNotFound is set.
 /// </summary>
 public class AspCodeCardsComponent : ComponentBase
 {
-    [Parameter] public bool NoOpenowen { get; set; }
+    [Parameter] public bool HideNotFound { get; set; }
 
     [Parameter] public string[] AspCodes { get; set; } = [];
 
@@ -19,7 +19,7 @@ public class AspCodeCardsComponent : ComponentBase
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        if (AspCodes.Length == 0 && !NoOpenowen)
+        if (AspCodes.Length == 0 && !HideNotFound)
         {
             builder.AddMarkupContent(0, "<p>Kein Medikament gefunden</p>");
         }

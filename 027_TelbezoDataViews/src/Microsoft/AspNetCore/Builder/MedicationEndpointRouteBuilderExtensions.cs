@@ -211,7 +211,7 @@ public static class MedicationEndpointRouteBuilderExtensions
             if (!string.IsNullOrEmpty(search))
                 aspes = liste.Entries.Where(x => x.Bezeichnung.StartsWith(search, StringComparison.OrdinalIgnoreCase)).Select(x => x.Code).ToArray();
 
-            var comp = new { NoOpenowen = true, AspCodes = aspes };
+            var comp = new { HideNotFound = true, AspCodes = aspes };
             return new RazorComponentResult<AspCodeCardsComponent>(comp);
         }).DisableAntiforgery();
 
