@@ -6,7 +6,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 namespace Telbezo.Data.Poco.RazorComponents.Care;
 
 /// <summary>
-/// Two columns: the keyword on the left with an optional t badge floated right, and the period, iv
+/// Two columns: the keyword on the left with an optional timing badge floated right, and the period, interval
 /// and end date on the right.
 /// </summary>
 public class SubjectPlanTaskSummaryComponent : ComponentBase
@@ -19,11 +19,11 @@ public class SubjectPlanTaskSummaryComponent : ComponentBase
         __builder.AddAttribute(3, "class", "overflow-hidden w-full");
         // The badge is emitted before the paragraph so the floated box sits at its top and the
         // text wraps around it.
-        if (!string.IsNullOrEmpty(t))
+        if (!string.IsNullOrEmpty(timing))
         {
             __builder.OpenElement(4, "div");
             __builder.AddAttribute(5, "class", "border border-blue-400 float-right px-1 text-sm m-0.5");
-            __builder.AddContent(6, t);
+            __builder.AddContent(6, timing);
             __builder.CloseElement();
         }
         __builder.OpenElement(7, "p");
@@ -47,10 +47,10 @@ public class SubjectPlanTaskSummaryComponent : ComponentBase
             // text.
             __builder.AddContent(15, task.Period);
         }
-        if (!string.IsNullOrEmpty(iv))
+        if (!string.IsNullOrEmpty(interval))
         {
             __builder.OpenElement(16, "div");
-            __builder.AddContent(17, iv);
+            __builder.AddContent(17, interval);
             __builder.CloseElement();
         }
         // The end date shows only when To is already before today; an absent or later To shows
@@ -72,7 +72,7 @@ public class SubjectPlanTaskSummaryComponent : ComponentBase
     [Parameter]
     public PlanTaskScope task { get; set; } = null!;
     [Parameter]
-    public string? t { get; set; }
+    public string? timing { get; set; }
     [Parameter]
-    public string? iv { get; set; }
+    public string? interval { get; set; }
 }

@@ -73,8 +73,8 @@ public partial class SubjectPlanTasksComponent : ComponentBase
                 {
                     builder.OpenComponent<SubjectPlanTaskSummaryComponent>(22);
                     builder.AddComponentParameter(23, "task", task);
-                    builder.AddComponentParameter(24, "t", timing);
-                    builder.AddComponentParameter(25, "iv", interval);
+                    builder.AddComponentParameter(24, "timing", timing);
+                    builder.AddComponentParameter(25, "interval", interval);
                     builder.CloseComponent();
                 }
                 else if (task.HasLongNote)
@@ -85,8 +85,8 @@ public partial class SubjectPlanTasksComponent : ComponentBase
                     builder.AddAttribute(4, "id", task.Id?.ToGuidString());
                     builder.OpenComponent<SubjectPlanTaskSummaryComponent>(5);
                     builder.AddComponentParameter(6, "task", task);
-                    builder.AddComponentParameter(7, "t", timing);
-                    builder.AddComponentParameter(8, "iv", interval);
+                    builder.AddComponentParameter(7, "timing", timing);
+                    builder.AddComponentParameter(8, "interval", interval);
                     builder.CloseComponent();
                     builder.CloseElement();
                     builder.AddMarkupContent(9, "\r\n\r\n                \r\n                        ");
@@ -102,8 +102,8 @@ public partial class SubjectPlanTasksComponent : ComponentBase
                 {
                     builder.OpenComponent<SubjectPlanTaskSummaryComponent>(14);
                     builder.AddComponentParameter(15, "task", task);
-                    builder.AddComponentParameter(16, "t", timing);
-                    builder.AddComponentParameter(17, "iv", interval);
+                    builder.AddComponentParameter(16, "timing", timing);
+                    builder.AddComponentParameter(17, "interval", interval);
                     builder.CloseComponent();
                     builder.OpenElement(18, "div");
                     builder.AddAttribute(19, "class", "ml-2 pl-0.5 text-gray-900 text-sm font-normal border-l-2 border-gray-900");
