@@ -438,10 +438,10 @@ public class Program : ProgramBase
                     var match = regex.Match(context.Failure.Message);
                     if (match.Success)
                     {
-                        string s2 = match.Groups["error"].Value;
+                        string errorDescription = match.Groups["error"].Value;
                         // The description is HTML-encoded first and then URL-encoded, so the
                         // receiving page gets HTML-encoded text once the query is decoded.
-                        path = path + (string.IsNullOrEmpty(virtualPath) ? "" : "/") + "?warning=" + HttpUtility.UrlEncode(HttpUtility.HtmlEncode(s2));
+                        path = path + (string.IsNullOrEmpty(virtualPath) ? "" : "/") + "?warning=" + HttpUtility.UrlEncode(HttpUtility.HtmlEncode(errorDescription));
                     }
                 }
 

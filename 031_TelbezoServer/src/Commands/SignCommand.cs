@@ -29,11 +29,11 @@ namespace Telbezo.Server.Commands
             var dt = args.TryGetValue("date", out var dtStr) && DateTimeHelper.Parse(dtStr, out var dt2) ? dt2 : DateTime.Today;
 
             // if date is today, ids will be for the current signing period.
-            var fieldIds = ((int)dt.Subtract(DateTime.Today).TotalDays).ToString();
+            var dayOffset = ((int)dt.Subtract(DateTime.Today).TotalDays).ToString();
 
             // Path segment is the day offset from today. Example: yesterday gives "-1", tomorrow
             // gives "1".
-            navigationManager.NavigateTo($"subject/{id.ToGuidString()}/signing/{fieldIds}", false, false);
+            navigationManager.NavigateTo($"subject/{id.ToGuidString()}/signing/{dayOffset}", false, false);
             return Task.CompletedTask;
         }
     }

@@ -36,7 +36,7 @@ namespace Telbezo.Server.Commands
             // Keys are matched case-insensitively; a missing key gives an empty string, never
             // null.
             string Get(string name) => args.Where(x => string.Equals(name, x.Key, StringComparison.OrdinalIgnoreCase)).Select(x => x.Value).FirstOrDefault() ?? string.Empty;
-            int Get2(string name)
+            int GetInt(string name)
             {
                 var v = Get(name);
                 // A missing or non-numeric page becomes 0.
@@ -45,7 +45,7 @@ namespace Telbezo.Server.Commands
 
             // Example: subjecttextid "a", hash2 "h", page "2" gives
             // "./stimages/a?hash2=h&page=2&size=1".
-            string tail = $"./stimages/{Get("subjecttextid")}?hash2={Get("hash2")}&page={Get2("page")}&size=1";
+            string tail = $"./stimages/{Get("subjecttextid")}?hash2={Get("hash2")}&page={GetInt("page")}&size=1";
 
             var reference = await dialogService.ShowDialogAsync<SubjectTextImageComponent>(tail, parms);
         }

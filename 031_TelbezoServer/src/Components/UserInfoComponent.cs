@@ -67,8 +67,8 @@ public partial class UserInfoComponent : ComponentBase
         Name = await InformationProviderFactory.OfName().GetAsync(subjectId);
         Features = string.Join(", ", user.Claims.Where(x => x.Type == "feature").Select(x => x.Value));
         // Only the scheme, host and port are passed, with no path.
-        var xx = new Uri(NavigationManager.BaseUri).GetLeftPart(UriPartial.Authority);
-        var permissions = new TelbezoClaimsPrincipalWrapper(user, xx)
+        var authority = new Uri(NavigationManager.BaseUri).GetLeftPart(UriPartial.Authority);
+        var permissions = new TelbezoClaimsPrincipalWrapper(user, authority)
             .GetPermission<Permissions>();
         Permissions = $"{permissions}";
         Roles = string.Join(", ", user.Claims.Where(x => x.Type == "role").Select(x => x.Value));

@@ -52,18 +52,18 @@ namespace Telbezo.Server.Components
 
             // Keys are matched case-insensitively. If two keys differ only in case, the
             // constructor throws.
-            var band = new Dictionary<string, string?>(d, StringComparer.OrdinalIgnoreCase);
+            var args = new Dictionary<string, string?>(d, StringComparer.OrdinalIgnoreCase);
 
             // Document thumbnails (RNoteDocumentRefsComponents) send ViewDocs without asking
             // CanExecute, so ViewDocs runs as well.
-            if (band.TryGetValue("commandid", out var commandid) && (IsAllowedCommand(commandid) || commandid == nameof(ViewDocs)))
+            if (args.TryGetValue("commandid", out var commandid) && (IsAllowedCommand(commandid) || commandid == nameof(ViewDocs)))
             {
                 var command = XReportCommandProvider.Resolve(commandid);
 
                 // The command's task is not awaited, so this handler returns before the command
                 // finishes and its exceptions are not seen here. An id that cannot be resolved
                 // does nothing.
-                command?.ExecuteAsync(band);
+                command?.ExecuteAsync(args);
             }
 
             return;

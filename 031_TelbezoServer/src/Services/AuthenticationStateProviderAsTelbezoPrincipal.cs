@@ -63,13 +63,13 @@ public class AuthenticationStateProviderAsTelbezoPrincipal : IAuthenticationCont
     {
         try
         {
-            var httpContext = _httpContextAccessor.HttpContext?.User;
-            if (httpContext?.Identity is { IsAuthenticated: true })
+            var user = _httpContextAccessor.HttpContext?.User;
+            if (user?.Identity is { IsAuthenticated: true })
             {
                 _logger?.LogDebug("got user from httpContext");
                 var baseUrl = new Uri(_httpContextAccessor.HttpContext?.Request.GetDisplayUrl())
                     .GetLeftPart(UriPartial.Authority);
-                return new TelbezoClaimsPrincipalWrapper(httpContext, baseUrl);
+                return new TelbezoClaimsPrincipalWrapper(user, baseUrl);
             }
             
             var authState = await _authenticationStateProvider.GetAuthenticationStateAsync();

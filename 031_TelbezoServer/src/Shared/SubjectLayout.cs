@@ -28,7 +28,7 @@ public class SubjectLayout : SubjectLayoutBase
 /// <summary>
 /// Layout of a subject's setting pages: only the subject's name and badge above the page.
 /// </summary>
-public class SubjectLayout2 : SubjectLayoutBase
+public class SubjectSettingsLayout : SubjectLayoutBase
 {
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {

@@ -33,13 +33,13 @@ namespace Telbezo.Server.Components.Signing
                 if (SignStrategy is { })
                 {
                     _isInitialized = true;
-                    if (SignStrategy.EditViewModel.EntriesDone is INotifyCollectionChanged I)
+                    if (SignStrategy.EditViewModel.EntriesDone is INotifyCollectionChanged entriesDone)
                     {
-                        I.CollectionChanged += CollectionChanged;
+                        entriesDone.CollectionChanged += CollectionChanged;
                     }
-                    if (SignStrategy.EditViewModel.EntriesToDo is INotifyCollectionChanged J)
+                    if (SignStrategy.EditViewModel.EntriesToDo is INotifyCollectionChanged entriesToDo)
                     {
-                        J.CollectionChanged += CollectionChanged;
+                        entriesToDo.CollectionChanged += CollectionChanged;
                     }
                 }
             }

@@ -22,7 +22,7 @@ namespace Telbezo.Server.Pages.Subject;
 /// doku page for the same subject and Diff.
 /// </summary>
 [Authorize]
-[Layout(typeof(SubjectLayout2))]
+[Layout(typeof(SubjectSettingsLayout))]
 [InteractiveServerNoPrerender]
 [Route("/Subject/{subjectId:guid}/doku/csv/{diff:int?}")]
 public class DokuChangeSigningView : ComponentBase

@@ -31,7 +31,7 @@ namespace Telbezo.Server.Pages.Team
         [Inject] AuthenticationStateProvider AuthenticationStateProvider { get; set; }
 
         int _id;
-        public Entry1[] Entries { get; set; } = [];
+        public StaffEntry[] Entries { get; set; } = [];
 
         public DateTime Date { get; set; }
         /// <summary>
@@ -139,9 +139,9 @@ namespace Telbezo.Server.Pages.Team
             await nameProvider.Catch(r.Select(x => x.SubjectId));
             await nameProvider.Catch(r.Select(x => x.EngagedAtSubjectId));
 
-            // One Entry1 per staff member; the order here does not matter because the list is
+            // One StaffEntry per staff member; the order here does not matter because the list is
             // sorted by name at the end.
-            var result = r.OrderBy(x => x.SubjectId).GroupBy(x => x.SubjectId).Select(x => new Entry1
+            var result = r.OrderBy(x => x.SubjectId).GroupBy(x => x.SubjectId).Select(x => new StaffEntry
                 {
                     SubjectId= x.Key,
                     Name=nameProvider.GetSync(x.Key),
@@ -156,7 +156,7 @@ namespace Telbezo.Server.Pages.Team
             {
                 e.Entries = r.Where(x => x.SubjectId == e.SubjectId)
                     .OrderBy(x => x.Sort).ThenBy(x => nameProvider.GetSync(x.EngagedAtSubjectId))
-                    .Select(x => new Entry2(_id++)
+                    .Select(x => new ClientEntry(_id++)
                     {
                         EngagedAtSubjectId = x.EngagedAtSubjectId,
                         Name = nameProvider.GetSync(x.EngagedAtSubjectId),
@@ -168,7 +168,7 @@ namespace Telbezo.Server.Pages.Team
             Entries = result.OrderBy(x => x.Name).ToArray();
         }
 
-        void ChangeIsSelected(Entry2? e)
+        void ChangeIsSelected(ClientEntry? e)
         {
             if (e != null)
             {
@@ -255,7 +255,7 @@ namespace Telbezo.Server.Pages.Team
 
                         builder.OpenComponent<FluentCheckbox>(35);
                         builder.AddComponentParameter(36, "Value", item.IsSelected);
-                        // Writes the tick straight into the Entry2, which is the state CanEngage
+                        // Writes the tick straight into the ClientEntry, which is the state CanEngage
                         // and Engage read.
                         builder.AddComponentParameter(37, "ValueChanged", EventCallback.Factory.Create<bool>(this, value => { item.IsSelected = value; }));
                         builder.AddComponentParameter(38, "ValueExpression", (Expression<Func<bool>>)(() => item.IsSelected));
@@ -286,20 +286,20 @@ namespace Telbezo.Server.Pages.Team
             }
         }
 
-        public class Entry1
+        public class StaffEntry
         {
             public Uid SubjectId { get; set; }
             public string? Name { get; set; }
 
-            public Entry2[] Entries{ get; set; } = [];
+            public ClientEntry[] Entries{ get; set; } = [];
         }
 
         /// <summary>
         /// One client row under a staff member; IsSelected is UI state that Fill discards.
         /// </summary>
-        public class Entry2
+        public class ClientEntry
         {
-            public Entry2(int id)
+            public ClientEntry(int id)
             {
                 Id = id;
             }

@@ -23,10 +23,10 @@ namespace Telbezo.Utils.Web
                 var signing = new List<X509Certificate2>();
                 // Signing certificates from the same directory are gathered only when the main
                 // certificate loads.
-                var cert1 = LoadCert(certFile, true, logger);
-                if (cert1 != null)
+                var mainCert = LoadCert(certFile, true, logger);
+                if (mainCert != null)
                 {
-                    signing.Add(cert1);
+                    signing.Add(mainCert);
                     foreach (var certFileOther in new FileInfo(certFile).Directory!.GetFiles()
                                  .Where(x => x.Extension.Equals(".cer", StringComparison.OrdinalIgnoreCase))
                                  .Where(x => x.Name.Equals(new FileInfo(certFile).Name,
@@ -40,7 +40,7 @@ namespace Telbezo.Utils.Web
                             // Only other certificates with the same subject but a different serial
                             // count as extra signing certificates, so the main one is not added
                             // twice; one whose private key was not loaded cannot sign and is left out.
-                            if (other.Subject == cert1.Subject && other.SerialNumber != cert1.SerialNumber && other.HasPrivateKey)
+                            if (other.Subject == mainCert.Subject && other.SerialNumber != mainCert.SerialNumber && other.HasPrivateKey)
                             {
                                 signing.Add(other);
                             }
@@ -55,7 +55,7 @@ namespace Telbezo.Utils.Web
                         new FileInfo(certFile).Name.Replace(".cer", ".pfx"));
                 // A key is created only when the file is missing; an existing file is reused and
                 // never replaced, even after it expires.
-                if (!File.Exists(encryptFile) && cert1 != null)
+                if (!File.Exists(encryptFile) && mainCert != null)
                 {
                     var dir = new FileInfo(encryptFile).Directory!.FullName;
                     if (!Directory.Exists(dir))
@@ -68,7 +68,7 @@ namespace Telbezo.Utils.Web
                     using (var rsa = RSA.Create(2048))
                     {
                         var req = new CertificateRequest(
-                            cert1.SubjectName,
+                            mainCert.SubjectName,
                             rsa,
                             HashAlgorithmName.SHA256,
                             RSASignaturePadding.Pkcs1);
@@ -84,8 +84,8 @@ namespace Telbezo.Utils.Web
                     }
                 }
 
-                var cert2 = LoadCert(encryptFile, true, logger);
-                return (signing.ToArray(), cert2);
+                var encryptionCert = LoadCert(encryptFile, true, logger);
+                return (signing.ToArray(), encryptionCert);
             }
 
             return (null, null);
@@ -121,10 +121,10 @@ namespace Telbezo.Utils.Web
 
                 // The private key is looked up in a sibling "keys" directory under the same base
                 // name, e.g. certs/site.cer uses keys/site.key.
-                var certFiles = Path.Combine(new FileInfo(certFile).Directory?.Parent?.FullName ?? string.Empty,
+                var keyDir = Path.Combine(new FileInfo(certFile).Directory?.Parent?.FullName ?? string.Empty,
                     KeysPath);
-                var keyfile = new FileInfo(certFile).Name;
-                var keyFile = Path.Combine(certFiles, $"{keyfile[..^4]}.key");
+                var certFileName = new FileInfo(certFile).Name;
+                var keyFile = Path.Combine(keyDir, $"{certFileName[..^4]}.key");
                 // The key is loaded only for a certificate valid now; outside that window, or with
                 // no key file, the public certificate is returned.
                 if (File.Exists(keyFile) && cert.NotAfter >= DateTime.Now &&

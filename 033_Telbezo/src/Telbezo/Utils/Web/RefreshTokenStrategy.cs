@@ -15,7 +15,7 @@ namespace Telbezo.Utils.Web;
 /// </summary>
 public class RefreshTokenStrategy
 {
-    public RefreshTokenStrategy(string idSrv, Func<string, (string cliendId, string secret)> clientIdByRedirect,
+    public RefreshTokenStrategy(string idSrv, Func<string, (string clientId, string secret)> clientIdByRedirect,
         IMemoryCache cache, ILogger<RefreshTokenStrategy> logger)
     {
         _idSrv = idSrv;
@@ -111,15 +111,15 @@ public class RefreshTokenStrategy
                 }
 
                 var idSrv = _idSrv;
-                string cliendId, secret;
-                if (_clientIdByRedirect != null) (cliendId, secret) = _clientIdByRedirect(redirectUri);
-                else (idSrv, cliendId, secret) = FromOpenIdConnectOptions(context.HttpContext);
-                _logger.LogDebug("new RefreshTokenRequest for client '{clientid}'", cliendId);
+                string clientId, secret;
+                if (_clientIdByRedirect != null) (clientId, secret) = _clientIdByRedirect(redirectUri);
+                else (idSrv, clientId, secret) = FromOpenIdConnectOptions(context.HttpContext);
+                _logger.LogDebug("new RefreshTokenRequest for client '{clientid}'", clientId);
                 var httpClient = new HttpClient();
                 var request = new RefreshTokenRequest
                 {
                     Address = $"{idSrv}/connect/token",
-                    ClientId = cliendId,
+                    ClientId = clientId,
                     ClientSecret = secret,
                     RefreshToken = refreshToken
                 };
