@@ -51,7 +51,7 @@ namespace Telbezo.Server
             {
                 // Keys with no component map to null, and so does any unknown key. Callers must
                 // handle a null type rather than expect an exception.
-                Type? t = type switch
+                return type switch
                 {
                     "_Note" => typeof(DCNoteComponent),
                     "_T" => typeof(DCTimeComponent),
@@ -73,8 +73,6 @@ namespace Telbezo.Server
                     "VW" => typeof(DCWeightComponent),
                     _ => null,
                 };
-
-                return t;
             }));
 
             _ = builder.RegisterType<TimeMessageInitializer>().As<IDocumentationMessageInitializer>();

@@ -71,9 +71,7 @@ public class DistributedCacheTicketStore : ITicketStore
         if (bytes is null || bytes.Length == 0)
             return null;
 
-        var ticket = TicketSerializer.Default.Deserialize(bytes);
-
-        return ticket;
+        return TicketSerializer.Default.Deserialize(bytes);
     }
 
     public Task RemoveAsync(string key)

@@ -310,8 +310,7 @@ public class Program : ProgramBase
     [Microsoft.AspNetCore.Mvc.DisableRequestSizeLimit]
     private async System.Threading.Tasks.Task<string> UploadFileHandler(Microsoft.AspNetCore.Http.HttpRequest request, Telbezo.Data.Cqrs.ICmdQryEngine cmdQryEngine, IEventAggregator eventAggregator, ILogger<Telbezo.Server.Components.RNoteEditComponent> logger)
     {
-        var result = await Telbezo.Server.Components.RNoteEditComponent.UploadFile(cmdQryEngine, eventAggregator, request, logger);
-        return result;
+        return await Telbezo.Server.Components.RNoteEditComponent.UploadFile(cmdQryEngine, eventAggregator, request, logger);
     }
 
     private void ConfigEndpointRouteBuilder(WebApplication app)

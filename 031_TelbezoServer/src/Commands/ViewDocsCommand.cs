@@ -47,7 +47,7 @@ namespace Telbezo.Server.Commands
             // "./stimages/a?hash2=h&page=2&size=1".
             string tail = $"./stimages/{Get("subjecttextid")}?hash2={Get("hash2")}&page={GetInt("page")}&size=1";
 
-            var reference = await dialogService.ShowDialogAsync<SubjectTextImageComponent>(tail, parms);
+            await dialogService.ShowDialogAsync<SubjectTextImageComponent>(tail, parms);
         }
     }
 }

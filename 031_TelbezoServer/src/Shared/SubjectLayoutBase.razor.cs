@@ -41,11 +41,9 @@ public class SubjectLayoutBase : LayoutComponentBase
             // Placeholder shown while the name loads.
             Name = "...";
 
-            string name = await InformationProviderFactory?.OfName().GetAsync(SubjectId.ToUidEx());
-            Name = name;
+            Name = await InformationProviderFactory?.OfName().GetAsync(SubjectId.ToUidEx());
 
-            string badge = await InformationProviderFactory?.OfBadge().GetAsync(SubjectId.ToUidEx());
-            Badge = badge;
+            Badge = await InformationProviderFactory?.OfBadge().GetAsync(SubjectId.ToUidEx());
         }
     }
 }

@@ -95,10 +95,9 @@ namespace Telbezo.Server.Components.DataCollectors
 
         protected override void OnParametersSet()
         {
-            var prop = SetValueProperty;
             // Sums every "Span" entry, counting unparsable values as 0; no entries or a null list
             // gives 0.
-            Span = prop.Item1?.Where(x => x.Key == "Span").Select(x => (int.TryParse(x.Value, out int d) ? d : 0)).DefaultIfEmpty(0).Sum() ?? 0;
+            Span = SetValueProperty.Item1?.Where(x => x.Key == "Span").Select(x => (int.TryParse(x.Value, out int d) ? d : 0)).DefaultIfEmpty(0).Sum() ?? 0;
             OnValueChanged();
             base.OnParametersSet();
         }

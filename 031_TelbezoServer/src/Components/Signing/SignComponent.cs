@@ -69,7 +69,7 @@ namespace Telbezo.Server.Components.Signing
             // The plan dialog offers only cancel, so the result is awaited only to wait until it
             // closes.
             IDialogReference dialog = await DialogService.ShowDialogAsync<PlanTasksTextDialogComponent>(SignStrategy, parameters);
-            var result = await dialog.Result;
+            await dialog.Result;
         }
 
         async Task ShowStandards(FromStandardTasksMessageContainer container)
@@ -85,7 +85,7 @@ namespace Telbezo.Server.Components.Signing
             };
 
             IDialogReference dialog = await DialogService.ShowDialogAsync<StandardTasksDialogComponent>(container, parameters);
-            var result = await dialog.Result;
+            await dialog.Result;
         }
 
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)

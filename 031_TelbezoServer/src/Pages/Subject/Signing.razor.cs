@@ -170,7 +170,7 @@ public partial class Signing : ComponentBase
         }
 
         // This is reached only when every applicable dialog was confirmed or none applied.
-        var b = await SignStrategy.Commit();
+        await SignStrategy.Commit();
 
         Back();
     }

@@ -59,15 +59,13 @@ public class MyEngagements : ComponentBase
         await nameProvider.Catch(list.Select(x => x.EngagedAtSubjectId));
         // Builds one row per date in the range, including days without engagements. Each day is
         // ordered by Sort, then by name.
-        var arr = new DateRange(query.DateFrom, query.DateTo).GetEnum().Select(d => (d.ToDateTime(), list
+        Entries = new DateRange(query.DateFrom, query.DateTo).GetEnum().Select(d => (d.ToDateTime(), list
             .Where(x => x.Date == d)
             .OrderBy(x => x.Sort)
             .ThenBy(x => nameProvider.GetSync(x.EngagedAtSubjectId))
             .Select(x => new Entry { SubjectId = x.EngagedAtSubjectId, Engagement = x, Name = nameProvider.GetSync(x.EngagedAtSubjectId) })
             .ToArray()))
             .ToArray();
-
-        Entries = arr;
     }
     private void NavigateToDate(DateTime date)
     {

@@ -70,8 +70,7 @@ public abstract class ProgramBase
         if (url?.Length > 0)
         {
             wab.WebHost.UseUrls(url);
-            var urls = new[] { url };
-            Log.Debug("using " + string.Join(',', urls));
+            Log.Debug("using " + url);
         }
 
         var dsn = configuration.GetSection("Sentry")?.GetValue<string>("Dsn");
