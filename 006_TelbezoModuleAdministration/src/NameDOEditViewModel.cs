@@ -10,8 +10,8 @@ using Name = Telbezo.Data.Adm.Name;
 namespace Telbezo.Module.Administration
 {
     /// <summary>
-    /// Edits a person's name record. The data is locked by default and can be unlocked only through
-    /// the confirmation in Unlock.
+    /// Edits a person's name record. The data starts unlocked; a caller may lock it (LockData), and
+    /// locked data can be unlocked only through the confirmation in Unlock.
     /// </summary>
     public class NameDOEditViewModel : NotifyPropertyChangedBase, IDataObjectEditVM
     {
