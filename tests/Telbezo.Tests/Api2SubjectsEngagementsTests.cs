@@ -92,7 +92,13 @@ public class Api2SubjectsEngagementsTests
     }
 
     private static NoteViewModelDataFiller Filler(ICmdQryEngine client) =>
-        new(client, Factory(client), new Signed(), new SystemClock());
+        new(client, Factory(client), new Signed(), new NoteDay());
+
+    /// <summary>The demo note's day (1 December 2026): a note counts as new for 14 days only.</summary>
+    private sealed class NoteDay : ISystemClock
+    {
+        public DateTime LocalNow => new(2026, 12, 1, 9, 0, 0);
+    }
 
     private sealed class Signed : IAuthenticationContext
     {
