@@ -222,7 +222,8 @@ public class Program : ProgramBase
                 options.Authority = idSrv;
                 options.TokenValidationParameters = new TokenValidationParameters
                 {
-                    ValidateAudience = false,
+                    // Only tokens issued for this server's API scope (its resource and audience).
+                    ValidAudience = "telbezo",
                     NameClaimType = "name"
                 };
 

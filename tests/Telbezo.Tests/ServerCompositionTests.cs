@@ -1,15 +1,23 @@
 using System.Reflection;
+using System.Security.Claims;
+using System.Security.Cryptography;
+using Microsoft.AspNetCore.Authentication;
+using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.IdentityModel.JsonWebTokens;
+using Microsoft.IdentityModel.Protocols.OpenIdConnect;
+using Microsoft.IdentityModel.Tokens;
 
 namespace Telbezo.Tests;
 
 public class ServerCompositionTests
 {
     [Fact]
-    public void Every_server_component_gets_the_services_it_injects()
+    public async Task Every_server_component_gets_the_services_it_injects()
     {
         // the container as ProgramBase.Run builds it, with the settings of 031's appsettings.json
         var builder = WebApplication.CreateBuilder();
@@ -24,6 +32,10 @@ public class ServerCompositionTests
         var program = new Telbezo.Server.Program();
         program.ConfigureHostBuilder(builder);
         program.ConfigureServices(builder.Services, builder.Configuration);
+        // the identity server's discovery document, with a key of the test's own
+        var key = new SymmetricSecurityKey(RandomNumberGenerator.GetBytes(32));
+        builder.Services.Configure<JwtBearerOptions>(JwtBearerDefaults.AuthenticationScheme,
+            o => o.Configuration = new OpenIdConnectConfiguration { Issuer = "https://127.0.0.1:5010/idsrv2", SigningKeys = { key } });
         using var app = builder.Build();
 
         // 031, 026 and 024 (whose form components 026 loads by type name)
@@ -58,5 +70,20 @@ public class ServerCompositionTests
         using var circuit2 = app.Services.CreateScope();
         Assert.NotSame(circuit1.ServiceProvider.GetRequiredService<Telbezo.Data.Settings.IDbSettingsProvider>(),
             circuit2.ServiceProvider.GetRequiredService<Telbezo.Data.Settings.IDbSettingsProvider>());
+
+        // a bearer token of the identity server signs in only when it was issued for this server
+        async Task<bool> SignsIn(string audience)
+        {
+            using var request = app.Services.CreateScope();
+            var http = new DefaultHttpContext { RequestServices = request.ServiceProvider };
+            http.Request.Headers.Authorization = "Bearer " + new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor
+            {
+                Issuer = "https://127.0.0.1:5010/idsrv2", Audience = audience, Subject = new ClaimsIdentity([new Claim("sub", "1")]),
+                SigningCredentials = new SigningCredentials(key, SecurityAlgorithms.HmacSha256),
+            });
+            return (await http.AuthenticateAsync(JwtBearerDefaults.AuthenticationScheme)).Succeeded;
+        }
+        Assert.True(await SignsIn("telbezo"));
+        Assert.False(await SignsIn("elgaapi"));
     }
 }
