@@ -66,6 +66,13 @@ public class IdentityPostgresLoginTests
             Assert.Equal(StatusCode.Unauthenticated, (await Assert.ThrowsAsync<RpcException>(() => users.GetUser(new IdRequest { Id = user.Id }, anonymous))).StatusCode);
             Assert.Equal(StatusCode.Unauthenticated, (await Assert.ThrowsAsync<RpcException>(() => users.DeleteTenant(new IdRequest { Id = user.Tenants.Single().TenantId }, anonymous))).StatusCode);
             Assert.Equal("anna", (await users.GetUser(new IdRequest { Id = user.Id }, new GrpcCall(new DefaultHttpContext { User = principal }))).User.UserName);
+
+            // the password check (031's "Identität bestätigen"): after a reset, the user's identifier is no password
+            var identity = scope.ServiceProvider.GetRequiredService<Telbezo.Identity.Interfaces.IIdentityDataService>();
+            var id = User.IntToLetters(user.Id);
+            Assert.True(await identity.CheckPassword(new Telbezo.Identity.Models.CheckPasswordRequest { Id = id, Password = "geheim" }));
+            await identity.ResetUserPassword(new Telbezo.Identity.Models.IdRequest { Id = id }, principal);
+            Assert.False(await identity.CheckPassword(new Telbezo.Identity.Models.CheckPasswordRequest { Id = id, Password = id }));
         }
         finally
         {

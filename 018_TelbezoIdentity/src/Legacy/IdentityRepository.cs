@@ -35,7 +35,7 @@ namespace Telbezo.Identity.Legacy
       var passwordHash = await _dbContext.Users.Where(x => x.Id == GetUserId(subjectId)).Select(x => x.PasswordHash).FirstOrDefaultAsync();
       if (string.IsNullOrEmpty(passwordHash))
       {
-        return password == subjectId && await CheckUser(subjectId);
+        return false;
       }
       return PasswordHash.ValidatePassword(password, passwordHash);
     }

@@ -374,9 +374,10 @@ public class IdentityDataService : DataServiceBase, IIdentityDataService
         var dbPasswordHash = await dbContext.Users.Where(Db.User.PredicateE(request.Id)).Select(x => new LoginCheck(x.Id, x.PasswordHash)).FirstOrDefaultAsync();
         if (dbPasswordHash == null)
             return false;
+        // No password set (never, or reset): no input confirms the user, the identifier included.
         if (string.IsNullOrEmpty(dbPasswordHash.PasswordHash))
         {
-            return request.Password == request.Id;
+            return false;
         }
         return PasswordHash.ValidatePassword(request.Password, dbPasswordHash.PasswordHash);
     }
