@@ -248,6 +248,8 @@ namespace Telbezo.Module.Administration
                     CurrentBranch.Current != null && CurrentBranch.Current.ToGuidEx2().GetSub1() > 90 ? SBEntryLevel.Level1 : SBEntryLevel.Level3,
                     Attribute
                 ),
+                // Staff by team, as the note editor finds a branch's employees.
+                SubjectAttribute.Employee => new FindSubjectsOfSbxxxAtLevel(CurrentBranch.Current ?? Uid.Empty, SBEntryLevel.Fach, Attribute),
                 _ => throw new NotImplementedException($"GetAsync of {Attribute}")
             };
             var result = await _qryEngine.QueryAsync(query);
