@@ -34,8 +34,9 @@ public class ServerCompositionTests
         program.ConfigureServices(builder.Services, builder.Configuration);
         // the identity server's discovery document, with a key of the test's own
         var key = new SymmetricSecurityKey(RandomNumberGenerator.GetBytes(32));
+        var issuer = builder.Configuration["IdSrv:Endpoint"];
         builder.Services.Configure<JwtBearerOptions>(JwtBearerDefaults.AuthenticationScheme,
-            o => o.Configuration = new OpenIdConnectConfiguration { Issuer = "https://127.0.0.1:5010/idsrv2", SigningKeys = { key } });
+            o => o.Configuration = new OpenIdConnectConfiguration { Issuer = issuer, SigningKeys = { key } });
         using var app = builder.Build();
 
         // 031, 026 and 024 (whose form components 026 loads by type name)
@@ -78,7 +79,7 @@ public class ServerCompositionTests
             var http = new DefaultHttpContext { RequestServices = request.ServiceProvider };
             http.Request.Headers.Authorization = "Bearer " + new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor
             {
-                Issuer = "https://127.0.0.1:5010/idsrv2", Audience = audience, Subject = new ClaimsIdentity([new Claim("sub", "1")]),
+                Issuer = issuer, Audience = audience, Subject = new ClaimsIdentity([new Claim("sub", "1")]),
                 SigningCredentials = new SigningCredentials(key, SecurityAlgorithms.HmacSha256),
             });
             return (await http.AuthenticateAsync(JwtBearerDefaults.AuthenticationScheme)).Succeeded;
