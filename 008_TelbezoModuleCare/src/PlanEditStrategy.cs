@@ -117,9 +117,10 @@ namespace Telbezo.Module.Care
                 }
                 catch (Exception e)
                 {
-                    // A failed commit is only logged; the caller gets no sign that nothing was
+                    // A failed commit is logged and rethrown, so the caller learns that nothing was
                     // saved.
                     this.Log().Error(e);
+                    throw;
                 }
             }
             else
