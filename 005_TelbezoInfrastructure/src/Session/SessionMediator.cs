@@ -309,11 +309,13 @@ public class SessionMediator<TEnum> : INotifyPropertyChanged, ISessionMediator<T
 
 public class LoginToDoInfo
 {
+   private static long _lastStamp;
+
    /// <summary>
-   /// Creation time in UTC ticks. It orders actions within one level and marks which batch has
-   /// already run.
+   /// Creation order, strictly increasing per registration. It orders actions within one level and
+   /// marks which batch has already run.
    /// </summary>
-   public long Stamp { get; } = DateTime.UtcNow.Ticks;
+   public long Stamp { get; } = Interlocked.Increment(ref _lastStamp);
 
    public int Level;
 
