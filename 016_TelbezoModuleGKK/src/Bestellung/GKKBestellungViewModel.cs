@@ -337,6 +337,7 @@ public class GKKBestellungViewModel : ScreenTD
             // date and "???" number immediately.
             var idx = _items.IndexOf(df);
             _items.Remove(df);
+            var (uebertragenAm, bestellnummer) = (df.UebertragenAm, df.Bestellnummer);
             df.UebertragenAm = DateTime.Now.ToLocalDateEx();
             df.Bestellnummer = "???";
             _items.Insert(idx, df);
@@ -348,7 +349,9 @@ public class GKKBestellungViewModel : ScreenTD
             {
                 message = "Dieser Service wurde nicht richtig konfiguriert. Kontaktieren Sie ihren Systembetreuer.";
                 await _dialogManager.ShowMessageAsync(message, DialogResults.Ok);
-                // Reloading discards the marks set before sending.
+                // The reload returns the same tracked object, so the marks set before sending are
+                // undone here; left set, a later commit of the unit of work would store them.
+                (df.UebertragenAm, df.Bestellnummer) = (uebertragenAm, bestellnummer);
                 await SetSubject();
                 return;
             }
