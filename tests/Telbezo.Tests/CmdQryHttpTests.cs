@@ -123,4 +123,19 @@ public class CmdQryHttpTests
         Assert.False(failed.IsSuccess);
         Assert.StartsWith(CmdQryHttpClient.FailedConnectionError, failed.ErrorMessage);
     }
+
+    [Fact]
+    public async Task ActorSystem_answers_a_command_and_a_query_at_once_while_disconnected()
+    {
+        var system = new CmdQueryActorSystem(new MemoryCachingProvider(), NullLogger<CmdQueryActorSystem>.Instance, new EventAggregator());
+        using var down = new FakeApi2([], HttpStatusCode.InternalServerError);
+        var auth = new Auth(Principal($"http://127.0.0.1:{down.Port}"), "tok");
+        Assert.False((await system.ExecuteAsync(auth, new DataObjectManipulationsTransactionCommand())).IsSuccess);
+
+        // the actor is now disconnected: the command is stashed and the query dropped, both answered before the 30 s timeout
+        var stashed = await system.ExecuteAsync(auth, new DataObjectManipulationsTransactionCommand()).WaitAsync(TimeSpan.FromSeconds(5));
+        Assert.StartsWith(CmdQryHttpClient.FailedConnectionError, stashed.ErrorMessage);
+        var dropped = await system.QueryAsync(auth, new CheckIsConnectedQuery()).WaitAsync(TimeSpan.FromSeconds(5));
+        Assert.StartsWith(CmdQryHttpClient.FailedConnectionError, dropped.ErrorMessage);
+    }
 }

@@ -151,11 +151,15 @@ public class CmdQueryActor : IActor
         {
             _logger.LogDebug("Stash command {type}", command.GetType().Name);
             _stashedCommands.Enqueue(command);
+            // As in the connected state, the caller is told at once that the command did not reach
+            // the server; the replay later answers no one.
+            context.Respond(CommandResult.CreateError($"{CmdQryHttpClient.FailedConnectionError}: disconnected, command stashed"));
         }
         else if (msg is IQuery query)
         {
-            // Queries are dropped without a reply while disconnected.
+            // Queries are dropped while disconnected and answered with a connection failure.
             _logger.LogDebug("drop query {type}", msg.GetType().Name);
+            context.Respond(MessageContainer.CreateError($"{CmdQryHttpClient.FailedConnectionError}: disconnected"));
         }
     }
 
