@@ -270,14 +270,20 @@ public class DumpController
                         c.Dumps.AddRange(dumps);
                         cmd = c;
                     }
-                    // A failing batch is only logged. The import goes on with the next batch.
+                    // A failing batch is logged and ends the import with the failure, so the caller
+                    // does not take it for complete.
                     try
                     {
-                        await _cmdQryEngine.ExecuteAsync(cmd);
+                        var r = await _cmdQryEngine.ExecuteAsync(cmd);
+                        if (!r.IsSuccess)
+                        {
+                            throw new InvalidOperationException(r.ErrorMessage);
+                        }
                     }
                     catch (Exception e)
                     {
                         this.Log().Error(e);
+                        throw;
                     }
                 }
             }
