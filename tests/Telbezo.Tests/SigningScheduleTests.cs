@@ -3,12 +3,14 @@ using Telbezo.Data;
 using Telbezo.Data.Care;
 using Telbezo.Data.Care.Signing;
 using Telbezo.Data.Care.SSR;
+using Telbezo.Infrastructure.Care.Documentation;
 
 namespace Telbezo.Tests;
 
 /// <summary>
 /// The signing rules: plan tasks become slots, tokens fill the slot they were planned for, and the
-/// ids of tasks and tokens lead back to their plan and journal entry.
+/// ids of tasks and tokens lead back to their plan and journal entry; the order of the documentation
+/// items.
 /// </summary>
 public class SigningScheduleTests
 {
@@ -127,5 +129,19 @@ public class SigningScheduleTests
         await initializer.Initialize(null!, done, []);
 
         Assert.Equal("ok", done.DataCollection[DataCollectionKey._Note]);
+    }
+
+    sealed record Item(string Keyword, LocalDate Date, TimeSpan Span, SignCode SignCode, Cause Cause) : IScheduleItem;
+
+    [Fact]
+    public void DocumentationItemsSortTheSameWhicheverIsComparedFirst()
+    {
+        var comparer = new ScheduleItemComparer();
+        var standard = new FromStandardTasksMessageContainer(false, null!, null!);
+        Assert.Equal((1, -1), (comparer.Compare(standard, (IScheduleItem)null!), comparer.Compare(null!, standard)));
+
+        var visit1 = new Item("Hausbesuch Arzt", Monday.AddHours(9), TimeSpan.FromHours(1), SignCode.None, Cause.Planed);
+        var visit2 = visit1 with { Keyword = "Hausbesuch Pflege" };
+        Assert.Equal((-1, 1), (Math.Sign(comparer.Compare(visit1, visit2)), Math.Sign(comparer.Compare(visit2, visit1))));
     }
 }

@@ -30,8 +30,8 @@ namespace Telbezo.Infrastructure.Care.Documentation
 
         public int Compare(IScheduleItem x, IScheduleItem y)
         {
-            // These type checks run before the null checks, so a null y reaching the Cause checks
-            // below throws.
+            // These type checks run before the null checks; a null item has no cause here, so it
+            // sorts before a standard-task entry as it sorts to the front below.
             if (x is ToggleSideBarMessageContainer)
                 return x_after_y;
             if (y is ToggleSideBarMessageContainer)
@@ -41,14 +41,14 @@ namespace Telbezo.Infrastructure.Care.Documentation
             {
                 // A standard-task entry goes after everything except on-demand items, which follow
                 // it.
-                if (y.Cause != Cause.OnDemand)
+                if (y?.Cause != Cause.OnDemand)
                     return x_after_y;
                 else
                     return x_priorTo_y;
             }
             if (y is FromStandardTasksMessageContainer)
             {
-                if (x.Cause != Cause.OnDemand)
+                if (x?.Cause != Cause.OnDemand)
                     return x_priorTo_y;
                 else
                     return x_after_y;
@@ -88,16 +88,16 @@ namespace Telbezo.Infrastructure.Care.Documentation
             if (x.Date < y.Date && y.Date > x.Date.Add(x.Span))
                 return x_priorTo_y;
 
-            // Home-visit entries go after non-overlapping peers; two of them are never compared by
-            // keyword.
-            if (!string.IsNullOrEmpty(x.Keyword) && x.Keyword.StartsWith("Hausbesuch"))
+            // Home-visit entries go after overlapping peers; two of them are compared by signing
+            // state and keyword below.
+            if (!string.IsNullOrEmpty(x.Keyword) && x.Keyword.StartsWith("Hausbesuch") && y.Keyword?.StartsWith("Hausbesuch") != true)
                 return x_after_y;
-            if (!string.IsNullOrEmpty(y.Keyword) && y.Keyword.StartsWith("Hausbesuch"))
+            if (!string.IsNullOrEmpty(y.Keyword) && y.Keyword.StartsWith("Hausbesuch") && x.Keyword?.StartsWith("Hausbesuch") != true)
                 return x_priorTo_y;
 
-            if (!string.IsNullOrEmpty(x.Keyword) && x.Keyword.StartsWith("MKKP-Einsatz"))
+            if (!string.IsNullOrEmpty(x.Keyword) && x.Keyword.StartsWith("MKKP-Einsatz") && y.Keyword?.StartsWith("MKKP-Einsatz") != true)
                 return x_after_y;
-            if (!string.IsNullOrEmpty(y.Keyword) && y.Keyword.StartsWith("MKKP-Einsatz"))
+            if (!string.IsNullOrEmpty(y.Keyword) && y.Keyword.StartsWith("MKKP-Einsatz") && x.Keyword?.StartsWith("MKKP-Einsatz") != true)
                 return x_priorTo_y;
 
             // Unsigned comes first.
