@@ -9,6 +9,7 @@ using Telbezo.Data.Care.Signing;
 using Telbezo.Data.Cqrs;
 using Telbezo.Data.DataObject;
 using Telbezo.Data.DataObject.Cache;
+using Telbezo.Data.DM;
 using Telbezo.Data.Forms;
 using Telbezo.Data.Forms.Ratings;
 using Telbezo.Data.Org;
@@ -20,7 +21,7 @@ namespace Telbezo.Tests;
 
 /// <summary>
 /// What signing writes (DocumentationUoW: messages to journal entries), the sub-branch codes of a
-/// branch, and the forms found by their type number.
+/// branch, a task definition's timing as edited, and the forms found by their type number.
 /// </summary>
 public class CareScopesTests
 {
@@ -168,6 +169,14 @@ public class CareScopesTests
 
         Assert.Equal(["Stadt", "Land"], branch.Children.Select(x => x.Name));
         Assert.Equal([[0, 0], [2, 1], [3, 0]], ids);
+    }
+
+    [Fact]
+    public void AnUnreadableTimingIsBlankedAndKeptAsANoteLine()
+    {
+        var entry = new PlanTaskDefinitionEditEntry2(new PlanTaskDefinition { Keyword = "Waschen", Timing = "wenn möglich", Note = "Seife" }, null!);
+
+        Assert.Equal(("", "Seife" + Environment.NewLine + "- wenn möglich"), (entry.Timing, entry.Note));
     }
 
     [Fact]

@@ -13,13 +13,15 @@ namespace Telbezo.Data.DM;
 public class PlanTaskDefinitionEditEntry1<T> : INotifyPropertyChanged where T : IPlanTaskDefinitionEditable {
     readonly LocalDate _checktoday;
     protected bool _meChangeProperties;
+    protected readonly string _loadedTiming;
 
     public PlanTaskDefinitionEditEntry1(T planTaskDefinition, LocalDate checktoday = null, bool newEntry = false) {
         Definition = planTaskDefinition;
         _checktoday = checktoday;
 
-        // An unreadable timing is blanked on load. The derived entry keeps the raw text from the
-        // definition first.
+        // An unreadable timing is blanked on load. The derived entry keeps the raw text, read
+        // here first.
+        _loadedTiming = Timing;
         if (!string.IsNullOrEmpty(Timing) && !TimingDefinition.IsValid(Timing))
             Timing = string.Empty;
 

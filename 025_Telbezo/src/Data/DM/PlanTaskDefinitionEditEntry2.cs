@@ -9,10 +9,10 @@ public class PlanTaskDefinitionEditEntry2: PlanTaskDefinitionEditEntry1<PlanTask
     string _keywordRegex;
 
     public PlanTaskDefinitionEditEntry2(PlanTaskDefinition planTaskDefinition, LocalDate checktoday, bool newEntry = false) : base(planTaskDefinition, checktoday, newEntry) {
-        // The base constructor has already blanked Timing on the definition, so this test is only
-        // true for a planTaskDefinition whose Timing survived that.
-        if (!string.IsNullOrEmpty(planTaskDefinition.Timing) && !TimingDefinition.IsValid(planTaskDefinition.Timing)) {
-            var newNote = planTaskDefinition.Timing.Trim();
+        // The base constructor has already blanked an unreadable Timing on the definition, so the
+        // timing as loaded is read from _loadedTiming.
+        if (!string.IsNullOrEmpty(_loadedTiming) && !TimingDefinition.IsValid(_loadedTiming)) {
+            var newNote = _loadedTiming.Trim();
 
             // Each rescued timing becomes a note line starting with "- ", and isn't prefixed
             // twice.
