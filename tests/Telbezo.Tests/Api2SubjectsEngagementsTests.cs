@@ -80,6 +80,12 @@ public class Api2SubjectsEngagementsTests
         var first = new NoteViewModelBase(noteId);
         await Filler(client).Fill([first]);
         Assert.Equal((true, "AH", "#Gruber Maria"), (first.Data.IsNew, first.Data.Author, first.Data.Tagged));
+        // shown (031 NoteComponent) with a comment of her own: marked read after 5 seconds, the
+        // comment stays hers
+        first.Data.Comments = [new NoteViewModelDataFiller.DataComment { Id = Uid.NewGuid(), Author = "AH", IsMine = true, Text = "erledigt" }];
+        new NoteViewModelVisibilityChangedStrategy(client, new Signed()).OnIsVisibleChanged(first, true);
+        for (var i = 0; i < 100 && first.Data.IsNew == true; i++) await Task.Delay(100);
+        Assert.Equal((null, true), (first.Data.IsNew, Assert.Single(first.Data.Comments).IsMine));
         Assert.True((await client.ExecuteAsync(new SetReadConfirmationsCommand { SubjectTextIds = { noteId } })).IsSuccess);
         var again = new NoteViewModelBase(noteId);
         await Filler(client).Fill([again]);

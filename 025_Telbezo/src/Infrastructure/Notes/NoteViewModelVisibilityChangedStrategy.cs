@@ -87,6 +87,7 @@ namespace Telbezo.Infrastructure.Notes
                         IsNew = x.IsNew == true ? null : x.IsNew,
                         Id = x.Id,
                         Author = x.Author,
+                        IsMine = x.IsMine,
                         Date = x.Date,
                         Text = x.Text
                     }).ToArray()
