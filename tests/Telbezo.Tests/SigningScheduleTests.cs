@@ -139,6 +139,8 @@ public class SigningScheduleTests
         var comparer = new ScheduleItemComparer();
         var standard = new FromStandardTasksMessageContainer(false, null!, null!);
         Assert.Equal((1, -1), (comparer.Compare(standard, (IScheduleItem)null!), comparer.Compare(null!, standard)));
+        var sideBar = new ToggleSideBarMessageContainer(null!, null!);
+        Assert.Equal((0, 0), (comparer.Compare(sideBar, sideBar), comparer.Compare(standard, new FromStandardTasksMessageContainer(true, null!, null!))));
 
         var visit1 = new Item("Hausbesuch Arzt", Monday.AddHours(9), TimeSpan.FromHours(1), SignCode.None, Cause.Planed);
         var visit2 = visit1 with { Keyword = "Hausbesuch Pflege" };

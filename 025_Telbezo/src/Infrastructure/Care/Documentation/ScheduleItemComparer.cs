@@ -33,14 +33,16 @@ namespace Telbezo.Infrastructure.Care.Documentation
             // These type checks run before the null checks; a null item has no cause here, so it
             // sorts before a standard-task entry as it sorts to the front below.
             if (x is ToggleSideBarMessageContainer)
-                return x_after_y;
+                return y is ToggleSideBarMessageContainer ? x_equalTo_y : x_after_y;
             if (y is ToggleSideBarMessageContainer)
                 return x_priorTo_y;
 
             if (x is FromStandardTasksMessageContainer)
             {
                 // A standard-task entry goes after everything except on-demand items, which follow
-                // it.
+                // it; two of them are equal.
+                if (y is FromStandardTasksMessageContainer)
+                    return x_equalTo_y;
                 if (y?.Cause != Cause.OnDemand)
                     return x_after_y;
                 else
